@@ -1,0 +1,7 @@
+public interface ITickableDestroyable : ITickable
+{
+    /// <summary>
+    /// A tickable that reports, each tick, whether it may now be destroyed.
+    /// </summary>
+    bool TryDestroy( float deltaTime );
+}

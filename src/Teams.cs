@@ -1,0 +1,8 @@
+/// <summary>
+/// The values are stored as integers, so they must not be renumbered.
+/// </summary>
+public enum Teams
+{
+    Friendly = 0,
+    Enemy = 1,
+}

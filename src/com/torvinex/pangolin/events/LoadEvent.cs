@@ -1,0 +1,10 @@
+namespace com.torvinex.pangolin.events
+{
+	public struct LoadEvent
+	{
+		/// <summary>
+		/// Sent with the profile when it is loaded.
+		/// </summary>
+		public PlayerProfile profile;
+	}
+}
