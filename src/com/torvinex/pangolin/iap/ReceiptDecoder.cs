@@ -131,16 +131,15 @@ namespace com.torvinex.pangolin.iap
 			internal Element value;
 
 			/// <summary>
-			/// When value.value is a byte array it is not IConvertible, so the branch is skipped
-			/// and Convert.ToInt32 gets the raw array; the branch only runs for values already
-			/// decoded as numbers.
+			/// When value.value is a byte array it is not IConvertible, so the INTEGER element it
+			/// holds is read; values already decoded as numbers are used as they are.
 			/// </summary>
 			public int AsInteger()
 			{
 				IConvertible convertible = value.value as IConvertible;
-				if (convertible != null)
+				if (convertible == null)
 				{
-					convertible = ReadInteger((byte[])value.value, true);
+					convertible = (IConvertible)ReadElement((byte[])value.value).value;
 				}
 				return System.Convert.ToInt32(convertible);
 			}
@@ -301,9 +300,7 @@ namespace com.torvinex.pangolin.iap
 			// if bits 5-1 of the tag are 5 or greater, then it has been coded in base-128 as multiple octets just like a sub-identifier of an object identifier (see X.694 (08/2008) clause 8.30.2):
 			//  bit 8 of each octet continues to signify whether or not it is the last octet of the identifier; and
 			//  bits 7-1 of each octet, taken as an unsigned binary encoding from first to last, are the bits of the tag, in non-zero leading digit form.
-			var tmp = stream.ReadByte();
-			// A negative ReadByte (end of stream) is not checked here; only lengths go through
-			// ReadOrDie.
+			var tmp = ReadOrDie(stream);
 			element.@class = (IdentifierClass)((tmp >> 6) & 3);
 			element.constructed = ((tmp >> 5) & 1) != 0;
 			element.tag = tmp & 31;
@@ -313,7 +310,7 @@ namespace com.torvinex.pangolin.iap
 				var hasNext = true;
 				while (hasNext)
 				{
-					var tagByte = stream.ReadByte();
+					var tagByte = ReadOrDie(stream);
 					// Each continuation byte adds seven bits. For example, 0x81 0x01 gives (1 <<
 					// 7) | 1 = 129.
 					element.tag = (element.tag << 7) | (tagByte & 127);
