@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using com.torvinex.jpeg;
 using com.torvinex.pangolin.config;
-using com.torvinex.pangolin.api.client;
 using com.torvinex.pangolin.util;
 
 /// <summary>

@@ -128,7 +128,7 @@ public class FinishedHUD : BaseHUD
             // Rewards are expanded before the chest dialog opens. The dialog is silent unless the
             // user opened the chest themselves.
             rewards = GameSession.EnumerateAndExpandRewards(rewards).ToArray();
-            App.Instance.StartCoroutine(RewardHandler.OpenChestRewardDialog_Sequence(e.ChestTemplate, rewards, GameSession.Player.Resources.Level, silent: !e.UserInitiated));
+            App.Instance.StartCoroutine(RewardHandler.OpenChestRewardDialog_Sequence(e.ChestTemplate, rewards, GameSession.Player.Resources.Level, useConfirmButton: !e.UserInitiated));
         }
     }
 

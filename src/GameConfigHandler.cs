@@ -7,8 +7,6 @@ using raksha;
 using TorviNex.Linq;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.Util;
-using Pangolin.Lang;
-using Pangolin.Utility.Format;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

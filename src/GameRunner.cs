@@ -1,4 +1,3 @@
-using com.torvinex.pangolin.audio;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.network;
 using com.torvinex.pangolin.util;
@@ -13,9 +12,7 @@ using System.Collections.Generic;
 using com.torvinex.pangolin;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.iap;
-using Logger = Torvinex.Utils.Logger;
 // namespaces to mirror client
-using GameSessionModel = com.torvinex.pangolin.GameSessionModel;
 using UnityEngine;
 
 public class GameRunner : MonoBehaviour {

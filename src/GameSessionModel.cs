@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using com.torvinex.eventbus;
 using com.torvinex.pangolin;
-using com.torvinex.pangolin.Config;
-using com.torvinex.pangolin.Logging;
 using com.torvinex.pangolin.Model;
 using com.torvinex.pangolin.Model.Profile;
 using com.torvinex.pangolin.model;

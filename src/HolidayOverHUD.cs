@@ -1,5 +1,4 @@
 using com.torvinex.pangolin.config;
-using SpaceApe.ApeSocial;
 using UnityEngine;
 
 public class HolidayOverHUD : BaseHUD

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using com.torvinex.pangolin.config;
-using TorviNex.Login;
 
 public interface ILeaderboardModel {
     List<LeagueRoomEntryModel> Entries { get; }

@@ -1,5 +1,4 @@
 using com.torvinex.pangolin.config;
-using TorviNex.Login;
 
 /// <summary>
 /// Read-only view that IPlayerProfile implements, so league code need not take the whole profile.

@@ -1,5 +1,4 @@
 using com.torvinex.pangolin.config;
-using TorviNex.Login;
 
 public interface ILocalClideProvider {
     /// <summary>

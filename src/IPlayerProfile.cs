@@ -2,7 +2,6 @@ using com.torvinex.eventbus;
 using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.model.profile;
 using com.torvinex.pangolin.Util;
-using TorviNex.Login;
 
 /// <summary>
 /// Implements the tier and local id providers, so league code can take the profile as either one.

@@ -11,7 +11,7 @@ public interface IPlayerStats : IProfileComponent
     DateTime PreviousLoginTime { get; }
     PurchaseDayStat LastPurchaseStat { get; }
     DateTime LastPurchaseDay { get; }
-    void Add( StatType stat, long amount, Predicate<long> predicate = null );
+    void Add( StatType stat, long amount = 1, Predicate<long> predicate = null );
     /// <summary>
     /// With additive true, Set is told to add rather than overwrite. The optional predicate
     /// receives the long value.

@@ -1,5 +1,4 @@
 using com.torvinex.pangolin.config;
-using com.torvinex.pangolin.view;
 
 /// <summary>
 /// Convenience interface for models so loader views can be passed in without all this class 

@@ -145,7 +145,7 @@ public class InsufficentFundsDialog : BaseDialog
 	/// <summary>
 	/// A null cost is reported as no item being available.
 	/// </summary>
-	public static void TryPromptPurchase(PlayerShop shop, Resource cost, Action successAction, Action cancelAction, Action noItemAvailable, HolidayConfig requireHolidayRunning)
+	public static void TryPromptPurchase(PlayerShop shop, Resource cost, Action successAction, Action cancelAction, Action noItemAvailable, HolidayConfig requireHolidayRunning = null)
 	{
 		if (cost != null)
 		{

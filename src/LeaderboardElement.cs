@@ -96,7 +96,7 @@ public class LeaderboardElement : MonoBehaviour, IPoolableGameObject
 	    ResourceCache.LoadSpriteIntoImage(gangSign, GangSignIcon);
     }
 
-	public void Set(int rank, LeagueRoomEntryTO newEntry, HolidayConfig holidayConfig) {
+	public void Set(int rank, LeagueRoomEntryTO newEntry, HolidayConfig holidayConfig = null) {
 		Clide = newEntry.Clide;
 
 		Set(rank, newEntry.Score, LeaderboardUtil.GetName(newEntry), newEntry.PlayerInfo.ProfileImage, newEntry.PlayerInfo.Level,

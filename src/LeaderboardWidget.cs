@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = TorviNex.Logger.Logger;
 
 public class LeaderboardWidget : MonoBehaviour
 {

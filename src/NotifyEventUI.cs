@@ -6,7 +6,6 @@ using com.torvinex.eventbus;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.config;
-using com.torvinex.pangolin.dataanalytics;
 
 /// <summary>
 /// Badge showing whether an event is active, a countdown to its end, and whether a holiday is

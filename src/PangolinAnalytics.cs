@@ -7,7 +7,6 @@ using UnityEngine;
 using com.torvinex.matterform;
 using com.torvinex.pangolin;
 using com.torvinex.pangolin.config;
-using com.torvinex.pangolin.holiday;
 using com.torvinex.pangolin.model;
 using Raksha;
 using RakshaUnity;

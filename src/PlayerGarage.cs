@@ -10,7 +10,7 @@ using pangolin.Utility;
 using SpaceApe.Linq;
 using UnityEngine;
 using ConfigUpgradeItem = com.torvinex.pangolin.config.UpgradeItem;
-using UpgradeItem = com.torvinex.pangolin.model.UpgradeItem;
+using ModelUpgradeItem = com.torvinex.pangolin.model.UpgradeItem;
 
 public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfileProvider, IDisposable
 {
@@ -207,6 +207,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
     public enum UpgradeVehicleResult
     {
         Success,
+        None = Success,
         Error_InvalidUpgradeType,
         Error_VehicleNotOwned,
         Error_UpgradeFeatureNotUnlocked,
@@ -229,7 +230,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
         VehicleProfileTO profileTO = Vehicles.Find(s => s.Template == template.id);
         if (profileTO == null) return UpgradeVehicleResult.Error_VehicleNotOwned;
         
-        UpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
+        ModelUpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
         if (profileTOUpgradeItem == null) return UpgradeVehicleResult.Error_UpgradeFeatureNotUnlocked;
         
         // With stars, the cap grows per star rank: stars 2 and levelsPerStar 5 gives 2*5-1 = 9.
@@ -296,6 +297,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
     public enum UnlockVehicleUpgradeResult
     {
         Success,
+        None = Success,
         Error_InvalidUpgradeType,
         Error_VehicleNotOwned,
         Error_UpgradeFeatureAlreadyUnlocked,
@@ -313,7 +315,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
         VehicleProfileTO profileTO = Vehicles.Find(s => s.Template == template.id);
         if (profileTO == null) return UnlockVehicleUpgradeResult.Error_VehicleNotOwned;
         
-        UpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
+        ModelUpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
         if (profileTOUpgradeItem != null) return UnlockVehicleUpgradeResult.Error_UpgradeFeatureAlreadyUnlocked;
         
         // A null unlock cost means the upgrade is free. ProcessAutoUnlocks and UnlockVehicle rely
@@ -329,7 +331,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
             // Upgrades is an array, so it grows by one for each unlock. New entries start at level
             // 0 with one star.
             Array.Resize(ref profileTO.Upgrades, profileTO.Upgrades.Length+1);
-            profileTO.Upgrades[profileTO.Upgrades.Length-1] = new UpgradeItem {level = 0, upgradeType = type, stars = 1};
+            profileTO.Upgrades[profileTO.Upgrades.Length-1] = new ModelUpgradeItem {level = 0, upgradeType = type, stars = 1};
             
             upgradeBus.Fire(new VehicleUpgraded
             {
@@ -368,7 +370,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
             if (template.upgradeOptions[i].stars == 0)
                 return UpgradeVehicleStarsResult.Error_UpgradeHasNoStarLimit;
 
-            UpgradeItem profileUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == template.upgradeOptions[i].upgradeType);
+            ModelUpgradeItem profileUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == template.upgradeOptions[i].upgradeType);
             if (profileUpgradeItem == null)
                 return UpgradeVehicleStarsResult.Error_UpgradeNotUnlocked;
 
@@ -554,7 +556,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
             DroneProfileTO profileTO = Drones.Find(d => d.Template == template.id);
             if (profileTO != null && profileTO.Upgrades.Length > 0)
             {
-                UpgradeItem upgradeItem = profileTO.Upgrades.Find(u => u.upgradeType == template.upgradeOptions[0].upgradeType);
+                ModelUpgradeItem upgradeItem = profileTO.Upgrades.Find(u => u.upgradeType == template.upgradeOptions[0].upgradeType);
                 if (upgradeItem != null)
                 {
                     starsAmount = upgradeItem.stars;
@@ -574,7 +576,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
         DroneProfileTO profileTO = Drones.Find(s => s.Template == template.id);
         if (profileTO == null) return UpgradeDroneResult.Error_DroneNotOwned;
 
-        UpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
+        ModelUpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
         if (profileTOUpgradeItem == null) return UpgradeDroneResult.Error_UpgradeFeatureNotUnlocked;
 
         int maxLevel = upgradeItem.stars > 0 ? profileTOUpgradeItem.stars * upgradeItem.levelsPerStar - 1 : upgradeItem.maxLevel;
@@ -626,6 +628,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
     public enum UnlockDroneUpgradeResult
     {
         Success,
+        None = Success,
         Error_InvalidUpgradeType,
         Error_DroneNotOwned,
         Error_UpgradeFeatureAlreadyUnlocked,
@@ -643,7 +646,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
         DroneProfileTO profileTO = Drones.Find(s => s.Template == template.id);
         if (profileTO == null) return UnlockDroneUpgradeResult.Error_DroneNotOwned;
         
-        UpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
+        ModelUpgradeItem profileTOUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == type);
         if (profileTOUpgradeItem != null) return UnlockDroneUpgradeResult.Error_UpgradeFeatureAlreadyUnlocked;
 
         Resource cost = upgradeItem.unlockCost;
@@ -664,7 +667,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
                 Profile.Resources.Spend(cost, RewardTerminal.GARAGE);
 
             Array.Resize(ref profileTO.Upgrades, profileTO.Upgrades.Length+1);
-            profileTO.Upgrades[profileTO.Upgrades.Length-1] = new UpgradeItem {level = 0, upgradeType = type, stars = 1};
+            profileTO.Upgrades[profileTO.Upgrades.Length-1] = new ModelUpgradeItem {level = 0, upgradeType = type, stars = 1};
             
             // Every drone upgrade unlock adds to DRONE_LVL_MAXED, including the free ones granted
             // when a drone is unlocked.
@@ -777,6 +780,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
     public enum UpgradeDroneResult
     {
         Success,
+        None = Success,
         Error_InvalidUpgradeType,
         Error_DroneNotOwned,
         Error_UpgradeFeatureNotUnlocked,
@@ -798,7 +802,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
             if (template.upgradeOptions[i].stars == 0)
                 return UpgradeDroneStarsResult.Error_UpgradeHasNoStarLimit;
 
-            UpgradeItem profileUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == template.upgradeOptions[i].upgradeType);
+            ModelUpgradeItem profileUpgradeItem = profileTO.Upgrades.Find(s => s.upgradeType == template.upgradeOptions[i].upgradeType);
             if (profileUpgradeItem == null)
                 return UpgradeDroneStarsResult.Error_UpgradeNotUnlocked;
 
@@ -811,7 +815,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
             int newestStarLevel = -1; //Do not assume the upgrade items are in order. Some might be at different star values.
             for (int i = 0; i < profileTO.Upgrades.Length; i++)
             {
-                UpgradeItem item = profileTO.Upgrades[i];
+                ModelUpgradeItem item = profileTO.Upgrades[i];
                 item.stars++;
 
                 // The event reports the highest star count after the increment, because entries

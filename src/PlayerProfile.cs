@@ -12,7 +12,6 @@ using Model.Profile;
 using SpaceApe.Logger;
 using com.torvinex.pangolin.util;
 using UnityEngine;
-using Logger = SpaceApe.Logger.Logger;
 
 /// <summary>
 /// Root of the player's saved state. Each part lives in Components, which is walked in list order
@@ -469,8 +468,7 @@ public class PlayerProfile : IPlayerProfile, IDisposable, ILeagueTierProvider, I
 
         result.Name = Name;
         result.ProfileImage = ProfileImage;
-        // Casting to uint turns a negative level into a large value.
-        result.Level = (uint) Resources.Level;
+        result.Level = Resources.Level;
 
         var vehicleTemplate = Garage.GetCurrentVehicleTemplate();
         if (vehicleTemplate != null)

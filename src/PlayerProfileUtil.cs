@@ -9,7 +9,6 @@ using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.network;
 using SpaceApe.Logger;
 using UnityEngine;
-using Logger = SpaceApe.Logger.Logger;
 
 /// <summary>
 /// Owns the current profile and moves it between disk, the network queue and the event bus.

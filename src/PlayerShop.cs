@@ -578,7 +578,7 @@ public class PlayerShop : IProfileComponent, IDisposable
             return PlayerProfile.BuyResult.Error_CannotAfford;
         }
 
-        if (op == OpTypes.Buy)
+        if (op == OpTypes.Real)
         {
             profile.Resources.Spend(itemTemplate.Cost, RewardTerminal.Shop);
             if (itemTemplate.Chest != null) {

@@ -9,8 +9,6 @@ using TorviNex.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using TorviNex.Lang;
-using StringUtils = com.torvinex.sharedutility.StringUtils;
-using Logger = TorviNex.Logger.Logger;
 
 /// <summary>
 /// HUD for the Playing state. It subscribes to session events in Init and unsubscribes in

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.ui;
 using com.torvinex.unityui;
 using DG.Tweening;

@@ -9,7 +9,6 @@ using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.ui;
 using com.torvinex.unityui;
 using SpaceApe.Linq;
-using UI.Dungeon.RoguelikeUI;
 using UI.Vault;
 using UnityEngine;
 using UnityEngine.UI;
@@ -386,7 +385,7 @@ public class RewardHandler
 				interceptDialog = cDialog;
 				if (interceptDialog.CanIntercept(claim.holiday, rewards))
 				{
-					interceptDialog.Show(claim.holiday, rewards, profileUtil.Profile.Resources.Level);
+					interceptDialog.Show(claim.holiday, rewards, profileUtil.Profile.Resources.Level, false);
 					return;
 				}
 			}

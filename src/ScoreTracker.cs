@@ -116,7 +116,7 @@ public class ScoreTracker : ITickable
     /// Scores below a million are shown in full, and "T" is the largest suffix, so larger values
     /// stay in trillions.
     /// </summary>
-    public static string GetCommaShortenedScore(long score, bool addCommas)
+    public static string GetCommaShortenedScore(long score, bool addCommas = true)
     {
         var thousands = 1000 * 1000L;
         var den = 1L;

@@ -95,10 +95,10 @@ public class StartingHUD : BaseHUD, IPointerDownHandler
 
     public void OnPointerDown (UnityEngine.EventSystems.PointerEventData eventData)
     {
-        SAUITranstionState transitionState = App.Instance.RootUI.Transitions.State;
+        RootUIController.UITransitionController.States transitionState = App.Instance.RootUI.Transitions.State;
         // Play starts only once the UI transition has finished and the session is still Starting,
         // so taps during a transition are ignored.
-        if(transitionState == SAUITranstionState.Active && GameSession.State == GameSessionModel.GameState.Starting)
+        if(transitionState == RootUIController.UITransitionController.States.Active && GameSession.State == GameSessionModel.GameState.Starting)
         {
             GameSession.SetState(GameSessionModel.GameState.Playing);
         }

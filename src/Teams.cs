@@ -5,4 +5,5 @@ public enum Teams
 {
     Friendly = 0,
     Enemy = 1,
+    Hero = Friendly,
 }

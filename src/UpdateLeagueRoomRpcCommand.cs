@@ -10,7 +10,7 @@ using TorviNex;
 /// Queued league-room update that is persisted so it can be retried; carries the wanted tier,
 /// whether this is a promotion, and an optional profile snapshot.
 /// </summary>
-public class UpdateLeagueRoomRpcCommand : AbstractPersistedGameServiceRpc<UpdateLeagueRoomReq, UpdateLeagueRoomResp, PersistedUpdateLeagueRoom>
+public class UpdateLeagueRoomRpcCommand : AbstractPersistedGameServiceRpc<UpdateLeagueRoomReq, UpdateLeagueRoomResp, PersistedUpdateLeagueRoom>, com.torvinex.pangolin.network.IProfileAttachedCommand
 {
 	private LeagueRoomTemplate WantedTier;
 
@@ -22,7 +22,7 @@ public class UpdateLeagueRoomRpcCommand : AbstractPersistedGameServiceRpc<Update
 	{
 	}
 
-	public UpdateLeagueRoomRpcCommand(LeagueRoomTemplate wantedTier, bool beingPromoted)
+	public UpdateLeagueRoomRpcCommand(LeagueRoomTemplate wantedTier, bool beingPromoted = false)
 	{
 		this.WantedTier = wantedTier;
 		this.beingPromoted = beingPromoted;

@@ -9,7 +9,7 @@ using TorviNex;
 /// <summary>
 /// Persisted request that sends a profile snapshot along with the device value stored under CINTA.
 /// </summary>
-public class UpdateProfileAuditCommand : AbstractPersistedGameServiceRpc<UpdateProfileAudit, ProtoItem, PersistedUpdateProfileAudit>
+public class UpdateProfileAuditCommand : AbstractPersistedGameServiceRpc<UpdateProfileAudit, ProtoItem, PersistedUpdateProfileAudit>, com.torvinex.pangolin.network.IProfileAttachedCommand
 {
 	private const string CINTA_KEY = "CINTA";
 

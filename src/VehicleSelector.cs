@@ -115,7 +115,7 @@ public class VehicleSelector : MonoBehaviour
         {
             VehicleTemplate vehicle = Vehicles[i];
 
-            if (garage.UnlockVehicle(vehicle, OpTypes.Fake) == UnlockingResult.succeeded)
+            if (garage.UnlockVehicle(vehicle, OpTypes.Fake) == PlayerGarage.UnlockVehicleResult.Success)
             {
                 show = true;
                 break;
@@ -136,7 +136,7 @@ public class VehicleSelector : MonoBehaviour
         {
             VehicleTemplate vehicle = Vehicles[i];
 
-            if (garage.UnlockVehicle(vehicle, OpTypes.Fake) == UnlockingResult.succeeded)
+            if (garage.UnlockVehicle(vehicle, OpTypes.Fake) == PlayerGarage.UnlockVehicleResult.Success)
             {
                 show = true;
                 break;

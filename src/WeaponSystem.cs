@@ -204,7 +204,7 @@ public class WeaponSystem : ITickable, ITeamMember
                 {
                     // Sweeps between -aimAngle and +aimAngle on real time, with a period of 2π
                     // seconds, so all such hardpoints sweep in step.
-                    var launchAngle = Mathf.Sin(Time.time) * hardPoint.aimAngle;
+                    launchAngle = Mathf.Sin(Time.time) * hardPoint.aimAngle;
                     return Quaternion.Euler(0f, 0f, -launchAngle) * (Team == Teams.Hero ? Vector3.up : -Vector3.up);
                 }
                 break;

@@ -21,6 +21,8 @@ public class Logger
 	public static void InfoCh(string channel, params object[] args) { Print("INFO", channel, args); }
 	public static void WarnCh(string channel, params object[] args) { Print("WARN", channel, args); }
 	public static void ErrorCh(string channel, params object[] args) { Print("ERROR", channel, args); }
+	/// <summary>An error with the number that identifies where it was raised.</summary>
+	public static void ErrorCh(string channel, int errorId, params object[] args) { Print("ERROR #" + errorId, channel, args); }
 
 	public static void Debug(CharArray log, string channel) { Print("DEBUG", channel, log); }
 	public static void Info(CharArray log, string channel) { Print("INFO", channel, log); }
@@ -28,6 +30,8 @@ public class Logger
 	public static void Info(params object[] args) { Print("INFO", null, args); }
 	public static void Warn(params object[] args) { Print("WARN", null, args); }
 	public static void Error(params object[] args) { Print("ERROR", null, args); }
+	public static void Error(CharArray log, LogPriority priority, string channel) { Print("ERROR " + priority, channel, log); }
+	public static void Error(CharArray log, int errorId, Exception exception, string channel) { Print("ERROR #" + errorId, channel, log, exception); }
 
 	static void Print(string level, string channel, params object[] args)
 	{

@@ -253,7 +253,7 @@ namespace RenviDex
 
             // The upsell page opens only when the user lacks Apple Music and config provides a
             // non-empty URL. In every other case the result is just logged.
-            if (appleMusicStatus == eAppleMusicStatus.APPLE_MUSIC_NOT_AVAILABLE_FOR_USER  && musicConfig != null && !string.IsNullOrEmpty(musicConfig.AppleMusicUpsellUrl))
+            if (appleMusicStatus == eAppleMusicStatus.APPLE_MUSIC_NOT_AVAILABLE && musicConfig != null && !string.IsNullOrEmpty(musicConfig.AppleMusicUpsellUrl))
             {
                 Logger.LogCh("SAStereo", "Opening upsell URL", musicConfig.AppleMusicUpsellUrl);
                 Application.OpenURL(musicConfig.AppleMusicUpsellUrl);

@@ -5,6 +5,9 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
+		/// <summary>The stand-in runs as a release build.</summary>
+		public static bool isDebugBuild { get { return false; } }
+
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }

@@ -177,7 +177,7 @@ namespace pangolin.Utility {
         /// </summary>
         public static bool CheckRequirements(this OnboardingFlowTemplate onboardingFlow, IPlayerProfile playerProfile)
         {
-			return pangolin.Logic.Requirements.Requirements.AreValid(onboardingFlow.requirements, playerProfile) &&
+			return Logic.Requirements.Requirements.AreValid(onboardingFlow.requirements, playerProfile) &&
 				   playerProfile.Stats.CheckConditions(onboardingFlow.conditions, PlayerStats.TestTypes.And);
         }
 

@@ -3,9 +3,9 @@ using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.ui;
 using com.torvinex.pangolin.View;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Lang = com.torvinex.sharedlang.Lang;
 
 namespace UI.HUD.RaceBoost
 {

@@ -1,9 +1,7 @@
 using com.torvinex.rpc;
 using com.torvinex.network;
 using com.torvinex.pangolin.config;
-using com.torvinex.module;
 using com.torvinex.rpcservice;
-using com.torvinex.rest;
 
 namespace com.torvinex.pangolin {
 	public class PangolinComms : SAComms {

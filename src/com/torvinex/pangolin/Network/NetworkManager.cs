@@ -897,7 +897,7 @@ namespace com.torvinex.pangolin.network
             cmsMgr.GetPlayerRegistrationDate = () => DeviceSettings.RegistrationTimestamp;
 
             var cmsFetch = cmsMgr.Fetch(this.coroutineRunner,
-                                        new[] { GameConfigHandler.Instance, LangConfigHandler.Instance },
+                                        new ConfigHandle[] { GameConfigHandler.Instance, LangConfigHandler.Instance },
                                         forceFetch: false,
                                         onConfigLoader: configLoader => {
                     if (Application.isEditor)

@@ -11,7 +11,7 @@ namespace com.torvinex.pangolin.model
 	/// Holiday state, registration, rewards and the leaderboard are all here. State is worked out
 	/// at a given time, so callers pass the time in.
 	/// </summary>
-	public interface IPlayerHolidays
+	public interface IPlayerHolidays : IProfileComponent
 	{
 		LeaderboardModel LeaderboardModel { get; }
 		string LeaderboardGroupId { get; }

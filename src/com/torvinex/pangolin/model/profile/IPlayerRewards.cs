@@ -14,7 +14,7 @@ namespace com.torvinex.pangolin.model.profile
 		/// <summary>
 		/// addToPurchaseStats controls whether the reward counts toward purchase stats.
 		/// </summary>
-		void ApplyReward( IRewardProxy reward, string source, RewardTerminal rewardSource, bool addToPurchaseStats);
+		void ApplyReward( IRewardProxy reward, string source, RewardTerminal rewardSource, bool addToPurchaseStats = false);
 		PlayerRewards.AwardChestResult AwardChest(ChestTemplate chest, string source, RewardTerminal rewardSource, bool addToPurchaseStats = false, bool userInitiated = false);
 		void ApplyResource(ResourceType type, int amount, bool addToPurchaseStats, bool autoUpdateUI, bool applyPermanentBuffModifiers, RewardTerminal source);
 		/// <summary>

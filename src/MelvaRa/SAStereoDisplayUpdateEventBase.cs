@@ -1,0 +1,9 @@
+namespace MelvaRa
+{
+	/// <summary>
+	/// Base of the display updates the stereo sends to its view (iStereoUI.UpdateDisplay).
+	/// </summary>
+	public class SAStereoDisplayUpdateEventBase
+	{
+	}
+}

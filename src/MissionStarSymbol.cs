@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Places the mission rank panel (MissionObject) in a screen.
+/// </summary>
+public class MissionStarSymbol : MonoBehaviour
+{
+	public MissionStarPanel MissionObject;
+
+	/// <summary>
+	/// Shows the player's current mission rank and stars.
+	/// </summary>
+	public void Init()
+	{
+		throw new NotImplementedException();
+	}
+}

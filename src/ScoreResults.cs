@@ -1,0 +1,6 @@
+/// <summary>
+/// The results panel of the race's score.
+/// </summary>
+public class ScoreResults : BaseResults
+{
+}

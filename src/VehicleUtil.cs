@@ -1,0 +1,33 @@
+using System;
+using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.model;
+using UnityEngine;
+
+/// <summary>
+/// Lookups on vehicles: the config of a vehicle profile and its body, and weapon hardpoint
+/// positions.
+/// </summary>
+public static class VehicleUtil
+{
+	public static VehicleTemplate GetVehicleTemplate(VehicleProfileTO vehicle)
+	{
+		throw new NotImplementedException();
+	}
+
+	/// <summary>
+	/// The body attached to the vehicle, or null.
+	/// </summary>
+	public static VehicleBodyConfig GetVehicleBodyConfig(VehicleProfileTO vehicle)
+	{
+		throw new NotImplementedException();
+	}
+
+	/// <summary>
+	/// Where a hardpoint's shots start relative to the vehicle, after the override if there is
+	/// one.
+	/// </summary>
+	public static Vector3 GetHardpointOffset(WeaponHardpointItem hardpoint, WeaponSystemHardpointOverride hardpointOverride)
+	{
+		throw new NotImplementedException();
+	}
+}

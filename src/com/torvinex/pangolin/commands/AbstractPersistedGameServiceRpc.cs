@@ -1,0 +1,96 @@
+using System;
+using com.torvinex.rpc;
+using Rpc;
+
+namespace com.torvinex.pangolin.commands
+{
+	/// <summary>
+	/// Base of the game service requests that are kept in the network transaction log until they
+	/// are answered, so they survive a restart. A subclass fills the request, handles the answer
+	/// and saves and loads its own state; the sending itself is owned by issue 6.
+	/// </summary>
+	public abstract class AbstractPersistedGameServiceRpc<TReq, TResp, TPersisted> : IPersistedNetworkRequest
+		where TPersisted : BaseCommsPersistence
+	{
+		public CallStatus CallStatus { get; protected set; }
+
+		public string GameConfigVersion { get; protected set; }
+
+		public string LangConfigVersion { get; protected set; }
+
+		public abstract RpcType RpcEnumType { get; }
+
+		protected abstract void PopulateRequest(TReq request);
+
+		protected abstract void HandleResponse(TResp response);
+
+		protected abstract void Load(TPersisted item);
+
+		public abstract TPersisted SaveImpl();
+
+		/// <summary>
+		/// Stamps the current game and lang config versions on this request.
+		/// </summary>
+		public void SetCurrentConfig()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Hook: a request sends at once unless a subclass holds it back.
+		/// </summary>
+		public virtual bool ShouldWaitForDispatch()
+		{
+			return false;
+		}
+
+		public void MarkDispatched()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void PopulateHeader(RequestHeader header)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Hook: only requests that attach the profile say so.
+		/// </summary>
+		public virtual bool DoesSendProfile()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Hook: by default a later request leaves this one in the queue.
+		/// </summary>
+		public virtual NetworkRequestSupercedability IsSupercededBy(IPersistedNetworkRequest subsequent)
+		{
+			return NetworkRequestSupercedability.DoesNotSupercede;
+		}
+
+		public Type GetPersistedType()
+		{
+			return typeof(TPersisted);
+		}
+
+		public BaseCommsPersistence Save()
+		{
+			return SaveImpl();
+		}
+
+		public void Load(BaseCommsPersistence item)
+		{
+			Load((TPersisted)item);
+		}
+
+		/// <summary>
+		/// Hook: a request is valid unless a subclass says otherwise.
+		/// </summary>
+		public virtual bool IsValid()
+		{
+			return true;
+		}
+	}
+}

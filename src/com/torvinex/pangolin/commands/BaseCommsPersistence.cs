@@ -1,0 +1,12 @@
+using raksha;
+
+namespace com.torvinex.pangolin.commands
+{
+	/// <summary>
+	/// The saved form of a queued request, kept in the network transaction log until it is
+	/// answered.
+	/// </summary>
+	public class BaseCommsPersistence : ProtoItem
+	{
+	}
+}

@@ -1,0 +1,16 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// A mission: a statistic to raise by an amount.
+	/// </summary>
+	public class MissionTemplate
+	{
+		public string id;
+		/// <summary>
+		/// Translation key.
+		/// </summary>
+		public string Name;
+		public StatType Stat;
+		public long Amount;
+	}
+}

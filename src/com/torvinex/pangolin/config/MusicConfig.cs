@@ -1,0 +1,10 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// Music settings.
+	/// </summary>
+	public class MusicConfig
+	{
+		public string AppleMusicUpsellUrl;
+	}
+}

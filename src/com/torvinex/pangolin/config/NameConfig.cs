@@ -1,0 +1,9 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// Rules for player names.
+	/// </summary>
+	public class NameConfig
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// A tutorial phase.
+	/// </summary>
+	public class TutorialPhaseTemplate
+	{
+	}
+}

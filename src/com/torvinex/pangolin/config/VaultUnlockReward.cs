@@ -1,0 +1,9 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// A reward that unlocks the vault.
+	/// </summary>
+	public class VaultUnlockReward : Reward, IVaultUnlockReward
+	{
+	}
+}

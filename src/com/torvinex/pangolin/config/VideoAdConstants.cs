@@ -1,0 +1,9 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// Video advert settings.
+	/// </summary>
+	public class VideoAdConstants
+	{
+	}
+}

@@ -1,0 +1,30 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// A video advert offer.
+	/// </summary>
+	public class VideoEventTemplate
+	{
+		public string id;
+		/// <summary>
+		/// Translation key.
+		/// </summary>
+		public string Title;
+		/// <summary>
+		/// Translation key.
+		/// </summary>
+		public string Content;
+		/// <summary>
+		/// Translation key.
+		/// </summary>
+		public string CTAText;
+		public string Sprite;
+		public string Emote;
+		public bool IsInterstitial;
+		/// <summary>
+		/// In seconds.
+		/// </summary>
+		public long EventDuration;
+		public ChestTemplate Reward;
+	}
+}

@@ -1,0 +1,10 @@
+namespace com.torvinex.pangolin.config
+{
+	/// <summary>
+	/// The weapon mounts of a vehicle.
+	/// </summary>
+	public class WeaponSystemTemplate
+	{
+		public WeaponHardpointItem[] weaponHardpoints;
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using com.torvinex.pangolin.config;
+
+namespace com.torvinex.pangolin.model
+{
+	/// <summary>
+	/// A buff the player holds until EndTime (UTC).
+	/// </summary>
+	public class PlayerBuff
+	{
+		public BuffType BuffType;
+		public DateTime EndTime;
+	}
+}

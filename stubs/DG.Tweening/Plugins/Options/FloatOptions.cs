@@ -1,0 +1,7 @@
+// Stand-in for the DOTween library's FloatOptions (DG.Tweening.Plugins.Options): the options type of a tweener.
+namespace DG.Tweening.Plugins.Options
+{
+	public struct FloatOptions
+	{
+	}
+}

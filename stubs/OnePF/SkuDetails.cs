@@ -1,0 +1,15 @@
+// Stand-in for the OpenIAB billing plugin's SkuDetails (OnePF): what the store tells of one product.
+namespace OnePF
+{
+	public class SkuDetails
+	{
+		/// <summary>The store's own JSON for the product (holds price_amount_micros).</summary>
+		public string Json { get; set; }
+
+		/// <summary>The price as a number in text, in the store's currency.</summary>
+		public string PriceValue { get; set; }
+
+		/// <summary>The ISO 4217 code of the store's currency.</summary>
+		public string CurrencyCode { get; set; }
+	}
+}

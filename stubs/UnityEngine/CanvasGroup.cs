@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine's CanvasGroup (UnityEngine): holds the alpha and input settings
+// of a UI subtree.
+namespace UnityEngine
+{
+	public sealed class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1f;
+
+		public bool interactable { get; set; } = true;
+	}
+}

@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine's Component (UnityEngine): a part of a GameObject.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject owner;
+
+		public GameObject gameObject { get { return owner; } }
+
+		public Transform transform { get { return owner.transform; } }
+
+		/// <summary>A component is named as its GameObject.</summary>
+		public override string name
+		{
+			get { return owner != null ? owner.name : base.name; }
+			set { if (owner != null) owner.name = value; else base.name = value; }
+		}
+
+		public T GetComponent<T>() { return owner.GetComponent<T>(); }
+
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+
+		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+
+		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+	}
+}

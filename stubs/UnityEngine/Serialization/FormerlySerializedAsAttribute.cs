@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine's FormerlySerializedAsAttribute (UnityEngine.Serialization): the
+// old name of a renamed serialized field.
+using System;
+
+namespace UnityEngine.Serialization
+{
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+	public class FormerlySerializedAsAttribute : Attribute
+	{
+		public FormerlySerializedAsAttribute(string oldName)
+		{
+			this.oldName = oldName;
+		}
+
+		public string oldName { get; private set; }
+	}
+}

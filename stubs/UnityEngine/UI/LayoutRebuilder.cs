@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine's LayoutRebuilder (UnityEngine.UI): nothing is laid out here, so
+// a rebuild request has nothing to do.
+namespace UnityEngine.UI
+{
+	public class LayoutRebuilder
+	{
+		public static void MarkLayoutForRebuild(RectTransform rect)
+		{
+		}
+	}
+}

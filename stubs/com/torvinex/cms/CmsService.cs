@@ -1,0 +1,10 @@
+// Stand-in for the maker's CMS library's CmsService (com.torvinex.cms): the base of the service
+// through which a game fetches new config from the server.
+using com.torvinex.rpc;
+
+namespace com.torvinex.cms
+{
+	public abstract class CmsService : AbstractRpcService<BatchRequestHeader, BatchResponseHeader, RequestHeader, ResponseHeader>
+	{
+	}
+}
