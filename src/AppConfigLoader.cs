@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using com.torvinex.cms;
+using com.torvinex.pangolin.config;
+using com.torvinex.sharedlang;
+using pangolin.Utility;
+using raksha;
 using UnityEngine;
 
 /// <summary>
@@ -19,7 +23,15 @@ public class AppConfigLoader : MonoBehaviour
 	/// </summary>
 	public static void StartupLoadConfig()
 	{
-		throw new NotImplementedException();
+		GameConfigHandler gameConfig = GameConfigHandler.Instance;
+		GameConfig gameData = gameConfig.Data;
+		Logger.InfoCh("config", "Loaded", gameConfig.Name, "version", gameConfig.Version,
+			"for clients", gameData.minimumClientVersion, "to", gameData.maximumClientVersion);
+
+		LangConfigHandler langConfig = LangConfigHandler.Instance;
+		LangConfig langData = langConfig.Data;
+		Logger.InfoCh("config", "Loaded", langConfig.Name, "version", langConfig.Version,
+			"for clients", langData.minimumClientVersion, "to", langData.maximumClientVersion);
 	}
 
 	/// <summary>
@@ -27,6 +39,22 @@ public class AppConfigLoader : MonoBehaviour
 	/// </summary>
 	public void LoadPendingConfig()
 	{
-		throw new NotImplementedException();
+		while (this.PendingConfigLoaders.Count > 0)
+		{
+			ConfigLoader loader = this.PendingConfigLoaders.Dequeue();
+			// The game config checks the app version itself when set; the language config is
+			// checked here.
+			if (loader.Handle is LangConfigHandler &&
+				!ProtoItem.FromBytes<LangConfig>(loader.Bytes, null).IsConfigCompatibleWithApp())
+			{
+				Logger.WarnCh("config", "Dropping", loader.ServerInfo.type, "version", loader.ServerInfo.version,
+					"as it's not compatible with", "1.43.1.6360");
+				continue;
+			}
+
+			Logger.InfoCh("config", "Loading", loader.ServerInfo.type, "version", loader.ServerInfo.version,
+				"over", loader.ClientInfo.version);
+			loader.Load();
+		}
 	}
 }

@@ -6,13 +6,28 @@ using UnityEngine;
 /// </summary>
 public class AppDeepLinks : MonoBehaviour
 {
+	/// <summary>
+	/// Listens for the links that open the running app, and takes the link the app was launched
+	/// with, if any. Called once the profile is loaded.
+	/// </summary>
 	public void SetupDeepLinkCallbacks()
 	{
-		throw new NotImplementedException();
+		Application.deepLinkActivated -= this.HandleDeepLink;
+		Application.deepLinkActivated += this.HandleDeepLink;
+
+		if (!string.IsNullOrEmpty(Application.absoluteURL))
+		{
+			this.HandleDeepLink(Application.absoluteURL);
+		}
 	}
 
 	public void HandleDeepLink(string link)
 	{
 		throw new NotImplementedException();
+	}
+
+	private void OnDestroy()
+	{
+		Application.deepLinkActivated -= this.HandleDeepLink;
 	}
 }

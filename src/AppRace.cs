@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.eventbus;
 using UnityEngine;
 
@@ -7,10 +6,18 @@ using UnityEngine;
 /// </summary>
 public class AppRace : MonoBehaviour
 {
+	private EventBus bus;
+	private IPangolinCoroutineRunner runner;
+
 	public GameRunner GameRunner { get; private set; }
 
+	/// <summary>
+	/// Takes the bus and coroutine runner that the races run with; no race runs until one starts.
+	/// </summary>
 	public void Init(EventBus bus, IPangolinCoroutineRunner runner)
 	{
-		throw new NotImplementedException();
+		this.bus = bus;
+		this.runner = runner;
+		this.GameRunner = null;
 	}
 }

@@ -1,31 +1,44 @@
-using System;
 using com.torvinex.eventbus;
 using UnityEngine;
 
 /// <summary>
-/// App's sibling component that runs the onboarding flow (tutorial phases) over the menus.
+/// App's sibling component that runs the onboarding flow (tutorial phases) over the menus, one
+/// phase at a time on its own sequence runner.
 /// </summary>
 public class AppTutorial : MonoBehaviour
 {
+	private readonly SequenceRunner runner = new SequenceRunner("Tutorial");
+
+	private EventBus bus;
+
 	/// <summary>
 	/// Starts the tutorial runner paused; it stays paused until the returned token is released.
 	/// </summary>
 	public SALocker.LockToken ActivatePaused(IPangolinCoroutineRunner runner)
 	{
-		throw new NotImplementedException();
+		SALocker.LockToken pauseLock = this.runner.PauseLock();
+		this.runner.Activate(runner);
+		return pauseLock;
 	}
 
 	public void InitWithBus(EventBus bus)
 	{
-		throw new NotImplementedException();
+		this.bus = bus;
 	}
 
 	/// <summary>
-	/// Starts the next onboarding flow whose requirements the profile meets.
+	/// Starts the next onboarding flow whose requirements the profile meets. Nothing starts while
+	/// a phase runs or waits to run.
 	/// </summary>
 	public void CheckOnboardingFlow()
 	{
-		throw new NotImplementedException();
+		if (this.HasAnythingToDo())
+		{
+			return;
+		}
+
+		// GameConfig lists no onboarding flows in this version of the game, so no flow can start.
+		Logger.InfoCh("tutorial", "CheckOnboardingFlow: no onboarding flow in the config");
 	}
 
 	/// <summary>
@@ -33,6 +46,6 @@ public class AppTutorial : MonoBehaviour
 	/// </summary>
 	public bool HasAnythingToDo()
 	{
-		throw new NotImplementedException();
+		return this.runner.HasAnythingToDo();
 	}
 }

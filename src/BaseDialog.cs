@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.unityui;
 using UnityEngine;
 
@@ -16,6 +15,16 @@ public class BaseDialog : SABaseDialog
 
 	[SerializeField]
 	private CanvasGroup canvasGroup;
+
+	/// <summary>
+	/// The state the UI is in while this dialog is on top.
+	/// </summary>
+	[SerializeField]
+	private UIStates uiState = UIStates.HOME;
+
+	private RootUI rootUI;
+
+	private bool viewTracked;
 
 	public UIAnimSequence TransitionIn
 	{
@@ -53,7 +62,19 @@ public class BaseDialog : SABaseDialog
 	{
 		get
 		{
-			throw new NotImplementedException();
+			return (this.transitionIn != null && this.transitionIn.IsPlaying())
+				|| (this.transitionOut != null && this.transitionOut.IsPlaying());
+		}
+	}
+
+	/// <summary>
+	/// The RootUI that opened the dialog; null for a dialog added straight to a layer.
+	/// </summary>
+	public RootUI RootUI
+	{
+		get
+		{
+			return this.rootUI;
 		}
 	}
 
@@ -64,18 +85,18 @@ public class BaseDialog : SABaseDialog
 	{
 		get
 		{
-			throw new NotImplementedException();
+			return false;
 		}
 	}
 
 	/// <summary>
-	/// The name analytics records the dialog's view under.
+	/// The name analytics records the dialog's view under; null records none.
 	/// </summary>
 	protected virtual string AppViewName
 	{
 		get
 		{
-			throw new NotImplementedException();
+			return null;
 		}
 	}
 
@@ -84,7 +105,16 @@ public class BaseDialog : SABaseDialog
 	/// </summary>
 	public virtual void Init(RootUI rootUI)
 	{
-		throw new NotImplementedException();
+		this.rootUI = rootUI;
+		this.SetUIState();
+
+		// A dialog initialised twice (its opener calls Init again) records its view once.
+		string viewName = this.AppViewName;
+		if (!this.viewTracked && !string.IsNullOrEmpty(viewName))
+		{
+			this.viewTracked = true;
+			PangolinAnalytics.TrackAppView(viewName);
+		}
 	}
 
 	/// <summary>
@@ -92,7 +122,11 @@ public class BaseDialog : SABaseDialog
 	/// </summary>
 	public virtual void MovedDialogToTop(bool playTransition = true)
 	{
-		throw new NotImplementedException();
+		this.SetUIState();
+		if (playTransition && this.transitionIn != null)
+		{
+			this.transitionIn.OnTriggerSequence();
+		}
 	}
 
 	/// <summary>
@@ -100,7 +134,39 @@ public class BaseDialog : SABaseDialog
 	/// </summary>
 	public virtual void Close()
 	{
-		throw new NotImplementedException();
+		if (this.IsClosed)
+		{
+			return;
+		}
+		this.IsClosed = true;
+
+		if (this.rootUI != null)
+		{
+			this.rootUI.RemoveDialog(this);
+		}
+
+		if (this.transitionIn != null && this.transitionIn.IsPlaying())
+		{
+			this.transitionIn.Reset();
+		}
+
+		// The dialog is destroyed once its outro has played; without one, at the end of the frame.
+		if (this.transitionOut != null)
+		{
+			this.transitionOut.OnTriggerSequence(this.DestroyDialog);
+		}
+		else
+		{
+			this.DestroyDialog();
+		}
+	}
+
+	private void DestroyDialog()
+	{
+		if (this != null)
+		{
+			Destroy(this.gameObject);
+		}
 	}
 
 	/// <summary>
@@ -108,14 +174,45 @@ public class BaseDialog : SABaseDialog
 	/// </summary>
 	public void SetUIState()
 	{
-		throw new NotImplementedException();
+		RootUI root = this.rootUI != null ? this.rootUI : (App.Instance != null ? App.Instance.RootUI : null);
+		if (root != null)
+		{
+			root.ActiveUIState = this.uiState;
+		}
 	}
 
+	/// <summary>
+	/// The intro plays when the dialog starts, whether it opened in the stack or on a layer.
+	/// </summary>
 	protected virtual void Start()
 	{
+		if (!this.IsClosed && this.transitionIn != null)
+		{
+			this.transitionIn.OnTriggerSequence();
+		}
 	}
 
+	/// <summary>
+	/// Escape (the Android back key) closes the dialog on top of the stack when it allows it.
+	/// </summary>
 	protected virtual void Update()
 	{
+		if (this.CanCloseFromEscKey && !this.IsClosed && !this.IsTransitioning
+			&& this.rootUI != null && ReferenceEquals(this.rootUI.Dialogs.CurrentDialog, this)
+			&& Input.GetKeyDown(KeyCode.Escape))
+		{
+			this.Close();
+		}
+	}
+
+	/// <summary>
+	/// A dialog destroyed without Close (with its root or scene) leaves the stack too.
+	/// </summary>
+	protected virtual void OnDestroy()
+	{
+		if (this.rootUI != null)
+		{
+			this.rootUI.RemoveDialog(this);
+		}
 	}
 }

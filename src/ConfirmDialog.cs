@@ -1,11 +1,91 @@
 using System;
+using System.Collections;
 using com.torvinex.pangolin.config;
+using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A dialog that asks the player to confirm (or cancel) an action, such as a purchase.
 /// </summary>
 public class ConfirmDialog : BaseDialog
 {
+	/// <summary>
+	/// The prefab of the confirmations asked without one of their own.
+	/// </summary>
+	public const string DefaultPrefabPath = "UIPrefabs/ConfirmDialog";
+
+	[SerializeField]
+	private Text titleText;
+
+	[SerializeField]
+	private Text bodyText;
+
+	[SerializeField]
+	private ButtonSymbol confirmButton;
+
+	[SerializeField]
+	private ButtonSymbol cancelButton;
+
+	private Parameters parameters;
+
+	/// <summary>
+	/// Shows the texts; confirm runs OnConfirm and cancel (or Escape) runs OnCancel, and either
+	/// closes the dialog.
+	/// </summary>
+	public void Setup(Parameters parameters)
+	{
+		this.parameters = parameters;
+
+		this.titleText.text = parameters.Title;
+		this.titleText.gameObject.SetActive(!string.IsNullOrEmpty(parameters.Title));
+		this.bodyText.text = parameters.Body;
+		this.confirmButton.LabelObject.text = parameters.ConfirmText;
+		this.confirmButton.SetOnClick(this.OnConfirmClicked);
+		this.cancelButton.SetOnClick(this.Close);
+	}
+
+	private void OnConfirmClicked()
+	{
+		if (this.IsClosed)
+		{
+			return;
+		}
+
+		Action onConfirm = this.parameters.OnConfirm;
+		// The confirm answer is given, so closing no longer cancels.
+		this.parameters.OnCancel = null;
+		this.Close();
+		if (onConfirm != null)
+		{
+			onConfirm();
+		}
+	}
+
+	/// <summary>
+	/// Any close but the confirm button's cancels.
+	/// </summary>
+	public override void Close()
+	{
+		if (this.IsClosed)
+		{
+			return;
+		}
+
+		Action onCancel = this.parameters != null ? this.parameters.OnCancel : null;
+		base.Close();
+		if (onCancel != null)
+		{
+			onCancel();
+		}
+	}
+
+	protected override bool CanCloseFromEscKey
+	{
+		get
+		{
+			return true;
+		}
+	}
 	/// <summary>
 	/// What the dialog shows and what its buttons run; prefabPath picks the dialog's prefab.
 	/// </summary>
@@ -34,7 +114,22 @@ public class ConfirmDialog : BaseDialog
 	/// </summary>
 	public static void AppendSequence(Parameters parameters)
 	{
-		throw new NotImplementedException();
+		App.Instance.SequenceRunner.QueueAppend(ShowSequence, parameters);
+	}
+
+	/// <summary>
+	/// Opens the dialog in the stack and runs until it closes, so the queue waits for the answer.
+	/// </summary>
+	private static IEnumerator ShowSequence(Parameters parameters)
+	{
+		string prefabPath = string.IsNullOrEmpty(parameters.PrefabPath) ? DefaultPrefabPath : parameters.PrefabPath;
+		ConfirmDialog dialog = App.Instance.RootUI.AddDialogPrefab(ResourceCache.Load<ConfirmDialog>(prefabPath));
+		dialog.Setup(parameters);
+
+		while (dialog.IsAliveAndOpen())
+		{
+			yield return null;
+		}
 	}
 
 	/// <summary>
@@ -51,7 +146,7 @@ public class ConfirmDialog : BaseDialog
 	/// </summary>
 	public static void DoConfirm(string buttonText, Action onConfirm, Action onCancel = null, string bodyText = null)
 	{
-		throw new NotImplementedException();
+		AppendSequence(new Parameters(bodyText, buttonText, onConfirm, onCancel, DefaultPrefabPath));
 	}
 
 	/// <summary>

@@ -47,7 +47,9 @@ public static class DeviceSettings
 	private const string LanguageKey = "DeviceSettings.Language";
 
 	private static readonly BoolSetting appsFlyerEnabled = new BoolSetting("DeviceSettings.AppsFlyerEnabled", true);
-	private static readonly BoolSetting kinesisFirehoseEnabled = new BoolSetting("DeviceSettings.KinesisFirehoseEnabled", true);
+	// Sending straight to Kinesis is only for early versions and testing (see App.Start), so it is
+	// off unless turned on for the device.
+	private static readonly BoolSetting kinesisFirehoseEnabled = new BoolSetting("DeviceSettings.KinesisFirehoseEnabled", false);
 
 	/// <summary>
 	/// Set when the profile must be replaced by the server's copy at the next sync (after an

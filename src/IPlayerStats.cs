@@ -4,7 +4,7 @@ using com.torvinex.pangolin.model;
 
 /// <summary>
 /// Profile part for counted stats. Add, Set and Get take a stat type, and reads default to the
-/// Overall scope.
+/// General scope.
 /// </summary>
 public interface IPlayerStats : IProfileComponent
 {
@@ -17,7 +17,7 @@ public interface IPlayerStats : IProfileComponent
     /// receives the long value.
     /// </summary>
     void Set( StatType stat, long amount, Predicate<long> predicate = null, bool additive = false );
-    long Get( StatType stat, StatScopeType scope = StatScopeType.Overall );
+    long Get( StatType stat, StatScopeType scope = StatScopeType.General );
     /// <summary>
     /// Defaults to And, so every condition must pass unless another test type is given.
     /// </summary>

@@ -3,4 +3,9 @@
 /// </summary>
 public class MainMenu : BaseDialog
 {
+	public override void Init(RootUI rootUI)
+	{
+		base.Init(rootUI);
+		Logger.LogCh("startup", "Main menu opened");
+	}
 }

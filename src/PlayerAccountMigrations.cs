@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.model;
 
 /// <summary>
@@ -7,6 +8,7 @@ using com.torvinex.pangolin.model;
 public class PlayerAccountMigrations : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<long> migrations = new List<long>();
 
 	public PlayerAccountMigrations(PlayerProfile profile)
 	{
@@ -23,16 +25,16 @@ public class PlayerAccountMigrations : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		migrations.Clear();
+		migrations.AddRange(userProfile.AccountMigrations);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.AccountMigrations = migrations.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

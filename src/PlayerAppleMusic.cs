@@ -14,25 +14,24 @@ public class PlayerAppleMusic : IProfileComponent
 	}
 
 	/// <summary>
-	/// Writes the music stats once every part has loaded.
+	/// Writes the music stats once every part has loaded. The stat list has no music stats, so
+	/// there is nothing to write.
 	/// </summary>
 	public void InitMusicStats()
 	{
-		throw new NotImplementedException();
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		// The Apple Music link lives on the device (SAAppleMusic), so this part saves nothing of its own.
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		// The Apple Music link lives on the device (SAAppleMusic), so this part saves nothing of its own.
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

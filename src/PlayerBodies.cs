@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
 
 /// <summary>
-/// Profile part for the vehicle bodies the player owns.
+/// Profile part for the vehicle bodies the player owns, kept by body id.
 /// </summary>
 public class PlayerBodies : IPlayerBodies
 {
 	private readonly PlayerProfile profile;
+	private readonly List<uint> unlockedBodies = new List<uint>();
 
 	public PlayerBodies(PlayerProfile profile)
 	{
@@ -26,7 +28,7 @@ public class PlayerBodies : IPlayerBodies
 
 	public bool IsBodyUnlocked(VehicleBodyConfig skin)
 	{
-		throw new NotImplementedException();
+		return skin != null && unlockedBodies.Contains(skin.id);
 	}
 
 	public void LockVehicle(VehicleBodyConfig body)
@@ -36,16 +38,16 @@ public class PlayerBodies : IPlayerBodies
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		unlockedBodies.Clear();
+		unlockedBodies.AddRange(userProfile.UnlockedBodies);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.UnlockedBodies = unlockedBodies.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

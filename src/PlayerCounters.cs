@@ -24,16 +24,15 @@ public class PlayerCounters : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		// The counters are read from the other parts, so this part saves nothing of its own.
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		// The counters are read from the other parts, so this part saves nothing of its own.
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

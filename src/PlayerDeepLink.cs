@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.model;
 
 /// <summary>
@@ -7,6 +8,7 @@ using com.torvinex.pangolin.model;
 public class PlayerDeepLink : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<string> followedDeepLinks = new List<string>();
 
 	public PlayerDeepLink(PlayerProfile profile)
 	{
@@ -15,16 +17,16 @@ public class PlayerDeepLink : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		followedDeepLinks.Clear();
+		followedDeepLinks.AddRange(userProfile.FollowedDeepLinks);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.FollowedDeepLinks = followedDeepLinks.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

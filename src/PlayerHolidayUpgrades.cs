@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.model;
 
 /// <summary>
@@ -7,6 +8,7 @@ using com.torvinex.pangolin.model;
 public class PlayerHolidayUpgrades : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<com.torvinex.pangolin.model.UpgradeItem> upgrades = new List<com.torvinex.pangolin.model.UpgradeItem>();
 
 	public PlayerHolidayUpgrades(PlayerProfile profile)
 	{
@@ -15,16 +17,16 @@ public class PlayerHolidayUpgrades : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		upgrades.Clear();
+		upgrades.AddRange(userProfile.HolidayUpgrades);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.HolidayUpgrades = upgrades.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
+using ConfigUpgradeItem = com.torvinex.pangolin.config.UpgradeItem;
 
 /// <summary>
 /// Profile part for the upgrades of the player's own items (nitro, magnet and the like), and for reading upgrade levels out of a list of upgrade items.
@@ -8,6 +10,8 @@ using com.torvinex.pangolin.model;
 public class PlayerItemUpgrades : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	// One entry per unlocked upgrade; a missing entry means not unlocked.
+	private readonly List<com.torvinex.pangolin.model.UpgradeItem> upgrades = new List<com.torvinex.pangolin.model.UpgradeItem>();
 
 	public PlayerItemUpgrades(PlayerProfile profile)
 	{
@@ -23,6 +27,7 @@ public class PlayerItemUpgrades : IProfileComponent
 		None = Success,
 		Error_NotOwned,
 		Error_CantAffordUnlock,
+		Error_AlreadyUnlocked,
 	}
 
 	/// <summary>
@@ -44,24 +49,29 @@ public class PlayerItemUpgrades : IProfileComponent
 		public int Effect;
 	}
 
+	/// <summary>
+	/// The level of the upgrade in the list; 0 when it is not unlocked.
+	/// </summary>
 	public static int GetUpgradeLevel(com.torvinex.pangolin.model.UpgradeItem[] upgrades, UpgradeType type)
 	{
-		throw new NotImplementedException();
+		var item = Find(upgrades, type);
+		return item != null ? item.level : 0;
 	}
 
 	public static bool IsUpgradeUnlocked(com.torvinex.pangolin.model.UpgradeItem[] upgrades, UpgradeType type)
 	{
-		throw new NotImplementedException();
+		return Find(upgrades, type) != null;
 	}
 
 	public int GetUpgradeLevel(UpgradeType type)
 	{
-		throw new NotImplementedException();
+		var item = Find(upgrades, type);
+		return item != null ? item.level : 0;
 	}
 
 	public bool IsUpgradeUnlocked(UpgradeType type)
 	{
-		throw new NotImplementedException();
+		return Find(upgrades, type) != null;
 	}
 
 	public int GetUpgradeMaxLevel(PlayerUpgrades upgradeSet, UpgradeType type)
@@ -74,9 +84,71 @@ public class PlayerItemUpgrades : IProfileComponent
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Error_NotOwned when the set offers no such upgrade. A free upgrade (null unlock cost) needs
+	/// no funds. A Fake op only answers whether the unlock could be done now.
+	/// </summary>
 	public UnlockUpgradeResult UnlockUpgrade(PlayerUpgrades upgradeSet, UpgradeType type, OpTypes op)
 	{
-		throw new NotImplementedException();
+		ConfigUpgradeItem option = FindOption(upgradeSet, type);
+		if (option == null)
+		{
+			return UnlockUpgradeResult.Error_NotOwned;
+		}
+		if (Find(upgrades, type) != null)
+		{
+			return UnlockUpgradeResult.Error_AlreadyUnlocked;
+		}
+
+		Resource cost = option.unlockCost;
+		if (cost != null && !profile.Resources.CanAfford(cost))
+		{
+			return UnlockUpgradeResult.Error_CantAffordUnlock;
+		}
+
+		if (op == OpTypes.Real)
+		{
+			if (cost != null)
+			{
+				profile.Resources.Spend(cost, RewardTerminal.GARAGE);
+			}
+			// New entries start at level 0 with one star, as the garage's do.
+			upgrades.Add(new com.torvinex.pangolin.model.UpgradeItem {level = 0, upgradeType = type, stars = 1});
+			profile.MarkDirty();
+		}
+		return UnlockUpgradeResult.Success;
+	}
+
+	private static ConfigUpgradeItem FindOption(PlayerUpgrades upgradeSet, UpgradeType type)
+	{
+		if (upgradeSet == null || upgradeSet.upgradeOptions == null)
+		{
+			return null;
+		}
+		foreach (ConfigUpgradeItem option in upgradeSet.upgradeOptions)
+		{
+			if (option != null && option.upgradeType == type)
+			{
+				return option;
+			}
+		}
+		return null;
+	}
+
+	private static com.torvinex.pangolin.model.UpgradeItem Find(IEnumerable<com.torvinex.pangolin.model.UpgradeItem> items, UpgradeType type)
+	{
+		if (items == null)
+		{
+			return null;
+		}
+		foreach (var item in items)
+		{
+			if (item != null && item.upgradeType == type)
+			{
+				return item;
+			}
+		}
+		return null;
 	}
 
 	public UpgradeResult Upgrade(PlayerUpgrades upgradeSet, UpgradeType type, OpTypes op)
@@ -94,16 +166,16 @@ public class PlayerItemUpgrades : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		upgrades.Clear();
+		upgrades.AddRange(userProfile.ItemUpgrades);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.ItemUpgrades = upgrades.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

@@ -1,14 +1,24 @@
 using System;
 using System.Collections.Generic;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 
 /// <summary>
 /// Profile part for the player's daily and event missions: progress, resolution and refresh.
+/// Every mission of the config's mission table in a category is a daily mission of that category.
+/// A refresh gives a mission of the category that is not active a fresh entry that starts from
+/// the stat's current value; once the day has turned (UTC midnight plus the refresh offset) a
+/// refresh starts all of them again.
 /// </summary>
 public class PlayerMissions : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<MissionEntry> missions = new List<MissionEntry>();
+	private readonly Dictionary<MissionEntry, MissionCategoryType> categories = new Dictionary<MissionEntry, MissionCategoryType>();
+	// When the missions were last refreshed (server time), and the offset of the daily turn used.
+	private DateTime refreshed;
+	private int refreshOffsetSecs;
 
 	public PlayerMissions(PlayerProfile profile)
 	{
@@ -37,7 +47,7 @@ public class PlayerMissions : IProfileComponent
 
 	public int ActiveMissionCount
 	{
-		get { throw new NotImplementedException(); }
+		get { return missions.Count; }
 	}
 
 	/// <summary>
@@ -45,7 +55,14 @@ public class PlayerMissions : IProfileComponent
 	/// </summary>
 	public MissionEntry GetActiveMission(string missionId)
 	{
-		throw new NotImplementedException();
+		foreach (MissionEntry mission in missions)
+		{
+			if (mission.Template.id == missionId)
+			{
+				return mission;
+			}
+		}
+		return null;
 	}
 
 	public MissionEntry GetActiveEventMission()
@@ -58,7 +75,14 @@ public class PlayerMissions : IProfileComponent
 	/// </summary>
 	public bool IsStatTracked(StatType stat)
 	{
-		throw new NotImplementedException();
+		foreach (MissionEntry mission in missions)
+		{
+			if (mission.Template.Stat == stat)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>
@@ -69,33 +93,135 @@ public class PlayerMissions : IProfileComponent
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The server time of the next daily turn after the last refresh.
+	/// </summary>
 	public DateTime CalculateTimeJobsRecharged()
 	{
-		throw new NotImplementedException();
+		return GetDayStart(refreshed, refreshOffsetSecs).AddDays(1);
 	}
 
+	/// <summary>
+	/// Refreshes the missions of every category once the daily turn has passed: the first refresh
+	/// drops the old day's entries and each fills its category. Called every frame outside races.
+	/// </summary>
 	public void CheckForJobRefresh()
 	{
-		throw new NotImplementedException();
+		if (ServerTime.Instance.GetCurrentTime() < CalculateTimeJobsRecharged())
+		{
+			return;
+		}
+		foreach (MissionCategoryType category in Enum.GetValues(typeof(MissionCategoryType)))
+		{
+			RefreshDailyMissions(true, true, refreshOffsetSecs, category);
+		}
 	}
 
+	/// <summary>
+	/// With force the category is filled even before the daily turn; without it nothing happens
+	/// until the turn. offset is the time of the daily turn after UTC midnight, in seconds. Each
+	/// new entry fires MissionUpdated when fireEvents is set.
+	/// </summary>
 	public void RefreshDailyMissions(bool force, bool fireEvents, int offset, MissionCategoryType category)
 	{
-		throw new NotImplementedException();
+		DateTime now = ServerTime.Instance.GetCurrentTime();
+		bool newDay = now >= CalculateTimeJobsRecharged();
+		if (!force && !newDay)
+		{
+			return;
+		}
+
+		if (newDay)
+		{
+			// A new day starts every category again, so all entries are dropped; the other
+			// categories are filled again at their own refresh.
+			missions.Clear();
+			categories.Clear();
+			refreshed = now;
+			refreshOffsetSecs = offset;
+			profile.MarkDirty();
+		}
+
+		MissionTemplate[] templates = GameConfigHandler.Instance.Data.MissionDatabase;
+		if (templates == null)
+		{
+			return;
+		}
+		foreach (MissionTemplate template in templates)
+		{
+			if (template == null || template.Category != category || GetActiveMission(template.id) != null)
+			{
+				continue;
+			}
+			long start = profile.Stats.Get(template.Stat);
+			var mission = new MissionEntry
+			{
+				Template = template,
+				Entry = new MissionProgress {Start = start, Current = start, Complete = false},
+			};
+			missions.Add(mission);
+			categories[mission] = category;
+			profile.MarkDirty();
+			if (fireEvents)
+			{
+				profile.EventBus.Fire(new MissionUpdated {mission = mission});
+			}
+		}
 	}
 
+	private static DateTime GetDayStart(DateTime time, int offsetSecs)
+	{
+		DateTime turn = time.Date.AddSeconds(offsetSecs);
+		return time >= turn ? turn : turn.AddDays(-1);
+	}
+
+	/// <summary>
+	/// Entries whose mission is no longer in the config are dropped.
+	/// </summary>
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		missions.Clear();
+		categories.Clear();
+		refreshed = DateTime.FromBinary(userProfile.MissionsRefreshed);
+		refreshOffsetSecs = userProfile.MissionsRefreshOffsetSecs;
+		MissionTemplate[] templates = GameConfigHandler.Instance.Data.MissionDatabase ?? new MissionTemplate[0];
+		foreach (MissionEntryTO entry in userProfile.Missions)
+		{
+			MissionTemplate template = Array.Find(templates, t => t != null && t.id == entry.Id);
+			if (template == null)
+			{
+				continue;
+			}
+			var mission = new MissionEntry
+			{
+				Template = template,
+				Entry = new MissionProgress {Start = entry.Start, Current = entry.Current, Complete = entry.Complete},
+			};
+			missions.Add(mission);
+			categories[mission] = entry.Category;
+		}
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		var entries = new List<MissionEntryTO>(missions.Count);
+		foreach (MissionEntry mission in missions)
+		{
+			entries.Add(new MissionEntryTO
+			{
+				Id = mission.Template.id,
+				Category = categories[mission],
+				Start = mission.Entry.Start,
+				Current = mission.Entry.Current,
+				Complete = mission.Entry.Complete,
+			});
+		}
+		userProfile.Missions = entries.ToArray();
+		userProfile.MissionsRefreshed = refreshed.ToBinary();
+		userProfile.MissionsRefreshOffsetSecs = refreshOffsetSecs;
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

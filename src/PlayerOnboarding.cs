@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.model;
 
 /// <summary>
@@ -7,6 +8,7 @@ using com.torvinex.pangolin.model;
 public class PlayerOnboarding : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<string> completedFlows = new List<string>();
 
 	public PlayerOnboarding(PlayerProfile profile)
 	{
@@ -15,16 +17,16 @@ public class PlayerOnboarding : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		completedFlows.Clear();
+		completedFlows.AddRange(userProfile.CompletedOnboardingFlows);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.CompletedOnboardingFlows = completedFlows.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

@@ -158,13 +158,14 @@ public class PlayerProfile : IPlayerProfile, IDisposable, ILeagueTierProvider, I
         Version = userProfile.Version;
         SendId = userProfile.SendId;
         Name = userProfile.Name;
-        // The name is sanitised again only when the saved copy is empty. Otherwise sanitizedName
-        // is left untouched by this method.
+        // The name is sanitised again only when the saved copy is empty. Otherwise the saved copy
+        // is kept.
         if (string.IsNullOrEmpty(userProfile.SanitisedName))
         {
             var nameSanitizer = new NameSanitizer(GameConfigHandler.Instance.Data.NameConfig);
             sanitizedName = nameSanitizer.Sanitize(Name);
         }
+        else sanitizedName = userProfile.SanitisedName;
 
         RequireNewName = userProfile.RequireNewName;
         IsInMaintenanceMode = userProfile.IsInMaintenanceMode;

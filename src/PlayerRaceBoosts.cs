@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
 
@@ -8,6 +9,7 @@ using com.torvinex.pangolin.model;
 public class PlayerRaceBoosts : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<string> selectedBoosts = new List<string>();
 
 	public PlayerRaceBoosts(PlayerProfile profile)
 	{
@@ -50,16 +52,16 @@ public class PlayerRaceBoosts : IProfileComponent
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		selectedBoosts.Clear();
+		selectedBoosts.AddRange(userProfile.SelectedRaceBoosts);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.SelectedRaceBoosts = selectedBoosts.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
 
 /// <summary>
-/// Profile part for the paint skins the player owns.
+/// Profile part for the paint skins the player owns, kept by skin id.
 /// </summary>
 public class PlayerSkins : IProfileComponent
 {
 	private readonly PlayerProfile profile;
+	private readonly List<uint> unlockedSkins = new List<uint>();
 
 	public PlayerSkins(PlayerProfile profile)
 	{
@@ -24,21 +26,21 @@ public class PlayerSkins : IProfileComponent
 
 	public bool IsSkinUnlocked(SkinConfig skin)
 	{
-		throw new NotImplementedException();
+		return skin != null && unlockedSkins.Contains(skin.id);
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		unlockedSkins.Clear();
+		unlockedSkins.AddRange(userProfile.UnlockedSkins);
 	}
 
 	public void PopulateToTO(UserProfileTO userProfile)
 	{
-		throw new NotImplementedException();
+		userProfile.UnlockedSkins = unlockedSkins.ToArray();
 	}
 
 	public void Dispose()
 	{
-		throw new NotImplementedException();
 	}
 }

@@ -2,7 +2,8 @@ using System.Linq;
 
 public class PlayerStats : IPlayerStats, IProfileComponent, System.IDisposable {
     private const int LastDaySpendSearchLimit = 14;
-    private static readonly com.torvinex.pangolin.config.StatType[] nonStoredStats;
+    // The purchase-day stats are worked out again from the purchase days on every load.
+    private static readonly com.torvinex.pangolin.config.StatType[] nonStoredStats = {com.torvinex.pangolin.config.StatType.SA195, com.torvinex.pangolin.config.StatType.SA196, com.torvinex.pangolin.config.StatType.SA197, com.torvinex.pangolin.config.StatType.SA198, com.torvinex.pangolin.config.StatType.SA199, com.torvinex.pangolin.config.StatType.SA200, com.torvinex.pangolin.config.StatType.SA201, com.torvinex.pangolin.config.StatType.SA202, com.torvinex.pangolin.config.StatType.SA203, com.torvinex.pangolin.config.StatType.SA204, com.torvinex.pangolin.config.StatType.SA205, com.torvinex.pangolin.config.StatType.SA206};
     public readonly IPlayerProfile Profile;
     private const int LastLoginTimesStorageLimit = 2;
     private System.DateTime _lastLoginTime;

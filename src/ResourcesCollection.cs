@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using com.torvinex.eventbus;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 
 /// <summary>
 /// Amounts of resources by type, with changes reported on its own event bus. A race collects its
@@ -26,19 +27,38 @@ public class ResourcesCollection : IResourceSource
 		return ResourcesByType.TryGetValue(resourceType, out amount) ? amount : 0;
 	}
 
+	/// <summary>
+	/// The most of a type this collection holds; -1 means no cap, as here.
+	/// </summary>
 	public virtual int GetCap(ResourceType type)
 	{
-		throw new System.NotImplementedException();
+		return -1;
 	}
 
+	/// <summary>
+	/// Adds the amount, stopping at the cap, and fires a ResourceAddedEvent with the amount that
+	/// went in.
+	/// </summary>
 	public void Add(ResourceType type, int amount, RewardTerminal terminal)
 	{
-		throw new System.NotImplementedException();
+		int old = Get(type);
+		int total = old + amount;
+		int cap = GetCap(type);
+		if (amount > 0 && cap >= 0)
+		{
+			total = System.Math.Min(total, System.Math.Max(old, cap));
+		}
+		ResourcesByType[type] = total;
+		EventBus.Fire(new ResourceAddedEvent {type = type, delta = total - old, terminal = terminal});
 	}
 
+	/// <summary>
+	/// Replaces the amount held and fires a ResourceSetEvent.
+	/// </summary>
 	public void Set(ResourceType type, int amount, RewardTerminal terminal)
 	{
-		throw new System.NotImplementedException();
+		ResourcesByType[type] = amount;
+		EventBus.Fire(new ResourceSetEvent {type = type, newValue = amount, terminal = terminal});
 	}
 
 	public void Set(Resource resource, RewardTerminal terminal)

@@ -9,6 +9,9 @@ using UnityEngine;
 public class RootUI : RootUIController
 {
 	[SerializeField]
+	private RectTransform dialogLayer;
+
+	[SerializeField]
 	private RectTransform overlayLayer;
 
 	[SerializeField]
@@ -20,6 +23,17 @@ public class RootUI : RootUIController
 	private readonly SAUIDialogs dialogs = new SAUIDialogs();
 
 	private readonly UITransitionController transitions = new UITransitionController();
+
+	/// <summary>
+	/// The layer the dialog stack's dialogs open in, below every other layer.
+	/// </summary>
+	public RectTransform DialogLayer
+	{
+		get
+		{
+			return this.dialogLayer;
+		}
+	}
 
 	/// <summary>
 	/// The layer above the dialogs (splash, persistent menus, terms).
@@ -82,6 +96,50 @@ public class RootUI : RootUIController
 	public UIStates ActiveUIState { get; set; }
 
 	/// <summary>
+	/// The root UI outlives scene loads like App, which destroys it with itself. Each layer sits
+	/// under the root, in drawing order: dialogs, overlay, reward overlay, transitions.
+	/// </summary>
+	protected void Awake()
+	{
+		UnityEngine.Object.DontDestroyOnLoad(this.transform.root.gameObject);
+
+		this.dialogLayer = this.PlaceLayer(this.dialogLayer, "DialogLayer");
+		this.overlayLayer = this.PlaceLayer(this.overlayLayer, "OverlayLayer");
+		this.rewardOverlayLayer = this.PlaceLayer(this.rewardOverlayLayer, "RewardOverlayLayer");
+		this.transitionLayer = this.PlaceLayer(this.transitionLayer, "TransitionLayer");
+
+		this.transitions.Layer = this.transitionLayer;
+	}
+
+	private RectTransform PlaceLayer(RectTransform layer, string layerName)
+	{
+		if (layer == null)
+		{
+			layer = new GameObject(layerName, typeof(RectTransform)).GetComponent<RectTransform>();
+		}
+
+		if (!this.IsUnderRoot(layer))
+		{
+			layer.SetParent(this.transform, false);
+		}
+
+		layer.SetAsLastSibling();
+		return layer;
+	}
+
+	private bool IsUnderRoot(Transform layer)
+	{
+		for (Transform parent = layer.parent; parent != null; parent = parent.parent)
+		{
+			if (parent == this.transform)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
 	/// A copy of the prefab under the layer (any transform), keeping its local layout.
 	/// </summary>
 	public T AddPrefabToLayer<T>(T prefab, Transform layer) where T : UnityEngine.Object
@@ -94,7 +152,31 @@ public class RootUI : RootUIController
 	/// </summary>
 	public T AddDialogPrefab<T>(T prefab) where T : BaseDialog
 	{
-		throw new NotImplementedException();
+		T dialog = Instantiate(prefab, this.dialogLayer, false);
+		this.dialogs.Add(dialog);
+		dialog.Init(this);
+		return dialog;
+	}
+
+	/// <summary>
+	/// Takes a closing or destroyed dialog off the stack; when it was on top, the dialog now on
+	/// top is told so. The dialog below stayed shown, so it comes back without a transition.
+	/// </summary>
+	public void RemoveDialog(BaseDialog dialog)
+	{
+		if (!this.dialogs.ContainsDialog(d => ReferenceEquals(d, dialog)))
+		{
+			return;
+		}
+
+		bool wasOnTop = ReferenceEquals(this.dialogs.CurrentDialog, dialog);
+		this.dialogs.Remove(dialog);
+
+		BaseDialog top = this.dialogs.CurrentDialog as BaseDialog;
+		if (wasOnTop && top != null)
+		{
+			top.MovedDialogToTop(false);
+		}
 	}
 
 	/// <summary>

@@ -1,8 +1,9 @@
 // Stand-in for the maker's analytics library's Analytics (global): the session and the loggers;
-// each tracked event goes to every logger added.
+// each tracked event is recorded in the log and goes to every logger added.
 using System;
 using System.Collections.Generic;
 using com.torvinex.analytics;
+using Newtonsoft.Json;
 
 public class Analytics
 {
@@ -79,9 +80,10 @@ public class Analytics
 		parameters["session:length_secs"] = (long)(DateTime.UtcNow - sessionStartTime).TotalSeconds;
 	}
 
-	/// <summary>Hands the event to every logger.</summary>
+	/// <summary>Records the event in the log and hands it to every logger.</summary>
 	public static void TrackEvent(string eventName, Dictionary<string, object> parameters)
 	{
+		Logger.InfoCh("analytics", "track", eventName, JsonConvert.SerializeObject(parameters));
 		foreach (AnalyticsLogger logger in loggers)
 		{
 			logger.LogEvent(eventName, parameters);

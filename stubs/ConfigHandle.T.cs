@@ -29,6 +29,11 @@ public abstract class ConfigHandle<T> : ConfigHandle where T : class
 		}
 	}
 
+	protected override bool HasData
+	{
+		get { return this.data != null; }
+	}
+
 	protected override void SetData(byte[] bytes)
 	{
 		this.data = ProtoItem.FromBytes<T>(bytes, this.root);

@@ -56,27 +56,46 @@ public abstract class ConfigHandle
 
 	protected abstract void SetData(byte[] bytes);
 
+	/// <summary>Whether data has been set.</summary>
+	protected abstract bool HasData { get; }
+
 	/// <summary>
 	/// Sets the data from the root's saved bytes while they are not expired, otherwise from the
-	/// baked root, otherwise from the baked resource.
+	/// baked root, otherwise from the baked resource: each source in turn until one gives data
+	/// (a handler's Set may refuse bytes, and then the next source is tried).
 	/// </summary>
 	protected void Load()
 	{
-		byte[] bytes = IsCacheExpired() ? null : this.root.Fetch(Name);
-		if (bytes == null)
+		if (!IsCacheExpired())
 		{
-			bytes = this.bakedRoot.Fetch(Name);
+			SetIfAny(this.root.Fetch(Name));
 		}
-		if (bytes == null)
+		if (!HasData)
 		{
-			bytes = RakshaUnity.BakedResources.Load(GetBakedResourcePath());
+			SetIfAny(this.bakedRoot.Fetch(Name));
+		}
+		if (!HasData)
+		{
+			byte[] bytes = RakshaUnity.BakedResources.Load(GetBakedResourcePath());
 			if (bytes == null)
 			{
 				throw new InvalidOperationException("No config " + Name + " at " + GetBakedResourcePath());
 			}
 			this.bakedRoot.Store(Name, bytes);
+			Set(bytes);
 		}
-		Set(bytes);
+		if (!HasData)
+		{
+			throw new InvalidOperationException("The baked config " + Name + " was refused");
+		}
+	}
+
+	void SetIfAny(byte[] bytes)
+	{
+		if (bytes != null)
+		{
+			Set(bytes);
+		}
 	}
 
 	static string ReadVersion(byte[] bytes)

@@ -3,8 +3,8 @@ public static class LoginPrefs
 {
 	public enum StartMode
 	{
-		Normal,
 		FromMenu,
+		Normal,
 		NewLogin,
 		TryCreateNew
 	}

@@ -105,6 +105,17 @@ namespace DG.Tweening
 			return tweener;
 		}
 
+		/// <summary>Kills every tween (the engine stand-in starting afresh).</summary>
+		internal static void Clear()
+		{
+			foreach (Tween tween in tweens.ToArray())
+			{
+				tween.active = false;
+				tween.isPlaying = false;
+			}
+			tweens.Clear();
+		}
+
 		internal static void RemoveFromActive(Tween tween)
 		{
 			tweens.Remove(tween);

@@ -3,6 +3,9 @@ namespace OnePF
 {
 	public class SkuDetails
 	{
+		/// <summary>The game's id of the product.</summary>
+		public string Sku { get; set; }
+
 		/// <summary>The store's own JSON for the product (holds price_amount_micros).</summary>
 		public string Json { get; set; }
 

@@ -1,6 +1,6 @@
 // Stand-in for the maker's config store's Unity side (RakshaUnity): reads the baked config that
 // ships with the game as a resource.
-using System;
+using UnityEngine;
 
 namespace RakshaUnity
 {
@@ -9,7 +9,8 @@ namespace RakshaUnity
 		/// <summary>The bytes of the text resource at the path (under the game's Resources), or null.</summary>
 		public static byte[] Load(string path)
 		{
-			throw new NotImplementedException();
+			TextAsset asset = Resources.Load<TextAsset>(path);
+			return asset == null ? null : asset.bytes;
 		}
 	}
 }

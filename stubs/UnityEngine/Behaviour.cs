@@ -3,12 +3,21 @@ namespace UnityEngine
 {
 	public class Behaviour : Component
 	{
-		bool isEnabled = true;
+		internal bool isEnabled = true;
 
+		/// <summary>Switching a script on or off on an active object sends it OnEnable or OnDisable.</summary>
 		public bool enabled
 		{
 			get { return isEnabled; }
-			set { isEnabled = value; }
+			set
+			{
+				if (isEnabled == value)
+				{
+					return;
+				}
+				isEnabled = value;
+				EngineRuntime.EnabledChanged(this);
+			}
 		}
 
 		/// <summary>Enabled, on an object active in the hierarchy.</summary>

@@ -9,7 +9,17 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		readonly List<Component> components = new List<Component>();
-		bool activeFlag = true;
+		internal bool activeFlag = true;
+
+		/// <summary>In the scene (not a loaded prefab or a copy being made): it gets messages.</summary>
+		internal bool inScene;
+
+		/// <summary>Kept through scene loads (DontDestroyOnLoad).</summary>
+		internal bool keptOnLoad;
+
+		/// <summary>A blank placeholder of an asset not written here: GetComponent adds a
+		/// component it lacks (see BlankAssets).</summary>
+		internal bool isPlaceholder;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -19,6 +29,7 @@ namespace UnityEngine
 		{
 			this.name = name;
 			Attach(new Transform());
+			EngineRuntime.GameObjectCreated(this);
 		}
 
 		public GameObject(string name, params Type[] components) : this(name)
@@ -46,9 +57,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Activating sends Awake and OnEnable to the scripts of the tree that become
+		/// active; deactivating sends OnDisable and stops their coroutines.</summary>
 		public void SetActive(bool value)
 		{
+			if (activeFlag == value)
+			{
+				return;
+			}
+			bool wasActive = activeInHierarchy;
 			activeFlag = value;
+			EngineRuntime.ActivityChanged(this, wasActive);
 		}
 
 		/// <summary>The components in the order they were added, the Transform first.</summary>
@@ -84,15 +103,17 @@ namespace UnityEngine
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
 			Attach(component);
+			EngineRuntime.ComponentAdded(this, component);
 			return component;
 		}
 
-		void Attach(Component component)
+		internal void Attach(Component component)
 		{
 			component.owner = this;
 			components.Add(component);
 		}
 
+		/// <summary>The first component of the type; a placeholder is given one it lacks.</summary>
 		public Component GetComponent(Type type)
 		{
 			foreach (Component component in components)
@@ -101,6 +122,10 @@ namespace UnityEngine
 				{
 					return component;
 				}
+			}
+			if (isPlaceholder && !destroyed)
+			{
+				return BlankAssets.AddToPlaceholder(this, type);
 			}
 			return null;
 		}
@@ -113,6 +138,10 @@ namespace UnityEngine
 				{
 					return (T)(object)component;
 				}
+			}
+			if (isPlaceholder && !destroyed)
+			{
+				return (T)(object)BlankAssets.AddToPlaceholder(this, typeof(T));
 			}
 			return default(T);
 		}

@@ -6,6 +6,7 @@ namespace UnityEngine
 	{
 		None = 0,
 		Tab = 9,
+		Escape = 27,
 		C = 99,
 		I = 105,
 		K = 107,

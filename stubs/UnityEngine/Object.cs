@@ -34,26 +34,28 @@ namespace UnityEngine
 		public static implicit operator bool(Object exists) { return !CompareBaseObjects(exists, null); }
 
 		/// <summary>A copy of the object: of a GameObject or component, its whole object with the
-		/// components and their serialized fields.</summary>
+		/// components and their serialized fields, references inside the copied tree pointing at
+		/// the copies. The copy enters the scene (Awake and OnEnable when active).</summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			throw new NotImplementedException();
+			return (T)ObjectCopier.Instantiate(original, null, true);
 		}
 
+		/// <summary>A copy placed under the parent, keeping its local position.</summary>
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
-			throw new NotImplementedException();
+			return (T)ObjectCopier.Instantiate(original, parent, false);
 		}
 
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 		{
-			throw new NotImplementedException();
+			return (T)ObjectCopier.Instantiate(original, parent, worldPositionStays);
 		}
 
 		/// <summary>Destroys the object at the end of the frame.</summary>
 		public static void Destroy(Object obj)
 		{
-			throw new NotImplementedException();
+			EngineRuntime.QueueDestroy(obj);
 		}
 
 		[Obsolete("use Object.Destroy instead.")]
@@ -64,23 +66,68 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj)
 		{
-			throw new NotImplementedException();
+			EngineRuntime.DestroyNow(obj);
 		}
 
 		/// <summary>Keeps the object's root through scene loads.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
-			throw new NotImplementedException();
+			GameObject go = target as GameObject;
+			if ((object)go == null && target is Component)
+			{
+				go = ((Component)target).gameObject;
+			}
+			if ((object)go == null)
+			{
+				return;
+			}
+			if ((object)go.transform.parent != null)
+			{
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.keptOnLoad = true;
 		}
 
+		/// <summary>The first object of the type in the scene, among the active objects.</summary>
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			throw new NotImplementedException();
+			T[] found = FindObjectsOfType<T>();
+			return found.Length > 0 ? found[0] : null;
 		}
 
+		/// <summary>The objects of the type in the scene, among the active objects.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			throw new NotImplementedException();
+			System.Collections.Generic.List<T> found = new System.Collections.Generic.List<T>();
+			foreach (GameObject go in EngineRuntime.sceneObjects)
+			{
+				if (go.destroyed || !go.activeInHierarchy)
+				{
+					continue;
+				}
+				if (go is T)
+				{
+					found.Add((T)(Object)go);
+					continue;
+				}
+				foreach (Component component in go.Components)
+				{
+					if (component is T)
+					{
+						found.Add((T)(Object)component);
+					}
+				}
+			}
+			return found.ToArray();
+		}
+
+		/// <summary>A shallow copy of an asset that is not a GameObject or component.</summary>
+		internal Object CloneAsset()
+		{
+			Object copy = (Object)MemberwiseClone();
+			copy.destroyed = false;
+			return copy;
 		}
 	}
 }

@@ -71,6 +71,13 @@ namespace UnityEngine
 			Values[key] = (long)value;
 		}
 
+		/// <summary>Drops the settings held in memory; the next use reads the file again (a new launch).</summary>
+		internal static void Forget()
+		{
+			values = null;
+			loadedFrom = null;
+		}
+
 		/// <summary>Writes every setting to the file (kept in memory only while the host has set no folder).</summary>
 		public static void Save()
 		{

@@ -15,8 +15,14 @@ namespace UnityEngine
 		/// <summary>Seconds of the last frame, whatever the time scale.</summary>
 		public static float unscaledDeltaTime { get; private set; }
 
+		/// <summary>Unscaled seconds since the start, at the beginning of this frame.</summary>
+		public static float unscaledTime { get; private set; }
+
 		/// <summary>Unscaled seconds since the start.</summary>
 		public static float realtimeSinceStartup { get; private set; }
+
+		/// <summary>The frames begun since the start.</summary>
+		public static int frameCount { get; private set; }
 
 		public static float timeScale
 		{
@@ -27,10 +33,24 @@ namespace UnityEngine
 		/// <summary>Moves the clock on by one frame of the given real length; the frame loop calls it.</summary>
 		internal static void Advance(float unscaledSeconds)
 		{
+			frameCount++;
 			unscaledDeltaTime = unscaledSeconds;
 			deltaTime = unscaledSeconds * scale;
 			realtimeSinceStartup += unscaledSeconds;
+			unscaledTime += unscaledSeconds;
 			time += deltaTime;
+		}
+
+		/// <summary>Back to the start, with the time scale at one.</summary>
+		internal static void Reset()
+		{
+			scale = 1f;
+			time = 0f;
+			deltaTime = 0f;
+			unscaledDeltaTime = 0f;
+			unscaledTime = 0f;
+			realtimeSinceStartup = 0f;
+			frameCount = 0;
 		}
 	}
 }

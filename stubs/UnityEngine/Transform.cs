@@ -137,6 +137,7 @@ namespace UnityEngine
 					throw new ArgumentException("A transform cannot be the parent of its own parent.");
 				}
 			}
+			bool wasActive = gameObject != null && gameObject.activeInHierarchy;
 			Vector3 worldPosition = position;
 			Quaternion worldRotation = rotation;
 			Vector3 worldScale = lossyScale;
@@ -155,6 +156,21 @@ namespace UnityEngine
 				rotation = worldRotation;
 				Vector3 parentScale = (object)parentTransform == null ? Vector3.one : parentTransform.lossyScale;
 				localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+			}
+			if (gameObject != null)
+			{
+				EngineRuntime.ActivityChanged(gameObject, wasActive);
+			}
+		}
+
+		/// <summary>Takes the transform out of its parent's children, sending nothing (its object
+		/// is being destroyed).</summary>
+		internal void Detach()
+		{
+			if ((object)parentTransform != null)
+			{
+				parentTransform.children.Remove(this);
+				parentTransform = null;
 			}
 		}
 

@@ -1,12 +1,14 @@
 using com.torvinex.pangolin.config;
+using Newtonsoft.Json;
 
 namespace Logic.Requirements
 {
 	/// <summary>
 	/// Base of the requirement entries that config attaches to shop items, feature flags,
 	/// notifications, vaults and onboarding flows. Each kind decides for itself whether a profile
-	/// meets it.
+	/// meets it. Read and written with its kind named in "$type" (see SubclassJsonConverter).
 	/// </summary>
+	[JsonConverter(typeof(SubclassJsonConverter))]
 	public class Requirement : IRequirementEvaluator
 	{
 		public virtual bool IsValid(IPlayerProfile profile, ShopItemTemplate shopItem)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
 
@@ -9,39 +10,48 @@ namespace Model.Profile
 	/// </summary>
 	public class PlayerMissionTags : IPlayerMissionTags
 	{
+		private readonly HashSet<MissionTagType> activeTags = new HashSet<MissionTagType>();
+
 		public void SetTag(MissionTagType tag, bool value)
 		{
-			throw new NotImplementedException();
+			if (value)
+			{
+				AddTag(tag);
+			}
+			else
+			{
+				RemoveTag(tag);
+			}
 		}
 
 		public void AddTag(MissionTagType tag)
 		{
-			throw new NotImplementedException();
+			activeTags.Add(tag);
 		}
 
 		public void RemoveTag(MissionTagType tag)
 		{
-			throw new NotImplementedException();
+			activeTags.Remove(tag);
 		}
 
 		public bool IsTagActive(MissionTagType tag)
 		{
-			throw new NotImplementedException();
+			return activeTags.Contains(tag);
 		}
 
 		public void PopulateFromTO(UserProfileTO userProfile)
 		{
-			throw new NotImplementedException();
+			activeTags.Clear();
+			activeTags.UnionWith(userProfile.MissionTags);
 		}
 
 		public void PopulateToTO(UserProfileTO userProfile)
 		{
-			throw new NotImplementedException();
+			userProfile.MissionTags = new List<MissionTagType>(activeTags).ToArray();
 		}
 
 		public void Dispose()
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

@@ -14,9 +14,10 @@ namespace TorviNex.ApeSocial.GplusImpl
 			this.handler = handler;
 		}
 
-		/// <summary>Starts at once: there is no service to wait for.</summary>
+		/// <summary>Starts at once: there is no service to wait for, and nobody signs in.</summary>
 		public IEnumerator Init(ApeSocialConfig config)
 		{
+			global::Logger.InfoCh("social", "Google Play Games started (stand-in: never signed in)");
 			yield break;
 		}
 

@@ -56,7 +56,7 @@ namespace com.torvinex.unityui
 		/// <summary>Takes a closed dialog out (the root UI calls it when one closes).</summary>
 		public void Remove(SABaseDialog dialog)
 		{
-			if (this.dialogs.Remove(dialog) && this.dialogs.Count == 0)
+			if (this.dialogs.RemoveAll(d => ReferenceEquals(d, dialog)) > 0 && this.dialogs.Count == 0)
 			{
 				Action closed = LastDialogClosed;
 				if (closed != null)

@@ -18,6 +18,11 @@ namespace com.torvinex.pangolin.commands
 
 		public string LangConfigVersion { get; protected set; }
 
+		/// <summary>
+		/// Set once a network gateway has said this request is about to be sent.
+		/// </summary>
+		public bool IsDispatched { get; private set; }
+
 		public abstract RpcType RpcEnumType { get; }
 
 		protected abstract void PopulateRequest(TReq request);
@@ -33,7 +38,8 @@ namespace com.torvinex.pangolin.commands
 		/// </summary>
 		public void SetCurrentConfig()
 		{
-			throw new NotImplementedException();
+			this.GameConfigVersion = GameConfigHandler.Instance.Version;
+			this.LangConfigVersion = LangConfigHandler.Instance.Version;
 		}
 
 		/// <summary>
@@ -46,7 +52,7 @@ namespace com.torvinex.pangolin.commands
 
 		public void MarkDispatched()
 		{
-			throw new NotImplementedException();
+			this.IsDispatched = true;
 		}
 
 		public void PopulateHeader(RequestHeader header)
@@ -75,13 +81,21 @@ namespace com.torvinex.pangolin.commands
 			return typeof(TPersisted);
 		}
 
+		/// <summary>
+		/// The subclass's saved form, with the config versions of this request.
+		/// </summary>
 		public BaseCommsPersistence Save()
 		{
-			return SaveImpl();
+			TPersisted item = SaveImpl();
+			item.gameConfigVersion = this.GameConfigVersion;
+			item.langConfigVersion = this.LangConfigVersion;
+			return item;
 		}
 
 		public void Load(BaseCommsPersistence item)
 		{
+			this.GameConfigVersion = item.gameConfigVersion;
+			this.LangConfigVersion = item.langConfigVersion;
 			Load((TPersisted)item);
 		}
 

@@ -8,5 +8,11 @@ namespace com.torvinex.pangolin.commands
 	/// </summary>
 	public class BaseCommsPersistence : ProtoItem
 	{
+		/// <summary>
+		/// The config versions the request was made under (IPersistedNetworkRequest.GameConfigVersion
+		/// and LangConfigVersion), kept with it.
+		/// </summary>
+		public string gameConfigVersion;
+		public string langConfigVersion;
 	}
 }

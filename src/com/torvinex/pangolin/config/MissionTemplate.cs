@@ -12,5 +12,9 @@ namespace com.torvinex.pangolin.config
 		public string Name;
 		public StatType Stat;
 		public long Amount;
+		/// <summary>
+		/// The group the mission is given in; the daily missions of the main menu by default.
+		/// </summary>
+		public MissionCategoryType Category;
 	}
 }

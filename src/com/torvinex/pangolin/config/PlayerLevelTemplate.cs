@@ -6,6 +6,10 @@ namespace com.torvinex.pangolin.config
 	public class PlayerLevelTemplate
 	{
 		public int Level;
+		/// <summary>
+		/// The XP total at which a player reaches this level.
+		/// </summary>
+		public int XpRequired;
 		public float RewardScaleSoftCurrency1;
 		public float RewardScalePremium;
 		public float RewardScaleXp;

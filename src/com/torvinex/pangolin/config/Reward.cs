@@ -1,9 +1,13 @@
+using Newtonsoft.Json;
+
 namespace com.torvinex.pangolin.config
 {
 	/// <summary>
 	/// A reward entry of a chest, a shop item or a vault. Each kind of reward is a subclass; the As...
-	/// methods return the reward when it is of that kind.
+	/// methods return the reward when it is of that kind. Read and written with its kind named in
+	/// "$type" (see SubclassJsonConverter).
 	/// </summary>
+	[JsonConverter(typeof(SubclassJsonConverter))]
 	public class Reward : IRewardProxy
 	{
 		public string Id;

@@ -37,7 +37,7 @@ namespace com.torvinex.pangolin.config
 		public int Duration;
 		public Resource Cost;
 		public ChestTemplate Chest;
-		public InAppPurchaseChestTemplate[] IapChest;
+		public InAppPurchaseChestTemplate[] IapChest = new InAppPurchaseChestTemplate[0];
 		public Requirement[] VisibleRequirement;
 		public Requirement[] UnlockedRequirement;
 		/// <summary>

@@ -7,6 +7,10 @@ namespace com.torvinex.pangolin.config
 	{
 		public string id;
 		/// <summary>
+		/// The moment at which this video event is offered.
+		/// </summary>
+		public VideoEventType Event;
+		/// <summary>
 		/// Translation key.
 		/// </summary>
 		public string Title;

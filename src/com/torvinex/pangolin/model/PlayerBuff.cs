@@ -10,5 +10,9 @@ namespace com.torvinex.pangolin.model
 	{
 		public BuffType BuffType;
 		public DateTime EndTime;
+		/// <summary>
+		/// The buff's tag and bonuses, as given when it was added.
+		/// </summary>
+		public PlayerBuffTemplate Template;
 	}
 }

@@ -14,6 +14,11 @@ namespace com.torvinex.pangolin.model
 	{
 		private readonly PlayerProfile profile;
 		private readonly GameConfigHandler config;
+		private string registeredHolidayId;
+		private string leaderboardGroupId;
+		private DateTime leaderboardGroupEndTime;
+		private int leaderboardPosition;
+		private string rewardsClaimedId;
 
 		public PlayerHolidays(PlayerProfile profile, GameConfigHandler config)
 		{
@@ -26,19 +31,22 @@ namespace com.torvinex.pangolin.model
 			get { throw new NotImplementedException(); }
 		}
 
+		/// <summary>
+		/// Null until the holiday's start gives the player a leaderboard group.
+		/// </summary>
 		public string LeaderboardGroupId
 		{
-			get { throw new NotImplementedException(); }
+			get { return leaderboardGroupId; }
 		}
 
 		public DateTime LeaderboardGroupEndTime
 		{
-			get { throw new NotImplementedException(); }
+			get { return leaderboardGroupEndTime; }
 		}
 
 		public int LeaderboardPosition
 		{
-			get { throw new NotImplementedException(); }
+			get { return leaderboardPosition; }
 		}
 
 		public HolidayState GetHolidayState(HolidayConfig config, DateTime atTime)
@@ -58,7 +66,7 @@ namespace com.torvinex.pangolin.model
 
 		public bool IsRegisteredFor(HolidayConfig config)
 		{
-			throw new NotImplementedException();
+			return config != null && config.id == registeredHolidayId;
 		}
 
 		public IEnumerator LeaderboardUpdaterTask(NetworkManager net, IDateTimeProvider dateProvider, HolidayConfig holidayConfig)
@@ -121,24 +129,53 @@ namespace com.torvinex.pangolin.model
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// Runs once every part has loaded. A registration for a holiday the config no longer has
+		/// is dropped with its leaderboard group.
+		/// </summary>
 		public void PostLoadInit()
 		{
-			throw new NotImplementedException();
+			if (registeredHolidayId != null && FindHoliday(registeredHolidayId) == null)
+			{
+				registeredHolidayId = null;
+				leaderboardGroupId = null;
+				leaderboardGroupEndTime = default(DateTime);
+				leaderboardPosition = 0;
+			}
+		}
+
+		private HolidayConfig FindHoliday(string id)
+		{
+			foreach (HolidayConfig holiday in config.Data.holidays ?? new HolidayConfig[0])
+			{
+				if (holiday != null && holiday.id == id)
+				{
+					return holiday;
+				}
+			}
+			return null;
 		}
 
 		public void PopulateFromTO(UserProfileTO userProfile)
 		{
-			throw new NotImplementedException();
+			registeredHolidayId = userProfile.RegisteredHolidayId;
+			leaderboardGroupId = userProfile.HolidayLeaderboardGroupId;
+			leaderboardGroupEndTime = DateTime.FromBinary(userProfile.HolidayLeaderboardGroupEndTime);
+			leaderboardPosition = userProfile.HolidayLeaderboardPosition;
+			rewardsClaimedId = userProfile.HolidayRewardsClaimedId;
 		}
 
 		public void PopulateToTO(UserProfileTO userProfile)
 		{
-			throw new NotImplementedException();
+			userProfile.RegisteredHolidayId = registeredHolidayId;
+			userProfile.HolidayLeaderboardGroupId = leaderboardGroupId;
+			userProfile.HolidayLeaderboardGroupEndTime = leaderboardGroupEndTime.ToBinary();
+			userProfile.HolidayLeaderboardPosition = leaderboardPosition;
+			userProfile.HolidayRewardsClaimedId = rewardsClaimedId;
 		}
 
 		public void Dispose()
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

@@ -54,5 +54,59 @@ namespace com.torvinex.pangolin.model
 
 		// Written by PlayerSubscriptions.
 		public CurrentSubscription[] CurrentSubscriptions = new CurrentSubscription[0];
+
+		// Written by PlayerResources: the amount of each resource held, and the server time
+		// (DateTime.ToBinary) from which the next key is counted.
+		public Resource[] Resources = new Resource[0];
+		public long KeyRechargeStart;
+
+		// Written by PlayerItemUpgrades: the unlocked upgrades of the player's own items.
+		public UpgradeItem[] ItemUpgrades = new UpgradeItem[0];
+
+		// Written by PlayerMissions; the refresh time is a DateTime.ToBinary value.
+		public MissionEntryTO[] Missions = new MissionEntryTO[0];
+		public long MissionsRefreshed;
+		public int MissionsRefreshOffsetSecs;
+
+		// Written by PlayerMissionTags.
+		public MissionTagType[] MissionTags = new MissionTagType[0];
+
+		// Written by PlayerEvents; null while no event is active.
+		public EventEntryTO ActiveEvent;
+
+		// Written by PlayerAds: the video events offered and still running.
+		public VideoEntryTO[] VideoEvents = new VideoEntryTO[0];
+
+		// Written by PlayerBuffs.
+		public PlayerBuff[] Buffs = new PlayerBuff[0];
+
+		// Written by PlayerSkins and PlayerBodies: the ids of the skins and bodies owned.
+		public uint[] UnlockedSkins = new uint[0];
+		public uint[] UnlockedBodies = new uint[0];
+
+		// Written by PlayerRewardCounter.
+		public ChestItemsConsumedTO[] ChestItemsConsumed = new ChestItemsConsumedTO[0];
+
+		// Written by PlayerRaceBoosts: the ids of the race boosts selected.
+		public string[] SelectedRaceBoosts = new string[0];
+
+		// Written by PlayerAccountMigrations: unix milliseconds of each move of the account.
+		public long[] AccountMigrations = new long[0];
+
+		// Written by PlayerHolidays; the end time is a DateTime.ToBinary value.
+		public string RegisteredHolidayId;
+		public string HolidayLeaderboardGroupId;
+		public long HolidayLeaderboardGroupEndTime;
+		public int HolidayLeaderboardPosition;
+		public string HolidayRewardsClaimedId;
+
+		// Written by PlayerHolidayUpgrades: the upgrades bought for holiday races.
+		public UpgradeItem[] HolidayUpgrades = new UpgradeItem[0];
+
+		// Written by PlayerDeepLink: the deep links already followed.
+		public string[] FollowedDeepLinks = new string[0];
+
+		// Written by PlayerOnboarding: the ids of the onboarding flows completed.
+		public string[] CompletedOnboardingFlows = new string[0];
 	}
 }

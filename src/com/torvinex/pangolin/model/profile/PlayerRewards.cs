@@ -64,17 +64,16 @@ namespace com.torvinex.pangolin.model.profile
 
 		public void PopulateFromTO(UserProfileTO userProfile)
 		{
-			throw new NotImplementedException();
+			// Rewards are applied to the other parts at once, so this part saves nothing of its own.
 		}
 
 		public void PopulateToTO(UserProfileTO userProfile)
 		{
-			throw new NotImplementedException();
+			// Rewards are applied to the other parts at once, so this part saves nothing of its own.
 		}
 
 		public void Dispose()
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine's WaitUntil (UnityEngine): makes a coroutine wait until the
+// predicate is true.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+
+		public WaitUntil(Func<bool> predicate)
+		{
+			this.predicate = predicate;
+		}
+
+		public override bool keepWaiting { get { return !predicate(); } }
+	}
+}
