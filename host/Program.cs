@@ -23,10 +23,17 @@ public static class Program
 
 		EngineLoop.AddScene("Startup", BuildStartupScene);
 		SceneManager.LoadScene("Startup");
+		// Frames run at the engine's pace, a sixtieth of a second each, as on the device.
+		var clock = System.Diagnostics.Stopwatch.StartNew();
 		for (int frame = 0; frame < frames; frame++)
 		{
 			EngineLoop.RunFrame();
 			AcceptTerms();
+			int ahead = (int)((frame + 1) * 1000L / 60 - clock.ElapsedMilliseconds);
+			if (ahead > 0)
+			{
+				System.Threading.Thread.Sleep(ahead);
+			}
 		}
 		EngineLoop.Quit();
 		return 0;

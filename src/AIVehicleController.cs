@@ -1,50 +1,107 @@
-using System;
+using com.torvinex.pangolin.config;
 using UnityEngine;
 
 /// <summary>
-/// Drives an enemy vehicle in a race. Pooled by the session.
+/// Drives an enemy vehicle in a race: it moves along the road at its own speed, fires at the
+/// player, and leaves the road when it is destroyed or has been passed. Pooled by the session.
 /// </summary>
 public class AIVehicleController : IVehicleController, IPoolableModel
 {
+	private GameSessionModel gameSession;
+	private VehicleModel vehicle;
+
 	public void Init(GameSessionModel gameSession, VehicleModel vehicle)
 	{
-		throw new NotImplementedException();
+		this.gameSession = gameSession;
+		this.vehicle = vehicle;
+		vehicle.Weapons.OnLaserBeamFired.AddListener(LaserBeamFired);
+	}
+
+	/// <summary>
+	/// A beam hits the first vehicle of the other side in its lane ahead of it.
+	/// </summary>
+	private void LaserBeamFired(WeaponSystem.LaserBeamShot shot)
+	{
+		var target = gameSession.ActiveVehicle;
+		if (target == null || !target.Health.IsAlive || target.Team == vehicle.Team)
+		{
+			return;
+		}
+		var toTarget = target.Runner.Location - shot.LaunchPosition;
+		if (Vector2.Dot(toTarget, shot.LaunchVector) <= 0f)
+		{
+			return;
+		}
+		var across = toTarget - shot.LaunchVector.normalized * Vector2.Dot(toTarget, shot.LaunchVector.normalized);
+		if (across.magnitude < WorldBuilderStrategy.HitHalfWidth)
+		{
+			target.OnCollision(shot);
+		}
 	}
 
 	public void CollisionEventFromView(VehicleModel otherVehicle, Vector3 point)
 	{
-		throw new NotImplementedException();
+		gameSession.CollisionVehicleHitsVehicle(vehicle, otherVehicle, point);
 	}
 
 	public void HandleCollision(ICollidable other)
 	{
-		throw new NotImplementedException();
+		var projectile = other as ProjectileModel;
+		if (projectile == null || !vehicle.Health.IsAlive)
+		{
+			return;
+		}
+
+		vehicle.Health.Damage(projectile.Damage, projectile.GetDamageSource());
+		if (!vehicle.Health.IsAlive && projectile.Team == Teams.Friendly)
+		{
+			gameSession.Player.Stats.Add(StatType.Kills, 1);
+		}
 	}
 
 	public void HandleDodge(IDodgeable other, Vector3 position)
 	{
-		throw new NotImplementedException();
 	}
 
 	public uint InstanceId { get; set; }
 
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		if (!vehicle.Health.IsAlive)
+		{
+			return;
+		}
+
+		float environmentSpeed = gameSession.WorldBuilderStrategy.GetEnvironmentSpeed();
+		vehicle.Runner.Distance += (vehicle.FinalMoveSpeed - environmentSpeed) * deltaTime;
+
+		if (vehicle.Runner.Distance >= 0f && vehicle.Runner.Distance <= WorldBuilderStrategy.RoadLength)
+		{
+			vehicle.TickWeapons(deltaTime);
+		}
 	}
 
+	/// <summary>
+	/// A destroyed vehicle, or one left behind the player, leaves the race.
+	/// </summary>
 	public bool TryDestroy(float deltaTime)
 	{
-		throw new NotImplementedException();
+		if (!vehicle.Health.IsAlive || vehicle.Runner.Distance < -WorldBuilderStrategy.OffRoadMargin)
+		{
+			gameSession.DestroyVehicleModel(vehicle);
+			return true;
+		}
+		return false;
 	}
 
 	public void CleanUp()
 	{
-		throw new NotImplementedException();
+		gameSession = null;
+		vehicle = null;
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		CleanUp();
 	}
 }

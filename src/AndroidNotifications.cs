@@ -46,7 +46,7 @@ public class AndroidNotifications : INotifications
 		var body = notification.androidBody;
 		var color = notification.backgroundColour;
 		var smallIcon = notification.icon;
-		var largeIcon = notification.bigIcon;
+		var largeIcon = notification.image;
 		var trackingName = notification.trackingName;
 
 		LocalNotification.SendNotification(ProductNumber, seconds, title, body, color, true, true, true, largeIcon, smallIcon, null, "default", trackingName, System.Array.ConvertAll(notification.actions, n =>

@@ -1,53 +1,98 @@
-using System;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 
 /// <summary>
-/// The buffs active on a race vehicle, and the modifiers they add up to.
+/// The buffs active on a race vehicle, and the modifiers they add up to. A buff template carries
+/// invulnerability and a score modifier; the other modifiers have no source in the buff config,
+/// so they stay at their neutral values.
 /// </summary>
 public class Buffable
 {
+	private readonly List<BuffTemplate> buffs = new List<BuffTemplate>();
+
+	public IList<BuffTemplate> Buffs
+	{
+		get { return buffs; }
+	}
+
+	public bool IsInvulnerable
+	{
+		get { return buffs.Exists(b => b.invulnerable); }
+	}
+
 	public float DifficultyBonus
 	{
-		get { throw new NotImplementedException(); }
+		get { return 0f; }
 	}
 
 	public float DifficultyModifier
 	{
-		get { throw new NotImplementedException(); }
+		get { return 1f; }
 	}
 
 	public float CashModifier
 	{
-		get { throw new NotImplementedException(); }
+		get { return 1f; }
 	}
 
+	/// <summary>
+	/// The product of the buffs' score modifiers; a buff with no score modifier (0) leaves the
+	/// score alone.
+	/// </summary>
 	public float ScoreModifier
 	{
-		get { throw new NotImplementedException(); }
+		get
+		{
+			float modifier = 1f;
+			foreach (var buff in buffs)
+			{
+				if (buff.scoreModifier > 0f)
+				{
+					modifier *= buff.scoreModifier;
+				}
+			}
+			return modifier;
+		}
 	}
 
 	public float ShotCountModifier
 	{
-		get { throw new NotImplementedException(); }
+		get { return 1f; }
 	}
 
 	public float FireRateModifier
 	{
-		get { throw new NotImplementedException(); }
+		get { return 1f; }
 	}
 
 	public int ExtraShots
 	{
-		get { throw new NotImplementedException(); }
+		get { return 0; }
 	}
 
 	public void AddBuff(BuffTemplate buff)
 	{
-		throw new NotImplementedException();
+		if (buff != null)
+		{
+			buffs.Add(buff);
+		}
 	}
 
 	public void RemoveBuff(BuffTemplate buff)
 	{
-		throw new NotImplementedException();
+		buffs.Remove(buff);
+	}
+
+	/// <summary>
+	/// The owner was hit: the buffs that last until then end.
+	/// </summary>
+	public void RemoveUntilHitBuffs()
+	{
+		buffs.RemoveAll(b => b.lifeTimeType == BuffLifetimeType.UntilPlayerHit);
+	}
+
+	public void Clear()
+	{
+		buffs.Clear();
 	}
 }

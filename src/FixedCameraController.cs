@@ -1,8 +1,8 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the race camera in a fixed place over the road.
+/// Keeps the race camera in a fixed place over the road: centred across it, looking at the
+/// stretch ahead of the player.
 /// </summary>
 public class FixedCameraController : ICameraController
 {
@@ -17,6 +17,11 @@ public class FixedCameraController : ICameraController
 
 	public void LateTick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		if (camera == null)
+		{
+			return;
+		}
+		var position = camera.transform.position;
+		camera.transform.position = new Vector3(0f, position.y, WorldBuilderStrategy.RoadLength * 0.5f);
 	}
 }

@@ -649,11 +649,9 @@ public class GameRunner : MonoBehaviour {
 
 		GameSession.Player.UpdateScoreStats(GameSession.TotalScore, GameSession.Settings.ScoreStat);
 
-		// DistanceTravelled is negated before it is added, so a stored negative distance is
-		// recorded as a positive one.
-		GameSession.Player.Stats.Add(StatType.DistanceTravelled, (long) -GameSession.DistanceTravelled);
+		GameSession.Player.Stats.Add(StatType.DistanceTravelled, (long) GameSession.DistanceTravelled);
 
-		GameSession.Player.Stats.Add(StatType.MetresTravelled, (long) -GameSession.DistanceTravelled); // In future this should store per zone
+		GameSession.Player.Stats.Add(StatType.MetresTravelled, (long) GameSession.DistanceTravelled); // In future this should store per zone
 
 		long travelled = GameSession.Player.Stats.Get(StatType.Distance, StatScopeType.Lifetime);
 		// The predicate keeps only a larger value, so this stat holds a running maximum; the final

@@ -10,6 +10,12 @@ public class HealthModel
 	public int CurrentHealth { get; set; }
 	public int MaxHealth { get; set; }
 
+	/// <summary>
+	/// The buffs of the owner; an invulnerable buff stops damage and kills that do not pierce.
+	/// Null for an owner without buffs.
+	/// </summary>
+	public Buffable Buffs { get; set; }
+
 	public bool IsAlive
 	{
 		get { return CurrentHealth > 0; }
@@ -17,7 +23,7 @@ public class HealthModel
 
 	public float HealthPercentage
 	{
-		get { throw new NotImplementedException(); }
+		get { return MaxHealth > 0 ? (float)CurrentHealth / MaxHealth : 0f; }
 	}
 
 	public float ShieldPercentage
@@ -25,11 +31,47 @@ public class HealthModel
 		get { throw new NotImplementedException(); }
 	}
 
+	private bool IsInvulnerable
+	{
+		get { return Buffs != null && Buffs.IsInvulnerable; }
+	}
+
+	/// <summary>
+	/// Takes the amount off; the blow that takes the last health fires OnDeath.
+	/// </summary>
+	public void Damage(int amount, DamageSource source)
+	{
+		if (!IsAlive || IsInvulnerable || amount <= 0)
+		{
+			return;
+		}
+
+		CurrentHealth = Math.Max(0, CurrentHealth - amount);
+		if (!IsAlive)
+		{
+			OnDeath.Fire(source);
+		}
+	}
+
 	/// <summary>
 	/// A piercing kill goes through invulnerability; a kill that takes effect fires OnDeath.
 	/// </summary>
 	public void Kill(DamageSource source, bool piercing)
 	{
-		throw new NotImplementedException();
+		if (!IsAlive || (!piercing && IsInvulnerable))
+		{
+			return;
+		}
+
+		CurrentHealth = 0;
+		OnDeath.Fire(source);
+	}
+
+	public void Reset()
+	{
+		CurrentHealth = 0;
+		MaxHealth = 0;
+		Buffs = null;
+		OnDeath.ClearListeners();
 	}
 }

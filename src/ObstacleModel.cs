@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.pangolin.config;
 using UnityEngine;
 
@@ -18,33 +17,48 @@ public class ObstacleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMembe
 	public ObstacleTemplate Definition { get; private set; }
 	public HealthModel Health { get; private set; }
 
-	public void InitModel(ObstacleTemplate definition, ObstacleController controller)
+	public ObstacleModel()
 	{
-		throw new NotImplementedException();
+		Health = new HealthModel();
 	}
 
+	public void InitModel(ObstacleTemplate definition, ObstacleController controller)
+	{
+		Definition = definition;
+		Controller = controller;
+	}
+
+	/// <summary>
+	/// An obstacle is an enemy that one hit destroys.
+	/// </summary>
 	public void Init(GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
+		Team = Teams.Enemy;
+		Health.Reset();
+		Health.MaxHealth = 1;
+		Health.CurrentHealth = 1;
 	}
 
 	public DamageSource GetDamageSource()
 	{
-		throw new NotImplementedException();
+		return new DamageSource { type = "obstacle", id = Definition != null ? Definition.id : null };
 	}
 
 	public void OnCollision(ICollidable other)
 	{
-		throw new NotImplementedException();
+		Controller.HandleCollision(other);
 	}
 
 	public void OnDodge(IDodgeable other, Vector3 position)
 	{
-		throw new NotImplementedException();
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		Runner.PoolReset();
+		ForeshadowRunner.PoolReset();
+		Health.Reset();
+		Controller = null;
+		Definition = null;
 	}
 }

@@ -91,10 +91,9 @@ public static class PangolinNotifications
 					{
 						var shop = App.Instance.GetCurrentPlayerShop();
 						var nearlyExpiry = shop.GetNextExpiryTime();
-						var notificationTime2 = nearlyExpiry.AddSeconds(config.offset);
 						// Checking against DateTime.MaxValue means no expiry, and avoids
 						// scheduling for shops with no expiring offer.
-						if (notificationTime2 > DateTime.UtcNow && nearlyExpiry < DateTime.MaxValue)
+						if (nearlyExpiry < DateTime.MaxValue && nearlyExpiry.AddSeconds(config.offset) > DateTime.UtcNow)
 						{
 							notificationTime = nearlyExpiry.AddSeconds(config.offset);
 							shop.SetNextOfferNotificationTime(notificationTime.Value);
@@ -112,6 +111,8 @@ public static class PangolinNotifications
 				ScheduleNotification(config, notificationTime.Value);
 			}
 		}
+
+		Notifications.FinishedAddingNotifications();
 	}
 
 	private static void ScheduleEventNotifications()

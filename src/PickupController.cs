@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,40 +5,64 @@ using UnityEngine;
 /// </summary>
 public class PickupController : IPickupController, IPoolableModel
 {
+	private GameSessionModel gameSession;
+	private PickupModel pickup;
+
 	public void Init(GameSessionModel gameSession, PickupModel pickup)
 	{
-		throw new NotImplementedException();
+		this.gameSession = gameSession;
+		this.pickup = pickup;
 	}
 
 	public void CollisionEventFromView(VehicleModel otherEntity, Vector3 point)
 	{
-		throw new NotImplementedException();
+		gameSession.CollisionPickupHitsVehicle(pickup, otherEntity, point);
 	}
 
 	public void HandleCollision(ICollidable other)
 	{
-		throw new NotImplementedException();
+		pickup.OnCollision(other);
 	}
 
 	public uint InstanceId { get; set; }
 
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		if (pickup.IsCollected)
+		{
+			return;
+		}
+
+		pickup.Runner.Distance -= gameSession.WorldBuilderStrategy.GetEnvironmentSpeed() * deltaTime;
+
+		var vehicle = gameSession.ActiveVehicle;
+		if (vehicle != null && vehicle.Health.IsAlive && WorldBuilderStrategy.Touches(pickup.Runner, vehicle.Runner))
+		{
+			CollisionEventFromView(vehicle, new Vector3(pickup.Runner.Position, pickup.Runner.Distance, 0f));
+		}
 	}
 
+	/// <summary>
+	/// A collected pickup, or one left behind, is removed.
+	/// </summary>
 	public bool TryDestroy(float deltaTime)
 	{
-		throw new NotImplementedException();
+		if (pickup.IsCollected || pickup.Runner.Distance < -WorldBuilderStrategy.OffRoadMargin)
+		{
+			gameSession.DestroyPickupModel(pickup, true);
+			return true;
+		}
+		return false;
 	}
 
 	public void CleanUp()
 	{
-		throw new NotImplementedException();
+		gameSession = null;
+		pickup = null;
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		CleanUp();
 	}
 }

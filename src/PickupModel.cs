@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.pangolin.config;
 
 /// <summary>
@@ -13,28 +12,37 @@ public class PickupModel : IPoolableModel, ICollidable
 
 	public PickupTemplate Definition { get; private set; }
 
+	/// <summary>
+	/// Set once a vehicle has touched it; it is then removed.
+	/// </summary>
+	public bool IsCollected { get; private set; }
+
 	public void InitModel(PickupTemplate definition, PickupController controller)
 	{
-		throw new NotImplementedException();
+		Definition = definition;
+		Controller = controller;
 	}
 
 	public void Init()
 	{
-		throw new NotImplementedException();
+		IsCollected = false;
 	}
 
 	public DamageSource GetDamageSource()
 	{
-		throw new NotImplementedException();
+		return new DamageSource { type = "pickup", id = Definition != null ? Definition.id : null };
 	}
 
 	public void OnCollision(ICollidable other)
 	{
-		throw new NotImplementedException();
+		IsCollected = true;
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		Runner.PoolReset();
+		Controller = null;
+		Definition = null;
+		IsCollected = false;
 	}
 }

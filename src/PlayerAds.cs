@@ -14,6 +14,11 @@ public class PlayerAds : IProfileComponent
 	private readonly PlayerProfile profile;
 	private readonly List<VideoEntryTO> videoEvents = new List<VideoEntryTO>();
 
+	/// <summary>
+	/// The event last offered, which WatchVideo plays for; null when none is.
+	/// </summary>
+	private VideoEventTemplate activeTemplate;
+
 	public PlayerAds(PlayerProfile profile)
 	{
 		this.profile = profile;
@@ -41,14 +46,14 @@ public class PlayerAds : IProfileComponent
 
 		foreach (VideoEventTemplate template in GameConfigHandler.Instance.Data.VideoEventDatabase ?? new VideoEventTemplate[0])
 		{
-			if (template == null || template.Event != eventType || videoEvents.Exists(e => e.ActiveEvent == template.id))
+			if (template == null || template.Trigger != eventType || videoEvents.Exists(e => e.ActiveEvent == template.id))
 			{
 				continue;
 			}
 
 			var entry = new VideoEntryTO
 			{
-				Event = eventType,
+				Event = template.Event,
 				ActiveEvent = template.id,
 				HasTimer = template.EventDuration > 0,
 			};
@@ -58,6 +63,8 @@ public class PlayerAds : IProfileComponent
 				videoEvents.Add(entry);
 				profile.MarkDirty();
 			}
+			activeTemplate = template;
+			PangolinAnalytics.TrackAdOffer(template.IsInterstitial ? AdsType.Interstitial : AdsType.RewardedVideo, template.EventDuration > 0 ? template.EventDuration : 0, template.Reward != null ? template.Reward.id : null);
 			profile.EventBus.Fire(new AdEventEvent {VideoEntry = entry, VideoEvent = template});
 			return TriggerVideoEventResult.Triggered;
 		}
@@ -69,12 +76,51 @@ public class PlayerAds : IProfileComponent
 	/// </summary>
 	public bool WatchInterstitial(out UIAnimSequence sponsorAnim)
 	{
-		throw new NotImplementedException();
+		// No sponsor animation goes with the interstitial.
+		sponsorAnim = null;
+		activeTemplate = null;
+		return App.Instance.Ads.PlayAd(AdsType.Interstitial);
 	}
 
+	/// <summary>
+	/// Plays a rewarded video for the offered event; when it is watched to the end the event's
+	/// reward chest is awarded. The offer is used up either way.
+	/// </summary>
 	public void WatchVideo()
 	{
-		throw new NotImplementedException();
+		VideoEventTemplate template = activeTemplate;
+		if (template == null)
+		{
+			Logger.WarnCh("VideoAds", "WatchVideo with no video event offered");
+			return;
+		}
+
+		IAds ads = App.Instance.Ads;
+		Action<AdsType, AdsResult> onResult = null;
+		onResult = (type, result) =>
+		{
+			if (type != AdsType.RewardedVideo)
+			{
+				return;
+			}
+			ads.OnAdResult.RemoveListener(onResult);
+			Logger.InfoCh("VideoAds", "Video for", template.id, "ended:", result);
+			if (result == AdsResult.Success)
+			{
+				PangolinAnalytics.TrackAdComplete(AdsType.RewardedVideo, template.EventDuration > 0 ? template.EventDuration : 0, template.Reward != null ? template.Reward.id : null);
+				if (template.Reward != null)
+				{
+					profile.Rewards.AwardChest(template.Reward, "VideoAd", RewardTerminal.VideoAd, false, true);
+				}
+			}
+		};
+
+		ResetActiveEvent();
+		ads.OnAdResult.AddListener(onResult);
+		if (!ads.PlayAd(AdsType.RewardedVideo))
+		{
+			ads.OnAdResult.RemoveListener(onResult);
+		}
 	}
 
 	/// <summary>
@@ -89,9 +135,12 @@ public class PlayerAds : IProfileComponent
 		}
 	}
 
+	/// <summary>
+	/// Drops the offered event; a timed one stays recorded until its end time.
+	/// </summary>
 	public void ResetActiveEvent()
 	{
-		throw new NotImplementedException();
+		activeTemplate = null;
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)

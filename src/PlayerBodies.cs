@@ -21,9 +21,17 @@ public class PlayerBodies : IPlayerBodies
 		Success,
 	}
 
+	/// <summary>
+	/// Adds the body to those owned; a Fake call only answers.
+	/// </summary>
 	public UnlockBodyResult UnlockBody(VehicleBodyConfig body, OpTypes op = OpTypes.Real)
 	{
-		throw new NotImplementedException();
+		if (op == OpTypes.Real && !unlockedBodies.Contains(body.id))
+		{
+			unlockedBodies.Add(body.id);
+			profile.MarkDirty();
+		}
+		return UnlockBodyResult.Success;
 	}
 
 	public bool IsBodyUnlocked(VehicleBodyConfig skin)
@@ -31,9 +39,15 @@ public class PlayerBodies : IPlayerBodies
 		return skin != null && unlockedBodies.Contains(skin.id);
 	}
 
+	/// <summary>
+	/// Takes the body out of those owned.
+	/// </summary>
 	public void LockVehicle(VehicleBodyConfig body)
 	{
-		throw new NotImplementedException();
+		if (unlockedBodies.Remove(body.id))
+		{
+			profile.MarkDirty();
+		}
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)

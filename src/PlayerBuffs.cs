@@ -79,24 +79,33 @@ public class PlayerBuffs : IProfileComponent
 			{
 				continue;
 			}
-			switch (type)
-			{
-			case ResourceType._iGC:
-			case ResourceType.Premium:
-			case ResourceType.HardCurrency1:
-				percent += buff.Template.EndOfRacePremiumBonusPercent;
-				break;
-			case ResourceType._gemstones:
-			case ResourceType.SoftCurrency1:
-				percent += buff.Template.EndOfRaceSoftCurrency1BonusPercent;
-				break;
-			case ResourceType.XP:
-			case ResourceType.Experience:
-				percent += buff.Template.EndOfRaceXPBonusPercent;
-				break;
-			}
+			percent += GetBonusPercent(buff.Template, type);
 		}
 		return percent;
+	}
+
+	/// <summary>
+	/// The buff's end-of-race bonus on this resource, as a percentage: its premium bonus for the
+	/// premium currency, its soft currency bonus for the first soft currency, its XP bonus for XP,
+	/// and none for the others.
+	/// </summary>
+	public static int GetBonusPercent(PlayerBuffTemplate template, ResourceType type)
+	{
+		switch (type)
+		{
+		case ResourceType._iGC:
+		case ResourceType.Premium:
+		case ResourceType.HardCurrency1:
+			return template.EndOfRacePremiumBonusPercent;
+		case ResourceType._gemstones:
+		case ResourceType.SoftCurrency1:
+			return template.EndOfRaceSoftCurrency1BonusPercent;
+		case ResourceType.XP:
+		case ResourceType.Experience:
+			return template.EndOfRaceXPBonusPercent;
+		default:
+			return 0;
+		}
 	}
 
 	/// <summary>

@@ -26,9 +26,12 @@ public class PlayerEvents : IProfileComponent
 		get { return activeEvent; }
 	}
 
+	/// <summary>
+	/// The mission of the active event, as PlayerMissions keeps it.
+	/// </summary>
 	public PlayerMissions.MissionEntry ActiveMission
 	{
-		get { throw new NotImplementedException(); }
+		get { return profile.Missions.GetActiveEventMission(); }
 	}
 
 	/// <summary>
@@ -92,13 +95,13 @@ public class PlayerEvents : IProfileComponent
 	}
 
 	/// <summary>
-	/// True for an event of the config whose start time has passed.
+	/// True for an event of the config, started or still to come (its start reminders are
+	/// scheduled before it starts).
 	/// </summary>
 	public bool IsEventValid(EventTemplate eventTemplate)
 	{
 		return eventTemplate != null
-			&& GameConfigHandler.Instance.Data.GetEventDatabaseById(eventTemplate.id) != null
-			&& ServerTime.Instance.GetCurrentTime() >= eventTemplate.StartDate;
+			&& GameConfigHandler.Instance.Data.GetEventDatabaseById(eventTemplate.id) != null;
 	}
 
 	private EventTemplate GetStartedEvent(DateTime now)

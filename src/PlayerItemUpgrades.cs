@@ -39,6 +39,7 @@ public class PlayerItemUpgrades : IProfileComponent
 		None = Success,
 		Error_CantAffordUpgrade,
 		Error_MaxLevelReached,
+		Error_NotUnlocked,
 	}
 
 	/// <summary>
@@ -74,14 +75,28 @@ public class PlayerItemUpgrades : IProfileComponent
 		return Find(upgrades, type) != null;
 	}
 
+	/// <summary>
+	/// The config's max level of the option; 0 when the set offers no such upgrade.
+	/// </summary>
 	public int GetUpgradeMaxLevel(PlayerUpgrades upgradeSet, UpgradeType type)
 	{
-		throw new NotImplementedException();
+		ConfigUpgradeItem option = FindOption(upgradeSet, type);
+		return option != null ? option.maxLevel : 0;
 	}
 
+	/// <summary>
+	/// The cost of the next level: levelCost is indexed by the current level. Null when the set
+	/// offers no such upgrade or lists no cost for that level.
+	/// </summary>
 	public Resource GetUpgradeCost(PlayerUpgrades upgradeSet, UpgradeType type)
 	{
-		throw new NotImplementedException();
+		ConfigUpgradeItem option = FindOption(upgradeSet, type);
+		int level = GetUpgradeLevel(type);
+		if (option == null || option.levelCost == null || level >= option.levelCost.Length)
+		{
+			return null;
+		}
+		return option.levelCost[level];
 	}
 
 	/// <summary>
@@ -151,17 +166,43 @@ public class PlayerItemUpgrades : IProfileComponent
 		return null;
 	}
 
+	/// <summary>
+	/// Raises an unlocked upgrade one level, paying the level's cost, up to the config's max level.
+	/// A Fake op only answers whether the upgrade could be done now.
+	/// </summary>
 	public UpgradeResult Upgrade(PlayerUpgrades upgradeSet, UpgradeType type, OpTypes op)
 	{
-		throw new NotImplementedException();
+		var item = Find(upgrades, type);
+		if (item == null || FindOption(upgradeSet, type) == null)
+		{
+			return UpgradeResult.Error_NotUnlocked;
+		}
+		Resource cost = GetUpgradeCost(upgradeSet, type);
+		if (item.level >= GetUpgradeMaxLevel(upgradeSet, type) || cost == null)
+		{
+			return UpgradeResult.Error_MaxLevelReached;
+		}
+		if (!profile.Resources.CanAfford(cost))
+		{
+			return UpgradeResult.Error_CantAffordUpgrade;
+		}
+
+		if (op == OpTypes.Real)
+		{
+			profile.Resources.Spend(cost, RewardTerminal.GARAGE);
+			item.level++;
+			profile.MarkDirty();
+		}
+		return UpgradeResult.Success;
 	}
 
 	/// <summary>
-	/// The club effect with this tag, or null if the player has none.
+	/// The club effect with this tag, or null if the player has none. The profile keeps no club
+	/// membership, so the player has none.
 	/// </summary>
 	public ClubEffect GetClubEffect(string tag)
 	{
-		throw new NotImplementedException();
+		return null;
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)

@@ -23,6 +23,27 @@ public class PlayerMissions : IProfileComponent
 	public PlayerMissions(PlayerProfile profile)
 	{
 		this.profile = profile;
+		profile.EventBus.AddListener<StatUpdate>(HandleStatUpdate);
+	}
+
+	/// <summary>
+	/// Progress follows the General count of each open mission's stat.
+	/// </summary>
+	private void HandleStatUpdate(StatUpdate update)
+	{
+		if (update.TrackingScope != StatScopeType.General)
+		{
+			return;
+		}
+		foreach (MissionEntry mission in missions)
+		{
+			if (mission.Template.Stat == update.StatType && !mission.Entry.Complete && mission.Entry.Current != update.NewAmount)
+			{
+				mission.Entry.Current = update.NewAmount;
+				profile.EventBus.Fire(new MissionUpdated {mission = mission});
+				profile.MarkDirty();
+			}
+		}
 	}
 
 	/// <summary>
@@ -65,9 +86,13 @@ public class PlayerMissions : IProfileComponent
 		return null;
 	}
 
+	/// <summary>
+	/// The mission of the live event the player is in. The config gives events no missions and
+	/// the saved event entry names none, so there is never one here: null.
+	/// </summary>
 	public MissionEntry GetActiveEventMission()
 	{
-		throw new NotImplementedException();
+		return null;
 	}
 
 	/// <summary>
@@ -87,10 +112,33 @@ public class PlayerMissions : IProfileComponent
 
 	/// <summary>
 	/// Resolves the missions of a category one at a time as the result is enumerated, yielding each one resolved.
+	/// A mission resolves once its stat has risen by the mission's amount: a Real resolve marks it
+	/// complete, gives a mission star and fires MissionComplete and MissionResolved; a Fake one
+	/// only yields it.
 	/// </summary>
 	public IEnumerable<MissionEntry> ResolveMissions(MissionCategoryType category, bool reverseMissions, OpTypes op)
 	{
-		throw new NotImplementedException();
+		List<MissionEntry> candidates = missions.FindAll(m => categories[m] == category);
+		if (reverseMissions)
+		{
+			candidates.Reverse();
+		}
+		foreach (MissionEntry mission in candidates)
+		{
+			if (mission.Entry.Complete || mission.Entry.Current - mission.Entry.Start < mission.Template.Amount)
+			{
+				continue;
+			}
+			if (op == OpTypes.Real)
+			{
+				mission.Entry.Complete = true;
+				profile.Resources.Add(ResourceType.MissionStar, 1, false, false, RewardTerminal.RaceEnd);
+				profile.EventBus.Fire(new MissionComplete {mission = mission});
+				profile.EventBus.Fire(new MissionResolved {mission = mission});
+				profile.MarkDirty();
+			}
+			yield return mission;
+		}
 	}
 
 	/// <summary>
@@ -223,5 +271,6 @@ public class PlayerMissions : IProfileComponent
 
 	public void Dispose()
 	{
+		profile.EventBus.RemoveListener<StatUpdate>(HandleStatUpdate);
 	}
 }

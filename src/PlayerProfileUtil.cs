@@ -223,6 +223,10 @@ public class PlayerProfileUtil
                 else
                 {
                     loaded = true;
+                    Logger.InfoCh("save", "Profile loaded from " + Path.GetFileName(saveFileName) + ", localClide="
+                        + snapshot.LocalClide + " name=" + snapshot.Name + " saved at "
+                        + DateUtils.UnixSecondsToDateTime(snapshot.LastSaveSecs).ToString("u") + " level="
+                        + Profile.Resources.Level + " missions=" + Profile.Missions.ActiveMissionCount);
                 }
             }
             catch (Exception ex)

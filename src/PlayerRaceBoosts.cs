@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 
 /// <summary>
@@ -18,12 +19,21 @@ public class PlayerRaceBoosts : IProfileComponent
 
 	public bool IsSelected(RaceBoostTemplate template)
 	{
-		throw new NotImplementedException();
+		return template != null && selectedBoosts.Contains(template.id);
 	}
 
+	/// <summary>
+	/// Selects the boost, or deselects it when selected, and fires RaceBoostSelected.
+	/// </summary>
 	public void ToggleBoost(RaceBoostTemplate template)
 	{
-		throw new NotImplementedException();
+		bool isSelected = !selectedBoosts.Remove(template.id);
+		if (isSelected)
+		{
+			selectedBoosts.Add(template.id);
+		}
+		profile.EventBus.Fire(new RaceBoostSelected {template = template, isSelected = isSelected});
+		profile.MarkDirty();
 	}
 
 	/// <summary>
@@ -31,11 +41,18 @@ public class PlayerRaceBoosts : IProfileComponent
 	/// </summary>
 	public bool IsSelectedByQuantityResource(ResourceType quantityResource)
 	{
-		throw new NotImplementedException();
+		foreach (RaceBoostTemplate template in GameConfigHandler.Instance.Data.RaceBoostTemplates ?? new RaceBoostTemplate[0])
+		{
+			if (template != null && template.quantityCurrency == quantityResource && IsSelected(template))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>
-	/// Applies the selected boosts as a race starts.
+	/// Applies the selected boosts as a race starts (the boosts' effect in the race: issue 7).
 	/// </summary>
 	public void ApplySelectedBoosts(GameSessionModel gameSession)
 	{
@@ -43,7 +60,7 @@ public class PlayerRaceBoosts : IProfileComponent
 	}
 
 	/// <summary>
-	/// Applies the selected boosts again after a continue.
+	/// Applies the selected boosts again after a continue (issue 7).
 	/// </summary>
 	public void ApplySelectedBoostsForContinue(GameSessionModel gameSession)
 	{

@@ -68,7 +68,8 @@ public class PlayerShop : IProfileComponent, IDisposable
 
     /// <summary>
     /// Only the first record whose current IAP chest matches both chest id and sku is marked
-    /// purchased; purchase records are written whether or not any shop record matched.
+    /// purchased; purchase records are written whether or not any shop record matched, by the main
+    /// shop only, since both shops hear the same event.
     /// </summary>
     private void HandlePurchaseConsumedEvent(PurchaseConsumedEvent @event) {
         foreach (var record in shopItemRecords.Values) {
@@ -84,6 +85,10 @@ public class PlayerShop : IProfileComponent, IDisposable
                 RefreshShop();
                 break;
             }
+        }
+
+        if (ShopType != ShopTypeEnum.Main) {
+            return;
         }
 
         if (!string.IsNullOrEmpty(@event.shopItemId)) {

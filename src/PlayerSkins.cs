@@ -21,7 +21,27 @@ public class PlayerSkins : IProfileComponent
 	/// </summary>
 	public SkinConfig GetFirstSkinForSlot(LiverySlot slot)
 	{
-		throw new NotImplementedException();
+		foreach (uint id in unlockedSkins)
+		{
+			SkinConfig skin = GameConfigHandler.Instance.Data.GetSkinConfigById(id);
+			if (skin != null && VehicleSpriteUtil.IsLiveryValid(skin, slot))
+			{
+				return skin;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Adds the skin to those owned; a skin already owned is left as it is.
+	/// </summary>
+	public void UnlockSkin(uint skinId)
+	{
+		if (!unlockedSkins.Contains(skinId))
+		{
+			unlockedSkins.Add(skinId);
+			profile.MarkDirty();
+		}
 	}
 
 	public bool IsSkinUnlocked(SkinConfig skin)

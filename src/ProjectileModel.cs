@@ -19,39 +19,70 @@ public class ProjectileModel : IPoolableModel, ICollidable, IDodgeable, ITeamMem
 	public float Angle { get; set; }
 
 	public ProjectileTemplate Definition { get; private set; }
+	public WeaponTemplate Weapon { get; private set; }
+	public WeaponSystem Source { get; private set; }
+	public TargetType TargetType { get; private set; }
+	public float RandomNumber { get; private set; }
+
+	/// <summary>
+	/// Set once the shot has hit something; it is then removed.
+	/// </summary>
+	public bool HasHit { get; private set; }
+
+	private Teams team;
 
 	public Teams Team
 	{
-		get { throw new NotImplementedException(); }
+		get { return team; }
+	}
+
+	public int Damage
+	{
+		get { return Weapon != null ? Weapon.damage : 0; }
 	}
 
 	public void InitModel(ProjectileTemplate definition, ProjectileController controller)
 	{
-		throw new NotImplementedException();
+		Definition = definition;
+		Controller = controller;
 	}
 
 	public void Init(WeaponSystem source, WeaponTemplate weapon, Buffable buffs, float randomNumber, TargetType targetType)
 	{
-		throw new NotImplementedException();
+		Source = source;
+		Weapon = weapon;
+		team = source.Team;
+		RandomNumber = randomNumber;
+		TargetType = targetType;
+		HasHit = false;
 	}
 
 	public DamageSource GetDamageSource()
 	{
-		throw new NotImplementedException();
+		return new DamageSource { type = "projectile", id = Weapon != null ? Weapon.id : null };
 	}
 
 	public void OnCollision(ICollidable other)
 	{
-		throw new NotImplementedException();
+		HasHit = true;
 	}
 
+	/// <summary>
+	/// A shot that passes by is not counted on its own side.
+	/// </summary>
 	public void OnDodge(IDodgeable other, Vector3 position)
 	{
-		throw new NotImplementedException();
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		Runner.PoolReset();
+		Controller = null;
+		Definition = null;
+		Weapon = null;
+		Source = null;
+		Direction = Vector2.zero;
+		Angle = 0f;
+		HasHit = false;
 	}
 }

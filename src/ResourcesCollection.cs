@@ -82,10 +82,21 @@ public class ResourcesCollection : IResourceSource
 	}
 
 	/// <summary>
-	/// The extra resources a player buff would add on top of what is held here.
+	/// The extra resources a player buff would add on top of what is held here: each amount held
+	/// times the buff's bonus percentage for its type, rounded down, as PlayerBuffs counts it. Types
+	/// the buff gives nothing on are left out.
 	/// </summary>
 	public IEnumerable<Resource> ComputeBonusResources(PlayerBuffTemplate buff)
 	{
-		throw new System.NotImplementedException();
+		var result = new List<Resource>();
+		foreach (var pair in ResourcesByType)
+		{
+			int bonus = pair.Value * PlayerBuffs.GetBonusPercent(buff, pair.Key) / 100;
+			if (bonus > 0)
+			{
+				result.Add(new Resource { type = pair.Key, amount = bonus });
+			}
+		}
+		return result;
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.pangolin.config;
 
 /// <summary>
@@ -15,11 +14,13 @@ public class RoadChunkModel : IPoolableModel
 
 	public void Init(GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		Runner.PoolReset();
+		Zone = null;
+		Template = null;
+		IsTransition = false;
 	}
 }

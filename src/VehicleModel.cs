@@ -1,6 +1,7 @@
 using System;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
+using com.torvinex.pangolin.Model.Profile;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,10 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 {
 	public readonly Command<VehicleModel> OnDestroyed = new Command<VehicleModel>();
 	public readonly RoadRunner Runner = new RoadRunner();
+	public readonly WeaponSystem Weapons = new WeaponSystem();
+
+	private GameSessionModel gameSession;
+	private float durationLeft;
 
 	public uint InstanceId { get; set; }
 	public Teams Team { get; set; }
@@ -24,6 +29,14 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 	public DroneModel[] Drones { get; private set; }
 	public bool IsTransformation { get; private set; }
 	public bool IsActive { get; private set; }
+	public bool IsPlayer { get; private set; }
+
+	public VehicleModel()
+	{
+		Health = new HealthModel();
+		Buffs = new Buffable();
+		Drones = new DroneModel[0];
+	}
 
 	/// <summary>
 	/// The vehicle's attack power, which scales enemy health.
@@ -33,14 +46,33 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 		get { throw new NotImplementedException(); }
 	}
 
+	/// <summary>
+	/// Damage a second of all the vehicle's weapons at their current levels.
+	/// </summary>
 	public float DPS
 	{
-		get { throw new NotImplementedException(); }
+		get
+		{
+			float dps = 0f;
+			var hardpoints = Weapons.Hardpoints;
+			for (int i = 0; hardpoints != null && i < hardpoints.Length; i++)
+			{
+				var weapon = Weapons.GetWeapon(i, GetWeaponLevel(i));
+				if (weapon != null)
+				{
+					dps += weapon.damage * weapon.numShots * weapon.rateOfFire;
+				}
+			}
+			return dps;
+		}
 	}
 
+	/// <summary>
+	/// Speed along the road, in road units a second.
+	/// </summary>
 	public float FinalMoveSpeed
 	{
-		get { throw new NotImplementedException(); }
+		get { return Template.speed * WorldBuilderStrategy.UnitsPerSpeed; }
 	}
 
 	/// <summary>
@@ -48,41 +80,104 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 	/// </summary>
 	public float Duration
 	{
-		get { throw new NotImplementedException(); }
+		get { return durationLeft; }
 	}
 
 	public void InitModel(VehicleProfileTO definition, IVehicleController controller)
 	{
-		throw new NotImplementedException();
+		Definition = definition;
+		Controller = controller;
+		Template = VehicleUtil.GetVehicleTemplate(definition);
 	}
 
 	public void Init(GameSessionModel gameSession, bool isPlayer, bool isTransformation)
 	{
-		throw new NotImplementedException();
+		this.gameSession = gameSession;
+		IsPlayer = isPlayer;
+		IsTransformation = isTransformation;
+		IsActive = true;
+		Team = isPlayer ? Teams.Friendly : Teams.Enemy;
+		durationLeft = Template.duration;
+
+		Buffs.Clear();
+		Health.Reset();
+		Health.Buffs = Buffs;
+		Health.MaxHealth = Template.health;
+		Health.CurrentHealth = Template.health;
+
+		Weapons.Init(gameSession, this, Template.weaponSystem != null ? Template.weaponSystem.weaponHardpoints : null, Runner);
+	}
+
+	/// <summary>
+	/// Counts a transformation's time down.
+	/// </summary>
+	public void TickDuration(float deltaTime)
+	{
+		durationLeft = Mathf.Max(0f, durationLeft - deltaTime);
 	}
 
 	public int GetUpgradeLevel(UpgradeType upgradeType)
 	{
-		throw new NotImplementedException();
+		return Definition.GetUpgradeLevel(upgradeType);
+	}
+
+	/// <summary>
+	/// The level of the weapon on a hardpoint: the player's vehicle uses the level of its
+	/// MAIN_WEAPON_n upgrade for hardpoint n-1; other vehicles fire their first level.
+	/// </summary>
+	public int GetWeaponLevel(int hardpoint)
+	{
+		UpgradeType upgrade;
+		if (IsPlayer && Enum.TryParse("MAIN_WEAPON_" + (hardpoint + 1), out upgrade))
+		{
+			return GetUpgradeLevel(upgrade);
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Fires every hardpoint whose weapon is ready.
+	/// </summary>
+	public void TickWeapons(float deltaTime)
+	{
+		Weapons.Tick(deltaTime);
+		var hardpoints = Weapons.Hardpoints;
+		for (int i = 0; hardpoints != null && i < hardpoints.Length; i++)
+		{
+			Weapons.TryShoot(gameSession, hardpoints[i], Weapons.GetWeapon(i, GetWeaponLevel(i)), null, Buffs, Runner.Distance, Runner.Position);
+		}
 	}
 
 	public DamageSource GetDamageSource()
 	{
-		throw new NotImplementedException();
+		return new DamageSource { type = "vehicle", id = Template != null ? Template.id : null };
 	}
 
 	public void OnCollision(ICollidable other)
 	{
-		throw new NotImplementedException();
+		Controller.HandleCollision(other);
 	}
 
 	public void OnDodge(IDodgeable other, Vector3 position)
 	{
-		throw new NotImplementedException();
+		Controller.HandleDodge(other, position);
 	}
 
 	public void PoolReset()
 	{
-		throw new NotImplementedException();
+		OnDestroyed.ClearListeners();
+		Runner.PoolReset();
+		Weapons.PoolReset();
+		Health.Reset();
+		Buffs.Clear();
+		Drones = new DroneModel[0];
+		gameSession = null;
+		Controller = null;
+		RivalPlayerInfo = null;
+		Definition = null;
+		Template = null;
+		IsActive = false;
+		IsPlayer = false;
+		IsTransformation = false;
 	}
 }

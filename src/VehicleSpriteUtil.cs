@@ -7,19 +7,30 @@ using UnityEngine;
 /// </summary>
 public static class VehicleSpriteUtil
 {
+	/// <summary>
+	/// Whether the skin paints this slot: its liveries are a bit mask indexed by slot.
+	/// </summary>
 	public static bool IsLiveryValid(SkinConfig skin, LiverySlot livery)
 	{
-		throw new NotImplementedException();
+		return (skin.liveries & (1 << (int)livery)) != 0;
 	}
 
+	/// <summary>
+	/// The slots the skin paints, in slot order.
+	/// </summary>
 	public static LiverySlot[] GetValidLiveries(SkinConfig skin)
 	{
-		throw new NotImplementedException();
+		return Array.FindAll((LiverySlot[])Enum.GetValues(typeof(LiverySlot)), livery => IsLiveryValid(skin, livery));
 	}
 
+	/// <summary>
+	/// Whether the vehicle has a livery mask for the slot: its liveries are indexed by slot.
+	/// </summary>
 	public static bool HasLivery(VehicleTemplate vehicle, LiverySlot livery)
 	{
-		throw new NotImplementedException();
+		int slot = (int)livery;
+		return vehicle != null && vehicle.liveries != null && slot < vehicle.liveries.Length
+			&& vehicle.liveries[slot] != null && !string.IsNullOrEmpty(vehicle.liveries[slot].mask);
 	}
 
 	/// <summary>

@@ -11,7 +11,7 @@ public static class VehicleUtil
 {
 	public static VehicleTemplate GetVehicleTemplate(VehicleProfileTO vehicle)
 	{
-		throw new NotImplementedException();
+		return vehicle != null ? GameConfigHandler.Instance.GetVehicleById(vehicle.Template) : null;
 	}
 
 	/// <summary>
@@ -24,10 +24,10 @@ public static class VehicleUtil
 
 	/// <summary>
 	/// Where a hardpoint's shots start relative to the vehicle, after the override if there is
-	/// one.
+	/// one. The override holds no position here, so the hardpoint's own offsets are used.
 	/// </summary>
 	public static Vector3 GetHardpointOffset(WeaponHardpointItem hardpoint, WeaponSystemHardpointOverride hardpointOverride)
 	{
-		throw new NotImplementedException();
+		return new Vector3(hardpoint.positionOffset, hardpoint.distanceOffset, 0f);
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +9,8 @@ public class ZoomCameraController : ICameraController
 	private readonly Camera camera;
 	private readonly float zoom;
 	private readonly float duration;
+	private readonly float startSize;
+	private float elapsed;
 
 	public ZoomCameraController(GameSessionModel gameSession, Camera camera, float zoom, float duration)
 	{
@@ -17,10 +18,17 @@ public class ZoomCameraController : ICameraController
 		this.camera = camera;
 		this.zoom = zoom;
 		this.duration = duration;
+		this.startSize = camera != null ? camera.orthographicSize : 0f;
 	}
 
 	public void LateTick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		if (camera == null)
+		{
+			return;
+		}
+		elapsed += deltaTime;
+		float t = duration > 0f ? Mathf.Clamp01(elapsed / duration) : 1f;
+		camera.orthographicSize = Mathf.Lerp(startSize, startSize * zoom, t);
 	}
 }

@@ -1,5 +1,7 @@
-// Stand-in for the AppsFlyer attribution plugin's AppsFlyer (global): the device's AppsFlyer id.
+// Stand-in for the AppsFlyer attribution plugin's AppsFlyer (global): the device's AppsFlyer id;
+// in-app events are recorded in the log, nothing is sent.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 public class AppsFlyer
@@ -19,5 +21,11 @@ public class AppsFlyer
 			appsFlyerId = millis.ToString(CultureInfo.InvariantCulture) + "-" + random.ToString(CultureInfo.InvariantCulture);
 		}
 		return appsFlyerId;
+	}
+
+	/// <summary>Reports an in-app event with its values; here it is recorded in the log.</summary>
+	public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
+	{
+		Logger.InfoCh("AppsFlyer", "event", eventName, string.Join(",", eventValues ?? new Dictionary<string, string>()));
 	}
 }

@@ -193,7 +193,7 @@ namespace RenviDex
 
             if (OnAppleMusicPlaybackInfoChanged != null)
             {
-                OnAppleMusicPlaybackInfoChanged(nowPlayingArtist, nowPlayingTrackName);
+                OnAppleMusicPlaybackInfoChanged(nowPlayingTrackName, nowPlayingArtist);
             }
         }
 

@@ -12,5 +12,7 @@ namespace UnityEngine
 		}
 
 		public RenderTexture targetTexture { get; set; }
+
+		public float orthographicSize { get; set; } = 5f;
 	}
 }

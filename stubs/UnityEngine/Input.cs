@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Input (UnityEngine): there is no keyboard, mouse or touch
-// here, so nothing is ever pressed.
+// here, so nothing is ever pressed unless a caller (a test) moves the pointer with SetPointer.
 namespace UnityEngine
 {
 	public static class Input
@@ -11,5 +11,20 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return false; }
 
 		public static bool GetMouseButtonDown(int button) { return false; }
+
+		private static bool pointerHeld;
+
+		public static Vector3 mousePosition { get; private set; }
+
+		public static bool GetMouseButton(int button) { return button == 0 && pointerHeld; }
+
+		/// <summary>
+		/// Holds the primary pointer down at a screen position, or releases it.
+		/// </summary>
+		public static void SetPointer(bool held, Vector3 position)
+		{
+			pointerHeld = held;
+			mousePosition = position;
+		}
 	}
 }

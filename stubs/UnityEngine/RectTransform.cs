@@ -35,7 +35,41 @@ namespace UnityEngine
 		public Vector2 sizeDelta
 		{
 			get { return sizeDeltaValue; }
-			set { sizeDeltaValue = value; }
+			set
+			{
+				bool changed = sizeDeltaValue.x != value.x || sizeDeltaValue.y != value.y;
+				sizeDeltaValue = value;
+				if (changed)
+				{
+					DimensionsChanged(this);
+				}
+			}
+		}
+
+		/// <summary>OnRectTransformDimensionsChange to the enabled scripts of the element and of the
+		/// children stretched with it, on active objects.</summary>
+		static void DimensionsChanged(RectTransform element)
+		{
+			if (!element.gameObject.activeInHierarchy)
+			{
+				return;
+			}
+			foreach (Component component in element.gameObject.Components.ToArray())
+			{
+				MonoBehaviour behaviour = component as MonoBehaviour;
+				if (behaviour != null && behaviour.awoken && behaviour.enabled && !behaviour.destroyed)
+				{
+					EngineRuntime.Send(behaviour, "OnRectTransformDimensionsChange");
+				}
+			}
+			foreach (Transform child in element)
+			{
+				RectTransform childRect = child as RectTransform;
+				if ((object)childRect != null && (childRect.anchorMinValue.x != childRect.anchorMaxValue.x || childRect.anchorMinValue.y != childRect.anchorMaxValue.y))
+				{
+					DimensionsChanged(childRect);
+				}
+			}
 		}
 
 		/// <summary>The rectangle in local space, around the pivot.</summary>

@@ -19,9 +19,13 @@ namespace Logic.Requirements
 			return date >= StartDate && date < EndDate;
 		}
 
+		/// <summary>
+		/// Met while the profile's clock is inside the window, the clock the shop reads its windows
+		/// by.
+		/// </summary>
 		public override bool IsValid(IPlayerProfile profile, ShopItemTemplate shopItem)
 		{
-			throw new System.NotImplementedException();
+			return ContainsDate(profile.Time.GetUtcNow());
 		}
 	}
 }

@@ -11,9 +11,12 @@ namespace Logic.Requirements
 	[JsonConverter(typeof(SubclassJsonConverter))]
 	public class Requirement : IRequirementEvaluator
 	{
+		/// <summary>
+		/// An entry of the base kind states no condition, so it is always met.
+		/// </summary>
 		public virtual bool IsValid(IPlayerProfile profile, ShopItemTemplate shopItem)
 		{
-			throw new System.NotImplementedException();
+			return true;
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Logic.Requirements
 
 		public override bool IsValid(IPlayerProfile profile, ShopItemTemplate shopItem)
 		{
-			throw new System.NotImplementedException();
+			return profile.Stats.CheckCondition(StatCondition);
 		}
 	}
 }

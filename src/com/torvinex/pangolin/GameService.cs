@@ -1,17 +1,19 @@
-using System;
 using System.Collections;
 using com.torvinex.pangolin.commands;
 using com.torvinex.rpc;
+using Network;
 
 namespace com.torvinex.pangolin
 {
 	/// <summary>
-	/// The game's RPC service: sends game commands in batches and hands each its answer. Owned by
-	/// issue 6.
+	/// The game's RPC service ("game"): sends game commands in the comms' batches and hands each
+	/// its answer. Each call carries a RequestHeader, filled by the persisted requests with the
+	/// config versions they were made under.
 	/// </summary>
 	public class GameService : AbstractRpcService<BatchRequestHeader, BatchResponseHeader, RequestHeader, ResponseHeader>
 	{
 		public GameService()
+			: base("game")
 		{
 		}
 
@@ -20,7 +22,14 @@ namespace com.torvinex.pangolin
 		/// </summary>
 		public void Queue(IAuditCommand command)
 		{
-			throw new NotImplementedException();
+			var header = new RequestHeader();
+			var persisted = command as IPersistedNetworkRequest;
+			if (persisted != null)
+			{
+				persisted.PopulateHeader(header);
+			}
+			Logger.InfoCh("comms", "GameService sends", command);
+			Send((IRpcCommand)command, header);
 		}
 
 		/// <summary>
@@ -28,7 +37,11 @@ namespace com.torvinex.pangolin
 		/// </summary>
 		public IEnumerator ExecuteCoroutine(IAuditCommand command)
 		{
-			throw new NotImplementedException();
+			Queue(command);
+			while (!NetworkUtil.IsFinished(command))
+			{
+				yield return null;
+			}
 		}
 	}
 }

@@ -6,5 +6,15 @@ namespace com.torvinex.cms
 {
 	public abstract class CmsService : AbstractRpcService<BatchRequestHeader, BatchResponseHeader, RequestHeader, ResponseHeader>
 	{
+		protected CmsService()
+			: base("cms")
+		{
+		}
+
+		/// <summary>Asks which of the given configs the server has in a newer version, with their data.</summary>
+		internal RpcCall SendFetch(CmsFetchCommand command)
+		{
+			return Send(command, null);
+		}
 	}
 }

@@ -2,8 +2,13 @@
 // service that sends its commands in batches, with its own request and response headers.
 namespace com.torvinex.rpc
 {
-	public abstract class AbstractRpcService<TBatchRequestHeader, TBatchResponseHeader, TRequestHeader, TResponseHeader>
+	public abstract class AbstractRpcService<TBatchRequestHeader, TBatchResponseHeader, TRequestHeader, TResponseHeader> : RpcService
 	{
+		protected AbstractRpcService(string name)
+			: base(name)
+		{
+		}
+
 		/// <summary>The logger of the calls of every service with these headers.</summary>
 		public static NetworkLogger NetworkLogger;
 	}

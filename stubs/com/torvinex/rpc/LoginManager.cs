@@ -1,24 +1,21 @@
 // Stand-in for the maker's login library's LoginManager (com.torvinex.rpc): logs the comms in
 // to the environment the end points select (EnvironmentPrefs.environment, else the default),
-// with the given credential sources. Only a localhost end point is ever contacted: the attempt
-// is an HTTP request to it. The login exchange over that connection belongs to the issue "Talk
-// to the game server"; until then every attempt ends as a failed login (the comms go offline
-// and the game retries later), whether the end point cannot be reached or it answers.
+// with the device's cinta (CintaProvider; the social sign-in never signs in here). The login is
+// a POST to the end point's "login" path (RpcWire) of {cinta, loginBy, appVersion,
+// migratedFrom}; the server answers {clide, cinta, ticketSeconds, serverTime, maintenance,
+// upgrade, latestVersion}, a new account's cinta when the device had none. Only a localhost end
+// point is ever contacted. The developer login screen is not asked for yet (DevLoginDialog is
+// not written), so OnShowDevLogin is never raised.
 using System;
-using System.Net;
-using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
+using com.torvinex.rpc.userservice;
 using com.torvinex.rpcservice;
+using Newtonsoft.Json.Linq;
 
 namespace com.torvinex.rpc
 {
 	public class LoginManager
 	{
-		const int DefaultConnectionTimeoutMs = 10000;
-
-		static readonly HttpClient http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
-
 		readonly SAComms comms;
 		readonly IEndPointProvider endPoints;
 		readonly AuthProvider[] authProviders;
@@ -33,64 +30,57 @@ namespace com.torvinex.rpc
 		/// <summary>Raised when the login asks for the developer login screen.</summary>
 		public event Action OnShowDevLogin;
 
+		/// <summary>The environments there are to log in to.</summary>
+		public System.Collections.Generic.IEnumerable<string> Environments
+		{
+			get { return this.endPoints.EnvironmentEndPoints.Keys; }
+		}
+
 		/// <summary>
-		/// Starts logging in; the comms hear how it ended on a later frame (never online here, see
-		/// the top of this file).
+		/// Starts logging in; the comms hear how it ended on a later frame (SAComms.IsOnline and
+		/// OnOffline).
 		/// </summary>
 		public void StartLogin()
 		{
-			string environment = EnvironmentPrefs.environment;
+			LoginTo(EnvironmentPrefs.environment);
+		}
+
+		/// <summary>Selects the environment and logs in to it.</summary>
+		public void LoginTo(string environment)
+		{
+			EnvironmentPrefs.environment = environment;
 			EndPointConfig endPoint;
 			if (!this.endPoints.EnvironmentEndPoints.TryGetValue(environment, out endPoint))
 			{
 				endPoint = this.endPoints.DefaultEndPoint;
 			}
-
-			int timeoutMs = this.comms.Services.Config.NetConfig.connectionTimeout;
 			if (endPoint != null)
 			{
 				this.comms.Services.Config.NetConfig.host = endPoint.host;
 			}
+			this.comms.EndPoint = endPoint;
 			Logger.InfoCh("login", "Logging in to environment", environment, "at", endPoint != null ? endPoint.host + ":" + endPoint.port : "(none)");
-			this.comms.WaitForLoginAttempt(Attempt(environment, endPoint, timeoutMs > 0 ? timeoutMs : DefaultConnectionTimeoutMs));
+			this.comms.WaitForLoginAttempt(Attempt(endPoint));
 		}
 
-		/// <summary>Makes the attempt; ends with the reason the login failed.</summary>
-		static async Task<string> Attempt(string environment, EndPointConfig endPoint, int timeoutMs)
+		Task<JObject> Attempt(EndPointConfig endPoint)
 		{
-			if (endPoint == null || string.IsNullOrEmpty(endPoint.host))
+			string cinta = string.Empty;
+			foreach (AuthProvider provider in this.authProviders)
 			{
-				return "no end point for environment " + environment;
-			}
-			if (!IsLocalHost(endPoint.host))
-			{
-				return "not contacted: " + endPoint.host + " is not localhost";
-			}
-
-			string url = (endPoint.useSsl ? "https" : "http") + "://" + endPoint.host + ":" + endPoint.port + "/";
-			try
-			{
-				using (var timeout = new CancellationTokenSource(timeoutMs))
-				using (HttpResponseMessage response = await http.GetAsync(url, timeout.Token).ConfigureAwait(false))
+				if (provider is CintaProvider)
 				{
-					return url + " answered " + (int)response.StatusCode + ", but this stand-in has no login exchange";
+					cinta = CintaProvider.Cinta;
 				}
 			}
-			catch (OperationCanceledException)
+			var message = new JObject
 			{
-				return "cannot reach " + url + ": no answer within " + timeoutMs + " ms";
-			}
-			catch (HttpRequestException e)
-			{
-				return "cannot reach " + url + ": " + e.Message;
-			}
-		}
-
-		static bool IsLocalHost(string host)
-		{
-			IPAddress address;
-			return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
-				|| (IPAddress.TryParse(host, out address) && IPAddress.IsLoopback(address));
+				{ "cinta", cinta },
+				{ "loginBy", LoginBy.DEVICE.ToString() },
+				{ "appVersion", this.comms.AppVersion },
+				{ "migratedFrom", Authenticator.MigratedFrom },
+			};
+			return RpcWire.Post(endPoint, "login", message, this.comms.Services.Config.NetConfig.connectionTimeout);
 		}
 	}
 }

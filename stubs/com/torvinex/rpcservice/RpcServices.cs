@@ -1,6 +1,5 @@
 // Stand-in for the maker's RPC services' RpcServices (com.torvinex.rpcservice): the services the
 // comms hold, the login's authentication and the connection to the server.
-using System;
 using System.Collections.Generic;
 using com.torvinex.network;
 using com.torvinex.rpc;
@@ -11,9 +10,12 @@ namespace com.torvinex.rpcservice
 	{
 		readonly List<object> services = new List<object>();
 
-		public RpcServices(RpcServicesConfig config)
+		readonly SAComms comms;
+
+		public RpcServices(RpcServicesConfig config, SAComms comms)
 		{
 			Config = config;
+			this.comms = comms;
 		}
 
 		public RpcServicesConfig Config { get; private set; }
@@ -27,6 +29,11 @@ namespace com.torvinex.rpcservice
 		public void Register<T>(T service)
 		{
 			this.services.Add(service);
+			RpcService rpcService = service as RpcService;
+			if (rpcService != null)
+			{
+				rpcService.Comms = this.comms;
+			}
 		}
 
 		/// <summary>The first registered service of type T, or null.</summary>
@@ -43,10 +50,10 @@ namespace com.torvinex.rpcservice
 			return null;
 		}
 
-		/// <summary>Closes the connection after the given seconds (issue 6).</summary>
+		/// <summary>Closes the connection after the given seconds (at once for 0): the comms go offline.</summary>
 		public void Disconnect(float seconds)
 		{
-			throw new NotImplementedException();
+			this.comms.Disconnect(seconds);
 		}
 	}
 }

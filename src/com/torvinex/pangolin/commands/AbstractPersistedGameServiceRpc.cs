@@ -7,9 +7,10 @@ namespace com.torvinex.pangolin.commands
 	/// <summary>
 	/// Base of the game service requests that are kept in the network transaction log until they
 	/// are answered, so they survive a restart. A subclass fills the request, handles the answer
-	/// and saves and loads its own state; the sending itself is owned by issue 6.
+	/// and saves and loads its own state; the game service sends it under its RpcEnumType's name.
 	/// </summary>
-	public abstract class AbstractPersistedGameServiceRpc<TReq, TResp, TPersisted> : IPersistedNetworkRequest
+	public abstract class AbstractPersistedGameServiceRpc<TReq, TResp, TPersisted> : IPersistedNetworkRequest, IRpcCommand
+		where TReq : new()
 		where TPersisted : BaseCommsPersistence
 	{
 		public CallStatus CallStatus { get; protected set; }
@@ -55,9 +56,40 @@ namespace com.torvinex.pangolin.commands
 			this.IsDispatched = true;
 		}
 
+		/// <summary>
+		/// The header tells the server the config versions this request was made under.
+		/// </summary>
 		public void PopulateHeader(RequestHeader header)
 		{
-			throw new NotImplementedException();
+			header.gameConfigVersion = this.GameConfigVersion;
+			header.langConfigVersion = this.LangConfigVersion;
+		}
+
+		string IRpcCommand.RpcName
+		{
+			get { return RpcEnumType.ToString(); }
+		}
+
+		Type IRpcCommand.ResponseType
+		{
+			get { return typeof(TResp); }
+		}
+
+		object IRpcCommand.CreateRequest()
+		{
+			TReq request = new TReq();
+			PopulateRequest(request);
+			return request;
+		}
+
+		void IRpcCommand.BeginCall(CallStatus status)
+		{
+			this.CallStatus = status;
+		}
+
+		void IRpcCommand.ReceiveResponse(object response)
+		{
+			HandleResponse((TResp)response);
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.network;
 using raksha;
@@ -8,9 +7,9 @@ namespace com.torvinex.pangolin.commands
 {
 	/// <summary>
 	/// Tells the server that a mission of an event is complete, with the profile attached. It is
-	/// persisted like the other profile-carrying requests; the call itself is owned by issue 6.
+	/// persisted like the other profile-carrying requests.
 	/// </summary>
-	public class CompleteEventMissionRpcCommand : AbstractPersistedGameServiceRpc<ProtoItem, ProtoItem, PersistedCompleteEventMission>, IProfileAttachedCommand
+	public class CompleteEventMissionRpcCommand : AbstractPersistedGameServiceRpc<CompleteEventMissionReq, ProtoItem, PersistedCompleteEventMission>, IProfileAttachedCommand
 	{
 		private string eventId;
 
@@ -41,14 +40,15 @@ namespace com.torvinex.pangolin.commands
 			profileTo = (UserProfileTO)((ProtoItem)to).DeepCopy();
 		}
 
-		protected override void PopulateRequest(ProtoItem request)
+		protected override void PopulateRequest(CompleteEventMissionReq request)
 		{
-			throw new NotImplementedException();
+			request.eventId = eventId;
+			request.missionId = missionId;
+			request.profile = profileTo;
 		}
 
 		protected override void HandleResponse(ProtoItem response)
 		{
-			throw new NotImplementedException();
 		}
 
 		protected override void Load(PersistedCompleteEventMission item)

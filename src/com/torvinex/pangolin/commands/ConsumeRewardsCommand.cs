@@ -1,12 +1,12 @@
 using com.torvinex.pangolin.config;
-using com.torvinex.rpc;
+using raksha;
 
 namespace com.torvinex.pangolin.commands
 {
 	/// <summary>
-	/// Tells the server that the rewards it granted have been claimed (sent by issue 6).
+	/// Tells the server that the rewards it granted have been claimed, so it grants them no more.
 	/// </summary>
-	public class ConsumeRewardsCommand : IAuditCommand
+	public class ConsumeRewardsCommand : AbstractGameServiceRpc<ConsumeRewards, ProtoItem>
 	{
 		private Reward[] rewards;
 
@@ -21,6 +21,19 @@ namespace com.torvinex.pangolin.commands
 			};
 		}
 
-		public CallStatus CallStatus { get; private set; }
+		public override string RpcName
+		{
+			get { return "CONSUME_REWARDS"; }
+		}
+
+		protected override void PopulateRequest(ConsumeRewards request)
+		{
+			request.rewards = rewards;
+			request.userInitiated = userInitiated;
+		}
+
+		protected override void HandleResponse(ProtoItem response)
+		{
+		}
 	}
 }

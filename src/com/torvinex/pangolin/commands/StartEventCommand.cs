@@ -1,16 +1,19 @@
 using System;
-using com.torvinex.rpc;
 
 namespace com.torvinex.pangolin.commands
 {
 	/// <summary>
-	/// Starts an event on the server; the answer goes to the response handler (issue 6).
+	/// Starts an event on the server; the answer goes to the response handler.
 	/// </summary>
-	public class StartEventCommand : IAuditCommand
+	public class StartEventCommand : AbstractGameServiceRpc<StartEventReq, StartEventResp>
 	{
 		private readonly string eventId;
 
 		private readonly Action<StartEventResp> responseHandler;
+
+		public StartEventCommand()
+		{
+		}
 
 		public StartEventCommand(string eventId, Action<StartEventResp> responseHandler)
 		{
@@ -18,6 +21,22 @@ namespace com.torvinex.pangolin.commands
 			this.responseHandler = responseHandler;
 		}
 
-		public CallStatus CallStatus { get; private set; }
+		public override string RpcName
+		{
+			get { return "START_EVENT"; }
+		}
+
+		protected override void PopulateRequest(StartEventReq request)
+		{
+			request.eventId = eventId;
+		}
+
+		protected override void HandleResponse(StartEventResp response)
+		{
+			if (responseHandler != null)
+			{
+				responseHandler(response);
+			}
+		}
 	}
 }

@@ -1,15 +1,19 @@
-using com.torvinex.rpc;
+using raksha;
 
 namespace com.torvinex.pangolin.commands
 {
 	/// <summary>
-	/// Tells the server that a mission of an event has started (issue 6).
+	/// Tells the server that a mission of an event has started.
 	/// </summary>
-	public class StartEventMissionRpcCommand : IAuditCommand
+	public class StartEventMissionRpcCommand : AbstractGameServiceRpc<StartEventMissionReq, ProtoItem>
 	{
 		private readonly string eventId;
 
 		private readonly string missionId;
+
+		public StartEventMissionRpcCommand()
+		{
+		}
 
 		public StartEventMissionRpcCommand(string eventId, string missionId)
 		{
@@ -17,6 +21,19 @@ namespace com.torvinex.pangolin.commands
 			this.missionId = missionId;
 		}
 
-		public CallStatus CallStatus { get; private set; }
+		public override string RpcName
+		{
+			get { return "START_EVENT_MISSION"; }
+		}
+
+		protected override void PopulateRequest(StartEventMissionReq request)
+		{
+			request.eventId = eventId;
+			request.missionId = missionId;
+		}
+
+		protected override void HandleResponse(ProtoItem response)
+		{
+		}
 	}
 }

@@ -13,6 +13,7 @@ namespace com.torvinex.pangolin.config
 		RaceContinue,
 		RaceEnd,
 		Shop,
-		VaultUnlocked
+		VaultUnlocked,
+		VideoAd
 	}
 }

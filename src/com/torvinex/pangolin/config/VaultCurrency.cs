@@ -23,11 +23,12 @@ namespace com.torvinex.pangolin.config
 		public int minimumRequiredToPermitOpening;
 
 		/// <summary>
-		/// True when gains from this source go into the vault (the vault rules: issue 10).
+		/// True when gains from this source go into the vault: every gain but the vault's own
+		/// payout, which would otherwise refill the vault it empties.
 		/// </summary>
 		public bool IsSourceMatch(RewardTerminal terminal)
 		{
-			throw new System.NotImplementedException();
+			return terminal != RewardTerminal.VaultUnlocked;
 		}
 	}
 }

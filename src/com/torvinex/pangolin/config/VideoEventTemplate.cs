@@ -7,7 +7,12 @@ namespace com.torvinex.pangolin.config
 	{
 		public string id;
 		/// <summary>
-		/// The moment at which this video event is offered.
+		/// The moment at which this video event is offered (MenuLoad, RunEnd or Interstitial).
+		/// </summary>
+		public VideoEventType Trigger;
+		/// <summary>
+		/// What is offered, copied to the entry: a one-shot or looping video prompt, a
+		/// notification, or an interstitial.
 		/// </summary>
 		public VideoEventType Event;
 		/// <summary>

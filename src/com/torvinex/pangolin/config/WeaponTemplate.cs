@@ -16,6 +16,10 @@ namespace com.torvinex.pangolin.config
 		/// </summary>
 		public int numShots;
 		public float rateOfFire;
+		/// <summary>
+		/// Health taken by each shot that hits.
+		/// </summary>
+		public int damage;
 		public float shotSpacing;
 		/// <summary>
 		/// In seconds.

@@ -10,6 +10,8 @@ namespace com.torvinex.pangolin.network
 	public class PangolinLoginConflict
 	{
 		public LoginBy loginBy;
+		// The account's server id.
+		public string clide;
 		public PlayerBasicInfoTO playerBasicInfo;
 	}
 }
