@@ -1,4 +1,7 @@
+using System.Collections;
 using com.torvinex.eventbus;
+using com.torvinex.pangolin;
+using com.torvinex.pangolin.config;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +14,8 @@ public class AppRace : MonoBehaviour
 
 	public GameRunner GameRunner { get; private set; }
 
+	private bool raceRunning;
+
 	/// <summary>
 	/// Takes the bus and coroutine runner that the races run with; no race runs until one starts.
 	/// </summary>
@@ -19,5 +24,55 @@ public class AppRace : MonoBehaviour
 		this.bus = bus;
 		this.runner = runner;
 		this.GameRunner = null;
+	}
+
+	/// <summary>
+	/// Starts a race with the player's current vehicle in their league (or with App.RaceOverrides
+	/// when set); the menu comes back when it ends. Nothing happens while a race runs.
+	/// </summary>
+	public void StartRace()
+	{
+		if (this.raceRunning)
+		{
+			return;
+		}
+		this.raceRunning = true;
+
+		App app = App.Instance;
+		RaceSettings settings = app.RaceOverrides ?? new RaceSettings
+		{
+			ScoreStat = StatType.HighScore,
+			GamesPlayedStat = StatType.RACES_COMPLETED,
+			LeaderboardModel = app.Network.LeagueRoom,
+			UseBoosts = true,
+			UseLeagueRoom = true,
+			EventEnabled = true,
+			ProgressMissions = true,
+			SoftCurrencyResource = ResourceType.Coin,
+			MaxContinues = -1
+		};
+		app.RaceOverrides = null;
+
+		// The menu's sequence runner waits while the race runs.
+		settings.MainLocks.Add(app.SequenceRunner.PauseLock());
+
+		this.runner.StartProfiledCoroutine("Race", this.RaceTask(app, settings));
+	}
+
+	private IEnumerator RaceTask(App app, RaceSettings settings)
+	{
+		Logger.InfoCh("Game", "Race starting");
+		app.LoadRaceScene();
+		yield return null;
+		// The runner belongs to the race scene and goes with it when the menu comes back.
+		this.GameRunner = new GameObject("GameRunner", typeof(GameRunner)).GetComponent<GameRunner>();
+
+		yield return this.runner.StartProfiledCoroutine("CreateGame", this.GameRunner.CreateGame(app.Profile, this.runner, null, settings));
+		yield return this.runner.StartProfiledCoroutine("RunGame", this.GameRunner.RunGame());
+
+		Logger.InfoCh("Game", "Race ended, back to the menu");
+		this.GameRunner = null;
+		this.raceRunning = false;
+		app.GotoMainMenu(settings, null, null);
 	}
 }

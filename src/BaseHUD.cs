@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -20,7 +19,33 @@ public abstract class BaseHUD : MonoBehaviour
 	/// </summary>
 	public virtual void Init(GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
+		this.GameSession = gameSession;
+		this.GameSession.OnStateChanged.AddListener(this.HandleStateChanged);
+		this.gameObject.SetActive(false);
+		this.HandleStateChanged(gameSession.State);
+	}
+
+	/// <summary>
+	/// Shows the screen when the session enters a state it accepts and hides it when it leaves.
+	/// </summary>
+	private void HandleStateChanged(GameSessionModel.GameState state)
+	{
+		bool required = this.IsRequiredState(state);
+		if (required == this.gameObject.activeSelf)
+		{
+			return;
+		}
+
+		this.gameObject.SetActive(required);
+		if (required)
+		{
+			Logger.InfoCh("HUD", "HUD shown:", this.GetType().Name);
+			this.OnActivated();
+		}
+		else
+		{
+			this.OnDeactivated();
+		}
 	}
 
 	public abstract bool IsRequiredState(GameSessionModel.GameState state);
@@ -49,5 +74,9 @@ public abstract class BaseHUD : MonoBehaviour
 
 	protected virtual void OnDestroy()
 	{
+		if (this.GameSession != null)
+		{
+			this.GameSession.OnStateChanged.RemoveListener(this.HandleStateChanged);
+		}
 	}
 }

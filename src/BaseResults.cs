@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -24,11 +23,31 @@ public class BaseResults : MonoBehaviour
 	/// </summary>
 	public virtual void Activate(bool playOutro = true)
 	{
-		throw new NotImplementedException();
+		this.IsComplete = false;
+		this.gameObject.SetActive(true);
+		Logger.InfoCh("HUD", "Results shown:", this.GetType().Name);
+		this.StartCoroutine(this.PlayTask(playOutro));
+	}
+
+	private System.Collections.IEnumerator PlayTask(bool playOutro)
+	{
+		if (this.IntroSequence != null)
+		{
+			this.IntroSequence.OnTriggerSequence();
+			while (this.IntroSequence.IsPlaying())
+			{
+				yield return null;
+			}
+		}
+		this.Complete();
+		if (playOutro)
+		{
+			this.gameObject.SetActive(false);
+		}
 	}
 
 	protected void Complete()
 	{
-		throw new NotImplementedException();
+		this.IsComplete = true;
 	}
 }

@@ -3,8 +3,8 @@ using com.torvinex.pangolin.config;
 
 /// <summary>
 /// The buffs active on a race vehicle, and the modifiers they add up to. A buff template carries
-/// invulnerability and a score modifier; the other modifiers have no source in the buff config,
-/// so they stay at their neutral values.
+/// invulnerability and score and cash modifiers; the other modifiers have no source in the buff
+/// config, so they stay at their neutral values.
 /// </summary>
 public class Buffable
 {
@@ -30,9 +30,23 @@ public class Buffable
 		get { return 1f; }
 	}
 
+	/// <summary>
+	/// The product of the buffs' cash modifiers; a buff with none (0) leaves the cash alone.
+	/// </summary>
 	public float CashModifier
 	{
-		get { return 1f; }
+		get
+		{
+			float modifier = 1f;
+			foreach (var buff in buffs)
+			{
+				if (buff.cashModifier > 0f)
+				{
+					modifier *= buff.cashModifier;
+				}
+			}
+			return modifier;
+		}
 	}
 
 	/// <summary>

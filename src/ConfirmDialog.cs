@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using UnityEngine;
 using UnityEngine.UI;
@@ -133,11 +134,29 @@ public class ConfirmDialog : BaseDialog
 	}
 
 	/// <summary>
-	/// Asks to confirm spending the cost on the named item.
+	/// Asks to confirm spending the cost on the named item. When the player is short of the cost,
+	/// the insufficient-funds dialog offers a shop item that covers it instead, and buying that
+	/// item goes on to onConfirm; with no such item the player is told they cannot afford it.
 	/// </summary>
 	public static void DoConfirm(Resource cost, Action onConfirm, string itemName)
 	{
-		throw new NotImplementedException();
+		if (cost != null && !App.Instance.Profile.Resources.CanAfford(cost))
+		{
+			InsufficentFundsDialog.TryPromptPurchase(App.Instance.GetCurrentPlayerShop(), cost, onConfirm, null, ShowCannotAffordWithoutGoToShopButton);
+			return;
+		}
+
+		string body = itemName;
+		if (cost != null)
+		{
+			var replacements = new Dictionary<string, string>
+			{
+				{ "Item", itemName },
+				{ "Cost", StringUtils.AddCommasToInt(cost.amount) + " " + GameConfigHandler.Instance.GetResourceName(cost.type) },
+			};
+			body = Lang.Tran("confirm-purchase-body", replacements, "Buy [Item] for [Cost]?");
+		}
+		AppendSequence(new Parameters(body, Lang.Tran("button-buy", "Buy"), onConfirm, null, DefaultPrefabPath));
 	}
 
 	/// <summary>
@@ -154,6 +173,6 @@ public class ConfirmDialog : BaseDialog
 	/// </summary>
 	public static void ShowCannotAffordWithoutGoToShopButton()
 	{
-		throw new NotImplementedException();
+		AppendSequence(new Parameters(Lang.Tran("cannot-afford-body", "You cannot afford this yet."), Lang.Tran("ok", "OK"), null, null, DefaultPrefabPath, Lang.Tran("cannot-afford-title", "Not enough currency")));
 	}
 }

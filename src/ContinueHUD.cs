@@ -8,7 +8,7 @@ using com.torvinex.pangolin.util;
 
 /// <summary>
 /// Countdown screen shown in the Continue state; when the timer runs out the session moves to
-/// Finished, so the player must pay within kContinueCountdown seconds.
+/// Missions, so the player must pay within kContinueCountdown seconds.
 /// </summary>
 public class ContinueHUD : BaseHUD
 {
@@ -193,7 +193,7 @@ public class ContinueHUD : BaseHUD
 
 		if (Timer.Finished)
 		{
-			GameSession.SetState(GameSessionModel.GameState.Finished);
+			GameSession.SetState(GameSessionModel.GameState.Missions);
 		}
 		else
 		{
@@ -233,7 +233,7 @@ public class ContinueHUD : BaseHUD
         // the screen opens doesn't end the run.
         if (Timer.GetCompletionPercentage() > 0.1f)
         {
-            GameSession.SetState(GameSessionModel.GameState.Finished);
+            GameSession.SetState(GameSessionModel.GameState.Missions);
         }
     }
 

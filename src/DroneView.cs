@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -14,12 +13,28 @@ public class DroneView : MonoBehaviour
 	/// </summary>
 	public static DroneView MakeView(DroneModel model, Transform parent, GameObjectPool pool)
 	{
-		throw new NotImplementedException();
+		var template = model.Definition != null ? GameConfigHandler.Instance.Data.GetDroneDatabaseById(model.Definition.Template) : null;
+		if (template == null || string.IsNullOrEmpty(template.prefab))
+		{
+			return null;
+		}
+		DroneView prefab = ResourceCache.Load<DroneView>(template.prefab);
+		if (prefab == null)
+		{
+			return null;
+		}
+		DroneView view = pool.TryGetC(prefab, parent);
+		view.Model = model;
+		view.Tick(0f);
+		return view;
 	}
 
+	/// <summary>
+	/// Follows its model along the road.
+	/// </summary>
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		this.transform.position = new Vector3(this.Model.Runner.Position, 0f, this.Model.Runner.Distance);
 	}
 
 	/// <summary>
@@ -27,6 +42,6 @@ public class DroneView : MonoBehaviour
 	/// </summary>
 	public void Destroy()
 	{
-		throw new NotImplementedException();
+		Destroy(this.gameObject);
 	}
 }

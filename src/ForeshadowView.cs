@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -7,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class ForeshadowView : MonoBehaviour
 {
+	/// <summary>
+	/// The sprite that shows the obstacle that is coming; none when the warning has no picture.
+	/// </summary>
+	public SpriteRenderer ObstacleSprite;
+
 	public ObstacleModel Model { get; private set; }
 
 	/// <summary>
@@ -15,16 +19,31 @@ public class ForeshadowView : MonoBehaviour
 	/// </summary>
 	public static ForeshadowView MakeView(ObstacleModel model, Transform parent, GameObjectPool pool)
 	{
-		throw new NotImplementedException();
+		if (model.Definition == null || string.IsNullOrEmpty(model.Definition.foreshadowPrefab))
+		{
+			return null;
+		}
+		ForeshadowView prefab = ResourceCache.Load<ForeshadowView>(model.Definition.foreshadowPrefab);
+		if (prefab == null)
+		{
+			return null;
+		}
+		ForeshadowView view = pool.TryGetC(prefab, parent);
+		view.Model = model;
+		view.Tick(0f);
+		return view;
 	}
 
 	protected virtual void Start()
 	{
 	}
 
+	/// <summary>
+	/// Stands where the obstacle will come onto the road.
+	/// </summary>
 	public virtual void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		this.transform.position = new Vector3(this.Model.ForeshadowRunner.Position, 0f, this.Model.ForeshadowRunner.Distance);
 	}
 
 	/// <summary>
@@ -32,6 +51,14 @@ public class ForeshadowView : MonoBehaviour
 	/// </summary>
 	protected void UpdateSprite()
 	{
-		throw new NotImplementedException();
+		if (this.ObstacleSprite == null)
+		{
+			return;
+		}
+		SpriteRenderer obstacle = ResourceCache.Load<SpriteRenderer>(this.Model.Definition.prefab);
+		if (obstacle != null)
+		{
+			this.ObstacleSprite.sprite = obstacle.sprite;
+		}
 	}
 }

@@ -222,9 +222,9 @@ public class GameRunner : MonoBehaviour {
 					continue;
 				}
 				
-				// Reached only when no continue can be offered; changing to Finished triggers
-				// PushEndGameStats through OnStateChanged.
-				GameSession.SetState(GameSessionModel.GameState.Finished);
+				// Reached only when no continue can be offered; the mission screen comes first and
+				// its change to Finished triggers PushEndGameStats through OnStateChanged.
+				GameSession.SetState(GameSessionModel.GameState.Missions);
 			
 			} else if (GameSession.State == GameSessionModel.GameState.StageComplete) {
 
@@ -658,7 +658,7 @@ public class GameRunner : MonoBehaviour {
 		// argument is passed as false.
 		GameSession.Player.Stats.Set(StatType.TotalMetresTravelled, travelled, (long current) => travelled > current ,false);
 
-		long kills = GameSession.Player.Stats.Get(StatType.Kills, StatScopeType.Lifetime);
+		long kills = GameSession.Player.Stats.Get(StatType.Kills, StatScopeType.THIS_RACE);
 		GameSession.Player.Stats.Set(StatType.TotalKillsInOneRun, kills, (long current) => kills > current,false);
 	}
 	

@@ -217,6 +217,9 @@ public class GameSessionModel : ITickable
 	public GameSessionModel(PlayerProfile player, PlayerBuffTemplate[] raceBeginActiveBuffs, RaceSettings raceSetting)
 	{
 		this.Player = player;
+		// Stats read for this race alone (THIS_RACE) count from zero again in each new race.
+		player.Stats.RemoveScope(StatScopeType.THIS_RACE);
+		player.Stats.AddScope(StatScopeType.THIS_RACE);
 		this.SetState( GameState.Initialising);
 
 		this.raceBeginActiveBuffs = raceBeginActiveBuffs;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +12,6 @@ public class MissionDisplaySymbol : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		throw new NotImplementedException();
+		this.MissionObject.Refresh();
 	}
 }

@@ -1,4 +1,4 @@
-using System;
+using com.torvinex.pangolin.config;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +13,11 @@ public class MissionStarSymbol : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		throw new NotImplementedException();
+		PlayerProfile profile = App.Instance.Profile;
+		int stars = profile.Resources.Get(ResourceType.MissionStar);
+		MissionRankTemplate[] ranks = GameConfigHandler.Instance.Data.MissionRankDatabase ?? new MissionRankTemplate[0];
+		// One rank a star earned, the last one held once the stars pass them all.
+		MissionRankTemplate rank = ranks.Length > 0 ? ranks[Mathf.Min(stars, ranks.Length - 1)] : null;
+		this.MissionObject.Refresh(rank, stars);
 	}
 }

@@ -11,6 +11,11 @@ public static class NumberUtil
 	/// </summary>
 	public static string TranMultiplierAsBonusPercent(float multiplier)
 	{
-		throw new NotImplementedException();
+		int percent = (int)Math.Round((multiplier - 1f) * 100f);
+		if (percent <= 0)
+		{
+			return null;
+		}
+		return Lang.Tran("bonus-percent", "Percent", percent.ToString(), "+[Percent]%");
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -14,12 +13,28 @@ public class ObstacleView : MonoBehaviour
 	/// </summary>
 	public static ObstacleView MakeView(ObstacleModel model, Transform parent, GameObjectPool pool)
 	{
-		throw new NotImplementedException();
+		string prefabPath = model.Definition != null ? model.Definition.prefab : null;
+		if (string.IsNullOrEmpty(prefabPath))
+		{
+			return null;
+		}
+		ObstacleView prefab = ResourceCache.Load<ObstacleView>(prefabPath);
+		if (prefab == null)
+		{
+			return null;
+		}
+		ObstacleView view = pool.TryGetC(prefab, parent);
+		view.Model = model;
+		view.Tick(0f);
+		return view;
 	}
 
+	/// <summary>
+	/// Follows its model along the road.
+	/// </summary>
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		this.transform.position = new Vector3(this.Model.Runner.Position, 0f, this.Model.Runner.Distance);
 	}
 
 	/// <summary>
@@ -27,6 +42,17 @@ public class ObstacleView : MonoBehaviour
 	/// </summary>
 	public void Explode()
 	{
-		throw new NotImplementedException();
+		// Obstacles have no explosion of their own in config: they burst with the shared impact.
+		string explosionPath = "Sprites/Impacts/Impact";
+		if (string.IsNullOrEmpty(explosionPath))
+		{
+			return;
+		}
+		GameObject explosion = ResourceCache.Load<GameObject>(explosionPath);
+		if (explosion != null)
+		{
+			GameObject played = Instantiate(explosion);
+			played.transform.position = this.transform.position;
+		}
 	}
 }

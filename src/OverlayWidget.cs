@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,8 +6,14 @@ using UnityEngine;
 /// </summary>
 public class OverlayWidget : MonoBehaviour
 {
+	public GameSessionModel GameSession { get; private set; }
+
+	/// <summary>
+	/// Binds the overlay to the session; it stays hidden until its moment comes.
+	/// </summary>
 	public virtual void Init(GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
+		this.GameSession = gameSession;
+		this.gameObject.SetActive(false);
 	}
 }

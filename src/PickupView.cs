@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -14,11 +13,27 @@ public class PickupView : MonoBehaviour
 	/// </summary>
 	public static PickupView MakeView(PickupModel model, Transform parent, GameObjectPool pool, GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
+		string prefabPath = model.Definition != null ? model.Definition.prefab : null;
+		if (string.IsNullOrEmpty(prefabPath))
+		{
+			return null;
+		}
+		PickupView prefab = ResourceCache.Load<PickupView>(prefabPath);
+		if (prefab == null)
+		{
+			return null;
+		}
+		PickupView view = pool.TryGetC(prefab, parent);
+		view.Model = model;
+		view.Tick(0f);
+		return view;
 	}
 
+	/// <summary>
+	/// Follows its model along the road.
+	/// </summary>
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		this.transform.position = new Vector3(this.Model.Runner.Position, 0f, this.Model.Runner.Distance);
 	}
 }

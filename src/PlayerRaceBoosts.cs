@@ -11,6 +11,7 @@ public class PlayerRaceBoosts : IProfileComponent
 {
 	private readonly PlayerProfile profile;
 	private readonly List<string> selectedBoosts = new List<string>();
+	private readonly List<RaceBoostTemplate> appliedBoosts = new List<RaceBoostTemplate>();
 
 	public PlayerRaceBoosts(PlayerProfile profile)
 	{
@@ -52,19 +53,34 @@ public class PlayerRaceBoosts : IProfileComponent
 	}
 
 	/// <summary>
-	/// Applies the selected boosts as a race starts (the boosts' effect in the race: issue 7).
+	/// Applies the selected boosts as a race starts: each enabled one with a buff that the player
+	/// holds one of uses it up and puts its buff on the player's vehicle.
 	/// </summary>
 	public void ApplySelectedBoosts(GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
+		appliedBoosts.Clear();
+		foreach (RaceBoostTemplate template in GameConfigHandler.Instance.Data.RaceBoostTemplates ?? new RaceBoostTemplate[0])
+		{
+			if (template == null || !template.enabled || template.buff == null || !IsSelected(template) || !profile.Resources.CanAfford(template.quantityCurrency, 1))
+			{
+				continue;
+			}
+			profile.Resources.Spend(template.quantityCurrency, 1, RewardTerminal.DefaultRaceReward);
+			appliedBoosts.Add(template);
+			gameSession.ActiveVehicle.Buffs.AddBuff(template.buff);
+		}
 	}
 
 	/// <summary>
-	/// Applies the selected boosts again after a continue (issue 7).
+	/// Puts the buffs of the boosts used at the race's start on the vehicle spawned by a continue,
+	/// without using up more boosts.
 	/// </summary>
 	public void ApplySelectedBoostsForContinue(GameSessionModel gameSession)
 	{
-		throw new NotImplementedException();
+		foreach (RaceBoostTemplate template in appliedBoosts)
+		{
+			gameSession.ActiveVehicle.Buffs.AddBuff(template.buff);
+		}
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)

@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -7,8 +7,20 @@ using UnityEngine;
 /// </summary>
 public class PoolPrewarmer : MonoBehaviour
 {
+	[System.Serializable]
+	public class Entry
+	{
+		public GameObject Prefab;
+		public int Count;
+	}
+
+	public List<Entry> Entries = new List<Entry>();
+
 	public void Prewarm(GameObjectPool pool)
 	{
-		throw new NotImplementedException();
+		foreach (Entry entry in this.Entries)
+		{
+			pool.PrePool(entry.Prefab, entry.Count);
+		}
 	}
 }

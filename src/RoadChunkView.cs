@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -14,11 +13,27 @@ public class RoadChunkView : MonoBehaviour
 	/// </summary>
 	public static RoadChunkView MakeView(RoadChunkModel model, Transform parent, GameObjectPool pool)
 	{
-		throw new NotImplementedException();
+		string prefabPath = model.Template != null ? model.Template.prefab : null;
+		if (string.IsNullOrEmpty(prefabPath))
+		{
+			return null;
+		}
+		RoadChunkView prefab = ResourceCache.Load<RoadChunkView>(prefabPath);
+		if (prefab == null)
+		{
+			return null;
+		}
+		RoadChunkView view = pool.TryGetC(prefab, parent);
+		view.Model = model;
+		view.Tick(0f);
+		return view;
 	}
 
+	/// <summary>
+	/// Follows its model along the road.
+	/// </summary>
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		this.transform.position = new Vector3(this.Model.Runner.Position, 0f, this.Model.Runner.Distance);
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.unityui;
 using UnityEngine;
 
@@ -184,14 +183,27 @@ public class RootUI : RootUIController
 	/// </summary>
 	public T AddPrefabToHud<T>(T prefab) where T : Component
 	{
-		throw new NotImplementedException();
+		// The HUD belongs to the race scene: unlike the layers it is not kept across scene loads,
+		// so returning to the menu takes it away.
+		if (this.hudLayer == null)
+		{
+			this.hudLayer = new GameObject("HUD", typeof(RectTransform)).GetComponent<RectTransform>();
+		}
+		return Instantiate(prefab, this.hudLayer, false);
 	}
+
+	private RectTransform hudLayer;
 
 	/// <summary>
 	/// The anchored position in the HUD of a point of the race world seen by the camera.
 	/// </summary>
 	public static Vector2 WorldToScreenAnchor(Vector3 worldPosition, Camera camera)
 	{
-		throw new NotImplementedException();
+		// The race camera looks straight down on the road (x across it, z along it) with an
+		// orthographic view whose half height is orthographicSize world units.
+		Vector3 centre = camera != null ? camera.transform.position : Vector3.zero;
+		float size = camera != null && camera.orthographicSize > 0f ? camera.orthographicSize : 1f;
+		float pixelsPerUnit = Screen.height * 0.5f / size;
+		return new Vector2((worldPosition.x - centre.x) * pixelsPerUnit, (worldPosition.z - centre.z) * pixelsPerUnit);
 	}
 }

@@ -63,7 +63,7 @@ public class StageClearedHUD : BaseHUD
     {
         if (GameSession.State == GameSessionModel.GameState.StageComplete)
         {
-            GameSession.SetState(GameSessionModel.GameState.Finished);
+            GameSession.SetState(GameSessionModel.GameState.Missions);
         }
     }
 }

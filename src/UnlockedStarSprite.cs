@@ -1,13 +1,17 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// The stars of a drone's rating.
+/// The stars of a drone's rating: one object a star, shown up to the rating.
 /// </summary>
 public class UnlockedStarSprite : MonoBehaviour
 {
+	public GameObject[] Stars;
+
 	public void Setup(int rating)
 	{
-		throw new NotImplementedException();
+		for (int i = 0; i < Stars.Length; i++)
+		{
+			GameObjectUtils.SetActiveIfExists(Stars[i], i < rating);
+		}
 	}
 }

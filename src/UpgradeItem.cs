@@ -606,9 +606,7 @@ public class UpgradeItem : MonoBehaviour {
                 PlayerGarage.UnlockDroneUpgradeResult unlock = App.Instance.Profile.Garage.UnlockDroneUpgrade(DroneTemplate, UpgradeOption.upgradeType, OpTypes.Real);
 
                 if (unlock == PlayerGarage.UnlockDroneUpgradeResult.Error_CantAffordUnlock) {
-                    // The unlock prompt asks for the drone template's unlock_cost, while the
-                    // unlock path in Set shows UpgradeOption.unlockCost.
-                    InsufficentFundsDialog.TryPromptPurchase(App.Instance.Profile.MainShop, DroneTemplate.unlock_cost,
+                    InsufficentFundsDialog.TryPromptPurchase(App.Instance.Profile.MainShop, UpgradeOption.unlockCost,
                         () => {
                             // Unlike VehicleAction, the retry runs even if the row is gone; only
                             // the refresh depends on the row being alive.

@@ -35,10 +35,17 @@ public static class VehicleSpriteUtil
 
 	/// <summary>
 	/// Sets the mask, specular map, the three skin colours and the brightness on the target
-	/// material, starting from the source material.
+	/// material, starting from the source material. The colour names are those TextureUtils
+	/// sets on a vehicle's material.
 	/// </summary>
 	public static void SetupColours(Material source, Texture2D mask, Texture2D specular, Color colour1, Color colour2, Color colour3, float brightness, Material target)
 	{
-		throw new NotImplementedException();
+		if (source != target)
+		{
+			target.CopyPropertiesFromMaterial(source);
+		}
+		TextureUtils.UpdateCustomMaterial(target, mask, colour1, colour2, colour3);
+		target.SetTexture("_SpecTex", specular);
+		target.SetFloat("_Brightness", brightness);
 	}
 }

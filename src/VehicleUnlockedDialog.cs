@@ -1,13 +1,23 @@
-using System;
 using com.torvinex.pangolin.config;
+using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Tells the player a vehicle is available.
 /// </summary>
 public class VehicleUnlockedDialog : BaseDialog
 {
+	[SerializeField] private Text titleText;
+	[SerializeField] private Text nameText;
+	[SerializeField] private ButtonSymbol continueButton;
+
+	/// <summary>
+	/// Shows the vehicle's name; continue closes.
+	/// </summary>
 	public void Set(VehicleTemplate vehicle)
 	{
-		throw new NotImplementedException();
+		this.titleText.text = Lang.Tran("vehicle-unlocked-title", "New vehicle!");
+		this.nameText.text = Lang.Tran(vehicle.name);
+		this.continueButton.SetOnClick(this.Close);
 	}
 }

@@ -19,7 +19,7 @@ public static class VehicleUtil
 	/// </summary>
 	public static VehicleBodyConfig GetVehicleBodyConfig(VehicleProfileTO vehicle)
 	{
-		throw new NotImplementedException();
+		return vehicle != null && vehicle.CurrentBody != 0 ? GameConfigHandler.Instance.Data.GetVehicleBodyConfigById(vehicle.CurrentBody) : null;
 	}
 
 	/// <summary>

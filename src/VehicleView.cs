@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.utils;
 using UnityEngine;
 
@@ -14,12 +13,28 @@ public class VehicleView : MonoBehaviour
 	/// </summary>
 	public static VehicleView MakeView(VehicleModel model, Transform parent, GameObjectPool pool)
 	{
-		throw new NotImplementedException();
+		string prefabPath = model.Template != null ? model.Template.prefab : null;
+		if (string.IsNullOrEmpty(prefabPath))
+		{
+			return null;
+		}
+		VehicleView prefab = ResourceCache.Load<VehicleView>(prefabPath);
+		if (prefab == null)
+		{
+			return null;
+		}
+		VehicleView view = pool.TryGetC(prefab, parent);
+		view.Model = model;
+		view.Tick(0f);
+		return view;
 	}
 
+	/// <summary>
+	/// Follows its model along the road.
+	/// </summary>
 	public void Tick(float deltaTime)
 	{
-		throw new NotImplementedException();
+		this.transform.position = new Vector3(this.Model.Runner.Position, 0f, this.Model.Runner.Distance);
 	}
 
 	/// <summary>
@@ -27,6 +42,16 @@ public class VehicleView : MonoBehaviour
 	/// </summary>
 	public void Explode()
 	{
-		throw new NotImplementedException();
+		string explosionPath = this.Model.Template.explosionPrefab;
+		if (string.IsNullOrEmpty(explosionPath))
+		{
+			return;
+		}
+		GameObject explosion = ResourceCache.Load<GameObject>(explosionPath);
+		if (explosion != null)
+		{
+			GameObject played = Instantiate(explosion);
+			played.transform.position = this.transform.position;
+		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,12 +8,19 @@ namespace Util
 	/// </summary>
 	public class FramerateRecorder : MonoBehaviour
 	{
+		private readonly List<float> frameTimes = new List<float>();
+
+		private void Update()
+		{
+			this.frameTimes.Add(Time.unscaledDeltaTime);
+		}
+
 		/// <summary>
 		/// Forgets the frames recorded so far.
 		/// </summary>
 		public void Reset()
 		{
-			throw new NotImplementedException();
+			this.frameTimes.Clear();
 		}
 
 		/// <summary>
@@ -22,7 +28,20 @@ namespace Util
 		/// </summary>
 		public Dictionary<string, object> GetStats()
 		{
-			throw new NotImplementedException();
+			float total = 0f;
+			float longest = 0f;
+			foreach (float frameTime in this.frameTimes)
+			{
+				total += frameTime;
+				longest = Mathf.Max(longest, frameTime);
+			}
+			int frames = this.frameTimes.Count;
+			return new Dictionary<string, object>
+			{
+				{ "frames", frames },
+				{ "avgFps", total > 0f ? frames / total : 0f },
+				{ "minFps", longest > 0f ? 1f / longest : 0f }
+			};
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the OpenIAB billing plugin's OpenIAB (OnePF): the store cannot be had here. Billing
 // starts and answers at once through OpenIABEventManager: the store knows no product details and
 // holds no purchases, and every purchase fails unpaid. Only a test's own call to PayNextPurchase
-// makes the next purchase go through.
+// makes the next purchase go through; the store then holds it until it is consumed.
 using System;
 using System.Collections.Generic;
 
@@ -69,6 +69,21 @@ namespace OnePF
 			purchases.Add(purchase);
 			Logger.InfoCh("iap", "OpenIAB purchase", sku, "paid by the test hook, order", purchase.OrderId);
 			OpenIABEventManager.PurchaseSucceeded(purchase);
+		}
+
+		/// <summary>
+		/// Uses up a purchase the store holds (so it can be bought again); answers
+		/// consumePurchaseSucceededEvent, or consumePurchaseFailedEvent when the store holds no such
+		/// purchase.
+		/// </summary>
+		public static void consumeProduct(Purchase purchase)
+		{
+			if (!purchases.Remove(purchase))
+			{
+				OpenIABEventManager.ConsumePurchaseFailed("Purchase not held: " + purchase.OrderId);
+				return;
+			}
+			OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
 		}
 
 		/// <summary>For tests only: the next purchaseProduct succeeds as if paid.</summary>

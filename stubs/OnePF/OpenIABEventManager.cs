@@ -12,6 +12,8 @@ namespace OnePF
 		public static event Action<string> queryInventoryFailedEvent;
 		public static event Action<Purchase> purchaseSucceededEvent;
 		public static event Action<int, string> purchaseFailedEvent;
+		public static event Action<Purchase> consumePurchaseSucceededEvent;
+		public static event Action<string> consumePurchaseFailedEvent;
 
 		internal static void BillingSupported()
 		{
@@ -41,6 +43,16 @@ namespace OnePF
 		internal static void PurchaseFailed(int errorCode, string error)
 		{
 			if (purchaseFailedEvent != null) purchaseFailedEvent(errorCode, error);
+		}
+
+		internal static void ConsumePurchaseSucceeded(Purchase purchase)
+		{
+			if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase);
+		}
+
+		internal static void ConsumePurchaseFailed(string error)
+		{
+			if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error);
 		}
 	}
 }

@@ -78,6 +78,16 @@ namespace PangolinServer
 			}
 		}
 
+		/// <summary>Stores a player made outside a login (a rival on the global board).</summary>
+		public void AddPlayer(PlayerRecord player)
+		{
+			lock (this.gate)
+			{
+				this.playersByClide[player.Clide] = player;
+				this.players.Add(player);
+			}
+		}
+
 		void Listen()
 		{
 			while (this.listener.IsListening)

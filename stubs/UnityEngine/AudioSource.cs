@@ -8,5 +8,9 @@ namespace UnityEngine
 		public void Play()
 		{
 		}
+
+		public void Stop()
+		{
+		}
 	}
 }

@@ -5,11 +5,14 @@
 // "children", "active" } ] }. A component's empty serialized fields are filled as the engine
 // deserializes them: references with blank placeholders (a descendant named after the field when
 // there is one, else a new child; an object named as a prefab stays an asset outside the tree;
-// to a depth of MaxDepth), arrays and lists empty, strings "", serializable classes new.
+// to a depth of MaxDepth), arrays and lists empty, strings "", serializable classes new. A node's
+// "fields" ({ "Component": { "field": value } }) hold the values the prefab saved; a reference
+// there names a GameObject of the prefab, or is { "prefab": path } for another one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -68,7 +71,12 @@ namespace UnityEngine
 			EngineRuntime.assetScope++;
 			try
 			{
-				GameObject root = Build(name, JObject.Parse(json));
+				List<KeyValuePair<GameObject, JObject>> saved = new List<KeyValuePair<GameObject, JObject>>();
+				GameObject root = Build(name, JObject.Parse(json), saved);
+				foreach (KeyValuePair<GameObject, JObject> node in saved)
+				{
+					ApplyFields(node.Key, node.Value, root);
+				}
 				foreach (Component component in root.GetComponentsInChildren<Component>(true))
 				{
 					Fill(component, root, 1);
@@ -81,7 +89,7 @@ namespace UnityEngine
 			}
 		}
 
-		static GameObject Build(string name, JObject description)
+		static GameObject Build(string name, JObject description, List<KeyValuePair<GameObject, JObject>> saved)
 		{
 			GameObject go = new GameObject((string)description["name"] ?? name);
 			JToken active = description["active"];
@@ -105,15 +113,83 @@ namespace UnityEngine
 					}
 				}
 			}
+			JObject fields = description["fields"] as JObject;
+			if (fields != null)
+			{
+				saved.Add(new KeyValuePair<GameObject, JObject>(go, fields));
+			}
 			JArray children = description["children"] as JArray;
 			if (children != null)
 			{
 				foreach (JToken child in children)
 				{
-					Build("GameObject", (JObject)child).transform.SetParent(go.transform, false);
+					Build("GameObject", (JObject)child, saved).transform.SetParent(go.transform, false);
 				}
 			}
 			return go;
+		}
+
+		/// <summary>Sets the saved field values of the node's components.</summary>
+		static void ApplyFields(GameObject go, JObject fields, GameObject root)
+		{
+			JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = SerializedFieldsResolver.Instance });
+			serializer.Converters.Add(new NamedObjectConverter(root));
+			foreach (JProperty property in fields.Properties())
+			{
+				Type type = FindComponentType(property.Name);
+				Component component = type != null ? go.GetComponent(type) : null;
+				if (component == null)
+				{
+					Debug.LogError("Prefab " + root.name + ": no component " + property.Name + " on " + go.name);
+					continue;
+				}
+				using (JsonReader reader = property.Value.CreateReader())
+				{
+					serializer.Populate(reader, component);
+				}
+			}
+		}
+
+		/// <summary>Reads a saved reference: the name of a GameObject of the prefab.</summary>
+		sealed class NamedObjectConverter : JsonConverter
+		{
+			readonly GameObject root;
+
+			internal NamedObjectConverter(GameObject root)
+			{
+				this.root = root;
+			}
+
+			public override bool CanWrite
+			{
+				get { return false; }
+			}
+
+			public override bool CanConvert(Type objectType)
+			{
+				return typeof(Object).IsAssignableFrom(objectType);
+			}
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType == JsonToken.StartObject)
+				{
+					// { "prefab": path }: another prefab (or asset) the game ships.
+					string path = (string)JObject.Load(reader)["prefab"];
+					return path != null ? Resources.Load(path, objectType) : null;
+				}
+				GameObject go = reader.TokenType == JsonToken.String ? FindNamed(this.root, (string)reader.Value) : null;
+				if ((object)go == null || objectType == typeof(GameObject))
+				{
+					return go;
+				}
+				return go.GetComponent(objectType);
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+			{
+				throw new NotSupportedException();
+			}
 		}
 
 		/// <summary>The component type of the simple or full name, among the loaded assemblies.</summary>

@@ -8,7 +8,18 @@ namespace UnityEngine
 		/// <summary>The first enabled camera tagged MainCamera in the scene.</summary>
 		public static Camera main
 		{
-			get { throw new NotImplementedException(); }
+			get
+			{
+				// No tags here: the first enabled camera in the scene, null when there is none.
+				foreach (Camera camera in FindObjectsOfType<Camera>())
+				{
+					if (camera.isActiveAndEnabled)
+					{
+						return camera;
+					}
+				}
+				return null;
+			}
 		}
 
 		public RenderTexture targetTexture { get; set; }

@@ -154,7 +154,15 @@ namespace UnityEngine
 			if (!behaviour.awoken)
 			{
 				behaviour.awoken = true;
+				behaviour.awakening = true;
 				Send(behaviour, "Awake");
+				behaviour.awakening = false;
+			}
+			else if (behaviour.awakening)
+			{
+				// A component its Awake adds may bring the object in again; OnEnable waits until
+				// Awake has returned, as in the engine.
+				return;
 			}
 			if (behaviour.enabled && !behaviour.enableSent && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
 			{

@@ -26,5 +26,18 @@ namespace UnityEngine
 		{
 			properties[name] = value;
 		}
+
+		public void SetFloat(string name, float value)
+		{
+			properties[name] = value;
+		}
+
+		public void CopyPropertiesFromMaterial(Material mat)
+		{
+			foreach (KeyValuePair<string, object> property in mat.properties)
+			{
+				properties[property.Key] = property.Value;
+			}
+		}
 	}
 }

@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		[NonSerialized]
 		internal bool awoken;
+		internal bool awakening;
 
 		[NonSerialized]
 		internal bool enableSent;

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using com.torvinex.pangolin.commands;
+using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.network;
 using PangolinServer;
 using UnityEngine;
@@ -23,9 +26,12 @@ namespace Game.Tests
 			return port;
 		}
 
+		/// <summary>Runs frames until done, for at least maxFrames frames or ten seconds of wall
+		/// time, since the server answers on its own threads.</summary>
 		static void RunUntil(Func<bool> done, int maxFrames)
 		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int frame = 0; (frame < maxFrames || clock.Elapsed.TotalSeconds < 10) && !done(); frame++)
 			{
 				EngineLoop.RunFrame();
 				Program.AcceptTerms();
@@ -35,22 +41,31 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Boots the game with the `local` environment at the given port, runs the test and cleans up.
+		/// Starts the game on the data folder and runs until it has its network and profile.
 		/// </summary>
-		static void WithGame(int port, Action test)
+		static void Launch(string data)
 		{
-			string data = Path.Combine(Path.GetTempPath(), "network-" + Guid.NewGuid().ToString("N"));
+			EngineLoop.Reset();
+			Application.persistentDataPath = data;
+			EngineLoop.AddScene("Startup", Program.BuildStartupScene);
+			SceneManager.LoadScene("Startup");
+			RunUntil(() => App.Instance != null && App.Instance.Network != null && App.Instance.Profile != null, 900);
+		}
+
+		/// <summary>
+		/// Boots the game with the `local` environment at the given port, runs the test with the
+		/// data folder and cleans up.
+		/// </summary>
+		static void WithGame(int port, Action<string> test)
+		{
+			string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "network-" + Guid.NewGuid().ToString("N"))).FullName;
 			EndPointConfig local = AppConfig.EnvLogins.EnvironmentEndPoints["local"];
 			int oldPort = local.port;
 			local.port = port;
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
-				RunUntil(() => App.Instance != null && App.Instance.Network != null && App.Instance.Profile != null, 900);
-				test();
+				Launch(data);
+				test(data);
 			}
 			finally
 			{
@@ -67,7 +82,7 @@ namespace Game.Tests
 			using (var server = new GameServer(port) { Log = line => { } })
 			{
 				server.Start();
-				WithGame(port, () =>
+				WithGame(port, data =>
 				{
 					NetworkManager network = App.Instance.Network;
 					RunUntil(() => network.HaveDoneInitialSync && network.LeagueRoom.Entries.Count == GameServer.RoomSize, 900);
@@ -78,6 +93,15 @@ namespace Game.Tests
 					Assert.NotNull(player.TierId);
 					Assert.Contains(network.LeagueRoom.Entries, e => e.Name == "Rival 1");
 					Assert.Contains(network.LeagueRoom.Entries, e => e.Clide == player.Clide);
+
+					// A nameless player sends no profile audit; once named, the save sends one.
+					Assert.Null(player.Profile);
+					NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+					nameDialog.NameInput.text = "Tester";
+					nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+					RunUntil(() => player.Profile != null, 300);
+					Assert.Equal("Tester", (string)player.Profile["Name"]);
+					Assert.Equal(App.Instance.Profile.LocalClide, (string)player.Profile["LocalClide"]);
 				});
 			}
 		}
@@ -85,7 +109,7 @@ namespace Game.Tests
 		[Fact]
 		public void OfflineLeagueRoomIsBuiltFromBots_AndRequestsWaitInTheQueue()
 		{
-			WithGame(FreePort(), () =>
+			WithGame(FreePort(), data =>
 			{
 				NetworkManager network = App.Instance.Network;
 				RunUntil(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
@@ -106,9 +130,74 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OnlineRequired_ServerDownShowsConnecting_QueuedRequestsGoOnceItIsBack()
+		{
+			int port = FreePort();
+			WithGame(port, data =>
+			{
+				NetworkManager network = App.Instance.Network;
+				FeatureFlag online = GameConfigHandler.Instance.Data.GetFeatureFlagDatabaseById("feature-online");
+				NetworkConfig networkConfig = GameConfigHandler.Instance.Data.NetworkConfig;
+				long interval = networkConfig.reconnectAttemptInterval;
+				online.enabled = true;
+				networkConfig.reconnectAttemptInterval = 200;
+				try
+				{
+					RunUntil(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
+					EngineLoop.RunFrame();
+					ConnectingTransition cover = UnityEngine.Object.FindObjectOfType<ConnectingTransition>();
+					Assert.True(cover != null && cover.gameObject.activeSelf);
+
+					network.NotifyEventMissionStart("event_1", "mission_1");
+					RunUntil(() => true, 10);
+					Assert.Contains(network.NetworkRequests, r => r is StartEventMissionRpcCommand);
+
+					var lines = new ConcurrentQueue<string>();
+					using (var server = new GameServer(port) { Log = lines.Enqueue })
+					{
+						server.Start();
+						RunUntil(() => lines.Any(l => l.EndsWith(" game/START_EVENT_MISSION")), 1500);
+						Assert.Equal(NetworkManager.NetworkState.Connected, network.State);
+						Assert.False(cover.gameObject.activeSelf);
+					}
+				}
+				finally
+				{
+					online.enabled = false;
+					networkConfig.reconnectAttemptInterval = interval;
+				}
+			});
+		}
+
+		[Fact]
+		public void ARequestPersistedBeforeAQuitIsSentAfterTheNextStart()
+		{
+			int port = FreePort();
+			WithGame(port, data =>
+			{
+				var audit = new UpdateProfileAuditCommand();
+				audit.SetProfile(App.Instance.Profile.PopulateToTO());
+				Assert.True(App.Instance.Network.EnqueueRequest(audit));
+				string localClide = App.Instance.Profile.LocalClide;
+				EngineLoop.Quit();
+
+				var lines = new ConcurrentQueue<string>();
+				using (var server = new GameServer(port) { Log = lines.Enqueue })
+				{
+					server.Start();
+					Launch(data);
+					RunUntil(() => lines.Any(l => l.EndsWith(" game/UPDATE_AUDIT")), 1500);
+					PlayerRecord player = server.FindPlayer(App.Instance.Profile.ServerClide);
+					Assert.Equal(localClide, (string)player.Profile["LocalClide"]);
+					RunUntil(() => new NetworkTransactionLog().LoadLog().Count == 0, 300);
+				}
+			});
+		}
+
+		[Fact]
 		public void SupercedeRulesOfTheQueue()
 		{
-			WithGame(FreePort(), () =>
+			WithGame(FreePort(), data =>
 			{
 				NetworkManager network = App.Instance.Network;
 				var tier1 = GameConfigHandler.Instance.GetLeagueRoom(1);
@@ -146,7 +235,7 @@ namespace Game.Tests
 		[Fact]
 		public void PersistedRequestsSurviveARestart()
 		{
-			WithGame(FreePort(), () =>
+			WithGame(FreePort(), data =>
 			{
 				NetworkManager network = App.Instance.Network;
 				var promotion = new UpdateLeagueRoomRpcCommand(GameConfigHandler.Instance.GetLeagueRoom(2), true);
@@ -159,9 +248,7 @@ namespace Game.Tests
 				Assert.True(reloaded.DoesSendProfile());
 				Assert.Equal(promotion.GameConfigVersion, reloaded.GameConfigVersion);
 
-				// The next start queues it again; once answered or cleared it leaves the log.
-				var next = new NetworkManager(App.Instance.Bus);
-				Assert.Single(next.NetworkRequests);
+				// Once cleared it leaves the log.
 				network.ClearQueue();
 				Assert.Empty(new NetworkTransactionLog().LoadLog());
 			});

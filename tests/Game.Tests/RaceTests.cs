@@ -36,7 +36,13 @@ namespace Game.Tests
 
 		GameSessionModel CreateRace(PlayerProfile player, int maxContinues)
 		{
-			var settings = new RaceSettings { ScoreStat = StatType.HighScore, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = maxContinues };
+			return CreateRace(player, new RaceSettings { ScoreStat = StatType.HighScore, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = maxContinues });
+		}
+
+		GameSessionModel CreateRace(PlayerProfile player, RaceSettings settings)
+		{
+			tickables.Clear();
+			destroyables.Clear();
 			var session = new GameSessionModel(player, null, settings);
 			session.OnVehicleCreated.AddListener(v => Track(v.Controller));
 			session.OnVehicleDestroyed.AddListener(v => Untrack(v.Controller));
@@ -99,6 +105,21 @@ namespace Game.Tests
 			}
 			session.Tick(Dt);
 			session.DestroyDeferred();
+		}
+
+		/// <summary>
+		/// Ticks with the finger on the first enemy (or else the first pickup) until the condition
+		/// holds or the player dies.
+		/// </summary>
+		void PlayUntil(GameSessionModel session, Func<bool> done)
+		{
+			for (int frames = 0; frames < 30 * 60 && !done() && session.PlayerVehicle.Health.IsAlive; frames++)
+			{
+				var enemy = session.Vehicles.Find(v => v.Team == Teams.Enemy);
+				var pickup = session.Pickups.Count > 0 ? session.Pickups[0] : null;
+				var target = enemy == null && pickup != null ? pickup.Runner : enemy != null ? enemy.Runner : null;
+				Tick(session, target != null ? target.Position / 935f + 0.5f : 0.5f);
+			}
 		}
 
 		[Fact]
@@ -167,6 +188,106 @@ namespace Game.Tests
 				Assert.True(session.PlayerVehicle.Health.IsAlive);
 				Assert.Equal(GameSessionModel.GameState.Playing, session.State);
 				Assert.False(session.PermittedMoreContinues());
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void RefusedContinuesEndRacesAndTheSecondRaceResultsReachTheProfile()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				var player = Boot(data);
+
+				// A first race allows no continue: it is refused even when the player can pay.
+				var first = CreateRace(player, 0);
+				first.SetState(GameSessionModel.GameState.Playing);
+				long kills = player.Stats.Get(StatType.Kills);
+				PlayUntil(first, () => player.Stats.Get(StatType.Kills) > kills);
+				Assert.True(player.Stats.Get(StatType.Kills) > kills, "no enemy killed in the first race");
+				first.PlayerVehicle.Health.Kill(new DamageSource(), true);
+				Tick(first, 0.5f);
+				player.Resources.Add(ResourceType._iGC, 5, false, false, RewardTerminal.RaceEnd);
+				int premium = player.Resources.Get(ResourceType._iGC);
+				Assert.Equal(GameSessionModel.ContinueRaceResult.Error_AtLimitOfContinues, first.ContinueRace());
+				Assert.Equal(premium, player.Resources.Get(ResourceType._iGC));
+				first.SetState(GameSessionModel.GameState.Finished);
+
+				// The second race counts its own kills, and its score and coins reach the profile.
+				var session = CreateRace(player, new RaceSettings { ScoreStat = StatType.CURRENT_WEEK_LEAGUE_SCORE, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = 1 });
+				Assert.Equal(0, player.Stats.Get(StatType.Kills, StatScopeType.THIS_RACE));
+				kills = player.Stats.Get(StatType.Kills);
+				long score = player.Stats.Get(StatType.CURRENT_WEEK_LEAGUE_SCORE);
+				int coins = player.Resources.Get(ResourceType._gemstones);
+				session.SetState(GameSessionModel.GameState.Playing);
+				PlayUntil(session, () => player.Stats.Get(StatType.Kills) > kills && session.SessionResources.Get(ResourceType._gemstones) > 0);
+				long raceKills = player.Stats.Get(StatType.Kills) - kills;
+				Assert.True(raceKills > 0, "no enemy killed in the second race");
+				Assert.Equal(raceKills, player.Stats.Get(StatType.Kills, StatScopeType.THIS_RACE));
+				Assert.Equal(player.Stats.Get(StatType.Kills), player.Missions.GetActiveMission("mission_1").Entry.Current);
+				Assert.True(session.SessionResources.Get(ResourceType._gemstones) > 0, "no coin collected");
+				Assert.Equal(coins + session.SessionResources.Get(ResourceType._gemstones), player.Resources.Get(ResourceType._gemstones));
+
+				// Dying without the premium currency a continue costs: the continue is refused and
+				// the race ends with its score in the profile.
+				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+				Tick(session, 0.5f);
+				player.Resources.Spend(ResourceType._iGC, player.Resources.Get(ResourceType._iGC), RewardTerminal.RaceContinue);
+				Assert.True(session.PermittedMoreContinues());
+				Assert.Equal(GameSessionModel.ContinueRaceResult.Error_CantAfford, session.ContinueRace());
+				Assert.False(session.PlayerVehicle.Health.IsAlive);
+				Assert.Equal(0, session.ContinueCount);
+				session.SetState(GameSessionModel.GameState.Finished);
+				Assert.True(session.TotalScore > 0);
+				Assert.Equal(session.TotalScore, player.Stats.Get(StatType.CURRENT_WEEK_LEAGUE_SCORE) - score);
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void SelectedCoinBoostIsUsedUpAndDoublesCoinsThroughAContinue()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				var player = Boot(data);
+				var templates = GameConfigHandler.Instance.Data.RaceBoostTemplates;
+				var coinBoost = Array.Find(templates, t => t.id == "raceboost_coin");
+				var xpBoost = Array.Find(templates, t => t.id == "raceboost_xp");
+				player.Resources.Add(ResourceType.RACE_COIN_BOOST, 1, false, false, RewardTerminal.Shop);
+				int xpBoosts = player.Resources.Get(ResourceType.RACE_XP_BOOST);
+				player.RaceBoosts.ToggleBoost(coinBoost);
+				player.RaceBoosts.ToggleBoost(xpBoost);
+				int coinBoosts = player.Resources.Get(ResourceType.RACE_COIN_BOOST);
+
+				var session = CreateRace(player, new RaceSettings { ScoreStat = StatType.CURRENT_WEEK_LEAGUE_SCORE, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = 1, UseBoosts = true });
+				session.SetState(GameSessionModel.GameState.Playing);
+				player.RaceBoosts.ApplySelectedBoosts(session);
+				Assert.Equal(coinBoosts - 1, player.Resources.Get(ResourceType.RACE_COIN_BOOST));
+				Assert.Equal(xpBoosts, player.Resources.Get(ResourceType.RACE_XP_BOOST));
+
+				PlayUntil(session, () => session.SessionResources.Get(ResourceType._gemstones) > 0);
+				var coin = Array.Find(GameConfigHandler.Instance.Data.PickupDatabase, p => p.id == "pickup_coin");
+				Assert.Equal(2 * coin.pickupLevels[0].resource.amount, session.SessionResources.Get(ResourceType._gemstones));
+
+				// The vehicle a continue spawns gets the boost again without using another.
+				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+				Tick(session, 0.5f);
+				player.Resources.Add(ResourceType._iGC, 5, false, false, RewardTerminal.RaceEnd);
+				Assert.Equal(GameSessionModel.ContinueRaceResult.Success, session.ContinueRace());
+				Assert.Equal(1f, session.PlayerVehicle.Buffs.CashModifier);
+				player.RaceBoosts.ApplySelectedBoostsForContinue(session);
+				Assert.Equal(2f, session.PlayerVehicle.Buffs.CashModifier);
+				Assert.Equal(coinBoosts - 1, player.Resources.Get(ResourceType.RACE_COIN_BOOST));
 			}
 			finally
 			{

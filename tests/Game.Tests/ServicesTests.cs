@@ -139,7 +139,7 @@ namespace Game.Tests
 			});
 		}
 
-		[Fact(Skip = "PlayerHolidays.GetLatestHoliday and IsValidHoliday still throw (issues 5 and 11), which stops the reschedule before the config notifications")]
+		[Fact]
 		public void Reschedule_SchedulesConfigAndEventNotifications_AndCancelsTheEarlierOnes()
 		{
 			OnMenu(log =>

@@ -15,7 +15,27 @@ namespace UnityEngine.UI
 			set { colorValue = value; }
 		}
 
-		public virtual Material material { get; set; }
+		static Material defaultGraphicMaterial;
+		Material materialValue;
+
+		/// <summary>The material set, or the shared default UI material as in the engine.</summary>
+		public virtual Material material
+		{
+			get
+			{
+				if ((object)materialValue != null)
+				{
+					return materialValue;
+				}
+				if (defaultGraphicMaterial == null)
+				{
+					defaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
+					defaultGraphicMaterial.name = "Default UI Material";
+				}
+				return defaultGraphicMaterial;
+			}
+			set { materialValue = value; }
+		}
 
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}

@@ -10,6 +10,10 @@ namespace UnityEngine.UI
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
 		public bool vertical { get; set; } = true;
+		public bool horizontal { get; set; } = true;
+
+		/// <summary>The horizontal scroll position, 0 at the left and 1 at the right.</summary>
+		public float horizontalNormalizedPosition { get; set; }
 
 		/// <summary>The vertical scroll position, 0 at the bottom and 1 at the top.</summary>
 		public float verticalNormalizedPosition { get; set; } = 1f;

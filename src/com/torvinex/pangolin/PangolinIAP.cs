@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.iap;
 using OnePF;
 
@@ -47,6 +49,10 @@ namespace com.torvinex.pangolin
 			OpenIABEventManager.billingNotSupportedEvent += OnBillingNotSupported;
 			OpenIABEventManager.queryInventorySucceededEvent += OnQueryInventorySucceeded;
 			OpenIABEventManager.queryInventoryFailedEvent += OnQueryInventoryFailed;
+			OpenIABEventManager.purchaseSucceededEvent += OnPurchaseSucceeded;
+			OpenIABEventManager.purchaseFailedEvent += OnPurchaseFailed;
+			OpenIABEventManager.consumePurchaseSucceededEvent += OnConsumePurchaseSucceeded;
+			OpenIABEventManager.consumePurchaseFailedEvent += OnConsumePurchaseFailed;
 
 			string storeId = platform.GetStoreId();
 			foreach (InAppPurchaseSkuTemplate sku in GetSkuTemplates())
@@ -87,19 +93,113 @@ namespace com.torvinex.pangolin
 			}
 		}
 
+		/// <summary>
+		/// The product's price as the store states it; until the store has told its details, the
+		/// nominal US price of the config.
+		/// </summary>
 		public static string GetPriceStr(InAppPurchaseSkuTemplate sku)
 		{
-			throw new NotImplementedException();
+			SkuDetails details = inventory != null ? inventory.GetSkuDetails(sku.id) : null;
+			if (details != null)
+			{
+				return details.CurrencyCode + " " + details.GetPriceValue();
+			}
+			return (sku.nominalUsdCentsValue / 100m).ToString("$0.00", CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>
+		/// The store's details of the chest's product; null until the store has told them.
+		/// </summary>
 		public static SkuDetails GetSkuDetails(InAppPurchaseChestTemplate chest)
 		{
-			throw new NotImplementedException();
+			return inventory != null ? inventory.GetSkuDetails(chest.sku_id) : null;
 		}
 
+		/// <summary>
+		/// Buys the chest's product from the store. Once the store reports it paid, the purchase is
+		/// consumed, and only then is the chest awarded and PurchaseConsumedEvent fired (which
+		/// records the purchase). A purchase triggered externally is already held by the store and
+		/// is consumed at once.
+		/// </summary>
 		public static void StartPurchase(InAppPurchaseChestTemplate chest, string trafficSource, ShopItemTemplate shopItem, bool triggeredExternally)
 		{
-			throw new NotImplementedException();
+			var pending = new PendingPurchase { Chest = chest, ShopItem = shopItem, TrafficSource = trafficSource };
+			pendingPurchases[chest.sku_id] = pending;
+
+			if (triggeredExternally && inventory != null)
+			{
+				foreach (Purchase purchase in inventory.GetAllPurchases())
+				{
+					if (purchase.Sku == chest.sku_id)
+					{
+						Logger.InfoCh("iap", "Consuming external purchase", purchase.Sku, "order", purchase.OrderId);
+						OpenIAB.consumeProduct(purchase);
+						return;
+					}
+				}
+			}
+
+			Logger.InfoCh("iap", "Starting purchase", chest.sku_id, "chest", chest.chest_id, "shop item", shopItem != null ? shopItem.Id : null, "source", trafficSource);
+			OpenIAB.purchaseProduct(chest.sku_id, shopItem != null ? shopItem.Id : string.Empty);
+		}
+
+		/// <summary>
+		/// A purchase started and not yet consumed or failed.
+		/// </summary>
+		private class PendingPurchase
+		{
+			public InAppPurchaseChestTemplate Chest;
+			public ShopItemTemplate ShopItem;
+			public string TrafficSource;
+		}
+
+		/// <summary>
+		/// The purchases started, by the game's id of their product.
+		/// </summary>
+		private static readonly Dictionary<string, PendingPurchase> pendingPurchases = new Dictionary<string, PendingPurchase>();
+
+		private static void OnPurchaseSucceeded(Purchase purchase)
+		{
+			Logger.InfoCh("iap", "Purchase paid", purchase.Sku, "order", purchase.OrderId);
+			OpenIAB.consumeProduct(purchase);
+		}
+
+		private static void OnPurchaseFailed(int errorCode, string error)
+		{
+			Logger.InfoCh("iap", "Purchase failed:", errorCode, error);
+			pendingPurchases.Clear();
+		}
+
+		/// <summary>
+		/// Awards the chest of the consumed product and announces it with PurchaseConsumedEvent.
+		/// </summary>
+		private static void OnConsumePurchaseSucceeded(Purchase purchase)
+		{
+			PendingPurchase pending;
+			if (!pendingPurchases.TryGetValue(purchase.Sku, out pending))
+			{
+				Logger.WarnCh("iap", "Consumed a purchase that was not started:", purchase.Sku, purchase.OrderId);
+				return;
+			}
+			pendingPurchases.Remove(purchase.Sku);
+
+			PlayerProfile profile = App.Instance.Profile;
+			if (pending.Chest.chest != null)
+			{
+				profile.Rewards.AwardChest(pending.Chest.chest, "IAP", RewardTerminal.Shop, true, true);
+			}
+			profile.EventBus.Fire(new PurchaseConsumedEvent
+			{
+				chestId = pending.Chest.chest_id,
+				shopItemId = pending.ShopItem != null ? pending.ShopItem.Id : null,
+				skuId = pending.Chest.sku_id,
+			});
+			profile.MarkDirty();
+		}
+
+		private static void OnConsumePurchaseFailed(string error)
+		{
+			Logger.WarnCh("iap", "Consuming the purchase failed:", error);
 		}
 
 		private static InAppPurchaseSkuTemplate[] GetSkuTemplates()

@@ -70,20 +70,38 @@ namespace com.torvinex.pangolin
 		/// </summary>
 		public PlayerShop GetPlayerShop(PlayerProfile player)
 		{
-			throw new System.NotImplementedException();
+			return HolidayConfig != null ? player.HolidayShop : player.MainShop;
 		}
+
+		/// <summary>
+		/// Locks the race holds (such as the menu's sequence runner paused) until the menu is back.
+		/// </summary>
+		public readonly System.Collections.Generic.List<SALocker.LockToken> MainLocks = new System.Collections.Generic.List<SALocker.LockToken>();
+
+		/// <summary>
+		/// The holiday's lock held for a holiday race, or null.
+		/// </summary>
+		public SALocker.LockToken HolidayLock;
 
 		/// <summary>
 		/// Releases the locks held for the race once the main menu is back.
 		/// </summary>
 		public void ReleaseMainLocks()
 		{
-			throw new System.NotImplementedException();
+			foreach (SALocker.LockToken mainLock in MainLocks)
+			{
+				mainLock.Release();
+			}
+			MainLocks.Clear();
 		}
 
 		public void ReleaseHolidayLock()
 		{
-			throw new System.NotImplementedException();
+			if (HolidayLock != null)
+			{
+				HolidayLock.Release();
+				HolidayLock = null;
+			}
 		}
 	}
 }

@@ -1,7 +1,7 @@
 namespace com.torvinex.pangolin.config
 {
 	/// <summary>
-	/// A race buff on a vehicle: invulnerability, a score modifier and the effect shown.
+	/// A race buff on a vehicle: invulnerability, score and cash modifiers and the effect shown.
 	/// </summary>
 	public class BuffTemplate
 	{
@@ -9,6 +9,10 @@ namespace com.torvinex.pangolin.config
 		public bool invulnerable;
 		public BuffLifetimeType lifeTimeType;
 		public float scoreModifier;
+		/// <summary>
+		/// Multiplies the currency the vehicle collects; 0 leaves it alone.
+		/// </summary>
+		public float cashModifier;
 		/// <summary>
 		/// Path of the effect prefab.
 		/// </summary>

@@ -19,5 +19,25 @@ namespace com.torvinex.pangolin.config
 		/// Wait after the leaderboard ends before the rewards are ready.
 		/// </summary>
 		public TimeSpan leaderboardStabilization;
+		/// <summary>
+		/// From the show date until registration opens.
+		/// </summary>
+		public TimeSpan visibleDuration;
+		/// <summary>
+		/// How long registration is open before the earliest start.
+		/// </summary>
+		public TimeSpan registrationDuration;
+		/// <summary>
+		/// The players' starts are spread over this long after registration closes.
+		/// </summary>
+		public TimeSpan startSpread;
+		/// <summary>
+		/// How long a player's leaderboard runs from the player's start.
+		/// </summary>
+		public TimeSpan leaderboardDuration;
+		/// <summary>
+		/// How long the results stay shown after the rewards are ready, until the holiday is hidden.
+		/// </summary>
+		public TimeSpan resultsDuration;
 	}
 }

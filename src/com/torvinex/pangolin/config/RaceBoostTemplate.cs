@@ -28,6 +28,10 @@ namespace com.torvinex.pangolin.config
 		/// The resource that counts the boosts held.
 		/// </summary>
 		public ResourceType quantityCurrency;
+		/// <summary>
+		/// The buff the boost puts on the player's vehicle for the race, or null.
+		/// </summary>
+		public BuffTemplate buff;
 		public ShopItemTemplate[] upsells;
 	}
 }

@@ -49,19 +49,69 @@ namespace com.torvinex.pangolin.model
 			get { return leaderboardPosition; }
 		}
 
+		/// <summary>
+		/// The holiday's state for this player at the time (see HolidayConfigExtensions for its dates).
+		/// </summary>
 		public HolidayState GetHolidayState(HolidayConfig config, DateTime atTime)
 		{
-			throw new NotImplementedException();
+			if (config == null || config.timings == null || atTime < config.GetShowDate() || atTime >= config.GetHolidayHide())
+			{
+				return HolidayState.Inactive;
+			}
+			if (atTime < config.GetRegistrationOpen())
+			{
+				return HolidayState.Visible;
+			}
+			bool registered = IsRegisteredFor(config);
+			DateTime start = config.GetHolidayStartFor(profile.ServerClide);
+			if (atTime < start)
+			{
+				if (registered)
+				{
+					return HolidayState.RegisteredAwaitingStart;
+				}
+				return atTime < config.GetRegistrationClose() ? HolidayState.Registration : HolidayState.RegistrationClosed;
+			}
+			if (!registered)
+			{
+				return HolidayState.RegistrationClosed;
+			}
+			DateTime end = GetLeaderboardEnd(config);
+			if (atTime < end)
+			{
+				return HolidayState.Running;
+			}
+			return atTime < end + config.timings.leaderboardStabilization ? HolidayState.CompleteProcessing : HolidayState.CompleteResults;
 		}
 
+		/// <summary>
+		/// The end of the player's leaderboard: the group's end once the start gave one, else the
+		/// configured run from the player's start.
+		/// </summary>
+		private DateTime GetLeaderboardEnd(HolidayConfig config)
+		{
+			if (leaderboardGroupId != null && IsRegisteredFor(config))
+			{
+				return leaderboardGroupEndTime;
+			}
+			return config.GetHolidayStartFor(profile.ServerClide) + config.timings.leaderboardDuration;
+		}
+
+		/// <summary>
+		/// The holiday shown now, or null.
+		/// </summary>
 		public HolidayConfig GetCurrentHoliday()
 		{
-			throw new NotImplementedException();
+			return config.GetHolidayAt(profile.Time.GetUtcNow());
 		}
 
+		/// <summary>
+		/// The holiday shown now, else the last one already hidden, or null.
+		/// </summary>
 		public HolidayConfig GetLatestHoliday()
 		{
-			throw new NotImplementedException();
+			DateTime now = profile.Time.GetUtcNow();
+			return config.GetHolidayAt(now) ?? config.GetNearestHolidayBefore(now);
 		}
 
 		public bool IsRegisteredFor(HolidayConfig config)
@@ -94,9 +144,27 @@ namespace com.torvinex.pangolin.model
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// The first of the holiday's dates for this player after fromTime; DateTime.MaxValue when none.
+		/// </summary>
 		public DateTime GetNextStateChangeTime(HolidayConfig config, DateTime fromTime)
 		{
-			throw new NotImplementedException();
+			DateTime end = GetLeaderboardEnd(config);
+			DateTime[] dates =
+			{
+				config.GetShowDate(), config.GetRegistrationOpen(), config.GetRegistrationClose(),
+				config.GetHolidayStartFor(profile.ServerClide), end, end + config.timings.leaderboardStabilization,
+				config.GetHolidayHide()
+			};
+			DateTime next = DateTime.MaxValue;
+			foreach (DateTime date in dates)
+			{
+				if (date > fromTime && date < next)
+				{
+					next = date;
+				}
+			}
+			return next;
 		}
 
 		public IEnumerator EventFirerTask(IDateTimeProvider dateProvider)
@@ -104,14 +172,27 @@ namespace com.torvinex.pangolin.model
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// Whether the holiday the player registered for has given its results and they are not
+		/// claimed yet.
+		/// </summary>
 		public bool HaveHolidayToClaim(DateTime now)
 		{
-			throw new NotImplementedException();
+			HolidayConfig registered = registeredHolidayId != null ? FindHoliday(registeredHolidayId) : null;
+			if (registered == null || rewardsClaimedId == registered.id || leaderboardGroupId == null)
+			{
+				return false;
+			}
+			return now >= GetLeaderboardEnd(registered) + registered.timings.leaderboardStabilization;
 		}
 
+		/// <summary>
+		/// Whether the holiday has all a holiday needs: its timings, looks and rules with reward tiers.
+		/// </summary>
 		public bool IsValidHoliday(HolidayConfig hol)
 		{
-			throw new NotImplementedException();
+			return hol != null && !string.IsNullOrEmpty(hol.id) && hol.timings != null && hol.flavour != null &&
+			       hol.mechanics != null && hol.mechanics.rewardTiers != null && hol.mechanics.rewardTiers.Length > 0;
 		}
 
 		public void ReceivedHolidayStart(HolidayConfig currentHoliday, string leaderboardGroupId, DateTime leaderboardEndTime)

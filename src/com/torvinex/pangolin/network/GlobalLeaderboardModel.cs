@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.torvinex.eventbus;
+using com.torvinex.pangolin.commands;
+using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 
@@ -9,8 +11,7 @@ namespace com.torvinex.pangolin.network
 {
 	/// <summary>
 	/// Paged cache of the global leaderboard, fetched from the server a range at a time, with the
-	/// local player's own position and row. Its fetching and the reading of its cache are owned by
-	/// issue 11 (leaderboards) and issue 6 (server calls).
+	/// local player's own position and row.
 	/// </summary>
 	public class GlobalLeaderboardModel : IDisposable
 	{
@@ -22,9 +23,19 @@ namespace com.torvinex.pangolin.network
 		private readonly Dictionary<int, LeagueRoomEntryTO> cachedEntries = new Dictionary<int, LeagueRoomEntryTO>();
 
 		/// <summary>
-		/// The player's own position as last fetched; null when not known.
+		/// The player's own rank (global index plus one) as last fetched; null when not known.
 		/// </summary>
 		private int? myPosition;
+
+		/// <summary>
+		/// How long fetched rows are kept before the board is fetched anew.
+		/// </summary>
+		private static readonly TimeSpan CacheLifetime = TimeSpan.FromMinutes(5);
+
+		/// <summary>
+		/// When the first row now in the cache was fetched.
+		/// </summary>
+		private DateTime cacheStartTime;
 
 		/// <summary>
 		/// The bus the profile listeners are on; null while not listening.
@@ -77,7 +88,7 @@ namespace com.torvinex.pangolin.network
 
 		public bool ShouldExpireCache()
 		{
-			throw new NotImplementedException();
+			return this.cachedEntries.Count > 0 && DateTime.UtcNow - this.cacheStartTime >= CacheLifetime;
 		}
 
 		/// <summary>
@@ -87,43 +98,122 @@ namespace com.torvinex.pangolin.network
 		{
 			this.cachedEntries.Clear();
 			this.myPosition = null;
+			this.cacheStartTime = default(DateTime);
 		}
 
 		/// <summary>
-		/// Fetches count entries from index start into the cache; run as a coroutine.
+		/// Fetches count entries from index start into the cache; run as a coroutine. Rows already
+		/// cached are not fetched again; a row that comes back changed is announced with
+		/// GlobalLeaderboardEntryUpdated, and a new own position with GlobalLeaderboardMyPositionChanged.
 		/// </summary>
 		public IEnumerator FetchRange(int start, int count)
 		{
-			throw new NotImplementedException();
+			if (start < 0 || count <= 0 || this.IsRangeCached(start, count))
+			{
+				yield break;
+			}
+			NetworkManager network = App.Instance.Network;
+			if (network == null || network.State != NetworkManager.NetworkState.Connected)
+			{
+				yield break;
+			}
+			GetGlobalLeaderboardResp answer = null;
+			yield return this.coroutineRunner.StartCoroutine(network.RunCommand(new GetGlobalLeaderboardCommand(start, count, response => answer = response)));
+			if (answer != null)
+			{
+				this.ReceiveRange(start, answer);
+			}
+		}
+
+		private bool IsRangeCached(int start, int count)
+		{
+			for (int i = start; i < start + count; i++)
+			{
+				if (!this.cachedEntries.ContainsKey(i))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		private void ReceiveRange(int start, GetGlobalLeaderboardResp answer)
+		{
+			if (this.cachedEntries.Count == 0)
+			{
+				this.cacheStartTime = DateTime.UtcNow;
+			}
+			EventBus bus = App.Instance.Bus;
+			List<LeagueRoomEntryTO> entries = answer.entries ?? new List<LeagueRoomEntryTO>();
+			for (int i = 0; i < entries.Count; i++)
+			{
+				LeagueRoomEntryTO old;
+				bool wasCached = this.cachedEntries.TryGetValue(start + i, out old);
+				this.cachedEntries[start + i] = entries[i];
+				if (wasCached && (old.Clide != entries[i].Clide || old.Score != entries[i].Score))
+				{
+					bus.Fire(new GlobalLeaderboardEntryUpdated { globalIndex = start + i, entry = entries[i] });
+				}
+			}
+			// The server gives the player's global index; the rank shown is one more.
+			int? position = answer.myPosition.HasValue ? answer.myPosition.Value + 1 : (int?)null;
+			if (position != this.myPosition)
+			{
+				this.myPosition = position;
+				bus.Fire(new GlobalLeaderboardMyPositionChanged { position = position });
+			}
 		}
 
 		/// <summary>
-		/// The cached entries from index start, at most count of them.
+		/// The cached entries from index start, at most count of them; they stop at the first row
+		/// not cached.
 		/// </summary>
 		public List<LeagueRoomEntryTO> GetRange(int start, int count)
 		{
-			throw new NotImplementedException();
+			var range = new List<LeagueRoomEntryTO>();
+			LeagueRoomEntryTO entry;
+			for (int i = start; i < start + count && this.cachedEntries.TryGetValue(i, out entry); i++)
+			{
+				range.Add(entry);
+			}
+			return range;
 		}
 
 		/// <summary>
-		/// The player's position on the global board, or null when not known.
+		/// The player's rank on the global board (global index plus one), or null when not known.
 		/// </summary>
 		public int? GetMyPosition()
 		{
-			throw new NotImplementedException();
-		}
-
-		public LeagueRoomEntryTO GetOrCreateMyEntry()
-		{
-			throw new NotImplementedException();
+			return this.myPosition;
 		}
 
 		/// <summary>
-		/// Whether the player's own row is to be shown as a separate sticky row.
+		/// The player's row: the fetched one at the player's position, else one made from the profile
+		/// (the high score, name and picture).
+		/// </summary>
+		public LeagueRoomEntryTO GetOrCreateMyEntry()
+		{
+			PlayerProfile profile = App.Instance.Profile;
+			LeagueRoomEntryTO entry;
+			if (this.myPosition.HasValue && this.cachedEntries.TryGetValue(this.myPosition.Value - 1, out entry) &&
+			    entry.Clide == profile.GetServerOrLocalClide())
+			{
+				return entry;
+			}
+			entry = new LeagueRoomEntryTO();
+			entry.Clide = profile.GetServerOrLocalClide();
+			entry.Score = profile.Stats.Get(StatType.HIGH_SCORE);
+			entry.PlayerInfo = profile.MakeLeagueRoomPlayerInfoTo();
+			return entry;
+		}
+
+		/// <summary>
+		/// Whether the player's own row is to be shown as a separate sticky row: when the player has a
+		/// place on the board.
 		/// </summary>
 		public bool AmIABlackWidow()
 		{
-			throw new NotImplementedException();
+			return this.myPosition.HasValue;
 		}
 	}
 }

@@ -21,31 +21,53 @@ namespace com.torvinex.pangolin.Model.Profile
 		}
 
 		/// <summary>
-		/// The level of the unlocked upgrade; an upgrade that is not unlocked reads as level 0.
+		/// The level of the unlocked upgrade; an upgrade that is not unlocked, or of a vehicle or
+		/// drone not owned (no entry: the garage rows ask before they check ownership), reads as
+		/// level 0.
 		/// </summary>
 		public static int GetUpgradeLevel(this VehicleProfileTO vehicle, UpgradeType type)
 		{
-			ModelUpgradeItem item = FindUpgrade(vehicle.Upgrades, type);
+			ModelUpgradeItem item = vehicle != null ? FindUpgrade(vehicle.Upgrades, type) : null;
 			return item != null ? item.level : 0;
 		}
 
 		public static int GetUpgradeLevel(this DroneProfileTO drone, UpgradeType type)
 		{
-			ModelUpgradeItem item = FindUpgrade(drone.Upgrades, type);
+			ModelUpgradeItem item = drone != null ? FindUpgrade(drone.Upgrades, type) : null;
 			return item != null ? item.level : 0;
 		}
 
 		/// <summary>
-		/// The cost of the next level of this upgrade (the garage's rule: issue 9).
+		/// The cost of the next level of this upgrade: the template's level cost at the current
+		/// level, as PlayerGarage charges it; null past the listed costs or for an unknown option.
 		/// </summary>
 		public static Resource GetUpgradeCost(this VehicleProfileTO vehicle, UpgradeType type)
 		{
-			throw new System.NotImplementedException();
+			VehicleTemplate template = GameConfigHandler.Instance.GetVehicleById(vehicle.Template);
+			return template != null ? LevelCost(template.upgradeOptions, type, vehicle.GetUpgradeLevel(type)) : null;
 		}
 
 		public static Resource GetUpgradeCost(this DroneProfileTO drone, UpgradeType type)
 		{
-			throw new System.NotImplementedException();
+			DroneTemplate template = GameConfigHandler.Instance.Data.GetDroneDatabaseById(drone.Template);
+			return template != null ? LevelCost(template.upgradeOptions, type, drone.GetUpgradeLevel(type)) : null;
+		}
+
+		private static Resource LevelCost(com.torvinex.pangolin.config.UpgradeItem[] options, UpgradeType type, int level)
+		{
+			if (options == null)
+			{
+				return null;
+			}
+			for (int i = 0; i < options.Length; i++)
+			{
+				if (options[i] != null && options[i].upgradeType == type)
+				{
+					Resource[] costs = options[i].levelCost;
+					return costs != null && level < costs.Length ? costs[level] : null;
+				}
+			}
+			return null;
 		}
 
 		private static ModelUpgradeItem FindUpgrade(ModelUpgradeItem[] upgrades, UpgradeType type)

@@ -1,11 +1,11 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace com.torvinex.pangolin.ui.holiday
 {
 	/// <summary>
-	/// The bands of a holiday's reward tiers shown between the leaderboard rows.
+	/// The bands of a holiday's reward tiers shown between the leaderboard rows: the
+	/// HolidayTierRewards below this object that carry a tier.
 	/// </summary>
 	public class HolidayRewardTiers : MonoBehaviour
 	{
@@ -14,7 +14,16 @@ namespace com.torvinex.pangolin.ui.holiday
 		/// </summary>
 		public List<HolidayTierRewards> GetTierRewards()
 		{
-			throw new NotImplementedException();
+			var bands = new List<HolidayTierRewards>();
+			foreach (HolidayTierRewards band in GetComponentsInChildren<HolidayTierRewards>(true))
+			{
+				if (band.TierConfig != null)
+				{
+					bands.Add(band);
+				}
+			}
+			bands.Sort((a, b) => a.TierConfig.rankTop.CompareTo(b.TierConfig.rankTop));
+			return bands;
 		}
 	}
 }

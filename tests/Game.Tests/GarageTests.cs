@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.model;
+using com.torvinex.pangolin.Model.Profile;
+using com.torvinex.pangolin.ui.Garage;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GarageTests
+	{
+		static void RunUntil(Func<bool> done, int maxFrames)
+		{
+			for (int frame = 0; frame < maxFrames && !done(); frame++)
+			{
+				EngineLoop.RunFrame();
+				Program.AcceptTerms();
+			}
+			Assert.True(done(), "not reached in " + maxFrames + " frames");
+		}
+
+		static void RunFrames(int frames)
+		{
+			for (int frame = 0; frame < frames; frame++)
+			{
+				EngineLoop.RunFrame();
+			}
+		}
+
+		/// <summary>Boots the game to the main menu on a fresh data folder and runs the body.</summary>
+		static void WithNewPlayer(Action body)
+		{
+			string data = Path.Combine(Path.GetTempPath(), "garage-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				EngineLoop.Reset();
+				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
+				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
+				SceneManager.LoadScene("Startup");
+				RunUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
+				NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+				nameDialog.NameInput.text = "Tester";
+				nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+				RunUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeDialog>() == null, 60);
+				body();
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		static GarageMenu OpenGarage()
+		{
+			UnityEngine.Object.FindObjectOfType<MainMenu>().GarageButton.ButtonObject.onClick.Invoke();
+			RunUntil(() => UnityEngine.Object.FindObjectsOfType<VehicleItemContainer>().Length > 0, 10);
+			RunFrames(2);
+			return UnityEngine.Object.FindObjectOfType<GarageMenu>();
+		}
+
+		static UpgradeItem Row(GarageMenu garage, string list, UpgradeType type)
+		{
+			return garage.transform.Find(list).GetComponentsInChildren<UpgradeItem>().Single(r => r.UpgradeOption.upgradeType == type);
+		}
+
+		static VehicleItemContainer Page(string vehicleId)
+		{
+			return UnityEngine.Object.FindObjectsOfType<VehicleItemContainer>().Single(p => p.Vehicle.id == vehicleId);
+		}
+
+		static void Click(ButtonSymbol button)
+		{
+			button.ButtonObject.onClick.Invoke();
+			RunFrames(3);
+		}
+
+		[Fact]
+		public void UpgradeWeapon_PromptWhenShort_UnlockSelectAndPaintSecondVehicle_SurviveRestart()
+		{
+			WithNewPlayer(() =>
+			{
+				PlayerProfile profile = App.Instance.Profile;
+				profile.Resources.Set(ResourceType._gemstones, 150, RewardTerminal.GARAGE);
+				GarageMenu garage = OpenGarage();
+				Assert.Equal("vehicle_1", garage.VehicleSelector.FocusedVehicle.id);
+
+				// The first weapon level costs 100 of the 150 gems; the next costs 200.
+				UpgradeItem weapon = Row(garage, "VehicleUpgradeList", UpgradeType.MAIN_WEAPON_1);
+				Assert.Equal(UpgradeItem.ButtonTypes.Upgrade, weapon.ButtonType);
+				Click(weapon.ButtonSymbol);
+				Assert.Equal(1, profile.Garage.CurrentVehicle.GetUpgradeLevel(UpgradeType.MAIN_WEAPON_1));
+				Assert.Equal(50, profile.Resources.Get(ResourceType._gemstones));
+
+				Click(Row(garage, "VehicleUpgradeList", UpgradeType.MAIN_WEAPON_1).ButtonSymbol);
+				// The prompt offers a covering shop item when there is one, else says it cannot be
+				// afforded; either waits behind the startup video offer, closed here.
+				bool offer = InsufficentFundsDialog.CanPromptPurchase(profile.MainShop, ResourceType._gemstones, 200);
+				RunUntil(() =>
+				{
+					VideoPromptDialog video = UnityEngine.Object.FindObjectOfType<VideoPromptDialog>();
+					if (video != null && !video.IsClosed)
+						video.Close();
+					return offer ? UnityEngine.Object.FindObjectOfType<InsufficentFundsDialog>() != null : UnityEngine.Object.FindObjectOfType<ConfirmDialog>() != null;
+				}, 30);
+				Assert.Equal(1, profile.Garage.CurrentVehicle.GetUpgradeLevel(UpgradeType.MAIN_WEAPON_1));
+				Assert.Equal(50, profile.Resources.Get(ResourceType._gemstones));
+				((BaseDialog)UnityEngine.Object.FindObjectOfType<InsufficentFundsDialog>() ?? UnityEngine.Object.FindObjectOfType<ConfirmDialog>()).Close();
+
+				// The second vehicle wants player level 3 and 5000 gems.
+				profile.Resources.Set(ResourceType.USER_LEVEL, 3, RewardTerminal.GARAGE);
+				profile.Resources.Set(ResourceType._gemstones, 5000, RewardTerminal.GARAGE);
+				profile.Skins.UnlockSkin(1);
+				Click(garage.NextVehicleButton);
+				RunUntil(() => garage.VehicleSelector.FocusedVehicle.id == "vehicle_2", 60);
+				Click(Page("vehicle_2").UnlockButton);
+				Assert.Equal(0, profile.Resources.Get(ResourceType._gemstones));
+				Assert.NotNull(Page("vehicle_2").Profile);
+				Click(Page("vehicle_1").SelectButton);
+				Assert.Equal("vehicle_1", profile.Garage.CurrentVehicle.Template);
+				Click(Page("vehicle_2").SelectButton);
+				Assert.Equal("vehicle_2", profile.Garage.CurrentVehicle.Template);
+				Assert.True(Page("vehicle_2").SelectedRoot.activeSelf);
+
+				// Vehicle 2 wears skin 2; the player owns skin 1 and picks it.
+				Assert.Equal(2u, profile.Garage.GetActiveSkin().id);
+				SprayCanItem can = UnityEngine.Object.FindObjectsOfType<SprayCanItem>().Single(c => c.Skin.id == 1);
+				Click(can.Button);
+				Assert.Equal(1u, profile.Garage.CurrentVehicle.CurrentSkin);
+
+				RunUntil(() => !App.Instance.ProfileUtil.NeedsSaving, 10);
+				App.Instance.Restart();
+				RunUntil(() => App.Instance != null && UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900);
+				IPlayerGarage loaded = App.Instance.Profile.Garage;
+				Assert.Equal("vehicle_2", loaded.CurrentVehicle.Template);
+				Assert.Equal(1u, loaded.CurrentVehicle.CurrentSkin);
+				Assert.Equal(1, loaded.Vehicles.Single(v => v.Template == "vehicle_1").GetUpgradeLevel(UpgradeType.MAIN_WEAPON_1));
+				Assert.Equal(0, App.Instance.Profile.Resources.Get(ResourceType._gemstones));
+			});
+		}
+	}
+}

@@ -1,0 +1,190 @@
+using System;
+using System.IO;
+using System.Linq;
+using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.model;
+using OnePF;
+using UI.Vault;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The shop, store purchases, insufficient funds, reward dialogs, the vault and the currency
+	/// bar, each on a game started to its menu.
+	/// </summary>
+	public class ShopTests
+	{
+		static void RunUntil(Func<bool> done, int maxFrames)
+		{
+			for (int frame = 0; frame < maxFrames && !done(); frame++)
+			{
+				EngineLoop.RunFrame();
+				Program.AcceptTerms();
+			}
+			Assert.True(done(), "not reached in " + maxFrames + " frames");
+		}
+
+		static T Find<T>() where T : UnityEngine.Object
+		{
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		/// <summary>Starts the game on a new data folder, names the player, runs the test and
+		/// resets the engine.</summary>
+		static void OnMenu(Action<PlayerProfile> test)
+		{
+			string data = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				EngineLoop.Reset();
+				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
+				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
+				SceneManager.LoadScene("Startup");
+				RunUntil(() => Find<NameChangeDialog>() != null, 900);
+				NameChangeDialog nameDialog = Find<NameChangeDialog>();
+				nameDialog.NameInput.text = "Tester";
+				nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+				RunUntil(() => App.Instance.ResourcesView != null && Find<NameChangeDialog>() == null, 300);
+				// The menu's video offer holds the dialog queue; it is declined.
+				RunUntil(() => Find<VideoPromptDialog>() != null, 300);
+				Find<VideoPromptDialog>().Close();
+				EngineLoop.RunFrame();
+				test(App.Instance.Profile);
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		/// <summary>Clicks the ButtonSymbol that the component's serialized field names.</summary>
+		static void Click(Component owner, string field)
+		{
+			Transform child = owner.transform.Find(field);
+			Assert.NotNull(child);
+			child.GetComponent<ButtonSymbol>().ButtonObject.onClick.Invoke();
+		}
+
+		static ShopItem ShopItemOf(Component parent, string id)
+		{
+			return parent.GetComponentsInChildren<ShopItem>().FirstOrDefault(item => item.ShopItemTemplate.Id == id);
+		}
+
+		static ShopMenu OpenShopFromCurrencyBar()
+		{
+			ResourcesPanel panel = Find<ResourcesPanel>();
+			panel.GetComponentsInChildren<ResourceSymbol>()[0].GetComponent<ButtonSymbol>().ButtonObject.onClick.Invoke();
+			RunUntil(() => Find<ShopMenu>() != null && Find<ShopMenu>().GetComponentsInChildren<ShopItem>().Length > 0, 60);
+			return Find<ShopMenu>();
+		}
+
+		static void ConfirmNextDialog()
+		{
+			RunUntil(() => Find<ConfirmDialog>() != null, 60);
+			Click(Find<ConfirmDialog>(), "ConfirmButton");
+		}
+
+		[Fact]
+		public void ShopFromTheCurrencyBar_BuyingAnOfferWithCurrencySpendsItAndShowsTheChest()
+		{
+			OnMenu(profile =>
+			{
+				ShopMenu shop = OpenShopFromCurrencyBar();
+				ResourcesPanel panel = Find<ResourcesPanel>();
+				Assert.Equal(20, panel.PremiumCurrencyAmount);
+
+				Click(ShopItemOf(shop, "shop_chest_1"), "BuyButtonWithCost");
+				ConfirmNextDialog();
+				RunUntil(() => Find<CurrencyRewardDialog>() != null, 60);
+
+				Assert.Equal(0, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(1500, profile.Resources.Get(ResourceType._gemstones));
+				Assert.Equal(0, panel.PremiumCurrencyAmount);
+				Assert.Equal(1500, panel.SoftCurrency1Amount);
+				Assert.Equal(2, Find<CurrencyRewardDialog>().Rewards.Length);
+			});
+		}
+
+		[Fact]
+		public void MoneyPurchase_RefusedUnpaid_ThenPaidAwardsAndRecordsTheChest()
+		{
+			OnMenu(profile =>
+			{
+				ShopMenu shop = OpenShopFromCurrencyBar();
+				Click(ShopItemOf(shop, "shop_gems_1"), "BuyButtonNoCost");
+				EngineLoop.RunFrame();
+				Assert.Equal(20, profile.Resources.Get(ResourceType._iGC));
+				Assert.Null(profile.PurchaseRecords.GetPurchaseRecord("shop_gems_1", PurchaseRecordType.ShopItem));
+
+				OpenIAB.PayNextPurchase();
+				Click(ShopItemOf(shop, "shop_gems_1"), "BuyButtonNoCost");
+				Assert.Equal(120, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(1, profile.PurchaseRecords.GetPurchaseRecord("shop_gems_1", PurchaseRecordType.ShopItem).PurchaseCount);
+				Assert.NotNull(profile.PurchaseRecords.GetPurchaseRecord("chest_2", PurchaseRecordType.Chest));
+				RunUntil(() => Find<GachaRewardDialog>() != null, 60);
+			});
+		}
+
+		[Fact]
+		public void Shortfall_OpensInsufficientFundsWithTheCoveringItem_AndBuyingItClosesIt()
+		{
+			OnMenu(profile =>
+			{
+				profile.Resources.Spend(ResourceType._iGC, 15, RewardTerminal.Shop);
+				ShopMenu shop = OpenShopFromCurrencyBar();
+				Click(ShopItemOf(shop, "shop_chest_1"), "BuyButtonWithCost");
+				RunUntil(() => Find<InsufficentFundsDialog>() != null, 60);
+				InsufficentFundsDialog dialog = Find<InsufficentFundsDialog>();
+				// The item the dialog made last, after the shop's own.
+				ShopItem offered = UnityEngine.Object.FindObjectsOfType<ShopItem>().Last(item => item.ShopItemTemplate != null);
+				Assert.Equal("shop_gems_1", offered.ShopItemTemplate.Id);
+
+				OpenIAB.PayNextPurchase();
+				Click(offered, "BuyButtonNoCost");
+				// The covering chest (100) arrives and the dialog closes.
+				Assert.Equal(5 + 100, profile.Resources.Get(ResourceType._iGC));
+				Assert.True(dialog.IsClosed);
+			});
+		}
+
+		[Fact]
+		public void LevelUp_ShowsTheLevelUpDialog()
+		{
+			OnMenu(profile =>
+			{
+				// The queue is static: level-ups of earlier tests' players may still be on it.
+				LevelUpDialog.LevelEventQueue.Clear();
+				profile.Resources.Add(ResourceType.XP, 150, true, false, RewardTerminal.DefaultRaceReward);
+				RunUntil(() => Find<LevelUpDialog>() != null && Find<LevelUpDialog>().ShownLevel > 0, 60);
+				Assert.Equal(2, Find<LevelUpDialog>().ShownLevel);
+			});
+		}
+
+		[Fact]
+		public void Vault_FillsFromRaceGains_AndOpensIntoItsRewards()
+		{
+			OnMenu(profile =>
+			{
+				Assert.Equal(10, profile.Vault.Get(ResourceType._iGC));
+				// A race's premium gain of 60 fills the vault by half of it.
+				profile.Resources.Add(ResourceType._iGC, 60, true, false, RewardTerminal.DefaultRaceReward);
+				VaultMenu menu = VaultMenu.OpenVaultMenu(VaultDisplayMode.Normal);
+				RunUntil(() => !profile.Vault.HasPendingAdditions(), 60);
+				EngineLoop.RunFrame();
+				Assert.Equal(40, profile.Vault.Get(ResourceType._iGC));
+				Assert.True(menu.transform.Find("OpenButton").gameObject.activeSelf);
+
+				Click(menu, "OpenButton");
+				ConfirmNextDialog();
+				RunUntil(() => !menu, 600);
+				// 80 held, 30 paid for the vault, its 40 given out; the vault starts again.
+				Assert.Equal(80 - 30 + 40, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(10, profile.Vault.Get(ResourceType._iGC));
+			});
+		}
+	}
+}
