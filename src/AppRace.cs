@@ -53,6 +53,13 @@ public class AppRace : MonoBehaviour
 		};
 		app.RaceOverrides = null;
 
+		// The rivals come from the league room: offline, or before the server answers, its entries
+		// are filled from the cache or bots as the league menu does.
+		if (settings.UseLeagueRoom && settings.LeaderboardModel == app.Network.LeagueRoom)
+		{
+			app.Network.LeagueRoom.StartRefresh();
+		}
+
 		// The menu's sequence runner waits while the race runs.
 		settings.MainLocks.Add(app.SequenceRunner.PauseLock());
 

@@ -96,8 +96,8 @@ public class FinishedHUD : BaseHUD
             }
         }
 
-        // Input is blocked until an ad event arrives. If no video is triggered, nothing here
-        // clears the blocker.
+        // Input is blocked until an ad event arrives; with no video triggered there is none to
+        // wait for.
         Blocker.SetActive(true);
 
         VideoResult = GameSession.Player.Videos.TriggerVideoEvent(VideoEventType.RunEnd);
@@ -105,6 +105,10 @@ public class FinishedHUD : BaseHUD
         if (VideoResult != PlayerAds.TriggerVideoEventResult.None)
         {
             InterstitialResult = GameSession.Player.Videos.TriggerVideoEvent(VideoEventType.Interstitial);
+        }
+        else
+        {
+            Blocker.SetActive(false);
         }
     }
 

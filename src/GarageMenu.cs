@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
@@ -8,13 +9,16 @@ using UnityEngine;
 /// <summary>
 /// The garage ("UIPrefabs/GarageMenu"), opened from the main menu: the vehicle carousel, the
 /// upgrade rows of the focused vehicle, of the drones and of the player's items, and the paint
-/// cans of the skins for the current vehicle.
+/// cans of the skins for the current vehicle; with a rank-up for the focused vehicle's stars, a
+/// button a drone (unlock, then rank up), one a livery of the current vehicle and one an owned
+/// body (attach, move from another vehicle, detach).
 /// </summary>
 public class GarageMenu : BaseDialog
 {
 	public const string PrefabPath = "UIPrefabs/GarageMenu";
 	public const string UpgradeItemPrefabPath = "UIPrefabs/Garage/UpgradeItem";
 	public const string SprayCanPrefabPath = "UIPrefabs/Garage/SprayCanItem";
+	public const string OptionButtonPrefabPath = "UIPrefabs/Garage/OptionButton";
 
 	public VehicleSelector VehicleSelector;
 	public ButtonSymbol NextVehicleButton;
@@ -24,6 +28,10 @@ public class GarageMenu : BaseDialog
 	public RectTransform DroneUpgradeList;
 	public RectTransform PlayerUpgradeList;
 	public RectTransform SkinList;
+	public ButtonSymbol RankUpButton;
+	public RectTransform DroneList;
+	public RectTransform LiveryList;
+	public RectTransform BodyList;
 
 	/// <summary>
 	/// Shared by every row: a row's action fires it, and all rows rebind from the profile.
@@ -49,14 +57,20 @@ public class GarageMenu : BaseDialog
 		NextVehicleButton.SetOnClick(VehicleSelector.NextVehicle);
 		PrevVehicleButton.SetOnClick(VehicleSelector.PrevVehicle);
 		CloseButton.SetOnClick(Close);
+		RankUpButton.SetOnClick(OnRankUpClicked);
 
 		com.torvinex.eventbus.IEventBus bus = App.Instance.Profile.EventBus;
 		bus.AddListener<VehicleSelectedEvent>(OnVehicleSelected);
 		bus.AddListener<VehicleUnlocked>(OnVehicleUnlocked);
 		bus.AddListener<CurrentVehicleSkinChanged>(OnSkinChanged);
+		bus.AddListener<DroneUnlockedEvent>(OnDroneChanged);
+		bus.AddListener<DroneRankedUpEvent>(OnDroneChanged);
 
 		BuildDroneAndPlayerUpgrades();
 		BuildSprayCans();
+		BuildDrones();
+		BuildLiveries();
+		BuildBodies();
 	}
 
 	protected override void OnDestroy()
@@ -69,6 +83,8 @@ public class GarageMenu : BaseDialog
 			bus.RemoveListener<VehicleSelectedEvent>(OnVehicleSelected);
 			bus.RemoveListener<VehicleUnlocked>(OnVehicleUnlocked);
 			bus.RemoveListener<CurrentVehicleSkinChanged>(OnSkinChanged);
+			bus.RemoveListener<DroneUnlockedEvent>(OnDroneChanged);
+			bus.RemoveListener<DroneRankedUpEvent>(OnDroneChanged);
 		}
 		foreach (UpgradeItem item in upgradeItems)
 		{
@@ -79,12 +95,20 @@ public class GarageMenu : BaseDialog
 	private void OnVehicleFocused(VehicleTemplate vehicle)
 	{
 		BuildVehicleUpgrades(vehicle);
+		RefreshRankUp();
 	}
 
 	private void OnVehicleUnlocked(VehicleUnlocked e)
 	{
 		BuildVehicleUpgrades(VehicleSelector.FocusedVehicle);
 		refreshRequested.Fire();
+		RefreshRankUp();
+	}
+
+	private void OnDroneChanged<T>(T e)
+	{
+		refreshRequested.Fire();
+		BuildDrones();
 	}
 
 	private void OnVehicleSelected(VehicleSelectedEvent e)
@@ -94,6 +118,7 @@ public class GarageMenu : BaseDialog
 			page.RefreshSelection();
 		}
 		BuildSprayCans();
+		BuildLiveries();
 	}
 
 	private void OnSkinChanged(CurrentVehicleSkinChanged e)
@@ -194,5 +219,127 @@ public class GarageMenu : BaseDialog
 	private void OnSkinSelected(SkinConfig skin)
 	{
 		App.Instance.Profile.Garage.SetActiveSkin(skin);
+	}
+
+	/// <summary>
+	/// Shown while every upgrade of the focused vehicle can take another star.
+	/// </summary>
+	private void RefreshRankUp()
+	{
+		PlayerGarage garage = (PlayerGarage)App.Instance.Profile.Garage;
+		RankUpButton.gameObject.SetActive(garage.UpgradeVehicleStars(VehicleSelector.FocusedVehicle, OpTypes.Fake) == PlayerGarage.UpgradeVehicleStarsResult.Success);
+	}
+
+	private void OnRankUpClicked()
+	{
+		((PlayerGarage)App.Instance.Profile.Garage).UpgradeVehicleStars(VehicleSelector.FocusedVehicle);
+		refreshRequested.Fire();
+		RefreshRankUp();
+	}
+
+	private ButtonSymbol AddButton(RectTransform list, string label, Action action)
+	{
+		ButtonSymbol button = RootUI.AddPrefabToLayer(ResourceCache.Load<ButtonSymbol>(OptionButtonPrefabPath), list);
+		button.name = label;
+		button.LabelObject.text = label;
+		button.SetOnClick(action);
+		return button;
+	}
+
+	private void ClearButtons(RectTransform list)
+	{
+		foreach (ButtonSymbol button in list.GetComponentsInChildren<ButtonSymbol>())
+		{
+			button.transform.SetParent(null);
+			Destroy(button.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// A drone not owned is unlocked, offering a purchase when short; an owned one ranks up.
+	/// </summary>
+	private void BuildDrones()
+	{
+		ClearButtons(DroneList);
+		foreach (DroneTemplate drone in GameConfigHandler.Instance.Data.DroneDatabase)
+		{
+			DroneTemplate template = drone;
+			AddButton(DroneList, drone.id, () => OnDroneClicked(template));
+		}
+	}
+
+	private void OnDroneClicked(DroneTemplate drone)
+	{
+		IPlayerGarage garage = App.Instance.Profile.Garage;
+		if (garage.GetDrone(drone) != null)
+		{
+			garage.UpgradeDroneStars(drone);
+		}
+		else if (garage.UnlockDrone(drone) == PlayerGarage.UnlockDroneResult.Error_CantAffordUnlock)
+		{
+			InsufficentFundsDialog.TryPromptPurchase(App.Instance.Profile.MainShop, drone.unlock_cost,
+				() => App.Instance.Profile.Garage.UnlockDrone(drone),
+				null,
+				ConfirmDialog.ShowCannotAffordWithoutGoToShopButton
+			);
+		}
+	}
+
+	/// <summary>
+	/// One button a livery slot the current vehicle has.
+	/// </summary>
+	private void BuildLiveries()
+	{
+		ClearButtons(LiveryList);
+		IPlayerGarage garage = App.Instance.Profile.Garage;
+		VehicleTemplate vehicle = garage.GetCurrentVehicleTemplate();
+		foreach (LiverySlot slot in Enum.GetValues(typeof(LiverySlot)))
+		{
+			LiverySlot livery = slot;
+			if (VehicleSpriteUtil.HasLivery(vehicle, livery))
+			{
+				AddButton(LiveryList, livery.ToString(), () => App.Instance.Profile.Garage.SetActiveLivery(livery));
+			}
+		}
+	}
+
+	/// <summary>
+	/// One button an owned body: it detaches the body from the current vehicle, moves it there
+	/// from another vehicle, or attaches it, offering a purchase when the attachment is short.
+	/// </summary>
+	private void BuildBodies()
+	{
+		ClearButtons(BodyList);
+		foreach (VehicleBodyConfig body in GameConfigHandler.Instance.Data.VehicleBodyConfigs)
+		{
+			VehicleBodyConfig config = body;
+			if (App.Instance.Profile.Bodies.IsBodyUnlocked(config))
+			{
+				AddButton(BodyList, "body_" + config.id, () => OnBodyClicked(config));
+			}
+		}
+	}
+
+	private void OnBodyClicked(VehicleBodyConfig body)
+	{
+		IPlayerGarage garage = App.Instance.Profile.Garage;
+		if (garage.CurrentVehicle.CurrentBody == body.id)
+		{
+			garage.RemoveBody(body.id);
+			return;
+		}
+		PlayerGarage.FitBodyResult result = garage.AttachBody(body);
+		if (result == PlayerGarage.FitBodyResult.Error_BodyAlreadyAttachedToAnotherVehicle)
+		{
+			garage.ReattachBody(body);
+		}
+		else if (result == PlayerGarage.FitBodyResult.Error_CantAffordAttachment)
+		{
+			InsufficentFundsDialog.TryPromptPurchase(App.Instance.Profile.MainShop, body.attachmentCost,
+				() => App.Instance.Profile.Garage.AttachBody(body),
+				null,
+				ConfirmDialog.ShowCannotAffordWithoutGoToShopButton
+			);
+		}
 	}
 }

@@ -50,6 +50,7 @@ public class InsufficentFundsDialog : BaseDialog
 	private Parameters data;
 	private ShopItemTemplate shopItemTemplate;
 	private Resource cost;
+	private bool chestBought;
 
 	private void Setup(Parameters data)
 	{
@@ -105,7 +106,7 @@ public class InsufficentFundsDialog : BaseDialog
 
 	/// <summary>
 	/// The coroutine runs for as long as the dialog is open, and closes it once a required holiday
-	/// stops running.
+	/// stops running; after a chest bought in the dialog it runs the success callback.
 	/// </summary>
 	private static IEnumerator Sequence(Parameters parameters)
 	{
@@ -131,6 +132,10 @@ public class InsufficentFundsDialog : BaseDialog
 			}
 
 			yield return null;
+		}
+		if (dialog.chestBought)
+		{
+			parameters.SuccessAction();
 		}
 	}
 
@@ -220,13 +225,15 @@ public class InsufficentFundsDialog : BaseDialog
 	}
 
 	/// <summary>
-	/// Handled the same way as HandlePurchase, for chest awards.
+	/// Handled the same way as HandlePurchase, for chest awards, except that the success callback
+	/// runs from Sequence once the dialog has closed: the event comes before the chest's rewards
+	/// are applied, and the original purchase needs them.
 	/// </summary>
 	void HandleChestPurchase(ChestAwardingEvent e)
 	{
 		if (e.Rewards != null && data.SuccessAction != null)
 		{
-			data.SuccessAction();
+			chestBought = true;
 			Close();
 		}
 		else if (e.Rewards == null && data.CancelAction != null)

@@ -384,10 +384,9 @@ public class LeaderboardWidget : MonoBehaviour
 				var endRank = endIndex + 1;
 				if (shouldAnimate)
 				{
-					// The shuffle runs longer the more places a row climbs. Example: 0.5 + 0.1 *
-					// (9 - 2) = 1.2 seconds. A drop gives a negative term, which shortens the
-					// time.
-					var shuffleDuration = shuffleDurationBase + shuffleDurationPerEntry * (startIndex - endIndex);
+					// The shuffle runs longer the more places a row moves. Example: 0.5 + 0.1 *
+					// (9 - 2) = 1.2 seconds.
+					var shuffleDuration = shuffleDurationBase + shuffleDurationPerEntry * Mathf.Abs(startIndex - endIndex);
 
 					LayoutEntries(false);
 					AnimateEntries(shuffleDuration);
@@ -616,17 +615,18 @@ public class LeaderboardWidget : MonoBehaviour
 			}
 
 			var isPlayer = string.Equals(entry.Clide, playerClide, StringComparison.Ordinal);
+			var info = entry.PlayerInfo ?? new com.torvinex.pangolin.model.LeagueRoomPlayerInfoTO();
 
 			if (isPlayer)
 			{
 				// The sticky copies mirror only the local player's row. Update shows one of them
 				// when that row scrolls past the matching edge.
-				TopSticky.Set(rank, score, entry.GetName(), entry.PortraitSprite, entry.Level, isPlayer, prevRank, shouldAnimateLeaderboard, entry.PlayerInfo.CarLevel, entry.PlayerInfo.BodyId, entry.PlayerInfo.PaintId, entry.PlayerInfo.LiverySlot, room);
-				BottomSticky.Set(rank, score, entry.GetName(), entry.PortraitSprite, entry.Level, isPlayer, prevRank, shouldAnimateLeaderboard, entry.PlayerInfo.CarLevel, entry.PlayerInfo.BodyId, entry.PlayerInfo.PaintId, entry.PlayerInfo.LiverySlot, room);
+				TopSticky.Set(rank, score, entry.GetName(), entry.PortraitSprite, entry.Level, isPlayer, prevRank, shouldAnimateLeaderboard, info.CarLevel, info.BodyId, info.PaintId, info.LiverySlot, room);
+				BottomSticky.Set(rank, score, entry.GetName(), entry.PortraitSprite, entry.Level, isPlayer, prevRank, shouldAnimateLeaderboard, info.CarLevel, info.BodyId, info.PaintId, info.LiverySlot, room);
 				PlayerElement = entryUi;
 			}
 
-			entryUi.Set(rank, score, entry.GetName(), entry.PortraitSprite, entry.Level, isPlayer, prevRank, shouldAnimateLeaderboard, entry.PlayerInfo.CarLevel, entry.PlayerInfo.BodyId, entry.PlayerInfo.PaintId, entry.PlayerInfo.LiverySlot, room);
+			entryUi.Set(rank, score, entry.GetName(), entry.PortraitSprite, entry.Level, isPlayer, prevRank, shouldAnimateLeaderboard, info.CarLevel, info.BodyId, info.PaintId, info.LiverySlot, room);
 		}
 
 		if (shouldAnimateLeaderboard)
@@ -662,6 +662,10 @@ public class LeaderboardWidget : MonoBehaviour
 			{
 				GameObjectPool.Release(entryUi);
 				activeEntriesByClide.Remove(entryUiClide);
+				if (entryUi == PlayerElement)
+				{
+					PlayerElement = null;
+				}
 			}
 		}
 
@@ -731,6 +735,7 @@ public class LeaderboardWidget : MonoBehaviour
 		}
 		activeEntries.Clear();
 		activeEntriesByClide.Clear();
+		PlayerElement = null;
 	}
 
 	static void SortByScore(List<LeagueRoomEntryModel> entries)

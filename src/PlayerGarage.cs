@@ -383,11 +383,12 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
         // blocks the whole rank-up.
         for (int i = 0; i < profileTO.Upgrades.Length; i++)
         {
-            // A Fake call only validates. Unlike the drone version, this fires no event and does
-            // not mark the profile dirty.
+            // A Fake call only validates. Unlike the drone version, this fires no event.
             if (opType == OpTypes.Real)
                 profileTO.Upgrades[i].stars++;
         }
+        if (opType == OpTypes.Real)
+            Profile.MarkDirty();
 
         return UpgradeVehicleStarsResult.Success;
     }

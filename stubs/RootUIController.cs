@@ -16,8 +16,8 @@ public class RootUIController : MonoBehaviour
 			Active
 		}
 
-		/// <summary>Where the root UI stands; None before any transition has run.</summary>
-		public States State { get; set; }
+		/// <summary>Where the root UI stands; Active while no transition has run, as nothing covers it.</summary>
+		public States State { get; set; } = States.Active;
 
 		/// <summary>Whether a transition is running.</summary>
 		public bool Transitioning { get; set; }

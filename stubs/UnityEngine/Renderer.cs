@@ -7,6 +7,20 @@ namespace UnityEngine
 
 		public int sortingOrder { get; set; }
 
-		public Material sharedMaterial { get; set; }
+		Material sharedMaterialValue;
+
+		/// <summary>The material set, or a blank one as a renderer loaded from an asset holds.</summary>
+		public Material sharedMaterial
+		{
+			get
+			{
+				if ((object)sharedMaterialValue == null)
+				{
+					sharedMaterialValue = new Material(Shader.Find("Sprites/Default"));
+				}
+				return sharedMaterialValue;
+			}
+			set { sharedMaterialValue = value; }
+		}
 	}
 }

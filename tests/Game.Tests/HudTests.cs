@@ -24,7 +24,7 @@ namespace Game.Tests
 			Assert.True(done(), what + " not reached in " + maxFrames + " frames");
 		}
 
-		[Fact(Skip = "blocked: RivalTracker.RefreshRivals (issue 7) and TextureUtils.UpdateCustomMaterial (issue 13) throw on the race start")]
+		[Fact]
 		public void RaceFromTheMenuLetsTheCountdownRunOutAndComesBackWithItsGains()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
@@ -34,6 +34,8 @@ namespace Game.Tests
 			try
 			{
 				EngineLoop.Reset();
+				// The race's spawns are random: a fixed seed plays the same race whatever ran before.
+				UnityEngine.Random.InitState(1);
 				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
 				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
 				SceneManager.LoadScene("Startup");
@@ -42,7 +44,7 @@ namespace Game.Tests
 				long races = player.Stats.Get(StatType.RACES_COMPLETED);
 
 				UnityEngine.Object.FindObjectOfType<MainMenu>().PlayButton.onClick.Invoke();
-				RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting, 300, "starting HUD");
+				RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300, "starting HUD");
 				GameSessionModel session = App.Instance.GameRunner.GameSession;
 				UnityEngine.Object.FindObjectOfType<StartingHUD>().OnPointerDown(new PointerEventData());
 				Assert.Equal(GameSessionModel.GameState.Playing, session.State);

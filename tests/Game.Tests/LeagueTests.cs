@@ -4,9 +4,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using com.torvinex.pangolin.network;
+using com.torvinex.pangolin.ui;
+using Newtonsoft.Json.Linq;
 using PangolinServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -65,7 +68,7 @@ namespace Game.Tests
 		static LeaderboardElement[] OpenLeagueMenuRows(out LeagueViewDialog menu)
 		{
 			menu = App.Instance.RootUI.AddDialogPrefab(Resources.Load<LeagueViewDialog>("UIPrefabs/LeagueViewMenu"));
-			LeaderboardWidget board = menu.GetComponentInChildren<LeaderboardWidget>();
+			Transform board = menu.transform.Find("LeagueBoard/LeaderboardContent");
 			LeaderboardElement[] rows = null;
 			RunUntil(() => (rows = board.GetComponentsInChildren<LeaderboardElement>().Where(e => e.RankNumber > 0 && e.Clide != null).ToArray()).Length >= 15, 600);
 			return rows;
@@ -106,6 +109,47 @@ namespace Game.Tests
 				Assert.Equal(14, rows.Count(e => e.Clide.StartsWith("bot")));
 				Assert.True(rows.Single(e => e.Clide == App.Instance.Profile.GetServerOrLocalClide()).IsPlayer());
 			});
+		}
+
+		[Fact]
+		public void GlobalBoard_PagesRowsInAsItScrolls()
+		{
+			int port = FreePort();
+			using (var server = new GameServer(port) { Log = line => { } })
+			{
+				for (int i = 0; i < 60; i++)
+				{
+					JObject profile = new JObject { { "Name", "Rival " + i }, { "Stats", new JArray { new JObject { { "Stat", "HIGH_SCORE" }, { "Amount", 1000 + i } } } } };
+					server.AddPlayer(new PlayerRecord { Clide = "rival-" + i, Profile = profile });
+				}
+				server.Start();
+				WithGame(port, () =>
+				{
+					NetworkManager network = App.Instance.Network;
+					RunUntil(() => network.HaveDoneInitialSync, 900);
+
+					LeagueViewDialog menu = App.Instance.RootUI.AddDialogPrefab(Resources.Load<LeagueViewDialog>("UIPrefabs/LeagueViewMenu"));
+					GlobalLeaderboardWidget board = menu.transform.Find("GlobalBoard").GetComponent<GlobalLeaderboardWidget>();
+					Transform content = board.transform.Find("GlobalContent");
+					Func<LeaderboardElement[]> rows = () => content.GetComponentsInChildren<LeaderboardElement>().Where(e => e.RankNumber > 0).ToArray();
+					RunUntil(() => rows().Length > 0, 600);
+					for (int frame = 0; frame < 200; frame++)
+					{
+						EngineLoop.RunFrame();
+						System.Threading.Thread.Sleep(1);
+					}
+					LeaderboardElement[] firstPage = rows();
+					Assert.Equal(Enumerable.Range(1, firstPage.Length), firstPage.Select(e => e.RankNumber).OrderBy(r => r));
+					Assert.Equal("rival-59", firstPage.Single(e => e.RankNumber == 1).Clide);
+					Assert.True(firstPage.Length < 60);
+
+					// Drags the list up: the rows below come into reach and are fetched in.
+					board.GetComponentInChildren<ScrollRect>().velocity = new Vector2(0, 100);
+					content.localPosition += new Vector3(0, 2000, 0);
+					RunUntil(() => rows().Max(e => e.RankNumber) > firstPage.Length + 10, 600);
+					Assert.Contains(rows(), e => e.Clide == "rival-" + (59 - firstPage.Length));
+				});
+			}
 		}
 	}
 }

@@ -22,6 +22,8 @@ namespace Game.Tests
 		static PlayerProfile Boot(string data)
 		{
 			EngineLoop.Reset();
+			// The race's spawns are random: a fixed seed plays the same race whatever ran before.
+			UnityEngine.Random.InitState(1);
 			Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
 			EngineLoop.AddScene("Startup", Program.BuildStartupScene);
 			SceneManager.LoadScene("Startup");

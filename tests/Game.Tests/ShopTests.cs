@@ -106,6 +106,9 @@ namespace Game.Tests
 				Assert.Equal(0, panel.PremiumCurrencyAmount);
 				Assert.Equal(1500, panel.SoftCurrency1Amount);
 				Assert.Equal(2, Find<CurrencyRewardDialog>().Rewards.Length);
+				// It shows the rewards and closes by itself.
+				CurrencyRewardDialog shown = Find<CurrencyRewardDialog>();
+				RunUntil(() => shown.IsClosed, 900);
 			});
 		}
 
@@ -130,7 +133,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Shortfall_OpensInsufficientFundsWithTheCoveringItem_AndBuyingItClosesIt()
+		public void Shortfall_OpensInsufficientFundsWithTheCoveringItem_AndBuyingItBuysTheOriginal()
 		{
 			OnMenu(profile =>
 			{
@@ -148,6 +151,9 @@ namespace Game.Tests
 				// The covering chest (100) arrives and the dialog closes.
 				Assert.Equal(5 + 100, profile.Resources.Get(ResourceType._iGC));
 				Assert.True(dialog.IsClosed);
+				// Then the original chest is bought with it.
+				RunUntil(() => profile.Resources.Get(ResourceType._gemstones) == 1500, 10);
+				Assert.Equal(5 + 100 - 20, profile.Resources.Get(ResourceType._iGC));
 			});
 		}
 
