@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using com.torvinex.eventbus;
+using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
+using com.torvinex.pangolin.model;
+using com.torvinex.pangolin.Util;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +14,7 @@ public class AppHolidays : MonoBehaviour
 {
 	private EventBus bus;
 	private IPangolinCoroutineRunner runner;
+	private bool claimQueued;
 
 	/// <summary>
 	/// Follows the bus's holiday mode requests; the menus start out of holiday mode.
@@ -36,6 +41,36 @@ public class AppHolidays : MonoBehaviour
 	/// </summary>
 	public void TryEnqueueClaimRewardTask()
 	{
-		throw new NotImplementedException();
+		if (claimQueued)
+		{
+			return;
+		}
+		claimQueued = true;
+		runner.StartProfiledCoroutine("ClaimHolidayReward", ClaimRewardTask());
+	}
+
+	/// <summary>
+	/// Gives the reward tier of the player's rank on the holiday leaderboard (the zero-based
+	/// position plus one) and announces the claim, so RewardHandler shows it. The claim is marked
+	/// even when the rank is in no tier.
+	/// </summary>
+	private IEnumerator ClaimRewardTask()
+	{
+		yield return null;
+		claimQueued = false;
+		PlayerProfile profile = App.Instance.Profile;
+		IPlayerHolidays holidays = profile.Holidays;
+		HolidayConfig holiday = Array.Find(GameConfigHandler.Instance.Data.holidays ?? new HolidayConfig[0], holidays.IsRegisteredFor);
+		if (holiday == null || !holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()))
+		{
+			yield break;
+		}
+		int tierIndex = holiday.FindTierIndexForRank(holidays.LeaderboardPosition + 1);
+		holidays.MarkRewardsClaimed();
+		if (tierIndex >= 0)
+		{
+			holidays.ApplyTierRewards(holiday, tierIndex);
+			bus.Fire(new HolidayRewardsClaimed { holiday = holiday, tierIndex = tierIndex, rewardTier = holiday.mechanics.rewardTiers[tierIndex] });
+		}
 	}
 }

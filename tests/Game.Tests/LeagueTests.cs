@@ -3,7 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using com.torvinex.pangolin;
+using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
+using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.network;
+using com.torvinex.pangolin.Util;
 using com.torvinex.pangolin.ui;
 using Newtonsoft.Json.Linq;
 using PangolinServer;
@@ -150,6 +155,133 @@ namespace Game.Tests
 					Assert.Contains(rows(), e => e.Clide == "rival-" + (59 - firstPage.Length));
 				});
 			}
+		}
+
+		[Fact]
+		public void Holiday_FromTheShippedConfig_RacesOnItsBoard_ThenClaimsTheTierRewardOnce()
+		{
+			WithGame(FreePort(), () =>
+			{
+				PlayerProfile profile = App.Instance.Profile;
+				IPlayerHolidays holidays = profile.Holidays;
+				HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays.Single(h => h.id == "holiday_1");
+				Assert.True(holidays.IsValidHoliday(holiday));
+
+				// The profile's clock is the real one, so the holiday's dates are passed in as the time.
+				DateTime registrationOpen = holiday.GetRegistrationOpen();
+				DateTime start = holiday.GetHolidayStartFor(profile.ServerClide);
+				Assert.Equal(HolidayState.Inactive, holidays.GetHolidayState(holiday, holiday.GetShowDate().AddSeconds(-1)));
+				Assert.Equal(HolidayState.Visible, holidays.GetHolidayState(holiday, holiday.GetShowDate()));
+				Assert.Equal(HolidayState.Registration, holidays.GetHolidayState(holiday, registrationOpen));
+				Assert.Equal(HolidayState.RegistrationClosed, holidays.GetHolidayState(holiday, start));
+				Assert.Equal(registrationOpen, holidays.GetNextStateChangeTime(holiday, holiday.GetShowDate()));
+
+				// Registered, as a saved profile holds it (no first-commit code registers); the start gives a group.
+				UserProfileTO saved = new UserProfileTO();
+				holidays.PopulateToTO(saved);
+				saved.RegisteredHolidayId = holiday.id;
+				holidays.PopulateFromTO(saved);
+				Assert.Equal(HolidayState.RegisteredAwaitingStart, holidays.GetHolidayState(holiday, registrationOpen));
+				// The group's end is an hour from the real clock, so the race runs on the group's board.
+				holidays.ReceivedHolidayStart(holiday, "group-1", DateTime.UtcNow.AddHours(1));
+				Assert.False(holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()));
+
+				// A holiday race scores into the holiday board's stat; the board ranks the player by it.
+				LeaderboardModel board = holidays.LeaderboardModel;
+				long score = RaceForAWhile(profile, new RaceSettings { ScoreStat = board.Settings.ScoreStat, GamesPlayedStat = StatType.RACES_COMPLETED, HolidayConfig = holiday, LeaderboardModel = board });
+				Assert.True(score > 0);
+				board.StartRefresh();
+				LeagueRoomEntryModel mine = board.Entries.Single();
+				Assert.Equal(profile.GetServerOrLocalClide(), mine.Clide);
+				Assert.Equal(profile.Stats.Get(board.Settings.ScoreStat), mine.Score);
+				Assert.True(mine.Score >= score);
+				Assert.Equal(0, holidays.LeaderboardPosition);
+
+				// The group's end (moved an hour into the past) and its stabilization have passed.
+				holidays.PopulateToTO(saved);
+				saved.HolidayLeaderboardGroupEndTime = DateTime.UtcNow.AddHours(-1).ToBinary();
+				holidays.PopulateFromTO(saved);
+				Assert.True(holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()));
+
+				int claims = 0;
+				HolidayRewardsClaimed claimed = default(HolidayRewardsClaimed);
+				App.Instance.Bus.AddListener<HolidayRewardsClaimed>(e => { claims++; claimed = e; });
+				int currencyBefore = profile.Resources.Get(ResourceType._holidayCurrency);
+
+				// Opening the holiday menu claims the pending reward instead; a second ask before it runs is dropped.
+				App.Instance.OpenHolidayMenu();
+				App.Instance.Holidays.TryEnqueueClaimRewardTask();
+				RunUntil(() => claims > 0, 60);
+				for (int frame = 0; frame < 5; frame++)
+				{
+					EngineLoop.RunFrame();
+				}
+				Assert.Equal(1, claims);
+				Assert.Equal(0, claimed.tierIndex);
+				Assert.Same(holiday.mechanics.rewardTiers[0], claimed.rewardTier);
+				Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
+				Assert.False(holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()));
+			});
+		}
+
+		/// <summary>
+		/// Plays a race as tests/Game.Tests/RaceTests.cs ticks one (GameRunner's loop without views),
+		/// finger in the middle, and gives its score.
+		/// </summary>
+		static long RaceForAWhile(PlayerProfile player, RaceSettings settings)
+		{
+			const float dt = 1f / 30f;
+			UnityEngine.Random.InitState(1);
+			var tickables = new System.Collections.Generic.List<ITickable>();
+			var destroyables = new System.Collections.Generic.List<ITickableDestroyable>();
+			var session = new GameSessionModel(player, null, settings);
+			Action<object> track = c => { tickables.Add((ITickable)c); destroyables.Add((ITickableDestroyable)c); };
+			Action<object> untrack = c => { tickables.Remove((ITickable)c); destroyables.Remove((ITickableDestroyable)c); };
+			session.OnVehicleCreated.AddListener(v => track(v.Controller));
+			session.OnVehicleDestroyed.AddListener(v => untrack(v.Controller));
+			session.OnProjectileCreated.AddListener(p => track(p.Controller));
+			session.OnProjectileDestroyed.AddListener(p => untrack(p.Controller));
+			session.OnPickupCreated.AddListener(p => track(p.Controller));
+			session.OnPickupDestroyed.AddListener(p => untrack(p.Controller));
+			session.OnObstacleCreated.AddListener(o => track(o.Controller));
+			session.OnObstacleDestroyed.AddListener(o => untrack(o.Controller));
+			session.InputController = new PlayerInputController();
+			session.InputController.Init(session);
+			tickables.Add(session.InputController);
+			session.WorldBuilderStrategy = new WorldBuilderStrategy();
+			session.AIVehicleSpawnStrategy = new AIVehicleSpawnStrategy();
+			session.PickupSpawnStrategy = new PickupSpawnerStrategy();
+			session.ScoreTracking = new ScoreTracker(session, settings.ScoreStat);
+			session.WorldBuilderStrategy.Init(session);
+			tickables.Add(session.WorldBuilderStrategy);
+			session.AIVehicleSpawnStrategy.Init(session, null);
+			tickables.Add(session.AIVehicleSpawnStrategy);
+			session.PickupSpawnStrategy.Init(session);
+			tickables.Add(session.PickupSpawnStrategy);
+			session.ScoreTracking.Init();
+			tickables.Add(session.ScoreTracking);
+			session.SpawnPlayer();
+			session.SetState(GameSessionModel.GameState.Starting);
+			session.SetState(GameSessionModel.GameState.Playing);
+			for (int frame = 0; frame < 300 && session.PlayerVehicle.Health.IsAlive; frame++)
+			{
+				Input.SetPointer(true, new Vector3(0.5f * Screen.width, 0f, 0f));
+				session.DriveTime += dt;
+				for (int i = 0; i < tickables.Count; i++)
+				{
+					tickables[i].Tick(dt);
+				}
+				for (int i = destroyables.Count - 1; i >= 0; i--)
+				{
+					if (i < destroyables.Count)
+					{
+						destroyables[i].TryDestroy(dt);
+					}
+				}
+				session.Tick(dt);
+				session.DestroyDeferred();
+			}
+			return session.ScoreTracking.TotalScore;
 		}
 	}
 }

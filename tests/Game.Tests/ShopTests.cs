@@ -3,10 +3,12 @@ using System.IO;
 using System.Linq;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
+using com.torvinex.pangolin.ui;
 using OnePF;
 using UI.Vault;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -190,6 +192,129 @@ namespace Game.Tests
 				// 80 held, 30 paid for the vault, its 40 given out; the vault starts again.
 				Assert.Equal(80 - 30 + 40, profile.Resources.Get(ResourceType._iGC));
 				Assert.Equal(10, profile.Vault.Get(ResourceType._iGC));
+			});
+		}
+			/// <summary>Ages the shop's saved timers by the given time, as a profile saved that long
+		/// ago would load.</summary>
+		static void AgeShop(PlayerShop shop, TimeSpan by)
+		{
+			UserProfileTO saved = new UserProfileTO();
+			shop.PopulateToTO(saved);
+			foreach (ShopItemRecordTO record in saved.ShopItemRecords)
+			{
+				record.showDate = (DateTime.FromBinary(record.showDate) - by).ToBinary();
+			}
+			if (saved.ShopCooldownStart != DateTime.MinValue.ToBinary())
+			{
+				saved.ShopCooldownStart = (DateTime.FromBinary(saved.ShopCooldownStart) - by).ToBinary();
+			}
+			shop.PopulateFromTO(saved);
+		}
+
+		static string[] ActiveOffers(PlayerShop shop)
+		{
+			return GameConfigHandler.Instance.Data.ShopItems.Where(item => item.Duration > 0 && shop.IsShopItemActive(item)).Select(item => item.Id).ToArray();
+		}
+
+		[Fact]
+		public void TimedOffers_ExpireStartTheCooldownAndTheNextActivates_WithTheBadgeUntilSeen()
+		{
+			OnMenu(profile =>
+			{
+				PlayerShop shop = profile.MainShop;
+				// The menu's shop button carries the badge.
+				ShopSpecialOfferNotificationSwitcher badge = UnityEngine.Object.Instantiate(Resources.Load<ShopSpecialOfferNotificationSwitcher>("UIPrefabs/ShopButton"));
+				GameObject target = badge.transform.Find("Target").gameObject;
+				// One of the two timed offers is shown, and it is new.
+				string first = Assert.Single(ActiveOffers(shop));
+				Assert.True(target.activeSelf);
+
+				// Opening the shop shows the offer; the badge clears when the menu shows again.
+				ShopMenu menu = OpenShopFromCurrencyBar();
+				Assert.NotNull(ShopItemOf(menu, first));
+				Assert.False(shop.NewOffersAvailable);
+				menu.Close();
+				badge.gameObject.SetActive(false);
+				badge.gameObject.SetActive(true);
+				Assert.False(target.activeSelf);
+
+				// A day on, the offer has expired and the cooldown holds the next one back.
+				AgeShop(shop, TimeSpan.FromSeconds(86400));
+				EngineLoop.RunFrame();
+				Assert.Empty(ActiveOffers(shop));
+				Assert.True(shop.GetShopCooldownFinish() > DateTime.UtcNow.AddSeconds(3500));
+
+				// An hour on, the cooldown is over and a new offer is active and flagged.
+				AgeShop(shop, TimeSpan.FromSeconds(3600));
+				EngineLoop.RunFrame();
+				Assert.Single(ActiveOffers(shop));
+				Assert.True(target.activeSelf);
+			});
+		}
+
+		[Fact]
+		public void BlockedPurchases_ShowTheBlockedPanelInsteadOfTheList()
+		{
+			OnMenu(profile =>
+			{
+				try
+				{
+					PlayerPrefKeys.BlockedIAPValue = true;
+					PlayerPrefKeys.RefreshCaches();
+					App.Instance.OpenShopMenu("test");
+					RunUntil(() => Find<ShopMenu>() != null, 60);
+					ShopMenu menu = Find<ShopMenu>();
+					Assert.False(menu.ItemList.gameObject.activeSelf);
+					Assert.True(menu.transform.Find("IAPBlockedContainer").gameObject.activeSelf);
+				}
+				finally
+				{
+					PlayerPrefKeys.BlockedIAPValue = false;
+					PlayerPrefKeys.RefreshCaches();
+				}
+			});
+		}
+
+		[Fact]
+		public void CurrencyBar_KeyRechargeTimerShowsBelowTheCapAndHidesWhenTheKeyArrives()
+		{
+			OnMenu(profile =>
+			{
+				ResourcesPanel panel = Find<ResourcesPanel>();
+				Text timer = panel.transform.Find("KeyRechargeTimeText").GetComponent<Text>();
+				EngineLoop.RunFrame();
+				Assert.False(timer.gameObject.activeSelf);
+
+				profile.Resources.Spend(ResourceType._keys, 1, RewardTerminal.Shop);
+				EngineLoop.RunFrame();
+				Assert.True(timer.gameObject.activeSelf);
+				Assert.Equal(4, panel.SoftCurrency2Amount);
+				Assert.Equal(DateUtils.CreateFriendlyTimeSpanString(profile.Resources.GetTimeUntilNextKey(), "", false), timer.text);
+				Assert.Contains("29", timer.text);
+
+				// Half an hour on the server's clock brings the key back.
+				ServerTime.Instance.SetCurrentTime(DateUtils.DateTimeToUnixMs(ServerTime.Instance.GetCurrentTime().AddSeconds(1800)));
+				EngineLoop.RunFrame();
+				EngineLoop.RunFrame();
+				Assert.Equal(5, profile.Resources.Get(ResourceType._keys));
+				Assert.Equal(5, panel.SoftCurrency2Amount);
+				Assert.False(timer.gameObject.activeSelf);
+			});
+		}
+			[Fact]
+		public void LeaguePromotion_ShowsTheLeaguesLeftAndReached_ThenTheLeagueView()
+		{
+			OnMenu(profile =>
+			{
+				profile.LeaguePromotion(2);
+				RunUntil(() => Find<LeaguePromotionDialog>() != null, 60);
+				LeaguePromotionDialog dialog = Find<LeaguePromotionDialog>();
+				Assert.Equal("1", dialog.transform.Find("FromTierText").GetComponent<Text>().text);
+				Assert.Equal("2", dialog.transform.Find("ToTierText").GetComponent<Text>().text);
+
+				Click(dialog, "ContinueButton");
+				Assert.True(dialog.IsClosed);
+				RunUntil(() => Find<LeagueViewDialog>() != null, 60);
 			});
 		}
 	}

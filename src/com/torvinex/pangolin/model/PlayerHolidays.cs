@@ -19,6 +19,7 @@ namespace com.torvinex.pangolin.model
 		private DateTime leaderboardGroupEndTime;
 		private int leaderboardPosition;
 		private string rewardsClaimedId;
+		private LeaderboardModel leaderboardModel;
 
 		public PlayerHolidays(PlayerProfile profile, GameConfigHandler config)
 		{
@@ -26,9 +27,12 @@ namespace com.torvinex.pangolin.model
 			this.config = config;
 		}
 
+		/// <summary>
+		/// The holiday leaderboard, made on first use.
+		/// </summary>
 		public LeaderboardModel LeaderboardModel
 		{
-			get { throw new NotImplementedException(); }
+			get { return leaderboardModel ?? (leaderboardModel = new LeaderboardModel(new HolidayLeaderboardSettings(this))); }
 		}
 
 		/// <summary>
@@ -126,17 +130,27 @@ namespace com.torvinex.pangolin.model
 
 		public void ClearLeaderboardCache()
 		{
-			throw new NotImplementedException();
+			LeaderboardModel.ClearCache();
 		}
 
+		/// <summary>
+		/// Gives the player every reward of the holiday's reward tier.
+		/// </summary>
 		public void ApplyTierRewards(HolidayConfig holidayConfig, int tierIndex)
 		{
-			throw new NotImplementedException();
+			foreach (RewardTemplate reward in holidayConfig.mechanics.rewardTiers[tierIndex].rewards)
+			{
+				profile.Rewards.ApplyReward(reward, holidayConfig.id, RewardTerminal.NullOrReset);
+			}
 		}
 
+		/// <summary>
+		/// Records that the registered holiday's rewards are claimed, so they are claimed once.
+		/// </summary>
 		public void MarkRewardsClaimed()
 		{
-			throw new NotImplementedException();
+			rewardsClaimedId = registeredHolidayId;
+			profile.MarkDirty();
 		}
 
 		public void CheckOnboardingFlows(AppTutorial appTutorial)
@@ -195,9 +209,28 @@ namespace com.torvinex.pangolin.model
 			       hol.mechanics != null && hol.mechanics.rewardTiers != null && hol.mechanics.rewardTiers.Length > 0;
 		}
 
+		/// <summary>
+		/// A registered player's holiday has started: the group's board replaces any earlier one.
+		/// </summary>
 		public void ReceivedHolidayStart(HolidayConfig currentHoliday, string leaderboardGroupId, DateTime leaderboardEndTime)
 		{
-			throw new NotImplementedException();
+			if (!IsRegisteredFor(currentHoliday))
+			{
+				return;
+			}
+			this.leaderboardGroupId = leaderboardGroupId;
+			leaderboardGroupEndTime = leaderboardEndTime;
+			leaderboardPosition = 0;
+			ClearLeaderboardCache();
+			profile.MarkDirty();
+		}
+
+		/// <summary>
+		/// Called by the holiday board with the player's zero-based place on it.
+		/// </summary>
+		public void SetLeaderboardPosition(int position)
+		{
+			leaderboardPosition = position;
 		}
 
 		public LeagueRoomEntryTO GenerateLeaderboardEntry(long finalScore)

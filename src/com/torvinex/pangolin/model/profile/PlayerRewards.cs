@@ -171,9 +171,13 @@ namespace com.torvinex.pangolin.model.profile
 			return reward.AsSubscriptionReward() != null || reward.AsVaultUnlockReward() != null;
 		}
 
+		/// <summary>
+		/// Plays the resource's effect on the given RewardEffects; the returned Coroutine ends when
+		/// the effect has finished.
+		/// </summary>
 		public Coroutine ProcessReward(RewardEffects rewardEffects, RewardEffects.RewardEffectParameters rewardEffectParameters)
 		{
-			throw new NotImplementedException();
+			return rewardEffects.AddResource(rewardEffectParameters);
 		}
 
 		public void PopulateFromTO(UserProfileTO userProfile)
