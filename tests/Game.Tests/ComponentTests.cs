@@ -15,18 +15,12 @@ using UnityEngine.UI;
 using UnityStandardAssets.Effects;
 using UnityStandardAssets.Utility;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
 	public class ComponentTests
 	{
-		static void RunFrames(int frames)
-		{
-			for (int frame = 0; frame < frames; frame++)
-			{
-				EngineLoop.RunFrame();
-			}
-		}
 
 		static T Make<T>(string name) where T : Component
 		{

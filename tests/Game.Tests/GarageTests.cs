@@ -8,28 +8,13 @@ using com.torvinex.pangolin.ui.Garage;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
 	public class GarageTests
 	{
-		static void RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
-		}
 
-		static void RunFrames(int frames)
-		{
-			for (int frame = 0; frame < frames; frame++)
-			{
-				EngineLoop.RunFrame();
-			}
-		}
 
 		/// <summary>Boots the game to the main menu on a fresh data folder and runs the body.</summary>
 		static void WithNewPlayer(Action body)
@@ -37,10 +22,7 @@ namespace Game.Tests
 			string data = Path.Combine(Path.GetTempPath(), "garage-" + Guid.NewGuid().ToString("N"));
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
+				GameBoot.Launch(data);
 				RunUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
 				NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
 				nameDialog.NameInput.text = "Tester";

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
@@ -27,10 +28,7 @@ namespace Game.Tests
 
 		static void BootToMenu(string data)
 		{
-			EngineLoop.Reset();
-			Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-			EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-			SceneManager.LoadScene("Startup");
+			GameBoot.Launch(data);
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900, "menu");
 		}
 

@@ -16,30 +16,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
 	public class LeagueTests
 	{
-		static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
-		static void RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-				System.Threading.Thread.Sleep(1);
-			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
-		}
 
 		/// <summary>
 		/// Boots the game against the `local` environment at the given port, runs the test and cleans up.
@@ -52,11 +34,8 @@ namespace Game.Tests
 			local.port = port;
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
-				RunUntil(() => App.Instance != null && App.Instance.Network != null && App.Instance.Profile != null && App.Instance.RootUI != null, 900);
+				GameBoot.Launch(data);
+				RunUntilServer(() => App.Instance != null && App.Instance.Network != null && App.Instance.Profile != null && App.Instance.RootUI != null, 900);
 				test();
 			}
 			finally
@@ -75,7 +54,7 @@ namespace Game.Tests
 			menu = App.Instance.RootUI.AddDialogPrefab(Resources.Load<LeagueViewDialog>("UIPrefabs/LeagueViewMenu"));
 			Transform board = menu.transform.Find("LeagueBoard/LeaderboardContent");
 			LeaderboardElement[] rows = null;
-			RunUntil(() => (rows = board.GetComponentsInChildren<LeaderboardElement>().Where(e => e.RankNumber > 0 && e.Clide != null).ToArray()).Length >= 15, 600);
+			RunUntilServer(() => (rows = board.GetComponentsInChildren<LeaderboardElement>().Where(e => e.RankNumber > 0 && e.Clide != null).ToArray()).Length >= 15, 600);
 			return rows;
 		}
 
@@ -89,7 +68,7 @@ namespace Game.Tests
 				WithGame(port, () =>
 				{
 					NetworkManager network = App.Instance.Network;
-					RunUntil(() => network.HaveDoneInitialSync && network.LeagueRoom.Entries.Count == GameServer.RoomSize, 900);
+					RunUntilServer(() => network.HaveDoneInitialSync && network.LeagueRoom.Entries.Count == GameServer.RoomSize, 900);
 
 					LeagueViewDialog menu;
 					LeaderboardElement[] rows = OpenLeagueMenuRows(out menu);
@@ -106,7 +85,7 @@ namespace Game.Tests
 			WithGame(FreePort(), () =>
 			{
 				NetworkManager network = App.Instance.Network;
-				RunUntil(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
+				RunUntilServer(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
 
 				LeagueViewDialog menu;
 				LeaderboardElement[] rows = OpenLeagueMenuRows(out menu);
@@ -131,13 +110,13 @@ namespace Game.Tests
 				WithGame(port, () =>
 				{
 					NetworkManager network = App.Instance.Network;
-					RunUntil(() => network.HaveDoneInitialSync, 900);
+					RunUntilServer(() => network.HaveDoneInitialSync, 900);
 
 					LeagueViewDialog menu = App.Instance.RootUI.AddDialogPrefab(Resources.Load<LeagueViewDialog>("UIPrefabs/LeagueViewMenu"));
 					GlobalLeaderboardWidget board = menu.transform.Find("GlobalBoard").GetComponent<GlobalLeaderboardWidget>();
 					Transform content = board.transform.Find("GlobalContent");
 					Func<LeaderboardElement[]> rows = () => content.GetComponentsInChildren<LeaderboardElement>().Where(e => e.RankNumber > 0).ToArray();
-					RunUntil(() => rows().Length > 0, 600);
+					RunUntilServer(() => rows().Length > 0, 600);
 					for (int frame = 0; frame < 200; frame++)
 					{
 						EngineLoop.RunFrame();
@@ -151,7 +130,7 @@ namespace Game.Tests
 					// Drags the list up: the rows below come into reach and are fetched in.
 					board.GetComponentInChildren<ScrollRect>().velocity = new Vector2(0, 100);
 					content.localPosition += new Vector3(0, 2000, 0);
-					RunUntil(() => rows().Max(e => e.RankNumber) > firstPage.Length + 10, 600);
+					RunUntilServer(() => rows().Max(e => e.RankNumber) > firstPage.Length + 10, 600);
 					Assert.Contains(rows(), e => e.Clide == "rival-" + (59 - firstPage.Length));
 				});
 			}
@@ -211,7 +190,7 @@ namespace Game.Tests
 				// Opening the holiday menu claims the pending reward instead; a second ask before it runs is dropped.
 				App.Instance.OpenHolidayMenu();
 				App.Instance.Holidays.TryEnqueueClaimRewardTask();
-				RunUntil(() => claims > 0, 60);
+				RunUntilServer(() => claims > 0, 60);
 				for (int frame = 0; frame < 5; frame++)
 				{
 					EngineLoop.RunFrame();
@@ -230,56 +209,13 @@ namespace Game.Tests
 		/// </summary>
 		static long RaceForAWhile(PlayerProfile player, RaceSettings settings)
 		{
-			const float dt = 1f / 30f;
 			UnityEngine.Random.InitState(1);
-			var tickables = new System.Collections.Generic.List<ITickable>();
-			var destroyables = new System.Collections.Generic.List<ITickableDestroyable>();
-			var session = new GameSessionModel(player, null, settings);
-			Action<object> track = c => { tickables.Add((ITickable)c); destroyables.Add((ITickableDestroyable)c); };
-			Action<object> untrack = c => { tickables.Remove((ITickable)c); destroyables.Remove((ITickableDestroyable)c); };
-			session.OnVehicleCreated.AddListener(v => track(v.Controller));
-			session.OnVehicleDestroyed.AddListener(v => untrack(v.Controller));
-			session.OnProjectileCreated.AddListener(p => track(p.Controller));
-			session.OnProjectileDestroyed.AddListener(p => untrack(p.Controller));
-			session.OnPickupCreated.AddListener(p => track(p.Controller));
-			session.OnPickupDestroyed.AddListener(p => untrack(p.Controller));
-			session.OnObstacleCreated.AddListener(o => track(o.Controller));
-			session.OnObstacleDestroyed.AddListener(o => untrack(o.Controller));
-			session.InputController = new PlayerInputController();
-			session.InputController.Init(session);
-			tickables.Add(session.InputController);
-			session.WorldBuilderStrategy = new WorldBuilderStrategy();
-			session.AIVehicleSpawnStrategy = new AIVehicleSpawnStrategy();
-			session.PickupSpawnStrategy = new PickupSpawnerStrategy();
-			session.ScoreTracking = new ScoreTracker(session, settings.ScoreStat);
-			session.WorldBuilderStrategy.Init(session);
-			tickables.Add(session.WorldBuilderStrategy);
-			session.AIVehicleSpawnStrategy.Init(session, null);
-			tickables.Add(session.AIVehicleSpawnStrategy);
-			session.PickupSpawnStrategy.Init(session);
-			tickables.Add(session.PickupSpawnStrategy);
-			session.ScoreTracking.Init();
-			tickables.Add(session.ScoreTracking);
-			session.SpawnPlayer();
-			session.SetState(GameSessionModel.GameState.Starting);
+			var rig = new RaceRig();
+			var session = rig.CreateRace(player, settings);
 			session.SetState(GameSessionModel.GameState.Playing);
 			for (int frame = 0; frame < 300 && session.PlayerVehicle.Health.IsAlive; frame++)
 			{
-				Input.SetPointer(true, new Vector3(0.5f * Screen.width, 0f, 0f));
-				session.DriveTime += dt;
-				for (int i = 0; i < tickables.Count; i++)
-				{
-					tickables[i].Tick(dt);
-				}
-				for (int i = destroyables.Count - 1; i >= 0; i--)
-				{
-					if (i < destroyables.Count)
-					{
-						destroyables[i].TryDestroy(dt);
-					}
-				}
-				session.Tick(dt);
-				session.DestroyDeferred();
+				rig.Tick(session, 0.5f);
 			}
 			return session.ScoreTracking.TotalScore;
 		}

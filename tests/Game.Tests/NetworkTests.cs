@@ -12,44 +12,20 @@ using PangolinServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
 	public class NetworkTests
 	{
-		static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
-		/// <summary>Runs frames until done, for at least maxFrames frames or ten seconds of wall
-		/// time, since the server answers on its own threads.</summary>
-		static void RunUntil(Func<bool> done, int maxFrames)
-		{
-			var clock = System.Diagnostics.Stopwatch.StartNew();
-			for (int frame = 0; (frame < maxFrames || clock.Elapsed.TotalSeconds < 10) && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-				System.Threading.Thread.Sleep(1);
-			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
-		}
 
 		/// <summary>
 		/// Starts the game on the data folder and runs until it has its network and profile.
 		/// </summary>
 		static void Launch(string data)
 		{
-			EngineLoop.Reset();
-			Application.persistentDataPath = data;
-			EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-			SceneManager.LoadScene("Startup");
-			RunUntil(() => App.Instance != null && App.Instance.Network != null && App.Instance.Profile != null, 900);
+			GameBoot.Launch(data);
+			RunUntilServer(() => App.Instance != null && App.Instance.Network != null && App.Instance.Profile != null, 900);
 		}
 
 		/// <summary>
@@ -85,7 +61,7 @@ namespace Game.Tests
 				WithGame(port, data =>
 				{
 					NetworkManager network = App.Instance.Network;
-					RunUntil(() => network.HaveDoneInitialSync && network.LeagueRoom.Entries.Count == GameServer.RoomSize, 900);
+					RunUntilServer(() => network.HaveDoneInitialSync && network.LeagueRoom.Entries.Count == GameServer.RoomSize, 900);
 
 					Assert.Equal(NetworkManager.NetworkState.Connected, network.State);
 					PlayerRecord player = server.FindPlayer(App.Instance.Profile.ServerClide);
@@ -99,7 +75,7 @@ namespace Game.Tests
 					NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
 					nameDialog.NameInput.text = "Tester";
 					nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
-					RunUntil(() => player.Profile != null, 300);
+					RunUntilServer(() => player.Profile != null, 300);
 					Assert.Equal("Tester", (string)player.Profile["Name"]);
 					Assert.Equal(App.Instance.Profile.LocalClide, (string)player.Profile["LocalClide"]);
 				});
@@ -112,7 +88,7 @@ namespace Game.Tests
 			WithGame(FreePort(), data =>
 			{
 				NetworkManager network = App.Instance.Network;
-				RunUntil(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
+				RunUntilServer(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
 
 				network.LeagueRoom.StartRefresh();
 				List<LeagueRoomEntryModel> entries = network.LeagueRoom.Entries;
@@ -123,7 +99,7 @@ namespace Game.Tests
 				network.CheckRequestLeagueRoom();
 				Assert.Empty(network.NetworkRequests);
 				network.EnqueueRequest(new UpdateLeagueRoomRpcCommand(GameConfigHandler.Instance.GetLeagueRoom(1)));
-				RunUntil(() => true, 10);
+				RunUntilServer(() => true, 10);
 				Assert.Single(network.NetworkRequests);
 				Assert.Empty(network.AwaitingResponses);
 			});
@@ -143,20 +119,20 @@ namespace Game.Tests
 				networkConfig.reconnectAttemptInterval = 200;
 				try
 				{
-					RunUntil(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
+					RunUntilServer(() => network.LastConnectionAttemptTime != default(DateTime) && network.State == NetworkManager.NetworkState.Disconnected, 900);
 					EngineLoop.RunFrame();
 					ConnectingTransition cover = UnityEngine.Object.FindObjectOfType<ConnectingTransition>();
 					Assert.True(cover != null && cover.gameObject.activeSelf);
 
 					network.NotifyEventMissionStart("event_1", "mission_1");
-					RunUntil(() => true, 10);
+					RunUntilServer(() => true, 10);
 					Assert.Contains(network.NetworkRequests, r => r is StartEventMissionRpcCommand);
 
 					var lines = new ConcurrentQueue<string>();
 					using (var server = new GameServer(port) { Log = lines.Enqueue })
 					{
 						server.Start();
-						RunUntil(() => lines.Any(l => l.EndsWith(" game/START_EVENT_MISSION")), 1500);
+						RunUntilServer(() => lines.Any(l => l.EndsWith(" game/START_EVENT_MISSION")), 1500);
 						Assert.Equal(NetworkManager.NetworkState.Connected, network.State);
 						Assert.False(cover.gameObject.activeSelf);
 					}
@@ -186,10 +162,10 @@ namespace Game.Tests
 				{
 					server.Start();
 					Launch(data);
-					RunUntil(() => lines.Any(l => l.EndsWith(" game/UPDATE_AUDIT")), 1500);
+					RunUntilServer(() => lines.Any(l => l.EndsWith(" game/UPDATE_AUDIT")), 1500);
 					PlayerRecord player = server.FindPlayer(App.Instance.Profile.ServerClide);
 					Assert.Equal(localClide, (string)player.Profile["LocalClide"]);
-					RunUntil(() => new NetworkTransactionLog().LoadLog().Count == 0, 300);
+					RunUntilServer(() => new NetworkTransactionLog().LoadLog().Count == 0, 300);
 				}
 			});
 		}

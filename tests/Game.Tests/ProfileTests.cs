@@ -8,6 +8,7 @@ using Logic.Requirements;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
@@ -22,10 +23,7 @@ namespace Game.Tests
 			string data = Path.Combine(Path.GetTempPath(), "profile-" + Guid.NewGuid().ToString("N"));
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
+				GameBoot.Launch(data);
 				for (int frame = 0; frame < 900 && UnityEngine.Object.FindObjectOfType<MainMenu>() == null; frame++)
 				{
 					EngineLoop.RunFrame();

@@ -14,25 +14,16 @@ namespace Game.Tests
 	/// </summary>
 	public class RaceTests
 	{
-		const float Dt = 1f / 30f;
+		const float Dt = RaceRig.Dt;
 
-		readonly List<ITickable> tickables = new List<ITickable>();
-		readonly List<ITickableDestroyable> destroyables = new List<ITickableDestroyable>();
+		readonly RaceRig rig = new RaceRig();
 
 		static PlayerProfile Boot(string data)
 		{
-			EngineLoop.Reset();
+			GameBoot.Launch(data);
 			// The race's spawns are random: a fixed seed plays the same race whatever ran before.
 			UnityEngine.Random.InitState(1);
-			Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-			EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-			SceneManager.LoadScene("Startup");
-			for (int frame = 0; frame < 900 && UnityEngine.Object.FindObjectOfType<MainMenu>() == null; frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-			}
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<MainMenu>());
+			GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900);
 			return App.Instance.Profile;
 		}
 
@@ -43,70 +34,12 @@ namespace Game.Tests
 
 		GameSessionModel CreateRace(PlayerProfile player, RaceSettings settings)
 		{
-			tickables.Clear();
-			destroyables.Clear();
-			var session = new GameSessionModel(player, null, settings);
-			session.OnVehicleCreated.AddListener(v => Track(v.Controller));
-			session.OnVehicleDestroyed.AddListener(v => Untrack(v.Controller));
-			session.OnProjectileCreated.AddListener(p => Track(p.Controller));
-			session.OnProjectileDestroyed.AddListener(p => Untrack(p.Controller));
-			session.OnPickupCreated.AddListener(p => Track(p.Controller));
-			session.OnPickupDestroyed.AddListener(p => Untrack(p.Controller));
-			session.OnObstacleCreated.AddListener(o => Track(o.Controller));
-			session.OnObstacleDestroyed.AddListener(o => Untrack(o.Controller));
-
-			session.InputController = new PlayerInputController();
-			session.InputController.Init(session);
-			tickables.Add(session.InputController);
-			session.WorldBuilderStrategy = new WorldBuilderStrategy();
-			session.AIVehicleSpawnStrategy = new AIVehicleSpawnStrategy();
-			session.PickupSpawnStrategy = new PickupSpawnerStrategy();
-			session.ScoreTracking = new ScoreTracker(session, settings.ScoreStat);
-			session.WorldBuilderStrategy.Init(session);
-			tickables.Add(session.WorldBuilderStrategy);
-			session.AIVehicleSpawnStrategy.Init(session, null);
-			tickables.Add(session.AIVehicleSpawnStrategy);
-			session.PickupSpawnStrategy.Init(session);
-			tickables.Add(session.PickupSpawnStrategy);
-			session.ScoreTracking.Init();
-			tickables.Add(session.ScoreTracking);
-			session.SpawnPlayer();
-			session.SetState(GameSessionModel.GameState.Starting);
-			return session;
+			return rig.CreateRace(player, settings);
 		}
 
-		void Track(object controller)
-		{
-			tickables.Add((ITickable)controller);
-			destroyables.Add((ITickableDestroyable)controller);
-		}
-
-		void Untrack(object controller)
-		{
-			tickables.Remove((ITickable)controller);
-			destroyables.Remove((ITickableDestroyable)controller);
-		}
-
-		/// <summary>
-		/// One frame of GameRunner's play loop, with the finger held at a screen x (0..1).
-		/// </summary>
 		void Tick(GameSessionModel session, float fingerX)
 		{
-			Input.SetPointer(true, new Vector3(fingerX * Screen.width, 0f, 0f));
-			session.DriveTime += Dt;
-			for (int i = 0; i < tickables.Count; i++)
-			{
-				tickables[i].Tick(Dt);
-			}
-			for (int i = destroyables.Count - 1; i >= 0; i--)
-			{
-				if (i < destroyables.Count)
-				{
-					destroyables[i].TryDestroy(Dt);
-				}
-			}
-			session.Tick(Dt);
-			session.DestroyDeferred();
+			rig.Tick(session, fingerX);
 		}
 
 		/// <summary>

@@ -10,6 +10,7 @@ using RenviDex;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
@@ -18,23 +19,7 @@ namespace Game.Tests
 	/// </summary>
 	public class ServicesTests
 	{
-		static void RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
-		}
 
-		static void RunFrames(int frames)
-		{
-			for (int frame = 0; frame < frames; frame++)
-			{
-				EngineLoop.RunFrame();
-			}
-		}
 
 		/// <summary>
 		/// Starts the game on a new data folder, names the player and runs until the menu is idle;
@@ -48,10 +33,7 @@ namespace Game.Tests
 			Logger.LinePrinted += record;
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
+				GameBoot.Launch(data);
 				RunUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
 				NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
 				nameDialog.NameInput.text = "Tester";

@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 namespace Game.Tests
 {
@@ -19,15 +20,6 @@ namespace Game.Tests
 	/// </summary>
 	public class ShopTests
 	{
-		static void RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
-		}
 
 		static T Find<T>() where T : UnityEngine.Object
 		{
@@ -41,10 +33,7 @@ namespace Game.Tests
 			string data = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
+				GameBoot.Launch(data);
 				RunUntil(() => Find<NameChangeDialog>() != null, 900);
 				NameChangeDialog nameDialog = Find<NameChangeDialog>();
 				nameDialog.NameInput.text = "Tester";

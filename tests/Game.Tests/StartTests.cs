@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameBoot;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -11,15 +12,6 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		static void RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
-		}
 
 		[Fact]
 		public void FirstLaunchReachesTheMenu_NextLaunchLoadsTheSavedProfile()
@@ -30,10 +22,7 @@ namespace Game.Tests
 			Logger.LinePrinted += record;
 			try
 			{
-				EngineLoop.Reset();
-				Application.persistentDataPath = Directory.CreateDirectory(data).FullName;
-				EngineLoop.AddScene("Startup", Program.BuildStartupScene);
-				SceneManager.LoadScene("Startup");
+				GameBoot.Launch(data);
 
 				RunUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
 				Assert.Contains(log, line => line.Contains("Terms accepted"));
