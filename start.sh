@@ -1,8 +1,9 @@
 #!/bin/sh
-# start.sh [DATA_DIR] [FRAMES]: starts the game server stand-in on localhost:8000 (the `local`
-# environment that the EnvironmentPrefs setting selects), then the game against it.
+# start.sh [DATA_DIR] [FRAMES] [NAME]: starts the game server stand-in on localhost:8000 (the `local`
+# environment that the EnvironmentPrefs setting selects), then the game against it; a new player
+# types NAME into the name dialog (Racer when left out).
 cd "$(dirname "$0")"
 dotnet build stubs/Server/Server.csproj -v q -nologo && dotnet build host/Host.csproj -v q -nologo || exit 1
 dotnet run --no-build --project stubs/Server/Server.csproj -- 8000 & SERVER=$!
-dotnet run --no-build --project host/Host.csproj -- "${1:-/tmp/game-data}" "${2:-600}"
+dotnet run --no-build --project host/Host.csproj -- "${1:-/tmp/game-data}" "${2:-600}" "${3:-Racer}"
 kill $SERVER

@@ -1,7 +1,8 @@
 // The engine's part, as the Unity player does it for this game: it builds the Startup scene's
-// object (App with its sibling components), runs frames and lets the game log. The only player's
-// act it makes is the first one: pressing accept on the terms dialog while that dialog is open.
-//   dotnet Host.dll <data folder> [frames]
+// object (App with its sibling components), runs frames and lets the game log. The player's acts
+// it makes are the first ones: pressing accept on the terms dialog while that dialog is open and,
+// when a name is given, typing it into the name dialog of a new player and confirming it.
+//   dotnet Host.dll <data folder> [frames] [name]
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,11 +16,12 @@ public static class Program
 	{
 		if (args.Length < 1)
 		{
-			Console.Error.WriteLine("usage: dotnet Host.dll <data folder> [frames]");
+			Console.Error.WriteLine("usage: dotnet Host.dll <data folder> [frames] [name]");
 			return 2;
 		}
 		Application.persistentDataPath = Directory.CreateDirectory(args[0]).FullName;
 		int frames = args.Length > 1 ? int.Parse(args[1]) : DefaultFrames;
+		string name = args.Length > 2 ? args[2] : null;
 
 		EngineLoop.AddScene("Startup", BuildStartupScene);
 		SceneManager.LoadScene("Startup");
@@ -29,6 +31,10 @@ public static class Program
 		{
 			EngineLoop.RunFrame();
 			AcceptTerms();
+			if (name != null)
+			{
+				TypeName(name);
+			}
 			int ahead = (int)((frame + 1) * 1000L / 60 - clock.ElapsedMilliseconds);
 			if (ahead > 0)
 			{
@@ -66,5 +72,22 @@ public static class Program
 			dialog.AcceptButton.onClick.Invoke();
 		}
 		termsDialog = dialog;
+	}
+
+	static NameChangeDialog nameDialog;
+	static int nameDialogFrames;
+
+	/// <summary>Types the name into the name dialog and confirms it, as a player does who takes
+	/// two seconds to type once the dialog is open on screen (its intro over).</summary>
+	static void TypeName(string name)
+	{
+		NameChangeDialog dialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+		nameDialogFrames = dialog == nameDialog && dialog.IsAliveAndOpen() && !dialog.IsTransitioning ? nameDialogFrames + 1 : 0;
+		if (nameDialogFrames == 120)
+		{
+			dialog.NameInput.text = name;
+			dialog.ConfirmButton.ButtonObject.onClick.Invoke();
+		}
+		nameDialog = dialog;
 	}
 }
