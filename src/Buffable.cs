@@ -3,7 +3,7 @@ using com.torvinex.pangolin.config;
 
 /// <summary>
 /// The buffs active on a race vehicle, and the modifiers they add up to. A buff template carries
-/// invulnerability and score and cash modifiers; the other modifiers have no source in the buff
+/// invulnerability and score, cash and XP modifiers; the other modifiers have no source in the buff
 /// config, so they stay at their neutral values.
 /// </summary>
 public class Buffable
@@ -43,6 +43,25 @@ public class Buffable
 				if (buff.cashModifier > 0f)
 				{
 					modifier *= buff.cashModifier;
+				}
+			}
+			return modifier;
+		}
+	}
+
+	/// <summary>
+	/// The product of the buffs' XP modifiers; a buff with none (0) leaves the XP alone.
+	/// </summary>
+	public float XPModifier
+	{
+		get
+		{
+			float modifier = 1f;
+			foreach (var buff in buffs)
+			{
+				if (buff.xpModifier > 0f)
+				{
+					modifier *= buff.xpModifier;
 				}
 			}
 			return modifier;

@@ -11,6 +11,13 @@ public class HealthModel
 	public int MaxHealth { get; set; }
 
 	/// <summary>
+	/// The shield the owner has left and had at most; 0 for an owner without a shield, as nothing
+	/// in the race gives one yet.
+	/// </summary>
+	public int CurrentShield { get; set; }
+	public int MaxShield { get; set; }
+
+	/// <summary>
 	/// The buffs of the owner; an invulnerable buff stops damage and kills that do not pierce.
 	/// Null for an owner without buffs.
 	/// </summary>
@@ -28,7 +35,7 @@ public class HealthModel
 
 	public float ShieldPercentage
 	{
-		get { throw new NotImplementedException(); }
+		get { return MaxShield > 0 ? (float)CurrentShield / MaxShield : 0f; }
 	}
 
 	private bool IsInvulnerable
@@ -71,6 +78,8 @@ public class HealthModel
 	{
 		CurrentHealth = 0;
 		MaxHealth = 0;
+		CurrentShield = 0;
+		MaxShield = 0;
 		Buffs = null;
 		OnDeath.ClearListeners();
 	}

@@ -12,6 +12,17 @@ public class PlayerVehicleController : IVehicleController
 	/// </summary>
 	public const float LateralSpeed = 2000f;
 
+	/// <summary>
+	/// Road units beside the vehicle's footprint within which an enemy, its shot or an obstacle
+	/// that draws level with the vehicle is a near miss.
+	/// </summary>
+	public const float DodgeMargin = 120f;
+
+	/// <summary>
+	/// Seconds a near miss waits before it counts as a dodge; a hit within that time takes it back.
+	/// </summary>
+	public const float DodgeAwardDelay = 0.5f;
+
 	private readonly IInputController inputController;
 	private GameSessionModel gameSession;
 	private VehicleModel vehicle;
@@ -44,6 +55,12 @@ public class PlayerVehicleController : IVehicleController
 		{
 			Collect(pickup);
 			return;
+		}
+
+		var dodgeable = other as IDodgeable;
+		if (dodgeable != null)
+		{
+			gameSession.UnawardDodge(dodgeable);
 		}
 
 		var source = other.GetDamageSource();
@@ -99,6 +116,22 @@ public class PlayerVehicleController : IVehicleController
 
 	public void HandleDodge(IDodgeable other, Vector3 position)
 	{
+		StatType stat = other is ProjectileModel ? StatType.ProjectilesDodged
+			: other is ObstacleModel ? StatType.ObstaclesDodged
+			: StatType.VehiclesDodged;
+		gameSession.AwardDodge(other, stat, DodgeAwardDelay, position);
+	}
+
+	/// <summary>
+	/// Something level with the vehicle, close beside it but not touching it.
+	/// </summary>
+	private bool IsNearMiss(RoadRunner other)
+	{
+		var runner = vehicle.Runner;
+		float across = Mathf.Abs(other.Position - runner.Position);
+		return Mathf.Abs(other.Distance - runner.Distance) < WorldBuilderStrategy.HitHalfLength
+			&& across >= WorldBuilderStrategy.HitHalfWidth
+			&& across < WorldBuilderStrategy.HitHalfWidth + DodgeMargin;
 	}
 
 	public void Tick(float deltaTime)
@@ -131,6 +164,30 @@ public class PlayerVehicleController : IVehicleController
 				if (other.Team != vehicle.Team && other.Health.IsAlive && WorldBuilderStrategy.Touches(runner, other.Runner))
 				{
 					CollisionEventFromView(other, new Vector3(runner.Position, runner.Distance, 0f));
+				}
+				else if (other.Team != vehicle.Team && other.Health.IsAlive && IsNearMiss(other.Runner))
+				{
+					vehicle.OnDodge(other, new Vector3(other.Runner.Position, other.Runner.Distance, 0f));
+				}
+			}
+
+			var projectiles = gameSession.Projectiles;
+			for (int i = 0; i < projectiles.Count; i++)
+			{
+				var shot = projectiles[i];
+				if (shot.Team != vehicle.Team && !shot.HasHit && IsNearMiss(shot.Runner))
+				{
+					vehicle.OnDodge(shot, new Vector3(shot.Runner.Position, shot.Runner.Distance, 0f));
+				}
+			}
+
+			var obstacles = gameSession.Obstacles;
+			for (int i = 0; i < obstacles.Count; i++)
+			{
+				var obstacle = obstacles[i];
+				if (obstacle.Health.IsAlive && IsNearMiss(obstacle.Runner))
+				{
+					vehicle.OnDodge(obstacle, new Vector3(obstacle.Runner.Position, obstacle.Runner.Distance, 0f));
 				}
 			}
 		}

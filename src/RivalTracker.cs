@@ -144,8 +144,30 @@ public class RivalTracker : ITickable
         if (totalScore >= RivalScore)
         {
             LastRival = CurrentRival;
+            AwardRivalXP(LastRival);
             DequeueNextRival();
         }
+    }
+
+    /// <summary>
+    /// A rival passed (not the player's own entry, which stands in once the queue is empty) is
+    /// recorded with the XP its level gives; an XP buff's extra goes to the session's XP row.
+    /// The XP reaches the race's takings and the profile as a collected pickup does.
+    /// </summary>
+    private void AwardRivalXP(LeagueRoomEntryModel rival)
+    {
+        if (rival == null || rival == PlayerLeagueEntry)
+        {
+            return;
+        }
+
+        var player = GameSession.Player;
+        int xp = GameSessionModel.GetFinalXP(GameConfigHandler.Instance.BalanceConstants.XPPerRival, player.Resources.Level, rival.Level);
+        int total = UnityEngine.Mathf.FloorToInt(xp * GameSession.ActiveVehicle.Buffs.XPModifier);
+        GameSession.RivalsBeaten.Add(new GameSessionModel.RivalBeaten() { EntryModel = rival, XP = xp });
+        GameSession.XPRival.XP += total - xp;
+        GameSession.SessionResources.Add(ResourceType.XP, total, RewardTerminal.RaceEnd);
+        player.Resources.Add(ResourceType.XP, total, true, true, RewardTerminal.RaceEnd);
     }
 
 

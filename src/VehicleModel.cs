@@ -39,11 +39,26 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 	}
 
 	/// <summary>
-	/// The vehicle's attack power, which scales enemy health.
+	/// The vehicle's attack power, which scales enemy health: the damage of one volley of all the
+	/// vehicle's weapons at their current levels, so a health given in Power counts volleys as
+	/// one given in DamagePerSecond counts seconds of fire.
 	/// </summary>
 	public float Power
 	{
-		get { throw new NotImplementedException(); }
+		get
+		{
+			float power = 0f;
+			var hardpoints = Weapons.Hardpoints;
+			for (int i = 0; hardpoints != null && i < hardpoints.Length; i++)
+			{
+				var weapon = Weapons.GetWeapon(i, GetWeaponLevel(i));
+				if (weapon != null)
+				{
+					power += weapon.damage * weapon.numShots;
+				}
+			}
+			return power;
+		}
 	}
 
 	/// <summary>
@@ -106,6 +121,29 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 		Health.CurrentHealth = Template.health;
 
 		Weapons.Init(gameSession, this, Template.weaponSystem != null ? Template.weaponSystem.weaponHardpoints : null, Runner);
+
+		if (isPlayer && !isTransformation)
+		{
+			CreateDrones();
+		}
+	}
+
+	/// <summary>
+	/// The player's vehicle takes every drone the player owns, one a slot, in the order of the
+	/// drone database.
+	/// </summary>
+	private void CreateDrones()
+	{
+		var drones = new System.Collections.Generic.List<DroneModel>();
+		foreach (var template in GameConfigHandler.Instance.Data.DroneDatabase ?? new DroneTemplate[0])
+		{
+			var profile = gameSession.Player.Garage.GetDrone(template);
+			if (profile != null)
+			{
+				drones.Add(gameSession.CreateDroneModel(profile, this, drones.Count));
+			}
+		}
+		Drones = drones.ToArray();
 	}
 
 	/// <summary>

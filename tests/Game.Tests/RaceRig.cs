@@ -11,6 +11,16 @@ namespace Game.Tests
 	{
 		public const float Dt = 1f / 30f;
 
+		/// <summary>Launches the game to its main menu with a fixed seed: the race's spawns are
+		/// random, so the same race plays whatever ran before.</summary>
+		public static PlayerProfile Boot(string data)
+		{
+			GameBoot.Launch(data);
+			UnityEngine.Random.InitState(1);
+			GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900);
+			return App.Instance.Profile;
+		}
+
 		readonly List<ITickable> tickables = new List<ITickable>();
 		readonly List<ITickableDestroyable> destroyables = new List<ITickableDestroyable>();
 
@@ -46,6 +56,16 @@ namespace Game.Tests
 			session.SpawnPlayer();
 			session.SetState(GameSessionModel.GameState.Starting);
 			return session;
+		}
+
+		/// <summary>
+		/// Ticks the session's drones, and those it creates later, as GameRunner does.
+		/// </summary>
+		public void TrackDrones(GameSessionModel session)
+		{
+			session.Drones.ForEach(d => Track(d.Controller));
+			session.OnDroneCreated.AddListener(d => Track(d.Controller));
+			session.OnDroneDestroyed.AddListener(d => Untrack(d.Controller));
 		}
 
 		void Track(object controller)

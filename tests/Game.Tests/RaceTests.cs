@@ -18,15 +18,6 @@ namespace Game.Tests
 
 		readonly RaceRig rig = new RaceRig();
 
-		static PlayerProfile Boot(string data)
-		{
-			GameBoot.Launch(data);
-			// The race's spawns are random: a fixed seed plays the same race whatever ran before.
-			UnityEngine.Random.InitState(1);
-			GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900);
-			return App.Instance.Profile;
-		}
-
 		GameSessionModel CreateRace(PlayerProfile player, int maxContinues)
 		{
 			return CreateRace(player, new RaceSettings { ScoreStat = StatType.HighScore, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = maxContinues });
@@ -40,6 +31,22 @@ namespace Game.Tests
 		void Tick(GameSessionModel session, float fingerX)
 		{
 			rig.Tick(session, fingerX);
+			if (session.RivalTracking != null)
+			{
+				session.RivalTracking.Tick(Dt);
+			}
+		}
+
+		/// <summary>
+		/// Rivals from the league room, filled offline as AppRace fills it and tracked as
+		/// GameRunner tracks them.
+		/// </summary>
+		static RivalTracker TrackRivals(GameSessionModel session)
+		{
+			App.Instance.Network.LeagueRoom.StartRefresh();
+			session.RivalTracking = new RivalTracker();
+			session.RivalTracking.Init(session, App.Instance.Network.LeagueRoom);
+			return session.RivalTracking;
 		}
 
 		/// <summary>
@@ -63,11 +70,19 @@ namespace Game.Tests
 			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
 			try
 			{
-				var player = Boot(data);
+				var player = RaceRig.Boot(data);
 				var session = CreateRace(player, 1);
 				Assert.NotNull(session.PlayerVehicle);
 				Assert.Equal(Teams.Friendly, session.PlayerVehicle.Team);
 				Assert.Equal(100 + 100, session.PlayerVehicle.Health.MaxHealth);
+				// Enemy health given in Power counts volleys of all the player's weapons.
+				float volley = 0f;
+				for (int i = 0; i < session.PlayerVehicle.Weapons.Hardpoints.Length; i++)
+				{
+					var weapon = session.PlayerVehicle.Weapons.GetWeapon(i, session.PlayerVehicle.GetWeaponLevel(i));
+					volley += weapon.damage * weapon.numShots;
+				}
+				Assert.Equal(3f * volley * session.EnemyPowerMultiplier, session.GetScaledHealth(3f, HealthType.Power));
 				var firstZone = session.ActiveZoneTemplate;
 				ZoneTemplate changedTo = null;
 				session.WorldBuilderStrategy.OnZoneChanged.AddListener((zone, type) => changedTo = zone);
@@ -137,7 +152,7 @@ namespace Game.Tests
 			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
 			try
 			{
-				var player = Boot(data);
+				var player = RaceRig.Boot(data);
 
 				// A first race allows no continue: it is refused even when the player can pay.
 				var first = CreateRace(player, 0);
@@ -155,12 +170,16 @@ namespace Game.Tests
 
 				// The second race counts its own kills, and its score and coins reach the profile.
 				var session = CreateRace(player, new RaceSettings { ScoreStat = StatType.CURRENT_WEEK_LEAGUE_SCORE, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = 1 });
+				var rivals = TrackRivals(session);
 				Assert.Equal(0, player.Stats.Get(StatType.Kills, StatScopeType.THIS_RACE));
 				kills = player.Stats.Get(StatType.Kills);
 				long score = player.Stats.Get(StatType.CURRENT_WEEK_LEAGUE_SCORE);
 				int coins = player.Resources.Get(ResourceType._gemstones);
+				int xp = player.Resources.Get(ResourceType.XP);
+				int level = player.Resources.Level;
+				var rival = rivals.CurrentRival;
 				session.SetState(GameSessionModel.GameState.Playing);
-				PlayUntil(session, () => player.Stats.Get(StatType.Kills) > kills && session.SessionResources.Get(ResourceType._gemstones) > 0);
+				PlayUntil(session, () => player.Stats.Get(StatType.Kills) > kills && session.SessionResources.Get(ResourceType._gemstones) > 0 && session.RivalsBeaten.Count > 0);
 				long raceKills = player.Stats.Get(StatType.Kills) - kills;
 				Assert.True(raceKills > 0, "no enemy killed in the second race");
 				Assert.Equal(raceKills, player.Stats.Get(StatType.Kills, StatScopeType.THIS_RACE));
@@ -180,6 +199,15 @@ namespace Game.Tests
 				session.SetState(GameSessionModel.GameState.Finished);
 				Assert.True(session.TotalScore > 0);
 				Assert.Equal(session.TotalScore, player.Stats.Get(StatType.CURRENT_WEEK_LEAGUE_SCORE) - score);
+
+				// The rival passed, and not the player's own row that stands in once none are left,
+				// gave the XP its level gives, to the race's takings and the profile.
+				var beaten = Assert.Single(session.RivalsBeaten);
+				Assert.Same(rival, beaten.EntryModel);
+				Assert.Equal(GameSessionModel.GetFinalXP(GameConfigHandler.Instance.BalanceConstants.XPPerRival, level, rival.Level), beaten.XP);
+				Assert.True(beaten.XP > 0);
+				Assert.Equal(beaten.XP, session.SessionResources.Get(ResourceType.XP));
+				Assert.Equal(xp + beaten.XP, player.Resources.Get(ResourceType.XP));
 			}
 			finally
 			{
@@ -189,30 +217,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SelectedCoinBoostIsUsedUpAndDoublesCoinsThroughAContinue()
+		public void SelectedBoostsAreUsedUpAndDoubleCoinsAndXPThroughAContinue()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
 			try
 			{
-				var player = Boot(data);
+				var player = RaceRig.Boot(data);
 				var templates = GameConfigHandler.Instance.Data.RaceBoostTemplates;
 				var coinBoost = Array.Find(templates, t => t.id == "raceboost_coin");
 				var xpBoost = Array.Find(templates, t => t.id == "raceboost_xp");
 				player.Resources.Add(ResourceType.RACE_COIN_BOOST, 1, false, false, RewardTerminal.Shop);
+				player.Resources.Add(ResourceType.RACE_XP_BOOST, 1, false, false, RewardTerminal.Shop);
 				int xpBoosts = player.Resources.Get(ResourceType.RACE_XP_BOOST);
 				player.RaceBoosts.ToggleBoost(coinBoost);
 				player.RaceBoosts.ToggleBoost(xpBoost);
 				int coinBoosts = player.Resources.Get(ResourceType.RACE_COIN_BOOST);
 
 				var session = CreateRace(player, new RaceSettings { ScoreStat = StatType.CURRENT_WEEK_LEAGUE_SCORE, GamesPlayedStat = StatType.RACES_COMPLETED, MaxContinues = 1, UseBoosts = true });
+				TrackRivals(session);
 				session.SetState(GameSessionModel.GameState.Playing);
 				player.RaceBoosts.ApplySelectedBoosts(session);
 				Assert.Equal(coinBoosts - 1, player.Resources.Get(ResourceType.RACE_COIN_BOOST));
-				Assert.Equal(xpBoosts, player.Resources.Get(ResourceType.RACE_XP_BOOST));
+				Assert.Equal(xpBoosts - 1, player.Resources.Get(ResourceType.RACE_XP_BOOST));
 
 				PlayUntil(session, () => session.SessionResources.Get(ResourceType._gemstones) > 0);
 				var coin = Array.Find(GameConfigHandler.Instance.Data.PickupDatabase, p => p.id == "pickup_coin");
 				Assert.Equal(2 * coin.pickupLevels[0].resource.amount, session.SessionResources.Get(ResourceType._gemstones));
+				PlayUntil(session, () => session.RivalsBeaten.Count > 0);
+				// The XP boost doubles the rival's XP; the extra shows in the session's XP row.
+				var beaten = Assert.Single(session.RivalsBeaten);
+				Assert.Equal(beaten.XP, session.XPRival.XP);
+				Assert.Equal(2 * beaten.XP, session.SessionResources.Get(ResourceType.XP));
 
 				// The vehicle a continue spawns gets the boost again without using another.
 				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
@@ -226,6 +261,78 @@ namespace Game.Tests
 			}
 			finally
 			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void RoomWithoutEntriesQueuesItsBossLastOnly()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				var player = RaceRig.Boot(data);
+				var session = CreateRace(player, 0);
+				var room = GameConfigHandler.Instance.GetLeagueRoom(1);
+
+				// A room with its positions listed has no boss among the rivals.
+				session.LeagueRoom = room;
+				var rivals = TrackRivals(session);
+				Assert.DoesNotContain(rivals.Rivals, r => r.Clide == "BOSS");
+				Assert.NotEqual("BOSS", rivals.CurrentRival.Clide);
+
+				// A room with an empty Entries array queues its boss after the rivals, built from
+				// the room's boss fields.
+				session.LeagueRoom = new LeagueRoomTemplate { Tier = room.Tier, Entries = new LeagueRoomEntryTemplate[0], BossVehicle = room.BossVehicle, BossScoreToBeat = room.BossScoreToBeat, BossName = room.BossName, BossPortrait = room.BossPortrait };
+				rivals = TrackRivals(session);
+				var queued = new List<LeagueRoomEntryModel>(rivals.Rivals);
+				Assert.NotEqual("BOSS", rivals.CurrentRival.Clide);
+				var boss = queued[queued.Count - 1];
+				Assert.Equal("BOSS", boss.Clide);
+				Assert.Single(queued, r => r.Clide == "BOSS");
+				Assert.Equal(room.BossScoreToBeat, boss.Score);
+				Assert.Equal(Lang.Tran(room.BossName), boss.Name);
+				Assert.Equal(room.BossPortrait, boss.PortraitSprite);
+				Assert.Equal((uint)room.BossVehicle.level, boss.PlayerInfo.CarLevel);
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void RivalXPTakesTheDefaultOrTheLastThresholdMetBeforeTheFirstUnmet()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
+			BalanceConstants balance = null;
+			XPBalanceEntry[] shipped = null;
+			try
+			{
+				RaceRig.Boot(data);
+				balance = GameConfigHandler.Instance.BalanceConstants;
+				shipped = balance.XPBalanceTable;
+				// Entry 0 is the default whatever its threshold; a rival 1 level up stops at the
+				// unmet threshold 2 and does not reach the entry after it (threshold 1).
+				balance.XPBalanceTable = new[]
+				{
+					new XPBalanceEntry { levelDifferential = 9, xpModifier = 0.5f },
+					new XPBalanceEntry { levelDifferential = 0, xpModifier = 1f },
+					new XPBalanceEntry { levelDifferential = 2, xpModifier = 2f },
+					new XPBalanceEntry { levelDifferential = 1, xpModifier = 3f },
+				};
+				Assert.Equal(50, GameSessionModel.GetFinalXP(100, 5, 4));
+				Assert.Equal(100, GameSessionModel.GetFinalXP(100, 5, 6));
+				Assert.Equal(300, GameSessionModel.GetFinalXP(100, 5, 7));
+			}
+			finally
+			{
+				if (balance != null)
+				{
+					balance.XPBalanceTable = shipped;
+				}
 				EngineLoop.Reset();
 				Directory.Delete(data, true);
 			}

@@ -10,6 +10,11 @@ namespace com.torvinex.pangolin.config
 		/// </summary>
 		public XPBalanceEntry[] XPBalanceTable;
 		/// <summary>
+		/// XP for passing a rival in a race, before the XPBalanceTable scales it by the level
+		/// difference.
+		/// </summary>
+		public int XPPerRival;
+		/// <summary>
 		/// Cost of each continue; later continues use the last entry.
 		/// </summary>
 		public Resource[] ContinueCosts;

@@ -1,7 +1,7 @@
 namespace com.torvinex.pangolin.config
 {
 	/// <summary>
-	/// A race buff on a vehicle: invulnerability, score and cash modifiers and the effect shown.
+	/// A race buff on a vehicle: invulnerability, score, cash and XP modifiers and the effect shown.
 	/// </summary>
 	public class BuffTemplate
 	{
@@ -13,6 +13,10 @@ namespace com.torvinex.pangolin.config
 		/// Multiplies the currency the vehicle collects; 0 leaves it alone.
 		/// </summary>
 		public float cashModifier;
+		/// <summary>
+		/// Multiplies the XP the vehicle earns by passing rivals; 0 leaves it alone.
+		/// </summary>
+		public float xpModifier;
 		/// <summary>
 		/// Path of the effect prefab.
 		/// </summary>

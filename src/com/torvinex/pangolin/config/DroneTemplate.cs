@@ -17,6 +17,7 @@ namespace com.torvinex.pangolin.config
 		public VehicleUnlockRequirementPlayerLevel requirePlayerLevel;
 		public VehicleUnlockRequirementStat requireStat;
 		public UpgradeItem[] upgradeOptions;
+		public WeaponSystemTemplate weaponSystem;
 
 		/// <summary>
 		/// The configured maximum level of the upgrade of this type, or 0 when there is no such upgrade.

@@ -104,6 +104,9 @@ namespace com.torvinex.pangolin.config
 		VipLevel,
 		Xp,
 		_1v1HighestWinStreak,
-		_1v1Wins
+		_1v1Wins,
+		ObstaclesDodged,
+		ProjectilesDodged,
+		VehiclesDodged
 	}
 }

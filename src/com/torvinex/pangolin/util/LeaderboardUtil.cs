@@ -1,4 +1,3 @@
-using System;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
 
@@ -22,9 +21,22 @@ namespace com.torvinex.pangolin.util
 			return entry.Name;
 		}
 
+		/// <summary>
+		/// The row of the room's boss, marked by the Clide "BOSS" that the HUDs look for: its score
+		/// to beat, translated name, portrait and the level of its vehicle. The template gives the
+		/// boss no player level, so that stays unset.
+		/// </summary>
 		public static LeagueRoomEntryModel GenerateBossLeagueRoomEntryModel(LeagueRoomTemplate leagueRoom)
 		{
-			throw new NotImplementedException();
+			LeagueRoomPlayerInfoTO playerInfo = new LeagueRoomPlayerInfoTO();
+			playerInfo.Clide = "BOSS";
+			playerInfo.Name = Lang.Tran(leagueRoom.BossName);
+			playerInfo.ProfileImage = leagueRoom.BossPortrait;
+			if (leagueRoom.BossVehicle != null)
+			{
+				playerInfo.CarLevel = (uint)leagueRoom.BossVehicle.level;
+			}
+			return new LeagueRoomEntryModel("BOSS", leagueRoom.BossScoreToBeat, playerInfo);
 		}
 	}
 }
