@@ -7,7 +7,9 @@
 // there is one, else a new child; an object named as a prefab stays an asset outside the tree;
 // to a depth of MaxDepth), arrays and lists empty, strings "", serializable classes new. A node's
 // "fields" ({ "Component": { "field": value } }) hold the values the prefab saved; a reference
-// there names a GameObject of the prefab, or is { "prefab": path } for another one.
+// there names a GameObject of the prefab (or is a path of child names below the root, "a/b"), or
+// is { "prefab": path } for another one. A button's click bound to a method is its Button's
+// "m_OnClick": { "m_PersistentCalls": [ { "target", "component", "method" } ] }.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -362,6 +364,12 @@ namespace UnityEngine
 
 		static GameObject FindNamed(GameObject root, string name)
 		{
+			if (name.IndexOf('/') > 0)
+			{
+				// A path of child names below the root ("Panel/Button").
+				Transform found = root.transform.Find(name);
+				return (object)found != null ? found.gameObject : null;
+			}
 			List<GameObject> tree = new List<GameObject>();
 			EngineRuntime.CollectTree(root, tree);
 			foreach (GameObject go in tree)

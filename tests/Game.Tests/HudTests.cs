@@ -32,12 +32,17 @@ namespace Game.Tests
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900, "menu");
 		}
 
-		/// <summary>The menu's play button, then the starting HUD's tap.</summary>
-		static GameSessionModel StartRace()
+		/// <summary>The menu's play button, then (after what the player does on the starting HUD)
+		/// the starting HUD's tap.</summary>
+		static GameSessionModel StartRace(Action<StartingHUD> onStartingHud = null)
 		{
 			UnityEngine.Object.FindObjectOfType<MainMenu>().PlayButton.onClick.Invoke();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300, "starting HUD");
 			GameSessionModel session = App.Instance.GameRunner.GameSession;
+			if (onStartingHud != null)
+			{
+				onStartingHud(UnityEngine.Object.FindObjectOfType<StartingHUD>());
+			}
 			UnityEngine.Object.FindObjectOfType<StartingHUD>().OnPointerDown(new PointerEventData());
 			Assert.Equal(GameSessionModel.GameState.Playing, session.State);
 			return session;
@@ -55,14 +60,23 @@ namespace Game.Tests
 			Input.SetPointer(false, Vector3.zero);
 		}
 
-		/// <summary>The results screen to its end, then back at the menu.</summary>
-		static void FinishRace(GameSessionModel session)
+		/// <summary>The results screen to its end, then back at the menu; gives back the XP
+		/// panel's rows (name, XP) and its total.</summary>
+		static List<string> FinishRace(GameSessionModel session)
 		{
 			RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20, "results");
 			var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
 			RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10, "score results");
-			finished.Finished();
+			var xpShown = new List<string>();
+			foreach (LeaderboardPlayer row in finished.transform.Find("ExperienceResults/Rows").GetComponentsInChildren<LeaderboardPlayer>(true))
+			{
+				xpShown.Add(row.NameLabel.text + " " + row.ScoreLabel.text);
+			}
+			xpShown.Add(finished.transform.Find("ExperienceResults/TotalXPLabel").GetComponent<UnityEngine.UI.Text>().text);
+			// The results screen's button, bound to FinishedHUD.Finished in the prefab.
+			finished.transform.Find("ScoreResults/ResultsButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null && App.Instance.GameRunner == null, 600, "back at the menu");
+			return xpShown;
 		}
 
 		[Fact]
@@ -80,14 +94,34 @@ namespace Game.Tests
 				PlayerProfile player = App.Instance.Profile;
 				long races = player.Stats.Get(StatType.RACES_COMPLETED);
 				int gems = player.Resources.Get(ResourceType._gemstones);
+				int xp = player.Resources.Get(ResourceType.XP);
 
 				GameSessionModel session = StartRace();
 				Die(session);
-				FinishRace(session);
+				List<string> xpShown = FinishRace(session);
 
 				// The currency picked up in the race is the profile's.
 				Assert.True(session.SessionResources.Get(ResourceType._gemstones) > 0);
 				Assert.Equal(gems + session.SessionResources.Get(ResourceType._gemstones), player.Resources.Get(ResourceType._gemstones));
+
+				// The rivals passed gave XP: the results screen lists it, and it is the profile's once.
+				Assert.NotEmpty(session.RivalsBeaten);
+				var rows = new List<string>();
+				int earned = session.XPRival.XP;
+				foreach (GameSessionModel.RivalBeaten rival in session.RivalsBeaten)
+				{
+					rows.Add(rival.EntryModel.Name + " " + rival.XP.ToString("N0"));
+					earned += rival.XP;
+				}
+				if (session.XPRival.XP > 0)
+				{
+					rows.Add("XP " + session.XPRival.XP.ToString("N0"));
+				}
+				rows.Add(earned.ToString("N0"));
+				Assert.Equal(rows, xpShown);
+				Assert.Equal(earned, session.SessionResources.Get(ResourceType.XP));
+				Assert.Equal(xp + earned, player.Resources.Get(ResourceType.XP));
+				Assert.Contains(log, l => l.Contains("Results shown: ExperienceResults"));
 
 				Assert.Equal(races + 1, player.Stats.Get(StatType.RACES_COMPLETED));
 				Assert.True(player.Stats.Get(StatType.HighScore) > 0);
@@ -104,6 +138,80 @@ namespace Game.Tests
 			{
 				Logger.LinePrinted -= record;
 				Input.SetPointer(false, Vector3.zero);
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void BoostTappedOnTheStartingHudIsAppliedInTheRace()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				BootToMenu(data);
+				PlayerProfile player = App.Instance.Profile;
+				RaceBoostTemplate coinBoost = Array.Find(GameConfigHandler.Instance.Data.RaceBoostTemplates, t => t.id == "raceboost_coin");
+				player.Resources.Add(ResourceType.RACE_COIN_BOOST, 1, false, false, RewardTerminal.Shop);
+				int boosts = player.Resources.Get(ResourceType.RACE_COIN_BOOST);
+
+				GameSessionModel session = StartRace(hud =>
+				{
+					// The palette's cards, in the templates' order: the coin boost's is first.
+					Transform palette = hud.transform.Find("RegularSection/RaceBoostPalette");
+					RunUntil(() => palette.childCount == 2, 5, "boost cards");
+					palette.GetChild(0).Find("Button/ButtonObject").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+					Assert.True(player.RaceBoosts.IsSelected(coinBoost));
+				});
+				RunUntil(() => session.PlayerVehicle != null && session.PlayerVehicle.Buffs.CashModifier > 1f, 10, "boost applied");
+
+				// The boost is used up, and doubles the cash the race pays.
+				Assert.Equal(2f, session.PlayerVehicle.Buffs.CashModifier);
+				Assert.Equal(boosts - 1, player.Resources.Get(ResourceType.RACE_COIN_BOOST));
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void BoostNoneOfIsBoughtThroughTheUpsellAndSelected()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				BootToMenu(data);
+				PlayerProfile player = App.Instance.Profile;
+				RaceBoostTemplate coinBoost = Array.Find(GameConfigHandler.Instance.Data.RaceBoostTemplates, t => t.id == "raceboost_coin");
+				ShopItemTemplate upsell = coinBoost.upsells[0];
+				Assert.Equal(0, player.Resources.Get(ResourceType.RACE_COIN_BOOST));
+				player.Resources.Add(upsell.Cost.type, upsell.Cost.amount, false, false, RewardTerminal.Shop);
+				int currency = player.Resources.Get(upsell.Cost.type);
+
+				StartRace(hud =>
+				{
+					Transform palette = hud.transform.Find("RegularSection/RaceBoostPalette");
+					RunUntil(() => palette.childCount == 2, 5, "boost cards");
+					palette.GetChild(0).Find("Button/ButtonObject").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+					// With none of the boost, the tap opens the upsell listing its shop item.
+					var dialog = UnityEngine.Object.FindObjectOfType<UI.HUD.RaceBoost.BoostUpsellDialog>();
+					Assert.NotNull(dialog);
+					Assert.False(player.RaceBoosts.IsSelected(coinBoost));
+					ShopItem item = dialog.GetComponentInChildren<ShopItem>();
+					Assert.Same(upsell, item.ShopItemTemplate);
+					item.transform.Find("BuyButtonWithCost/BuyWithCostButtonObject").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+					// Bought: the dialog closes, and the card back on screen selects the boosts gained.
+					Assert.Equal(currency - upsell.Cost.amount, player.Resources.Get(upsell.Cost.type));
+					Assert.True(player.Resources.Get(ResourceType.RACE_COIN_BOOST) > 0);
+					RunUntil(() => dialog == null && hud.gameObject.activeInHierarchy && player.RaceBoosts.IsSelected(coinBoost), 60, "boost selected");
+				});
+			}
+			finally
+			{
 				EngineLoop.Reset();
 				Directory.Delete(data, true);
 			}

@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine's UnityEvent (UnityEngine.Events): a list of callbacks that
-// Invoke calls in the order they were added.
+// Stand-in for the Unity engine's UnityEvent (UnityEngine.Events): the persistent calls the asset
+// keeps (see PersistentCall), then the callbacks added at run time, which Invoke calls in the
+// order they were added. A copy made by Instantiate keeps the persistent calls (their targets
+// the copies) but not the run-time callbacks, as in the engine.
 using System;
 using System.Collections.Generic;
 
@@ -8,21 +10,35 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent
 	{
-		readonly List<UnityAction> listeners = new List<UnityAction>();
+		List<UnityAction> listeners;
+
+		internal List<PersistentCall> m_PersistentCalls;
+
+		List<UnityAction> Listeners
+		{
+			get { return this.listeners ?? (this.listeners = new List<UnityAction>()); }
+		}
 
 		public void AddListener(UnityAction call)
 		{
-			listeners.Add(call);
+			this.Listeners.Add(call);
 		}
 
 		public void RemoveListener(UnityAction call)
 		{
-			listeners.Remove(call);
+			this.Listeners.Remove(call);
 		}
 
 		public void Invoke()
 		{
-			foreach (UnityAction call in listeners.ToArray())
+			if (this.m_PersistentCalls != null)
+			{
+				foreach (PersistentCall call in this.m_PersistentCalls.ToArray())
+				{
+					call.Invoke();
+				}
+			}
+			foreach (UnityAction call in this.Listeners.ToArray())
 			{
 				call();
 			}

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Button (UnityEngine.UI): a click is made by calling
-// onClick.Invoke(), which runs the listeners.
+// onClick.Invoke(), which runs the persistent calls the prefab binds (m_OnClick, see
+// UnityEngine.Events.PersistentCall), then the listeners.
 using System;
 using UnityEngine.Events;
 
@@ -7,9 +8,10 @@ namespace UnityEngine.UI
 {
 	public class Button : Selectable
 	{
-		readonly ButtonClickedEvent clicked = new ButtonClickedEvent();
+		[SerializeField]
+		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return clicked; } }
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent
