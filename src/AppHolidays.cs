@@ -24,6 +24,34 @@ public class AppHolidays : MonoBehaviour
 		this.bus = bus;
 		this.runner = runner;
 		this.bus.AddListener<SetHolidayMode>(this.OnSetHolidayMode, this.gameObject);
+		this.bus.AddListener<LoadEvent>(this.OnProfileLoaded, this.gameObject);
+		this.bus.AddListener<HolidayStateChange>(this.OnHolidayStateChange, this.gameObject);
+	}
+
+	/// <summary>
+	/// Each loaded profile's holidays fire their state changes until that profile is disposed.
+	/// </summary>
+	private void OnProfileLoaded(LoadEvent e)
+	{
+		runner.StartProfiledCoroutine("HolidayEventFirer", e.profile.Holidays.EventFirerTask(PlayerProfile.TimeProvider));
+	}
+
+	/// <summary>
+	/// When the player's holiday starts, the server gives its leaderboard group (asked once per
+	/// group), and the holiday board is kept up to date while it runs.
+	/// </summary>
+	private void OnHolidayStateChange(HolidayStateChange e)
+	{
+		if (e.newState == HolidayState.Running && App.Instance.Profile != null)
+		{
+			IPlayerHolidays holidays = App.Instance.Profile.Holidays;
+			if (holidays.LeaderboardGroupId == null)
+			{
+				runner.StartProfiledCoroutine("HolidayStart", App.Instance.Network.RequestEventStart(e.holiday.id,
+					resp => holidays.ReceivedHolidayStart(e.holiday, resp.leaderboardGroupId, DateUtils.UnixMsToDateTime(resp.leaderboardEndTimeMsecs))));
+			}
+			runner.StartProfiledCoroutine("HolidayLeaderboardUpdater", holidays.LeaderboardUpdaterTask(App.Instance.Network, PlayerProfile.TimeProvider, e.holiday));
+		}
 	}
 
 	private void OnSetHolidayMode(SetHolidayMode e)

@@ -84,7 +84,7 @@ public class PlayerProfile : IPlayerProfile, IDisposable, ILeagueTierProvider, I
     public IPlayerRewards Rewards => rewards;
     public IDateTimeProvider Time => TimeProvider;
 
-    public static IDateTimeProvider TimeProvider => UtcDateTimeProvider.Instance;
+    public static IDateTimeProvider TimeProvider { get; set; } = UtcDateTimeProvider.Instance;
 
     public com.torvinex.eventbus.IEventBus EventBus => eventBus;
     public DateTime LastSyncTime { get; private set; }

@@ -7,7 +7,8 @@
 // Game calls: SYNC, UPDATE_AUDIT, UPDATE_LEAGUE_ROOM, COMPLETE_EVENT_MISSION, CONSUME_REWARDS,
 // START_EVENT, START_EVENT_MISSION, GET_PLAYER_BASIC_INFO, COMPLETE_RESTORE_AUDIT,
 // GET_GLOBAL_LEADERBOARD; user: RECOVER_LOGIN; cms: FETCH (the server holds no newer configs).
-// League rooms hold the stored players of the asked tier, filled up with bots.
+// League rooms hold the stored players of the asked tier, filled up with bots. A holiday's
+// start answers its leaderboard group from the holidays of the game's config (Resources/config).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -248,7 +249,7 @@ namespace PangolinServer
 					return new JObject();
 				case "game/START_EVENT":
 					player.StartedEvents.Add((string)request["eventId"]);
-					return new JObject();
+					return StartEvent((string)request["eventId"]);
 				case "game/START_EVENT_MISSION":
 					return new JObject();
 				case "game/COMPLETE_RESTORE_AUDIT":
@@ -277,6 +278,36 @@ namespace PangolinServer
 				default:
 					throw new ServerRefusal("unknown call " + name);
 			}
+		}
+
+		/// <summary>
+		/// The start of an event: for a holiday of the game's shipped config, its one leaderboard
+		/// group ("&lt;id&gt;-1") and the group's end, when the last start of the registration spread
+		/// has run the leaderboard's duration (Unix milliseconds); nothing for another event.
+		/// </summary>
+		static JObject StartEvent(string eventId)
+		{
+			JObject holiday = Holidays().FirstOrDefault(h => (string)h["id"] == eventId);
+			if (holiday == null)
+			{
+				return new JObject();
+			}
+			JToken timings = holiday["timings"];
+			TimeSpan run = timings["visibleDuration"].ToObject<TimeSpan>() + timings["registrationDuration"].ToObject<TimeSpan>() +
+			               timings["startSpread"].ToObject<TimeSpan>() + timings["leaderboardDuration"].ToObject<TimeSpan>();
+			return new JObject
+			{
+				{ "leaderboardGroupId", eventId + "-1" },
+				{ "leaderboardEndTimeMsecs", (long)holiday["showDateMsecs"] + (long)run.TotalMilliseconds },
+			};
+		}
+
+		/// <summary>The holidays of the game's config, shipped beside this program as beside the game.</summary>
+		static IEnumerable<JObject> Holidays()
+		{
+			string path = Path.Combine(AppContext.BaseDirectory, "Resources", "config", "GameConfig.json");
+			JObject config = File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+			return (config["holidays"] as JArray ?? new JArray()).OfType<JObject>();
 		}
 
 		static void Store(PlayerRecord player, JToken profile)

@@ -10,11 +10,13 @@ using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.network;
 using com.torvinex.pangolin.Util;
 using com.torvinex.pangolin.ui;
+using com.torvinex.pangolin.ui.holiday;
 using Newtonsoft.Json.Linq;
 using PangolinServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Game.Tests.GameBoot;
 
@@ -136,88 +138,143 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void Holiday_FromTheShippedConfig_RacesOnItsBoard_ThenClaimsTheTierRewardOnce()
+		/// <summary>
+		/// The profile's clock, set by the test.
+		/// </summary>
+		class TestClock : IDateTimeProvider
 		{
-			WithGame(FreePort(), () =>
+			public DateTime Now;
+
+			public DateTime GetUtcNow()
 			{
-				PlayerProfile profile = App.Instance.Profile;
-				IPlayerHolidays holidays = profile.Holidays;
-				HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays.Single(h => h.id == "holiday_1");
-				Assert.True(holidays.IsValidHoliday(holiday));
-
-				// The profile's clock is the real one, so the holiday's dates are passed in as the time.
-				DateTime registrationOpen = holiday.GetRegistrationOpen();
-				DateTime start = holiday.GetHolidayStartFor(profile.ServerClide);
-				Assert.Equal(HolidayState.Inactive, holidays.GetHolidayState(holiday, holiday.GetShowDate().AddSeconds(-1)));
-				Assert.Equal(HolidayState.Visible, holidays.GetHolidayState(holiday, holiday.GetShowDate()));
-				Assert.Equal(HolidayState.Registration, holidays.GetHolidayState(holiday, registrationOpen));
-				Assert.Equal(HolidayState.RegistrationClosed, holidays.GetHolidayState(holiday, start));
-				Assert.Equal(registrationOpen, holidays.GetNextStateChangeTime(holiday, holiday.GetShowDate()));
-
-				// Registered, as a saved profile holds it (no first-commit code registers); the start gives a group.
-				UserProfileTO saved = new UserProfileTO();
-				holidays.PopulateToTO(saved);
-				saved.RegisteredHolidayId = holiday.id;
-				holidays.PopulateFromTO(saved);
-				Assert.Equal(HolidayState.RegisteredAwaitingStart, holidays.GetHolidayState(holiday, registrationOpen));
-				// The group's end is an hour from the real clock, so the race runs on the group's board.
-				holidays.ReceivedHolidayStart(holiday, "group-1", DateTime.UtcNow.AddHours(1));
-				Assert.False(holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()));
-
-				// A holiday race scores into the holiday board's stat; the board ranks the player by it.
-				LeaderboardModel board = holidays.LeaderboardModel;
-				long score = RaceForAWhile(profile, new RaceSettings { ScoreStat = board.Settings.ScoreStat, GamesPlayedStat = StatType.RACES_COMPLETED, HolidayConfig = holiday, LeaderboardModel = board });
-				Assert.True(score > 0);
-				board.StartRefresh();
-				LeagueRoomEntryModel mine = board.Entries.Single();
-				Assert.Equal(profile.GetServerOrLocalClide(), mine.Clide);
-				Assert.Equal(profile.Stats.Get(board.Settings.ScoreStat), mine.Score);
-				Assert.True(mine.Score >= score);
-				Assert.Equal(0, holidays.LeaderboardPosition);
-
-				// The group's end (moved an hour into the past) and its stabilization have passed.
-				holidays.PopulateToTO(saved);
-				saved.HolidayLeaderboardGroupEndTime = DateTime.UtcNow.AddHours(-1).ToBinary();
-				holidays.PopulateFromTO(saved);
-				Assert.True(holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()));
-
-				int claims = 0;
-				HolidayRewardsClaimed claimed = default(HolidayRewardsClaimed);
-				App.Instance.Bus.AddListener<HolidayRewardsClaimed>(e => { claims++; claimed = e; });
-				int currencyBefore = profile.Resources.Get(ResourceType._holidayCurrency);
-
-				// Opening the holiday menu claims the pending reward instead; a second ask before it runs is dropped.
-				App.Instance.OpenHolidayMenu();
-				App.Instance.Holidays.TryEnqueueClaimRewardTask();
-				RunUntilServer(() => claims > 0, 60);
-				for (int frame = 0; frame < 5; frame++)
-				{
-					EngineLoop.RunFrame();
-				}
-				Assert.Equal(1, claims);
-				Assert.Equal(0, claimed.tierIndex);
-				Assert.Same(holiday.mechanics.rewardTiers[0], claimed.rewardTier);
-				Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
-				Assert.False(holidays.HaveHolidayToClaim(profile.Time.GetUtcNow()));
-			});
+				return Now;
+			}
 		}
 
-		/// <summary>
-		/// Plays a race as tests/Game.Tests/RaceTests.cs ticks one (GameRunner's loop without views),
-		/// finger in the middle, and gives its score.
-		/// </summary>
-		static long RaceForAWhile(PlayerProfile player, RaceSettings settings)
+		[Fact]
+		public void Holiday_RegistersThroughItsMenu_RacesOnItsBoard_EndsAndClaimsTheTierRewardOnce()
 		{
-			UnityEngine.Random.InitState(1);
-			var rig = new RaceRig();
-			var session = rig.CreateRace(player, settings);
-			session.SetState(GameSessionModel.GameState.Playing);
-			for (int frame = 0; frame < 300 && session.PlayerVehicle.Health.IsAlive; frame++)
+			var clock = new TestClock { Now = DateTime.UtcNow };
+			IDateTimeProvider oldClock = PlayerProfile.TimeProvider;
+			PlayerProfile.TimeProvider = clock;
+			try
 			{
-				rig.Tick(session, 0.5f);
+				int port = FreePort();
+				using (var server = new GameServer(port) { Log = line => { } })
+				{
+					server.Start();
+					WithGame(port, () =>
+					{
+						// The menu as ShopTests reaches it: named, and the video offer that holds the dialog queue declined.
+						RunUntilServer(() => App.Instance.Network.HaveDoneInitialSync && UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
+						NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+						nameDialog.NameInput.text = "Tester";
+						nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+						RunUntil(() => UnityEngine.Object.FindObjectOfType<VideoPromptDialog>() != null, 300);
+						UnityEngine.Object.FindObjectOfType<VideoPromptDialog>().Close();
+						RunFrames(1);
+						PlayerProfile profile = App.Instance.Profile;
+						IPlayerHolidays holidays = profile.Holidays;
+						HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays.Single(h => h.id == "holiday_1");
+						clock.Now = holiday.GetRegistrationOpen().AddMinutes(1);
+						Resource cost = holiday.mechanics.entryCost;
+
+						// Short of the entry cost: nothing is taken and the player is told.
+						profile.Resources.Set(cost.type, cost.amount - 1, RewardTerminal.Shop);
+						App.Instance.OpenHolidayMenu();
+						HolidayMenu menu = UnityEngine.Object.FindObjectOfType<HolidayMenu>();
+						Assert.True(menu.RegisterButton.gameObject.activeSelf);
+						Assert.False(menu.RaceButton.gameObject.activeSelf);
+						menu.RegisterButton.onClick.Invoke();
+						RunUntil(() => UnityEngine.Object.FindObjectOfType<ConfirmDialog>() != null, 60);
+						Assert.Equal(HolidayState.Registration, holidays.GetHolidayState(holiday, clock.Now));
+						Assert.Equal(cost.amount - 1, profile.Resources.Get(cost.type));
+						UnityEngine.Object.FindObjectOfType<ConfirmDialog>().Close();
+
+						// With the cost: registered, the cost spent, the register button gone.
+						profile.Resources.Set(cost.type, cost.amount, RewardTerminal.Shop);
+						menu.RegisterButton.onClick.Invoke();
+						Assert.Equal(0, profile.Resources.Get(cost.type));
+						Assert.Equal(HolidayState.RegisteredAwaitingStart, holidays.GetHolidayState(holiday, clock.Now));
+						Assert.False(menu.RegisterButton.gameObject.activeSelf);
+
+						// The clock reaches the player's start; the menu follows the state change.
+						DateTime start = holiday.GetHolidayStartFor(profile.ServerClide);
+						clock.Now = start.AddMinutes(1);
+						RunUntil(() => menu.RaceButton.gameObject.activeSelf, 10);
+						Assert.Equal(HolidayState.Running, holidays.GetHolidayState(holiday, clock.Now));
+						// The start asks the server for the group, which ends after the last start of the spread
+						// has run the board's duration; rivals on its board: nine far ahead and three just
+						// ahead, so the player starts at rank 13 (tier 1).
+						RunUntilServer(() => holidays.LeaderboardGroupId != null, 300);
+						DateTime end = holiday.GetRegistrationClose() + holiday.timings.startSpread + holiday.timings.leaderboardDuration;
+						Assert.Equal("holiday_1-1", holidays.LeaderboardGroupId);
+						Assert.Equal(end, holidays.LeaderboardGroupEndTime);
+						holidays.LeaderboardModel.ReceiveNewData(Enumerable.Range(0, 12).Select(i => new LeagueRoomEntryTO
+						{
+							Clide = "rival-" + i, Score = i < 9 ? 1000000000 : i - 8,
+							PlayerInfo = new LeagueRoomPlayerInfoTO { Clide = "rival-" + i, Name = "Rival " + i }
+						}).ToList());
+						// The menu's holiday board tints each row by its reward tier.
+						Func<string, HolidayTierTinter> tinterOf = clide => menu.GetComponentsInChildren<LeaderboardElement>().FirstOrDefault(e => e.RankNumber > 0 && e.Clide == clide)?.GetComponentInChildren<HolidayTierTinter>();
+						RunUntil(() => tinterOf("rival-0") != null && tinterOf(profile.GetServerOrLocalClide()) != null, 300);
+						HolidayTierTinter top = tinterOf("rival-0"), mine = tinterOf(profile.GetServerOrLocalClide());
+						Assert.Equal(top.TierColours[0], top.Targets[0].color);
+						Assert.Equal(mine.TierColours[1], mine.Targets[0].color);
+
+						// The race on the holiday board crosses into tier 0 (ranks 1-10): the overlay shows.
+						UnityEngine.Random.InitState(1);
+						menu.RaceButton.onClick.Invoke();
+						RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300);
+						GameSessionModel session = App.Instance.GameRunner.GameSession;
+						Assert.Same(holiday, session.Settings.HolidayConfig);
+						// The race HUD layer holds the overlay, hidden until its moment.
+						TierThresholdCrossedOverlay overlay = UnityEngine.Object.FindObjectOfType<StartingHUD>().transform.parent.GetComponentsInChildren<TierThresholdCrossedOverlay>(true).Single();
+						UnityEngine.Object.FindObjectOfType<StartingHUD>().OnPointerDown(new PointerEventData());
+						Input.SetPointer(true, new Vector3(0.5f * Screen.width, 0f, 0f));
+						Assert.False(overlay.gameObject.activeSelf);
+						RunUntil(() => overlay.gameObject.activeSelf, 600);
+						Assert.Equal(0, overlay.TierIndex);
+						// The crossing marks the board dirty: its updater moves the player up to rank 10.
+						RunFrames(2);
+						Assert.Equal(9, holidays.LeaderboardPosition);
+						Assert.Equal(GameSessionModel.GameState.Playing, session.State);
+
+						// The group's end passes mid-race: the stage ends on the holiday-over screen.
+						clock.Now = end.AddSeconds(1);
+						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayOverHUD>() != null, 10);
+						Assert.Equal(GameSessionModel.GameState.StageComplete, session.State);
+						Input.SetPointer(false, Vector3.zero);
+						RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20);
+						var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
+						RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10);
+						finished.transform.Find("ScoreResults/ResultsButton").GetComponent<Button>().onClick.Invoke();
+						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayMenu>() != null && App.Instance.GameRunner == null, 600);
+						Assert.False(holidays.HaveHolidayToClaim(clock.Now));
+
+						// Past the board's stabilization the holiday menu claims the tier reward instead, once.
+						clock.Now = end + holiday.timings.leaderboardStabilization;
+						int claims = 0;
+						HolidayRewardsClaimed claimed = default(HolidayRewardsClaimed);
+						App.Instance.Bus.AddListener<HolidayRewardsClaimed>(e => { claims++; claimed = e; });
+						int currencyBefore = profile.Resources.Get(ResourceType._holidayCurrency);
+						App.Instance.OpenHolidayMenu();
+						App.Instance.Holidays.TryEnqueueClaimRewardTask();
+						RunUntil(() => claims > 0, 60);
+						RunFrames(5);
+						App.Instance.OpenHolidayMenu();
+						RunFrames(5);
+						Assert.Equal(1, claims);
+						Assert.Same(holiday.mechanics.rewardTiers[0], claimed.rewardTier);
+						Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
+					});
+				}
 			}
-			return session.ScoreTracking.TotalScore;
+			finally
+			{
+				Input.SetPointer(false, Vector3.zero);
+				PlayerProfile.TimeProvider = oldClock;
+			}
 		}
 	}
 }

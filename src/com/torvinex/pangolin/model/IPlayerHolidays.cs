@@ -27,6 +27,11 @@ namespace com.torvinex.pangolin.model
 		HolidayConfig GetLatestHoliday();
 		bool IsRegisteredFor(HolidayConfig config);
 		/// <summary>
+		/// Registers for the holiday while registration is open, spending its entry cost; false when
+		/// not open or the player cannot afford it.
+		/// </summary>
+		bool Register(HolidayConfig holiday);
+		/// <summary>
 		/// Runs as a coroutine that updates the leaderboard, with time taken from the provider so
 		/// it can be mocked.
 		/// </summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.network;
 using com.torvinex.pangolin.Util;
 
@@ -20,6 +21,13 @@ namespace com.torvinex.pangolin.model
 		private int leaderboardPosition;
 		private string rewardsClaimedId;
 		private LeaderboardModel leaderboardModel;
+		private bool disposed;
+		private bool leaderboardDirty;
+
+		/// <summary>
+		/// How often the holiday board refreshes while the player's holiday runs, in seconds.
+		/// </summary>
+		private const float LeaderboardRefreshSeconds = 60f;
 
 		public PlayerHolidays(PlayerProfile profile, GameConfigHandler config)
 		{
@@ -123,9 +131,45 @@ namespace com.torvinex.pangolin.model
 			return config != null && config.id == registeredHolidayId;
 		}
 
+		/// <summary>
+		/// Registers the player for the holiday while its registration is open, spending its entry
+		/// cost; false (nothing spent) when registration is not open or the player is short.
+		/// </summary>
+		public bool Register(HolidayConfig holiday)
+		{
+			Resource cost = holiday.mechanics.entryCost;
+			if (GetHolidayState(holiday, profile.Time.GetUtcNow()) != HolidayState.Registration || !profile.Resources.CanAfford(cost))
+			{
+				return false;
+			}
+			profile.Resources.Spend(cost, RewardTerminal.Shop);
+			registeredHolidayId = holiday.id;
+			leaderboardGroupId = null;
+			leaderboardGroupEndTime = default(DateTime);
+			leaderboardPosition = 0;
+			ClearLeaderboardCache();
+			profile.MarkDirty();
+			return true;
+		}
+
+		/// <summary>
+		/// Refreshes the holiday board while the player's holiday runs, every so often and as soon as
+		/// it is marked dirty. The network has no holiday board call, so the board refreshes from
+		/// what it holds with the player's own score.
+		/// </summary>
 		public IEnumerator LeaderboardUpdaterTask(NetworkManager net, IDateTimeProvider dateProvider, HolidayConfig holidayConfig)
 		{
-			throw new NotImplementedException();
+			while (!disposed && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
+			{
+				leaderboardDirty = false;
+				LeaderboardModel.StartRefresh();
+				float waited = 0;
+				while (!disposed && !leaderboardDirty && waited < LeaderboardRefreshSeconds && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
+				{
+					yield return null;
+					waited += UnityEngine.Time.unscaledDeltaTime;
+				}
+			}
 		}
 
 		public void ClearLeaderboardCache()
@@ -181,9 +225,27 @@ namespace com.torvinex.pangolin.model
 			return next;
 		}
 
+		/// <summary>
+		/// Fires HolidayStateChange on the profile's bus whenever the latest holiday or its state
+		/// for this player changes (at start too), until the profile is disposed.
+		/// </summary>
 		public IEnumerator EventFirerTask(IDateTimeProvider dateProvider)
 		{
-			throw new NotImplementedException();
+			HolidayConfig lastHoliday = null;
+			HolidayState lastState = HolidayState.Unknown;
+			while (!disposed)
+			{
+				DateTime now = dateProvider.GetUtcNow();
+				HolidayConfig holiday = config.GetHolidayAt(now) ?? config.GetNearestHolidayBefore(now);
+				HolidayState state = GetHolidayState(holiday, now);
+				if (holiday != lastHoliday || state != lastState)
+				{
+					profile.EventBus.Fire(new HolidayStateChange { holiday = holiday, oldState = holiday == lastHoliday ? lastState : HolidayState.Unknown, newState = state });
+					lastHoliday = holiday;
+					lastState = state;
+				}
+				yield return null;
+			}
 		}
 
 		/// <summary>
@@ -238,9 +300,12 @@ namespace com.torvinex.pangolin.model
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// The player's place on the holiday board has moved: the board updater refreshes it next.
+		/// </summary>
 		public void MarkLeaderboardDirty()
 		{
-			throw new NotImplementedException();
+			leaderboardDirty = true;
 		}
 
 		/// <summary>
@@ -288,8 +353,12 @@ namespace com.torvinex.pangolin.model
 			userProfile.HolidayRewardsClaimedId = rewardsClaimedId;
 		}
 
+		/// <summary>
+		/// Ends the event firer and board updater tasks of this profile.
+		/// </summary>
 		public void Dispose()
 		{
+			disposed = true;
 		}
 	}
 }
