@@ -240,6 +240,12 @@ namespace Game.Tests
 						Assert.Equal(9, holidays.LeaderboardPosition);
 						Assert.Equal(GameSessionModel.GameState.Playing, session.State);
 
+						// In the holiday's last minute the race counts down to its end.
+						clock.Now = end.AddSeconds(-30);
+						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayTimer>() != null, 10);
+						RunFrames(1);
+						Assert.Equal("30", UnityEngine.Object.FindObjectsOfType<Text>().Single(t => t.name == "CountdownText").text);
+
 						// The group's end passes mid-race: the stage ends on the holiday-over screen.
 						clock.Now = end.AddSeconds(1);
 						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayOverHUD>() != null, 10);
