@@ -35,18 +35,7 @@ public class Buffable
 	/// </summary>
 	public float CashModifier
 	{
-		get
-		{
-			float modifier = 1f;
-			foreach (var buff in buffs)
-			{
-				if (buff.cashModifier > 0f)
-				{
-					modifier *= buff.cashModifier;
-				}
-			}
-			return modifier;
-		}
+		get { return Product(b => b.cashModifier); }
 	}
 
 	/// <summary>
@@ -54,18 +43,7 @@ public class Buffable
 	/// </summary>
 	public float XPModifier
 	{
-		get
-		{
-			float modifier = 1f;
-			foreach (var buff in buffs)
-			{
-				if (buff.xpModifier > 0f)
-				{
-					modifier *= buff.xpModifier;
-				}
-			}
-			return modifier;
-		}
+		get { return Product(b => b.xpModifier); }
 	}
 
 	/// <summary>
@@ -74,18 +52,23 @@ public class Buffable
 	/// </summary>
 	public float ScoreModifier
 	{
-		get
+		get { return Product(b => b.scoreModifier); }
+	}
+
+	/// <summary>
+	/// The product of the buffs' values of a modifier, a buff's 0 counting as none.
+	/// </summary>
+	private float Product(System.Func<BuffTemplate, float> modifierOf)
+	{
+		float modifier = 1f;
+		foreach (var buff in buffs)
 		{
-			float modifier = 1f;
-			foreach (var buff in buffs)
+			if (modifierOf(buff) > 0f)
 			{
-				if (buff.scoreModifier > 0f)
-				{
-					modifier *= buff.scoreModifier;
-				}
+				modifier *= modifierOf(buff);
 			}
-			return modifier;
 		}
+		return modifier;
 	}
 
 	public float ShotCountModifier

@@ -45,20 +45,7 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 	/// </summary>
 	public float Power
 	{
-		get
-		{
-			float power = 0f;
-			var hardpoints = Weapons.Hardpoints;
-			for (int i = 0; hardpoints != null && i < hardpoints.Length; i++)
-			{
-				var weapon = Weapons.GetWeapon(i, GetWeaponLevel(i));
-				if (weapon != null)
-				{
-					power += weapon.damage * weapon.numShots;
-				}
-			}
-			return power;
-		}
+		get { return SumWeaponDamage(false); }
 	}
 
 	/// <summary>
@@ -66,20 +53,26 @@ public class VehicleModel : IPoolableModel, ICollidable, IDodgeable, ITeamMember
 	/// </summary>
 	public float DPS
 	{
-		get
+		get { return SumWeaponDamage(true); }
+	}
+
+	/// <summary>
+	/// The damage of a volley of all the weapons at their current levels, or of a second of their
+	/// fire.
+	/// </summary>
+	private float SumWeaponDamage(bool perSecond)
+	{
+		float damage = 0f;
+		var hardpoints = Weapons.Hardpoints;
+		for (int i = 0; hardpoints != null && i < hardpoints.Length; i++)
 		{
-			float dps = 0f;
-			var hardpoints = Weapons.Hardpoints;
-			for (int i = 0; hardpoints != null && i < hardpoints.Length; i++)
+			var weapon = Weapons.GetWeapon(i, GetWeaponLevel(i));
+			if (weapon != null)
 			{
-				var weapon = Weapons.GetWeapon(i, GetWeaponLevel(i));
-				if (weapon != null)
-				{
-					dps += weapon.damage * weapon.numShots * weapon.rateOfFire;
-				}
+				damage += weapon.damage * weapon.numShots * (perSecond ? weapon.rateOfFire : 1f);
 			}
-			return dps;
 		}
+		return damage;
 	}
 
 	/// <summary>

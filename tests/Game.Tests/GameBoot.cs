@@ -30,15 +30,16 @@ namespace Game.Tests
 			SceneManager.LoadScene("Startup");
 		}
 
-		/// <summary>Runs frames, pressing accept on the terms as the host does, until done.</summary>
-		public static void RunUntil(Func<bool> done, int maxFrames)
+		/// <summary>Runs frames, pressing accept on the terms as the host does, until done; what
+		/// names the awaited moment in the failure.</summary>
+		public static void RunUntil(Func<bool> done, int maxFrames, string what = "done")
 		{
 			for (int frame = 0; frame < maxFrames && !done(); frame++)
 			{
 				EngineLoop.RunFrame();
 				Program.AcceptTerms();
 			}
-			Assert.True(done(), "not reached in " + maxFrames + " frames");
+			Assert.True(done(), what + " not reached in " + maxFrames + " frames");
 		}
 
 		/// <summary>Runs frames until done, for at least maxFrames frames or ten seconds of wall

@@ -16,16 +16,6 @@ namespace Game.Tests
 	/// </summary>
 	public class HudTests
 	{
-		static void RunUntil(Func<bool> done, int maxFrames, string what)
-		{
-			for (int frame = 0; frame < maxFrames && !done(); frame++)
-			{
-				EngineLoop.RunFrame();
-				Program.AcceptTerms();
-			}
-			Assert.True(done(), what + " not reached in " + maxFrames + " frames");
-		}
-
 		static void BootToMenu(string data)
 		{
 			GameBoot.Launch(data);
