@@ -1,12 +1,20 @@
 // The engine's part, as the Unity player does it for this game: it builds the Startup scene's
 // object (App with its sibling components), runs frames and lets the game log. The player's acts
 // it makes are the first ones: pressing accept on the terms dialog while that dialog is open and,
-// when a name is given, typing it into the name dialog of a new player and confirming it.
+// when a name is given, typing it into the name dialog of a new player and confirming it. Any
+// other act the player makes comes as a line on standard input, carried out at the next frame:
+//   buttons          prints the path of each button (or touch area) on screen, by its objects' names
+//   press PATH       presses the button (or touches the area) whose name or path ends with PATH
+//   wait SECONDS     lets the game run that long before the next line is read
 //   dotnet Host.dll <data folder> [frames] [name]
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -23,6 +31,19 @@ public static class Program
 		int frames = args.Length > 1 ? int.Parse(args[1]) : DefaultFrames;
 		string name = args.Length > 2 ? args[2] : null;
 
+		ConcurrentQueue<string> acts = new ConcurrentQueue<string>();
+		System.Threading.Thread reader = new System.Threading.Thread(() =>
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+			{
+				acts.Enqueue(line.Trim());
+			}
+		});
+		reader.IsBackground = true;
+		reader.Start();
+		int waitFrames = 0;
+
 		EngineLoop.AddScene("Startup", BuildStartupScene);
 		SceneManager.LoadScene("Startup");
 		// Frames run at the engine's pace, a sixtieth of a second each, as on the device.
@@ -34,6 +55,15 @@ public static class Program
 			if (name != null)
 			{
 				TypeName(name);
+			}
+			string act;
+			if (waitFrames > 0)
+			{
+				waitFrames--;
+			}
+			else if (acts.TryDequeue(out act))
+			{
+				waitFrames = Act(act);
 			}
 			int ahead = (int)((frame + 1) * 1000L / 60 - clock.ElapsedMilliseconds);
 			if (ahead > 0)
@@ -89,5 +119,69 @@ public static class Program
 			dialog.ConfirmButton.ButtonObject.onClick.Invoke();
 		}
 		nameDialog = dialog;
+	}
+
+	/// <summary>Carries out one line of the player's acts; gives the frames to wait after it.</summary>
+	static int Act(string line)
+	{
+		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return 0;
+		}
+		if (words[0] == "wait" && words.Length == 2)
+		{
+			return (int)(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) * 60);
+		}
+		if (words[0] == "buttons")
+		{
+			foreach (KeyValuePair<string, Behaviour> target in Targets())
+			{
+				Console.WriteLine("[host] on screen: " + target.Key);
+			}
+			return 0;
+		}
+		if (words[0] == "press" && words.Length == 2)
+		{
+			foreach (KeyValuePair<string, Behaviour> target in Targets())
+			{
+				if (target.Key == words[1] || target.Key.EndsWith("/" + words[1], StringComparison.Ordinal))
+				{
+					Console.WriteLine("[host] press " + target.Key);
+					if (target.Value is Button)
+					{
+						((Button)target.Value).onClick.Invoke();
+					}
+					else
+					{
+						((IPointerDownHandler)target.Value).OnPointerDown(new PointerEventData());
+					}
+					return 0;
+				}
+			}
+			Console.WriteLine("[host] nothing on screen to press at " + words[1]);
+			return 0;
+		}
+		Console.WriteLine("[host] unknown act: " + line);
+		return 0;
+	}
+
+	/// <summary>The buttons and touch areas on screen, by the path of their object's names.</summary>
+	static List<KeyValuePair<string, Behaviour>> Targets()
+	{
+		List<KeyValuePair<string, Behaviour>> targets = new List<KeyValuePair<string, Behaviour>>();
+		foreach (Behaviour behaviour in UnityEngine.Object.FindObjectsOfType<Behaviour>())
+		{
+			if (behaviour.enabled && (behaviour is Button || behaviour is IPointerDownHandler))
+			{
+				string path = behaviour.name.Replace("(Clone)", "");
+				for (Transform parent = behaviour.transform.parent; parent != null; parent = parent.parent)
+				{
+					path = parent.name.Replace("(Clone)", "") + "/" + path;
+				}
+				targets.Add(new KeyValuePair<string, Behaviour>(path, behaviour));
+			}
+		}
+		return targets;
 	}
 }
