@@ -1,8 +1,10 @@
 // Stand-in for the maker's shared translation library Lang (reached as Lang, TorviNex.Lang.Lang,
-// com.torvinex.sharedlang.Lang and com.torvinex.lang.Lang): no translation table is loaded here,
-// so a text is its fallback text, or its key when there is none, with each [Name] replaced.
+// com.torvinex.sharedlang.Lang and com.torvinex.lang.Lang): a text is the one the translation config
+// (LangConfigHandler) holds for its key, else its fallback text, else its key, with each [Name]
+// replaced.
 using System.Collections.Generic;
 using System.Globalization;
+using com.torvinex.sharedlang;
 using UnityEngine.UI;
 
 public class Lang
@@ -58,6 +60,14 @@ public class Lang
 
 	static string Lookup(string key, string fallback)
 	{
+		Translation[] translations = LangConfigHandler.Instance.Data.translations;
+		if (translations != null)
+		{
+			foreach (Translation translation in translations)
+			{
+				if (translation.id == key) return translation.text;
+			}
+		}
 		if (fallback != null) return fallback;
 		return key ?? string.Empty;
 	}

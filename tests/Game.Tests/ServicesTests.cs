@@ -130,7 +130,8 @@ namespace Game.Tests
 				App.Instance.StartCoroutine(Run(PangolinNotifications.RescheduleAll()));
 				RunFrames(3);
 				List<string> first = log.Where(line => line.Contains("[LocalNotification] scheduled")).ToList();
-				Assert.Contains(first, line => line.Contains("tracking: notification_comeback"));
+				Assert.Contains(first, line => line.Contains("tracking: notification_comeback")
+					&& line.Contains("title: Your car is waiting message: Come back and race!"));
 				Assert.Contains(first, line => line.Contains("tracking: event_2"));
 				List<string> firstIds = first.Select(line => line.Split(' ')[3]).ToList();
 
