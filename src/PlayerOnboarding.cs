@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.model;
 
 /// <summary>
@@ -13,6 +14,23 @@ public class PlayerOnboarding : IProfileComponent
 	public PlayerOnboarding(PlayerProfile profile)
 	{
 		this.profile = profile;
+	}
+
+	/// <summary>
+	/// True once the player has finished the flow.
+	/// </summary>
+	public bool HasCompleted(OnboardingFlowTemplate flow)
+	{
+		return completedFlows.Contains(flow.id);
+	}
+
+	/// <summary>
+	/// Remembers the flow as finished, so it does not run again; saved at once, in a race too.
+	/// </summary>
+	public void Complete(OnboardingFlowTemplate flow)
+	{
+		completedFlows.Add(flow.id);
+		profile.MarkDirty(true, false);
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using com.torvinex.pangolin;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -20,6 +21,16 @@ namespace Game.Tests
 		{
 			GameBoot.Launch(data);
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null, 900, "menu");
+		}
+
+		/// <summary>Names the new player in the name dialog, which holds the menu's sequences and
+		/// the tutorial while it is open.</summary>
+		static void TypeName()
+		{
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 300, "name dialog");
+			NameChangeDialog dialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+			dialog.NameInput.text = "Tester";
+			dialog.ConfirmButton.ButtonObject.onClick.Invoke();
 		}
 
 		/// <summary>The menu's play button, then (after what the player does on the starting HUD)
@@ -252,6 +263,88 @@ namespace Game.Tests
 			finally
 			{
 				Input.SetPointer(false, Vector3.zero);
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void NewPlayersOnboardingFlowRunsItsPhasesThroughPlayAndTheStartingHudOnce()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			var log = new List<string>();
+			Action<string> record = log.Add;
+			Logger.LinePrinted += record;
+			try
+			{
+				BootToMenu(data);
+				var shown = new List<string>();
+				var finished = new List<string>();
+				App.Instance.Bus.AddListener<TutorialPhaseShown>(e => shown.Add(e.OnboardingFlowTemplate.id + " " + e.TutorialPhaseTemplate.name));
+				App.Instance.Bus.AddListener<TutorialPhaseFinished>(e => finished.Add(e.OnboardingFlowTemplate.id + " " + e.TutorialPhaseTemplate.name));
+				TypeName();
+				RunUntil(() => shown.Count == 1, 300, "first phase shown");
+				Assert.Equal(new[] { "onboarding-first-race press-play" }, shown);
+				Assert.Empty(finished);
+
+				// The starting HUD, on screen, is shown as the second phase before the player taps it.
+				StartRace(hud => RunUntil(() => shown.Count == 2, 10, "second phase shown"));
+				RunUntil(() => finished.Count == 2, 10, "phases finished");
+				Assert.Equal(new[] { "onboarding-first-race press-play", "onboarding-first-race tap-to-start" }, shown);
+				Assert.Equal(shown, finished);
+				Assert.Contains(log, l => l.Contains("tutorial.progress") && l.Contains("\"attributes:tutorial_phase_id\":\"1\",\"attributes:tutorial_phase_name\":\"tap-to-start\""));
+				Assert.False(App.Instance.Tutorial.HasAnythingToDo());
+
+				// The next launch, the race unfinished: the player still meets the flow's
+				// requirements, but the flow is remembered as finished.
+				EngineLoop.Quit();
+				log.Clear();
+				BootToMenu(data);
+				RunFrames(300);
+				Assert.Equal(0, App.Instance.Profile.Stats.Get(StatType.RACES_COMPLETED));
+				Assert.DoesNotContain(log, l => l.Contains("Tutorial phase shown"));
+				Assert.False(App.Instance.Tutorial.HasAnythingToDo());
+			}
+			finally
+			{
+				Logger.LinePrinted -= record;
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void OnboardingPhaseWhoseObjectNeverComesOnScreenDropsTheFlowUnfinished()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			TutorialPhaseTemplate phase = null;
+			string objectName = null;
+			var log = new List<string>();
+			Action<string> record = log.Add;
+			Logger.LinePrinted += record;
+			try
+			{
+				BootToMenu(data);
+				TypeName();
+				RunUntil(() => log.Exists(l => l.Contains("Tutorial phase shown")), 300, "first phase shown");
+				// The second phase names an object that the starting HUD does not hold.
+				phase = GameConfigHandler.Instance.Data.OnboardingFlows[0].phases[1];
+				objectName = phase.objectName;
+				phase.objectName = "NoSuchHUD";
+				UnityEngine.Object.FindObjectOfType<MainMenu>().PlayButton.onClick.Invoke();
+				RunUntil(() => !App.Instance.Tutorial.HasAnythingToDo(), 60 * 12, "flow dropped");
+
+				Assert.Contains(log, l => l.Contains("ERROR #" + ErrorCodes.TutorialObjectNotFound) && l.Contains("NoSuchHUD"));
+				Assert.Equal(1, log.FindAll(l => l.Contains("Tutorial phase shown")).Count);
+				Assert.False(App.Instance.Profile.Onboarding.HasCompleted(GameConfigHandler.Instance.Data.OnboardingFlows[0]));
+			}
+			finally
+			{
+				if (phase != null)
+				{
+					phase.objectName = objectName;
+				}
+				Logger.LinePrinted -= record;
 				EngineLoop.Reset();
 				Directory.Delete(data, true);
 			}

@@ -58,6 +58,7 @@ namespace com.torvinex.pangolin.config
 		public RaceBoostTemplate[] RaceBoostTemplates;
 		public LocalNotificationConfig[] LocalNotifications;
 		public HolidayConfig[] holidays;
+		public OnboardingFlowTemplate[] OnboardingFlows;
 
 		public string GetVersion()
 		{

@@ -7,6 +7,11 @@ namespace com.torvinex.pangolin.config
 	/// </summary>
 	public class OnboardingFlowTemplate
 	{
+		public string id;
+		/// <summary>
+		/// Run one at a time, in order.
+		/// </summary>
+		public TutorialPhaseTemplate[] phases;
 		public Requirement[] requirements;
 		public StatCondition[] conditions;
 	}
