@@ -681,6 +681,11 @@ public class GameSessionModel : ITickable
 					isUnlocked = false;
 				}
 			}
+			// Holiday fuel lies on the road of holiday races only.
+			if (item.resource.type == ResourceType._holidayFuelPickup && Settings.HolidayConfig == null)
+			{
+				isUnlocked = false;
+			}
 		}
 		return isUnlocked;
 	}

@@ -8,7 +8,9 @@
 // START_EVENT, START_EVENT_MISSION, GET_PLAYER_BASIC_INFO, COMPLETE_RESTORE_AUDIT,
 // GET_GLOBAL_LEADERBOARD; user: RECOVER_LOGIN; cms: FETCH (the server holds no newer configs).
 // League rooms hold the stored players of the asked tier, filled up with bots. A holiday's
-// start answers its leaderboard group from the holidays of the game's config (Resources/config).
+// start answers its leaderboard group from the holidays of the game's config (Resources/config);
+// UPDATE_HOLIDAY_LEADERBOARD keeps the player's entry in its group and answers the group's
+// entries, filled up with bots as a league room is.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +34,8 @@ namespace PangolinServer
 		readonly object gate = new object();
 		readonly Dictionary<string, PlayerRecord> playersByClide = new Dictionary<string, PlayerRecord>();
 		readonly List<PlayerRecord> players = new List<PlayerRecord>();
+		/// <summary>The entries of each holiday leaderboard group, by player.</summary>
+		readonly Dictionary<string, Dictionary<string, JObject>> holidayGroups = new Dictionary<string, Dictionary<string, JObject>>();
 		readonly Random random = new Random();
 		Thread thread;
 
@@ -250,6 +254,8 @@ namespace PangolinServer
 				case "game/START_EVENT":
 					player.StartedEvents.Add((string)request["eventId"]);
 					return StartEvent((string)request["eventId"]);
+				case "game/UPDATE_HOLIDAY_LEADERBOARD":
+					return new JObject { { "leagueRoom", new JObject { { "Entries", GroupEntries(player, (string)request["leaderboardGroupId"], request["entry"] as JObject) } } } };
 				case "game/START_EVENT_MISSION":
 					return new JObject();
 				case "game/COMPLETE_RESTORE_AUDIT":
@@ -337,16 +343,45 @@ namespace PangolinServer
 			{
 				entries.Add(Entry(member, "CURRENT_WEEK_LEAGUE_SCORE"));
 			}
-			for (int i = members.Count; i < RoomSize; i++)
+			AddBots(entries, player.TierId);
+			return entries;
+		}
+
+		/// <summary>
+		/// A holiday leaderboard group's entries, the player's newest entry kept in it (under the
+		/// player's server id), then bots as in a league room.
+		/// </summary>
+		JArray GroupEntries(PlayerRecord player, string groupId, JObject entry)
+		{
+			Dictionary<string, JObject> group;
+			if (!this.holidayGroups.TryGetValue(groupId, out group))
 			{
-				int bot = i - members.Count;
+				this.holidayGroups[groupId] = group = new Dictionary<string, JObject>();
+			}
+			if (entry != null)
+			{
+				entry["Clide"] = player.Clide;
+				group[player.Clide] = entry;
+			}
+			var entries = new JArray(group.Values.Take(RoomSize).Select(e => e.DeepClone()));
+			AddBots(entries, groupId);
+			return entries;
+		}
+
+		/// <summary>
+		/// Fills a room up to RoomSize with bots "Rival 1".. whose scores fall by 100 from RoomSize * 100.
+		/// </summary>
+		static void AddBots(JArray entries, string roomId)
+		{
+			for (int bot = 0; entries.Count < RoomSize; bot++)
+			{
 				entries.Add(new JObject
 				{
-					{ "Clide", "bot-" + player.TierId + "-" + bot },
+					{ "Clide", "bot-" + roomId + "-" + bot },
 					{ "Score", (RoomSize - bot) * 100 },
 					{ "PlayerInfo", new JObject
 						{
-							{ "Clide", "bot-" + player.TierId + "-" + bot },
+							{ "Clide", "bot-" + roomId + "-" + bot },
 							{ "Name", "Rival " + (bot + 1) },
 							{ "ProfileImage", "ProfileImages/missing" },
 							{ "Level", 1 },
@@ -355,7 +390,6 @@ namespace PangolinServer
 					},
 				});
 			}
-			return entries;
 		}
 
 		/// <summary>The global board: every stored player with a profile by high score, a range of it.</summary>

@@ -151,135 +151,169 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// Launches a new player on its data folder and names it, on the menu as ShopTests reaches it
+		/// (the video offer that holds the dialog queue declined); then, while the holiday's
+		/// registration is open, the player with no holiday fuel presses register: the holiday menu
+		/// offers the holiday shop's fuel, and buying it registers the player with it.
+		/// </summary>
+		static HolidayMenu JoinHoliday(string data, string name, TestClock clock)
+		{
+			GameBoot.Launch(data);
+			RunUntilServer(() => App.Instance != null && App.Instance.Network != null && App.Instance.Network.HaveDoneInitialSync && UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
+			NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+			nameDialog.NameInput.text = name;
+			nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<VideoPromptDialog>() != null, 300);
+			UnityEngine.Object.FindObjectOfType<VideoPromptDialog>().Close();
+			RunFrames(1);
+			PlayerProfile profile = App.Instance.Profile;
+			HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays.Single(h => h.id == "holiday_1");
+			clock.Now = holiday.GetRegistrationOpen().AddMinutes(1);
+			Resource cost = holiday.mechanics.entryCost;
+			Assert.Equal(0, profile.Resources.Get(cost.type));
+
+			App.Instance.OpenHolidayMenu();
+			HolidayMenu menu = UnityEngine.Object.FindObjectOfType<HolidayMenu>();
+			Assert.True(menu.RegisterButton.gameObject.activeSelf);
+			Assert.False(menu.RaceButton.gameObject.activeSelf);
+			menu.RegisterButton.onClick.Invoke();
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<InsufficentFundsDialog>() != null, 60);
+			Assert.Equal(HolidayState.Registration, profile.Holidays.GetHolidayState(holiday, clock.Now));
+			ShopItem offered = UnityEngine.Object.FindObjectsOfType<ShopItem>().Single(item => item.ShopItemTemplate != null);
+			Assert.Equal("shop_holiday_fuel", offered.ShopItemTemplate.Id);
+			int coins = profile.Resources.Get(offered.ShopItemTemplate.Cost.type);
+			offered.transform.Find("BuyButtonWithCost/BuyWithCostButtonObject").GetComponent<Button>().onClick.Invoke();
+			RunUntil(() => profile.Holidays.IsRegisteredFor(holiday), 60);
+			Assert.Equal(coins - offered.ShopItemTemplate.Cost.amount, profile.Resources.Get(offered.ShopItemTemplate.Cost.type));
+			Assert.Equal(3 - cost.amount, profile.Resources.Get(cost.type));
+			Assert.Equal(HolidayState.RegisteredAwaitingStart, profile.Holidays.GetHolidayState(holiday, clock.Now));
+			Assert.False(menu.RegisterButton.gameObject.activeSelf);
+			return menu;
+		}
+
 		[Fact]
-		public void Holiday_RegistersThroughItsMenu_RacesOnItsBoard_EndsAndClaimsTheTierRewardOnce()
+		public void Holiday_NewPlayersBuyFuelAndRegister_RaceOnTheGroupsBoard_SeeEachOther_ClaimTheTierRewardOnce()
 		{
 			var clock = new TestClock { Now = DateTime.UtcNow };
 			IDateTimeProvider oldClock = PlayerProfile.TimeProvider;
 			PlayerProfile.TimeProvider = clock;
+			string rivalData = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "holiday-" + Guid.NewGuid().ToString("N"))).FullName;
+			string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "holiday-" + Guid.NewGuid().ToString("N"))).FullName;
+			int port = FreePort();
+			EndPointConfig local = AppConfig.EnvLogins.EnvironmentEndPoints["local"];
+			int oldPort = local.port;
+			local.port = port;
 			try
 			{
-				int port = FreePort();
 				using (var server = new GameServer(port) { Log = line => { } })
 				{
 					server.Start();
-					WithGame(port, () =>
-					{
-						// The menu as ShopTests reaches it: named, and the video offer that holds the dialog queue declined.
-						RunUntilServer(() => App.Instance.Network.HaveDoneInitialSync && UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
-						NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
-						nameDialog.NameInput.text = "Tester";
-						nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<VideoPromptDialog>() != null, 300);
-						UnityEngine.Object.FindObjectOfType<VideoPromptDialog>().Close();
-						RunFrames(1);
-						PlayerProfile profile = App.Instance.Profile;
-						IPlayerHolidays holidays = profile.Holidays;
-						HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays.Single(h => h.id == "holiday_1");
-						clock.Now = holiday.GetRegistrationOpen().AddMinutes(1);
-						Resource cost = holiday.mechanics.entryCost;
+					// The players' sessions run one after the other; the clock is that of the device in
+					// use, set to when its player acts. Every start of the spread has come at started.
+					// The rival registers; once its holiday has started, its entry is on the group's board.
+					HolidayConfig holiday = JoinHoliday(rivalData, "Rival", clock).Holiday;
+					DateTime started = holiday.GetRegistrationClose() + holiday.timings.startSpread + TimeSpan.FromMinutes(1);
+					DateTime end = holiday.GetRegistrationClose() + holiday.timings.startSpread + holiday.timings.leaderboardDuration;
+					clock.Now = started;
+					RunUntilServer(() => App.Instance.Profile.Holidays.LeaderboardModel.Entries != null && App.Instance.Profile.Holidays.LeaderboardModel.Entries.Count == GameServer.RoomSize, 300);
+					string rival = App.Instance.Profile.ServerClide;
+					EngineLoop.Quit();
 
-						// Short of the entry cost: nothing is taken and the player is told.
-						profile.Resources.Set(cost.type, cost.amount - 1, RewardTerminal.Shop);
-						App.Instance.OpenHolidayMenu();
-						HolidayMenu menu = UnityEngine.Object.FindObjectOfType<HolidayMenu>();
-						Assert.True(menu.RegisterButton.gameObject.activeSelf);
-						Assert.False(menu.RaceButton.gameObject.activeSelf);
-						menu.RegisterButton.onClick.Invoke();
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<ConfirmDialog>() != null, 60);
-						Assert.Equal(HolidayState.Registration, holidays.GetHolidayState(holiday, clock.Now));
-						Assert.Equal(cost.amount - 1, profile.Resources.Get(cost.type));
-						UnityEngine.Object.FindObjectOfType<ConfirmDialog>().Close();
+					HolidayMenu menu = JoinHoliday(data, "Tester", clock);
+					PlayerProfile profile = App.Instance.Profile;
+					IPlayerHolidays holidays = profile.Holidays;
+					// The clock reaches the player's start; the menu follows the state change.
+					clock.Now = started;
+					RunUntil(() => menu.RaceButton.gameObject.activeSelf, 10);
+					Assert.Equal(HolidayState.Running, holidays.GetHolidayState(holiday, clock.Now));
+					// The start asks the server for the group, which ends after the last start of the spread
+					// has run the board's duration; the group's board holds the rival and bots, the two
+					// players last with no score yet (tier 1).
+					RunUntilServer(() => holidays.LeaderboardGroupId != null, 300);
+					Assert.Equal("holiday_1-1", holidays.LeaderboardGroupId);
+					Assert.Equal(end, holidays.LeaderboardGroupEndTime);
+					// The menu's holiday board tints each row by its reward tier.
+					Func<string, LeaderboardElement> rowOf = clide => UnityEngine.Object.FindObjectOfType<HolidayMenu>().GetComponentsInChildren<LeaderboardElement>().FirstOrDefault(e => e.RankNumber > 0 && e.Clide == clide);
+					Func<string, Color> tintOf = clide => rowOf(clide).GetComponentInChildren<HolidayTierTinter>().Targets[0].color;
+					RunUntilServer(() => rowOf(rival) != null && rowOf(profile.ServerClide) != null && rowOf("bot-holiday_1-1-0") != null, 300);
+					HolidayTierTinter tinter = rowOf(rival).GetComponentInChildren<HolidayTierTinter>();
+					Assert.Equal(tinter.TierColours[0], tintOf("bot-holiday_1-1-0"));
+					Assert.Equal(tinter.TierColours[1], tintOf(rival));
+					Assert.Equal(tinter.TierColours[1], tintOf(profile.ServerClide));
+					Assert.True(holidays.LeaderboardPosition >= 10);
 
-						// With the cost: registered, the cost spent, the register button gone.
-						profile.Resources.Set(cost.type, cost.amount, RewardTerminal.Shop);
-						menu.RegisterButton.onClick.Invoke();
-						Assert.Equal(0, profile.Resources.Get(cost.type));
-						Assert.Equal(HolidayState.RegisteredAwaitingStart, holidays.GetHolidayState(holiday, clock.Now));
-						Assert.False(menu.RegisterButton.gameObject.activeSelf);
+					// The race on the holiday board crosses into tier 0 (ranks 1-10): the overlay shows.
+					UnityEngine.Random.InitState(1);
+					menu.RaceButton.onClick.Invoke();
+					RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300);
+					GameSessionModel session = App.Instance.GameRunner.GameSession;
+					Assert.Same(holiday, session.Settings.HolidayConfig);
+					// The race HUD layer holds the overlay, hidden until its moment.
+					TierThresholdCrossedOverlay overlay = UnityEngine.Object.FindObjectOfType<StartingHUD>().transform.parent.GetComponentsInChildren<TierThresholdCrossedOverlay>(true).Single();
+					UnityEngine.Object.FindObjectOfType<StartingHUD>().OnPointerDown(new PointerEventData());
+					Input.SetPointer(true, new Vector3(0.5f * Screen.width, 0f, 0f));
+					Assert.False(overlay.gameObject.activeSelf);
+					RunUntil(() => overlay.gameObject.activeSelf, 60 * 60);
+					Assert.Equal(0, overlay.TierIndex);
+					// The crossing marks the board dirty: its updater sends the score and the server's
+					// board puts the player in the first ten.
+					RunUntilServer(() => holidays.LeaderboardPosition < 10, 300);
+					Assert.Equal(GameSessionModel.GameState.Playing, session.State);
+					// In the holiday's last minute the race counts down to its end.
+					clock.Now = end.AddSeconds(-30);
+					RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayTimer>() != null, 10);
+					RunFrames(1);
+					Assert.Equal("30", UnityEngine.Object.FindObjectsOfType<Text>().Single(t => t.name == "CountdownText").text);
 
-						// The clock reaches the player's start; the menu follows the state change.
-						DateTime start = holiday.GetHolidayStartFor(profile.ServerClide);
-						clock.Now = start.AddMinutes(1);
-						RunUntil(() => menu.RaceButton.gameObject.activeSelf, 10);
-						Assert.Equal(HolidayState.Running, holidays.GetHolidayState(holiday, clock.Now));
-						// The start asks the server for the group, which ends after the last start of the spread
-						// has run the board's duration; rivals on its board: nine far ahead and three just
-						// ahead, so the player starts at rank 13 (tier 1).
-						RunUntilServer(() => holidays.LeaderboardGroupId != null, 300);
-						DateTime end = holiday.GetRegistrationClose() + holiday.timings.startSpread + holiday.timings.leaderboardDuration;
-						Assert.Equal("holiday_1-1", holidays.LeaderboardGroupId);
-						Assert.Equal(end, holidays.LeaderboardGroupEndTime);
-						holidays.LeaderboardModel.ReceiveNewData(Enumerable.Range(0, 12).Select(i => new LeagueRoomEntryTO
-						{
-							Clide = "rival-" + i, Score = i < 9 ? 1000000000 : i - 8,
-							PlayerInfo = new LeagueRoomPlayerInfoTO { Clide = "rival-" + i, Name = "Rival " + i }
-						}).ToList());
-						// The menu's holiday board tints each row by its reward tier.
-						Func<string, HolidayTierTinter> tinterOf = clide => menu.GetComponentsInChildren<LeaderboardElement>().FirstOrDefault(e => e.RankNumber > 0 && e.Clide == clide)?.GetComponentInChildren<HolidayTierTinter>();
-						RunUntil(() => tinterOf("rival-0") != null && tinterOf(profile.GetServerOrLocalClide()) != null, 300);
-						HolidayTierTinter top = tinterOf("rival-0"), mine = tinterOf(profile.GetServerOrLocalClide());
-						Assert.Equal(top.TierColours[0], top.Targets[0].color);
-						Assert.Equal(mine.TierColours[1], mine.Targets[0].color);
+					// The group's end passes mid-race: the stage ends on the holiday-over screen.
+					clock.Now = end.AddSeconds(1);
+					RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayOverHUD>() != null, 10);
+					Assert.Equal(GameSessionModel.GameState.StageComplete, session.State);
+					Input.SetPointer(false, Vector3.zero);
+					RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20);
+					var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
+					RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10);
+					finished.transform.Find("ScoreResults/ResultsButton").GetComponent<Button>().onClick.Invoke();
+					RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayMenu>() != null && App.Instance.GameRunner == null, 600);
+					Assert.False(holidays.HaveHolidayToClaim(clock.Now));
 
-						// The race on the holiday board crosses into tier 0 (ranks 1-10): the overlay shows.
-						UnityEngine.Random.InitState(1);
-						menu.RaceButton.onClick.Invoke();
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300);
-						GameSessionModel session = App.Instance.GameRunner.GameSession;
-						Assert.Same(holiday, session.Settings.HolidayConfig);
-						// The race HUD layer holds the overlay, hidden until its moment.
-						TierThresholdCrossedOverlay overlay = UnityEngine.Object.FindObjectOfType<StartingHUD>().transform.parent.GetComponentsInChildren<TierThresholdCrossedOverlay>(true).Single();
-						UnityEngine.Object.FindObjectOfType<StartingHUD>().OnPointerDown(new PointerEventData());
-						Input.SetPointer(true, new Vector3(0.5f * Screen.width, 0f, 0f));
-						Assert.False(overlay.gameObject.activeSelf);
-						RunUntil(() => overlay.gameObject.activeSelf, 600);
-						Assert.Equal(0, overlay.TierIndex);
-						// The crossing marks the board dirty: its updater moves the player up to rank 10.
-						RunFrames(2);
-						Assert.Equal(9, holidays.LeaderboardPosition);
-						Assert.Equal(GameSessionModel.GameState.Playing, session.State);
+					// Past the board's stabilization the holiday menu claims the tier reward instead, once.
+					clock.Now = end + holiday.timings.leaderboardStabilization;
+					int claims = 0;
+					HolidayRewardsClaimed claimed = default(HolidayRewardsClaimed);
+					App.Instance.Bus.AddListener<HolidayRewardsClaimed>(e => { claims++; claimed = e; });
+					int currencyBefore = profile.Resources.Get(ResourceType._holidayCurrency);
+					App.Instance.OpenHolidayMenu();
+					App.Instance.Holidays.TryEnqueueClaimRewardTask();
+					RunUntil(() => claims > 0, 60);
+					RunFrames(5);
+					App.Instance.OpenHolidayMenu();
+					RunFrames(5);
+					Assert.Equal(1, claims);
+					Assert.Same(holiday.mechanics.rewardTiers[0], claimed.rewardTier);
+					Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
 
-						// In the holiday's last minute the race counts down to its end.
-						clock.Now = end.AddSeconds(-30);
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayTimer>() != null, 10);
-						RunFrames(1);
-						Assert.Equal("30", UnityEngine.Object.FindObjectsOfType<Text>().Single(t => t.name == "CountdownText").text);
-
-						// The group's end passes mid-race: the stage ends on the holiday-over screen.
-						clock.Now = end.AddSeconds(1);
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayOverHUD>() != null, 10);
-						Assert.Equal(GameSessionModel.GameState.StageComplete, session.State);
-						Input.SetPointer(false, Vector3.zero);
-						RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20);
-						var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
-						RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10);
-						finished.transform.Find("ScoreResults/ResultsButton").GetComponent<Button>().onClick.Invoke();
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<HolidayMenu>() != null && App.Instance.GameRunner == null, 600);
-						Assert.False(holidays.HaveHolidayToClaim(clock.Now));
-
-						// Past the board's stabilization the holiday menu claims the tier reward instead, once.
-						clock.Now = end + holiday.timings.leaderboardStabilization;
-						int claims = 0;
-						HolidayRewardsClaimed claimed = default(HolidayRewardsClaimed);
-						App.Instance.Bus.AddListener<HolidayRewardsClaimed>(e => { claims++; claimed = e; });
-						int currencyBefore = profile.Resources.Get(ResourceType._holidayCurrency);
-						App.Instance.OpenHolidayMenu();
-						App.Instance.Holidays.TryEnqueueClaimRewardTask();
-						RunUntil(() => claims > 0, 60);
-						RunFrames(5);
-						App.Instance.OpenHolidayMenu();
-						RunFrames(5);
-						Assert.Equal(1, claims);
-						Assert.Same(holiday.mechanics.rewardTiers[0], claimed.rewardTier);
-						Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
-					});
+					// The rival, back while the holiday runs, sees the player above it in tier 0, itself in tier 1.
+					EngineLoop.Quit();
+					GameBoot.Launch(rivalData);
+					clock.Now = started.AddMinutes(1);
+					RunUntilServer(() => App.Instance != null && App.Instance.Profile != null && App.Instance.Profile.Holidays.LeaderboardGroupId != null && App.Instance.RootUI != null, 900);
+					App.Instance.OpenHolidayMenu();
+					RunUntilServer(() => rowOf(profile.ServerClide) != null && rowOf(profile.ServerClide).RankNumber < 11, 300);
+					Assert.True(rowOf(profile.ServerClide).RankNumber < rowOf(rival).RankNumber);
+					Assert.Equal(tinter.TierColours[0], tintOf(profile.ServerClide));
+					Assert.Equal(tinter.TierColours[1], tintOf(rival));
 				}
 			}
 			finally
 			{
 				Input.SetPointer(false, Vector3.zero);
 				PlayerProfile.TimeProvider = oldClock;
+				local.port = oldPort;
+				EngineLoop.Reset();
+				Directory.Delete(rivalData, true);
+				Directory.Delete(data, true);
 			}
 		}
 	}

@@ -267,6 +267,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HolidayRace_LaysHolidayFuelOnItsRoad_ALeagueRaceDoesNot()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				var player = RaceRig.Boot(data);
+				HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays[0];
+				var session = CreateRace(player, new RaceSettings { ScoreStat = StatType.TotalPserScore, GamesPlayedStat = StatType.RACES_COMPLETED, HolidayConfig = holiday, MaxContinues = -1 });
+				session.SetState(GameSessionModel.GameState.Playing);
+				for (int frames = 0; frames < 30 * 120 && player.Resources.Get(ResourceType._holidayFuelPickup) == 0 && session.PlayerVehicle.Health.IsAlive; frames++)
+				{
+					var fuel = session.Pickups.Find(p => p.Definition.id == "pickup_holiday_fuel");
+					Tick(session, fuel != null ? fuel.Runner.Position / 935f + 0.5f : 0.5f);
+				}
+				Assert.Equal(1, player.Resources.Get(ResourceType._holidayFuelPickup));
+				Assert.Equal(1, session.SessionResources.Get(ResourceType._holidayFuelPickup));
+
+				// A league race lays the other pickups only.
+				var laid = new List<string>();
+				session = CreateRace(player, 0);
+				session.OnPickupCreated.AddListener(p => laid.Add(p.Definition.id));
+				session.SetState(GameSessionModel.GameState.Playing);
+				for (int frames = 0; frames < 30 * 120 && laid.Count < 10 && session.PlayerVehicle.Health.IsAlive; frames++)
+				{
+					Tick(session, 0.5f);
+				}
+				Assert.Equal(10, laid.Count);
+				Assert.DoesNotContain("pickup_holiday_fuel", laid);
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
 		public void RoomWithoutEntriesQueuesItsBossLastOnly()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using com.torvinex.pangolin.commands;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.network;
@@ -154,17 +155,30 @@ namespace com.torvinex.pangolin.model
 
 		/// <summary>
 		/// Refreshes the holiday board while the player's holiday runs, every so often and as soon as
-		/// it is marked dirty. The network has no holiday board call, so the board refreshes from
-		/// what it holds with the player's own score.
+		/// it is marked dirty: once the player has a leaderboard group and the network is connected,
+		/// the player's entry with its score goes to the server, which answers the group's entries;
+		/// until then the board refreshes from what it holds with the player's own score.
 		/// </summary>
 		public IEnumerator LeaderboardUpdaterTask(NetworkManager net, IDateTimeProvider dateProvider, HolidayConfig holidayConfig)
 		{
 			while (!disposed && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
 			{
 				leaderboardDirty = false;
-				LeaderboardModel.StartRefresh();
+				bool online = leaderboardGroupId != null && net.State == NetworkManager.NetworkState.Connected;
+				if (online)
+				{
+					LeagueRoomEntryTO entry = GenerateLeaderboardEntry(profile.Stats.Get(LeaderboardModel.Settings.ScoreStat));
+					yield return net.RunCommand(new UpdateHolidayLeaderboardCommand(leaderboardGroupId, entry,
+						resp => LeaderboardModel.ReceiveNewData(resp.leagueRoom.Entries)), logChannel: "Holiday");
+				}
+				else
+				{
+					LeaderboardModel.StartRefresh();
+				}
 				float waited = 0;
-				while (!disposed && !leaderboardDirty && waited < LeaderboardRefreshSeconds && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
+				// Refreshed offline, the board is fetched as soon as the group and the network are there.
+				while (!disposed && !leaderboardDirty && waited < LeaderboardRefreshSeconds && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running &&
+				       (online || leaderboardGroupId == null || net.State != NetworkManager.NetworkState.Connected))
 				{
 					yield return null;
 					waited += UnityEngine.Time.unscaledDeltaTime;
@@ -272,7 +286,8 @@ namespace com.torvinex.pangolin.model
 		}
 
 		/// <summary>
-		/// A registered player's holiday has started: the group's board replaces any earlier one.
+		/// A registered player's holiday has started: the group's board replaces any earlier one, and
+		/// the board updater fetches it next.
 		/// </summary>
 		public void ReceivedHolidayStart(HolidayConfig currentHoliday, string leaderboardGroupId, DateTime leaderboardEndTime)
 		{
@@ -284,6 +299,7 @@ namespace com.torvinex.pangolin.model
 			leaderboardGroupEndTime = leaderboardEndTime;
 			leaderboardPosition = 0;
 			ClearLeaderboardCache();
+			leaderboardDirty = true;
 			profile.MarkDirty();
 		}
 
@@ -295,9 +311,12 @@ namespace com.torvinex.pangolin.model
 			leaderboardPosition = position;
 		}
 
+		/// <summary>
+		/// The player's entry on the holiday board with this score.
+		/// </summary>
 		public LeagueRoomEntryTO GenerateLeaderboardEntry(long finalScore)
 		{
-			throw new NotImplementedException();
+			return new LeagueRoomEntryTO { Clide = profile.GetServerOrLocalClide(), Score = finalScore, PlayerInfo = profile.MakeLeagueRoomPlayerInfoTo() };
 		}
 
 		/// <summary>
