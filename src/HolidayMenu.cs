@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The holiday menu ("UIPrefabs/HolidayMenu", opened by App.OpenHolidayMenu): the latest holiday
 /// with its register button while registration is open and its race button while the player's
-/// holiday runs. The menus stay in holiday mode while it is open.
+/// holiday runs. The menus stay in holiday mode while it is open; opening it checks the holiday's
+/// onboarding flow.
 /// </summary>
 public class HolidayMenu : BaseDialog
 {
@@ -34,6 +35,7 @@ public class HolidayMenu : BaseDialog
 		App.Instance.Bus.AddListener<HolidayStateChange>(e => this.Refresh(), this.gameObject);
 		App.Instance.Bus.Fire(new SetHolidayMode { inHolidayMode = true });
 		this.Refresh();
+		App.Instance.Profile.Holidays.CheckOnboardingFlows(App.Instance.Tutorial);
 	}
 
 	/// <summary>

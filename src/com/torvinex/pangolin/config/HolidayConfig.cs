@@ -14,6 +14,10 @@ namespace com.torvinex.pangolin.config
 		public HolidayFlavour flavour;
 		public HolidayMechanics mechanics;
 		public HolidayTimings timings;
+		/// <summary>
+		/// The holiday's own onboarding flow, or null.
+		/// </summary>
+		public OnboardingFlowTemplate onboardingFlow;
 
 		public string PrefabResource { get; set; }
 		public ChestType ChestType { get; set; }

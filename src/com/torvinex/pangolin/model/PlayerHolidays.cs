@@ -211,9 +211,16 @@ namespace com.torvinex.pangolin.model
 			profile.MarkDirty();
 		}
 
+		/// <summary>
+		/// Checks the tutorial's onboarding flows when the holiday shown now names its own flow.
+		/// </summary>
 		public void CheckOnboardingFlows(AppTutorial appTutorial)
 		{
-			throw new NotImplementedException();
+			HolidayConfig holiday = GetCurrentHoliday();
+			if (holiday != null && holiday.onboardingFlow != null)
+			{
+				appTutorial.CheckOnboardingFlow();
+			}
 		}
 
 		/// <summary>
