@@ -37,20 +37,14 @@ public class AppHolidays : MonoBehaviour
 	}
 
 	/// <summary>
-	/// When the player's holiday starts, the server gives its leaderboard group (asked once per
-	/// group), and the holiday board is kept up to date while it runs.
+	/// While the player's holiday runs, the holiday board is kept up to date with the player's
+	/// leaderboard group.
 	/// </summary>
 	private void OnHolidayStateChange(HolidayStateChange e)
 	{
 		if (e.newState == HolidayState.Running && App.Instance.Profile != null)
 		{
-			IPlayerHolidays holidays = App.Instance.Profile.Holidays;
-			if (holidays.LeaderboardGroupId == null)
-			{
-				runner.StartProfiledCoroutine("HolidayStart", App.Instance.Network.RequestEventStart(e.holiday.id,
-					resp => holidays.ReceivedHolidayStart(e.holiday, resp.leaderboardGroupId, DateUtils.UnixMsToDateTime(resp.leaderboardEndTimeMsecs))));
-			}
-			runner.StartProfiledCoroutine("HolidayLeaderboardUpdater", holidays.LeaderboardUpdaterTask(App.Instance.Network, PlayerProfile.TimeProvider, e.holiday));
+			runner.StartProfiledCoroutine("HolidayLeaderboardUpdater", App.Instance.Profile.Holidays.LeaderboardUpdaterTask(App.Instance.Network, PlayerProfile.TimeProvider, e.holiday));
 		}
 	}
 

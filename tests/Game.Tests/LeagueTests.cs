@@ -211,13 +211,22 @@ namespace Game.Tests
 					server.Start();
 					// The players' sessions run one after the other; the clock is that of the device in
 					// use, set to when its player acts. Every start of the spread has come at started.
-					// The rival registers; once its holiday has started, its entry is on the group's board.
 					HolidayConfig holiday = JoinHoliday(rivalData, "Rival", clock).Holiday;
 					DateTime started = holiday.GetRegistrationClose() + holiday.timings.startSpread + TimeSpan.FromMinutes(1);
 					DateTime end = holiday.GetRegistrationClose() + holiday.timings.startSpread + holiday.timings.leaderboardDuration;
-					clock.Now = started;
-					RunUntilServer(() => App.Instance.Profile.Holidays.LeaderboardModel.Entries != null && App.Instance.Profile.Holidays.LeaderboardModel.Entries.Count == GameServer.RoomSize, 300);
 					string rival = App.Instance.Profile.ServerClide;
+					// The rival back on its device at a time: once connected, the holiday's board is the group's.
+					Action<DateTime> rivalBackAt = at =>
+					{
+						EngineLoop.Quit();
+						clock.Now = at;
+						GameBoot.Launch(rivalData);
+						RunUntilServer(() => App.Instance != null && App.Instance.RootUI != null && App.Instance.Profile != null && App.Instance.Profile.Holidays.LeaderboardModel.Entries != null &&
+						                     App.Instance.Profile.Holidays.LeaderboardModel.Entries.Count == GameServer.RoomSize, 900);
+					};
+					// Back after its start, the rival gets its group from the server, and its entry is on the group's board.
+					rivalBackAt(started);
+					Assert.NotNull(App.Instance.Profile.Holidays.LeaderboardGroupId);
 					EngineLoop.Quit();
 
 					HolidayMenu menu = JoinHoliday(data, "Tester", clock);
@@ -295,10 +304,7 @@ namespace Game.Tests
 					Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
 
 					// The rival, back while the holiday runs, sees the player above it in tier 0, itself in tier 1.
-					EngineLoop.Quit();
-					GameBoot.Launch(rivalData);
-					clock.Now = started.AddMinutes(1);
-					RunUntilServer(() => App.Instance != null && App.Instance.Profile != null && App.Instance.Profile.Holidays.LeaderboardGroupId != null && App.Instance.RootUI != null, 900);
+					rivalBackAt(started.AddMinutes(1));
 					App.Instance.OpenHolidayMenu();
 					RunUntilServer(() => rowOf(profile.ServerClide) != null && rowOf(profile.ServerClide).RankNumber < 11, 300);
 					Assert.True(rowOf(profile.ServerClide).RankNumber < rowOf(rival).RankNumber);

@@ -155,17 +155,23 @@ namespace com.torvinex.pangolin.model
 
 		/// <summary>
 		/// Refreshes the holiday board while the player's holiday runs, every so often and as soon as
-		/// it is marked dirty: once the player has a leaderboard group and the network is connected,
-		/// the player's entry with its score goes to the server, which answers the group's entries;
-		/// until then the board refreshes from what it holds with the player's own score.
+		/// it is marked dirty. Online, the server first gives the player's leaderboard group (asked
+		/// once per group), then the player's entry with its score goes to the server, which answers
+		/// the group's entries; offline the board refreshes from what it holds with the player's own
+		/// score, and is fetched as soon as the network is there.
 		/// </summary>
 		public IEnumerator LeaderboardUpdaterTask(NetworkManager net, IDateTimeProvider dateProvider, HolidayConfig holidayConfig)
 		{
 			while (!disposed && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
 			{
+				bool online = net.State == NetworkManager.NetworkState.Connected;
+				if (online && leaderboardGroupId == null)
+				{
+					yield return net.RequestEventStart(holidayConfig.id,
+						resp => ReceivedHolidayStart(holidayConfig, resp.leaderboardGroupId, DateUtils.UnixMsToDateTime(resp.leaderboardEndTimeMsecs)));
+				}
 				leaderboardDirty = false;
-				bool online = leaderboardGroupId != null && net.State == NetworkManager.NetworkState.Connected;
-				if (online)
+				if (online && leaderboardGroupId != null)
 				{
 					LeagueRoomEntryTO entry = GenerateLeaderboardEntry(profile.Stats.Get(LeaderboardModel.Settings.ScoreStat));
 					yield return net.RunCommand(new UpdateHolidayLeaderboardCommand(leaderboardGroupId, entry,
@@ -176,9 +182,8 @@ namespace com.torvinex.pangolin.model
 					LeaderboardModel.StartRefresh();
 				}
 				float waited = 0;
-				// Refreshed offline, the board is fetched as soon as the group and the network are there.
 				while (!disposed && !leaderboardDirty && waited < LeaderboardRefreshSeconds && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running &&
-				       (online || leaderboardGroupId == null || net.State != NetworkManager.NetworkState.Connected))
+				       (online || net.State != NetworkManager.NetworkState.Connected))
 				{
 					yield return null;
 					waited += UnityEngine.Time.unscaledDeltaTime;
@@ -293,8 +298,7 @@ namespace com.torvinex.pangolin.model
 		}
 
 		/// <summary>
-		/// A registered player's holiday has started: the group's board replaces any earlier one, and
-		/// the board updater fetches it next.
+		/// A registered player's holiday has started: the group's board replaces any earlier one.
 		/// </summary>
 		public void ReceivedHolidayStart(HolidayConfig currentHoliday, string leaderboardGroupId, DateTime leaderboardEndTime)
 		{
@@ -306,7 +310,6 @@ namespace com.torvinex.pangolin.model
 			leaderboardGroupEndTime = leaderboardEndTime;
 			leaderboardPosition = 0;
 			ClearLeaderboardCache();
-			leaderboardDirty = true;
 			profile.MarkDirty();
 		}
 
