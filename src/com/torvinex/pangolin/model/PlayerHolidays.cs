@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using com.torvinex.pangolin.commands;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.network;
@@ -154,17 +155,35 @@ namespace com.torvinex.pangolin.model
 
 		/// <summary>
 		/// Refreshes the holiday board while the player's holiday runs, every so often and as soon as
-		/// it is marked dirty. The network has no holiday board call, so the board refreshes from
-		/// what it holds with the player's own score.
+		/// it is marked dirty. Online, the server first gives the player's leaderboard group (asked
+		/// once per group), then the player's entry with its score goes to the server, which answers
+		/// the group's entries; offline the board refreshes from what it holds with the player's own
+		/// score, and is fetched as soon as the network is there.
 		/// </summary>
 		public IEnumerator LeaderboardUpdaterTask(NetworkManager net, IDateTimeProvider dateProvider, HolidayConfig holidayConfig)
 		{
 			while (!disposed && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
 			{
+				bool online = net.State == NetworkManager.NetworkState.Connected;
+				if (online && leaderboardGroupId == null)
+				{
+					yield return net.RequestEventStart(holidayConfig.id,
+						resp => ReceivedHolidayStart(holidayConfig, resp.leaderboardGroupId, DateUtils.UnixMsToDateTime(resp.leaderboardEndTimeMsecs)));
+				}
 				leaderboardDirty = false;
-				LeaderboardModel.StartRefresh();
+				if (online && leaderboardGroupId != null)
+				{
+					LeagueRoomEntryTO entry = GenerateLeaderboardEntry(profile.Stats.Get(LeaderboardModel.Settings.ScoreStat));
+					yield return net.RunCommand(new UpdateHolidayLeaderboardCommand(leaderboardGroupId, entry,
+						resp => LeaderboardModel.ReceiveNewData(resp.leagueRoom.Entries)), logChannel: "Holiday");
+				}
+				else
+				{
+					LeaderboardModel.StartRefresh();
+				}
 				float waited = 0;
-				while (!disposed && !leaderboardDirty && waited < LeaderboardRefreshSeconds && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running)
+				while (!disposed && !leaderboardDirty && waited < LeaderboardRefreshSeconds && GetHolidayState(holidayConfig, dateProvider.GetUtcNow()) == HolidayState.Running &&
+				       (online || net.State != NetworkManager.NetworkState.Connected))
 				{
 					yield return null;
 					waited += UnityEngine.Time.unscaledDeltaTime;
@@ -197,9 +216,16 @@ namespace com.torvinex.pangolin.model
 			profile.MarkDirty();
 		}
 
+		/// <summary>
+		/// Checks the tutorial's onboarding flows when the holiday shown now names its own flow.
+		/// </summary>
 		public void CheckOnboardingFlows(AppTutorial appTutorial)
 		{
-			throw new NotImplementedException();
+			HolidayConfig holiday = GetCurrentHoliday();
+			if (holiday != null && holiday.onboardingFlow != null)
+			{
+				appTutorial.CheckOnboardingFlow();
+			}
 		}
 
 		/// <summary>
@@ -295,9 +321,12 @@ namespace com.torvinex.pangolin.model
 			leaderboardPosition = position;
 		}
 
+		/// <summary>
+		/// The player's entry on the holiday board with this score.
+		/// </summary>
 		public LeagueRoomEntryTO GenerateLeaderboardEntry(long finalScore)
 		{
-			throw new NotImplementedException();
+			return new LeagueRoomEntryTO { Clide = profile.GetServerOrLocalClide(), Score = finalScore, PlayerInfo = profile.MakeLeagueRoomPlayerInfoTo() };
 		}
 
 		/// <summary>
