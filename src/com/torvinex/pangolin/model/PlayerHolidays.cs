@@ -217,14 +217,14 @@ namespace com.torvinex.pangolin.model
 		}
 
 		/// <summary>
-		/// Checks the tutorial's onboarding flows when the holiday shown now names its own flow.
+		/// Runs the onboarding flow that the holiday shown now names, unless the player has done it.
 		/// </summary>
 		public void CheckOnboardingFlows(AppTutorial appTutorial)
 		{
 			HolidayConfig holiday = GetCurrentHoliday();
 			if (holiday != null && holiday.onboardingFlow != null)
 			{
-				appTutorial.CheckOnboardingFlow();
+				appTutorial.StartFirstFlow(new[] { holiday.onboardingFlow }, this.profile);
 			}
 		}
 
