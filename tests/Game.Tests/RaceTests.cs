@@ -227,8 +227,8 @@ namespace Game.Tests
 				var coinBoost = Array.Find(templates, t => t.id == "raceboost_coin");
 				var xpBoost = Array.Find(templates, t => t.id == "raceboost_xp");
 				player.Resources.Add(ResourceType.RACE_COIN_BOOST, 1, false, false, RewardTerminal.Shop);
-				player.Resources.Add(ResourceType.RACE_XP_BOOST, 1, false, false, RewardTerminal.Shop);
-				int xpBoosts = player.Resources.Get(ResourceType.RACE_XP_BOOST);
+				player.Resources.Add(ResourceType.XP_2X_CAPACITY, 1, false, false, RewardTerminal.Shop);
+				int xpBoosts = player.Resources.Get(ResourceType.XP_2X_CAPACITY);
 				player.RaceBoosts.ToggleBoost(coinBoost);
 				player.RaceBoosts.ToggleBoost(xpBoost);
 				int coinBoosts = player.Resources.Get(ResourceType.RACE_COIN_BOOST);
@@ -238,7 +238,14 @@ namespace Game.Tests
 				session.SetState(GameSessionModel.GameState.Playing);
 				player.RaceBoosts.ApplySelectedBoosts(session);
 				Assert.Equal(coinBoosts - 1, player.Resources.Get(ResourceType.RACE_COIN_BOOST));
-				Assert.Equal(xpBoosts - 1, player.Resources.Get(ResourceType.RACE_XP_BOOST));
+				Assert.Equal(xpBoosts - 1, player.Resources.Get(ResourceType.XP_2X_CAPACITY));
+				// The race's end reports the XP doubler chosen.
+				var log = new List<string>();
+				Action<string> record = log.Add;
+				Logger.LinePrinted += record;
+				PangolinAnalytics.TrackRaceEnd(session);
+				Logger.LinePrinted -= record;
+				Assert.Contains(log, l => l.Contains("race.end") && l.Contains("\"attributes:boost_xpdoubler\":\"True\""));
 
 				PlayUntil(session, () => session.SessionResources.Get(ResourceType._gemstones) > 0);
 				var coin = Array.Find(GameConfigHandler.Instance.Data.PickupDatabase, p => p.id == "pickup_coin");

@@ -1,7 +1,7 @@
 namespace com.torvinex.pangolin.config
 {
 	/// <summary>
-	/// What a weapon hardpoint targets. No value is named by the files yet; the race models (issue 7) name them.
+	/// What a weapon hardpoint targets, carried by each projectile it fires. No value of it is named.
 	/// </summary>
 	public enum TargetType
 	{
