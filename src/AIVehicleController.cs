@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives an enemy vehicle in a race: it moves along the road at its own speed, fires at the
-/// player, and leaves the road when it is destroyed or has been passed. Pooled by the session.
+/// player, and leaves the road when it is destroyed or has been passed; the boss is never passed.
+/// Pooled by the session.
 /// </summary>
 public class AIVehicleController : IVehicleController, IPoolableModel
 {
@@ -74,6 +75,11 @@ public class AIVehicleController : IVehicleController, IPoolableModel
 
 		float environmentSpeed = gameSession.WorldBuilderStrategy.GetEnvironmentSpeed();
 		vehicle.Runner.Distance += (vehicle.FinalMoveSpeed - environmentSpeed) * deltaTime;
+		// The boss keeps its distance ahead of the player once it has come in.
+		if (vehicle == gameSession.BossVehicle)
+		{
+			vehicle.Runner.Distance = Mathf.Max(vehicle.Runner.Distance, AIVehicleSpawnStrategy.BossDistance);
+		}
 
 		if (vehicle.Runner.Distance >= 0f && vehicle.Runner.Distance <= WorldBuilderStrategy.RoadLength)
 		{

@@ -339,11 +339,11 @@ public class GameConfigHandler : ConfigHandle<GameConfig>
     {
         var room = Instance.GetLeagueRoom(profile.LeagueTier);
         // A position past the end of the entries clamps to the last entry, e.g. 5 entries and
-        // position 7 gives entry 4. GetLeagueRoom returns null for an unknown tier, which this
-        // does not handle.
+        // position 7 gives entry 4; a room without entries (a boss room) has none. GetLeagueRoom
+        // returns null for an unknown tier, which this does not handle.
         if (room.Entries.Length <= profile.LeaguePosition)
         {
-            return room.Entries[room.Entries.Length - 1];
+            return room.Entries.Length > 0 ? room.Entries[room.Entries.Length - 1] : null;
         }
         var entry = room.Entries[profile.LeaguePosition];
         return entry;

@@ -24,7 +24,7 @@ namespace Game.Tests
 
 		/// <summary>The menu's play button, then (after what the player does on the starting HUD)
 		/// the starting HUD's tap.</summary>
-		static GameSessionModel StartRace(Action<StartingHUD> onStartingHud = null)
+		internal static GameSessionModel StartRace(Action<StartingHUD> onStartingHud = null)
 		{
 			UnityEngine.Object.FindObjectOfType<MainMenu>().PlayButton.onClick.Invoke();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300, "starting HUD");
@@ -52,7 +52,7 @@ namespace Game.Tests
 
 		/// <summary>The results screen to its end, then back at the menu; gives back the XP
 		/// panel's rows (name, XP) and its total.</summary>
-		static List<string> FinishRace(GameSessionModel session)
+		internal static List<string> FinishRace(GameSessionModel session)
 		{
 			RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20, "results");
 			var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();

@@ -60,6 +60,73 @@ namespace Game.Tests
 			return rows;
 		}
 
+		/// <summary>
+		/// The menu as ShopTests reaches it: named, and the video offer that holds the dialog queue declined.
+		/// </summary>
+		static PlayerProfile NamedAtTheMenu()
+		{
+			RunUntilServer(() => App.Instance.Network.HaveDoneInitialSync && UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
+			NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+			nameDialog.NameInput.text = "Tester";
+			nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<VideoPromptDialog>() != null, 300);
+			UnityEngine.Object.FindObjectOfType<VideoPromptDialog>().Close();
+			RunFrames(1);
+			return App.Instance.Profile;
+		}
+
+		[Fact]
+		public void LeagueBoss_KilledAfterEveryRival_ClearsTheStageAndTheServerPromotesToTheNextRoom()
+		{
+			int port = FreePort();
+			using (var server = new GameServer(port) { Log = line => { } })
+			{
+				server.Start();
+				WithGame(port, () =>
+				{
+					PlayerProfile profile = NamedAtTheMenu();
+					Assert.Equal(1, profile.LeagueTier);
+					profile.Resources.Add(ResourceType._iGC, 100, false, false, RewardTerminal.Shop);
+					UnityEngine.Random.InitState(1);
+					LeagueBossOverlay overlay = null;
+					GameSessionModel session = HudTests.StartRace(hud => overlay = hud.transform.parent.GetComponentsInChildren<LeagueBossOverlay>(true).Single());
+
+					// Every rival passed, the room's boss comes in the player's lane.
+					RunUntil(() => session.BossVehicle != null, 60 * 300, "boss");
+					Assert.Equal("BOSS", session.RivalsBeaten.Last().EntryModel.Clide);
+					Assert.Empty(session.RivalTracking.Rivals);
+					Assert.Same(session.LeagueRoom.BossVehicle, session.BossVehicle.Template);
+					Assert.True(session.IsLeaguePromotionBoss);
+					Assert.True(overlay.gameObject.activeSelf);
+
+					// The boss fights on until killed, through a continue if it kills the player.
+					RunUntil(() =>
+					{
+						if (session.State == GameSessionModel.GameState.Continue && UnityEngine.Object.FindObjectOfType<ContinueHUD>() != null)
+						{
+							UnityEngine.Object.FindObjectOfType<ContinueHUD>().transform.Find("ButtonSymbol").GetComponent<ButtonSymbol>().ButtonObject.onClick.Invoke();
+						}
+						return session.State == GameSessionModel.GameState.StageComplete;
+					}, 60 * 120, "boss killed");
+					Assert.Null(session.BossVehicle);
+					Assert.True(UnityEngine.Object.FindObjectOfType<StageClearedHUD>().gameObject.activeInHierarchy);
+
+					// The server answers the next tier's room: the player is promoted.
+					RunUntilServer(() => profile.LeagueTier == 2, 600);
+					Assert.Contains(App.Instance.Network.LeagueRoom.Entries, e => e.Clide.StartsWith("bot-league_2-"));
+					Assert.DoesNotContain(App.Instance.Network.LeagueRoom.Entries, e => e.Clide.StartsWith("bot-league_1-"));
+
+					// Back at the menu the promotion shows, then the new league.
+					HudTests.FinishRace(session);
+					LeaguePromotionDialog promotion = null;
+					RunUntil(() => (promotion = UnityEngine.Object.FindObjectOfType<LeaguePromotionDialog>()) != null, 600, "promotion");
+					Assert.Equal(1, promotion.FromTier);
+					promotion.Close();
+					RunUntil(() => UnityEngine.Object.FindObjectOfType<LeagueViewDialog>() != null, 60, "league menu");
+				});
+			}
+		}
+
 		[Fact]
 		public void LeagueMenu_ShowsTheServersRoomWithThePlayersRow_ThenBotsOffline()
 		{
@@ -165,15 +232,7 @@ namespace Game.Tests
 					server.Start();
 					WithGame(port, () =>
 					{
-						// The menu as ShopTests reaches it: named, and the video offer that holds the dialog queue declined.
-						RunUntilServer(() => App.Instance.Network.HaveDoneInitialSync && UnityEngine.Object.FindObjectOfType<NameChangeDialog>() != null, 900);
-						NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
-						nameDialog.NameInput.text = "Tester";
-						nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
-						RunUntil(() => UnityEngine.Object.FindObjectOfType<VideoPromptDialog>() != null, 300);
-						UnityEngine.Object.FindObjectOfType<VideoPromptDialog>().Close();
-						RunFrames(1);
-						PlayerProfile profile = App.Instance.Profile;
+						PlayerProfile profile = NamedAtTheMenu();
 						IPlayerHolidays holidays = profile.Holidays;
 						HolidayConfig holiday = GameConfigHandler.Instance.Data.holidays.Single(h => h.id == "holiday_1");
 						clock.Now = holiday.GetRegistrationOpen().AddMinutes(1);

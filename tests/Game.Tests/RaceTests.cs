@@ -281,7 +281,7 @@ namespace Game.Tests
 			{
 				var player = RaceRig.Boot(data);
 				var session = CreateRace(player, 0);
-				var room = GameConfigHandler.Instance.GetLeagueRoom(1);
+				var room = GameConfigHandler.Instance.GetLeagueRoom(3);
 
 				// A room with its positions listed has no boss among the rivals.
 				session.LeagueRoom = room;
