@@ -28,7 +28,9 @@ public class AppRace : MonoBehaviour
 
 	/// <summary>
 	/// Starts a race with the player's current vehicle in their league (or with App.RaceOverrides
-	/// when set); the menu comes back when it ends. Nothing happens while a race runs.
+	/// when set), spending its fuel: a key, or holiday fuel for a holiday race. Without fuel the
+	/// race does not start and a shop item that covers it is offered, which starts the race once
+	/// bought. The menu comes back when it ends. Nothing happens while a race runs.
 	/// </summary>
 	public void StartRace()
 	{
@@ -36,7 +38,6 @@ public class AppRace : MonoBehaviour
 		{
 			return;
 		}
-		this.raceRunning = true;
 
 		App app = App.Instance;
 		RaceSettings settings = app.RaceOverrides ?? new RaceSettings
@@ -52,6 +53,15 @@ public class AppRace : MonoBehaviour
 			MaxContinues = -1
 		};
 		app.RaceOverrides = null;
+
+		ResourceType fuel = settings.HolidayConfig != null ? ResourceType._holidayFuel : ResourceType._keys;
+		if (!app.Profile.Resources.SpendFuel(fuel, settings.UseBoosts))
+		{
+			InsufficentFundsDialog.TryPromptPurchase(settings.GetPlayerShop(app.Profile), new Resource { type = fuel, amount = 1 },
+				() => { app.RaceOverrides = settings; this.StartRace(); }, null, ConfirmDialog.ShowCannotAffordWithoutGoToShopButton, settings.HolidayConfig);
+			return;
+		}
+		this.raceRunning = true;
 
 		// The rivals come from the league room: offline, or before the server answers, its entries
 		// are filled from the cache or bots as the league menu does.

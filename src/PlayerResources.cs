@@ -232,9 +232,21 @@ public class PlayerResources : IPlayerResources, IProfileComponent
 		Add(KeyType, due, true, false, RewardTerminal.NullOrReset);
 	}
 
+	/// <summary>
+	/// Spends the one fuel a race costs: a key for a league race (below their cap the keys then
+	/// recharge), or holiday fuel for a holiday race, the fuel collected from pickups once the
+	/// rest is gone. False, spending nothing, when there is none. The race's boosts (andBuffBoosts)
+	/// are not fuel: PlayerRaceBoosts uses them up as the race starts.
+	/// </summary>
 	public bool SpendFuel(ResourceType raceCostType, bool andBuffBoosts)
 	{
-		throw new NotImplementedException();
+		ResourceType type = raceCostType == ResourceType._holidayFuel && !CanAfford(raceCostType, 1) ? ResourceType._holidayFuelPickup : raceCostType;
+		if (!CanAfford(type, 1))
+		{
+			return false;
+		}
+		Spend(type, 1, RewardTerminal.DefaultRaceReward);
+		return true;
 	}
 
 	/// <summary>

@@ -281,9 +281,12 @@ namespace Game.Tests
 						Assert.Equal(top.TierColours[0], top.Targets[0].color);
 						Assert.Equal(mine.TierColours[1], mine.Targets[0].color);
 
-						// The race on the holiday board crosses into tier 0 (ranks 1-10): the overlay shows.
+						// The race on the holiday board, on the holiday's fuel, crosses into tier 0 (ranks
+						// 1-10): the overlay shows.
+						profile.Resources.Set(ResourceType._holidayFuel, 1, RewardTerminal.Shop);
 						UnityEngine.Random.InitState(1);
 						menu.RaceButton.onClick.Invoke();
+						Assert.Equal(0, profile.Resources.Get(ResourceType._holidayFuel));
 						RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300);
 						GameSessionModel session = App.Instance.GameRunner.GameSession;
 						Assert.Same(holiday, session.Settings.HolidayConfig);

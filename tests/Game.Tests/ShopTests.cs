@@ -149,6 +149,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Race_SpendsAKey_WithNoneLeftTheCoveringKeysAreOfferedAndTheRaceStartsOnceBought()
+		{
+			OnMenu(profile =>
+			{
+				profile.Resources.Set(ResourceType._keys, 0, RewardTerminal.Shop);
+				int premium = profile.Resources.Get(ResourceType._iGC);
+
+				// No key: play offers the shop item that covers it, and no race starts.
+				Find<MainMenu>().PlayButton.onClick.Invoke();
+				RunUntil(() => Find<InsufficentFundsDialog>() != null, 60);
+				Assert.Null(App.Instance.GameRunner);
+				ShopItem offered = UnityEngine.Object.FindObjectsOfType<ShopItem>().Last(item => item.ShopItemTemplate != null);
+				Assert.Equal("shop_keys", offered.ShopItemTemplate.Id);
+
+				// Bought: the race starts on one of the keys, and below their cap the keys recharge.
+				Click(offered, "BuyButtonWithCost");
+				RunUntil(() => App.Instance.GameRunner != null, 300);
+				Assert.Equal(premium - offered.ShopItemTemplate.Cost.amount, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(profile.Resources.GetCap(ResourceType._keys) - 1, profile.Resources.Get(ResourceType._keys));
+				Assert.True(profile.Resources.GetTimeUntilNextKey() > TimeSpan.Zero);
+				EngineLoop.RunFrame();
+				Text timer = App.Instance.ResourcesView.GetComponentsInChildren<Text>().Single(t => t.name == "KeyRechargeTimeText");
+				Assert.NotEqual("", timer.text);
+			});
+		}
+
+		[Fact]
 		public void LevelUp_ShowsTheLevelUpDialog()
 		{
 			OnMenu(profile =>
