@@ -14,10 +14,6 @@ public class MissionStarSymbol : MonoBehaviour
 	public void Init()
 	{
 		PlayerProfile profile = App.Instance.Profile;
-		int stars = profile.Resources.Get(ResourceType.MissionStar);
-		MissionRankTemplate[] ranks = GameConfigHandler.Instance.Data.MissionRankDatabase ?? new MissionRankTemplate[0];
-		// One rank a star earned, the last one held once the stars pass them all.
-		MissionRankTemplate rank = ranks.Length > 0 ? ranks[Mathf.Min(stars, ranks.Length - 1)] : null;
-		this.MissionObject.Refresh(rank, stars);
+		this.MissionObject.Refresh(profile.Missions.CurrentRank, profile.Resources.Get(ResourceType.MissionStar));
 	}
 }

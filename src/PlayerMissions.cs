@@ -5,20 +5,22 @@ using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 
 /// <summary>
-/// Profile part for the player's daily and event missions: progress, resolution and refresh.
-/// Every mission of the config's mission table in a category is a daily mission of that category.
-/// A refresh gives a mission of the category that is not active a fresh entry that starts from
-/// the stat's current value; once the day has turned (UTC midnight plus the refresh offset) a
-/// refresh starts all of them again.
+/// Profile part for the player's daily and event missions: progress, resolution, refresh and the
+/// mission rank. Every mission of the config's mission table is a daily mission of the main menu
+/// (MainMenu), which MissionHUD resolves after a race by its category (Resource or Stat). A
+/// refresh gives a mission that is not active a fresh entry that starts from the stat's current
+/// value; once the day has turned (UTC midnight plus the refresh offset) a refresh starts all of
+/// them again. Each mission resolved gives a star; the stars the rank asks for complete it and
+/// start the next one.
 /// </summary>
 public class PlayerMissions : IProfileComponent
 {
 	private readonly PlayerProfile profile;
 	private readonly List<MissionEntry> missions = new List<MissionEntry>();
-	private readonly Dictionary<MissionEntry, MissionCategoryType> categories = new Dictionary<MissionEntry, MissionCategoryType>();
 	// When the missions were last refreshed (server time), and the offset of the daily turn used.
 	private DateTime refreshed;
 	private int refreshOffsetSecs;
+	private MissionRankTemplate rank;
 
 	public PlayerMissions(PlayerProfile profile)
 	{
@@ -39,6 +41,10 @@ public class PlayerMissions : IProfileComponent
 		{
 			if (mission.Template.Stat == update.StatType && !mission.Entry.Complete && mission.Entry.Current != update.NewAmount)
 			{
+				if (!IsMet(mission) && update.NewAmount - mission.Entry.Start >= mission.Template.Amount)
+				{
+					PangolinAnalytics.TrackMissionComplete(mission.Template.id, null);
+				}
 				mission.Entry.Current = update.NewAmount;
 				profile.EventBus.Fire(new MissionUpdated {mission = mission});
 				profile.MarkDirty();
@@ -69,6 +75,24 @@ public class PlayerMissions : IProfileComponent
 	public int ActiveMissionCount
 	{
 		get { return missions.Count; }
+	}
+
+	/// <summary>
+	/// The mission rank the player's stars count towards: the first rank of the config until one
+	/// is completed.
+	/// </summary>
+	public MissionRankTemplate CurrentRank
+	{
+		get
+		{
+			MissionRankTemplate[] ranks = GameConfigHandler.Instance.Data.MissionRankDatabase;
+			return rank ?? (ranks != null && ranks.Length > 0 ? ranks[0] : null);
+		}
+	}
+
+	private static bool IsMet(MissionEntry mission)
+	{
+		return mission.Entry.Current - mission.Entry.Start >= mission.Template.Amount;
 	}
 
 	/// <summary>
@@ -113,19 +137,19 @@ public class PlayerMissions : IProfileComponent
 	/// <summary>
 	/// Resolves the missions of a category one at a time as the result is enumerated, yielding each one resolved.
 	/// A mission resolves once its stat has risen by the mission's amount: a Real resolve marks it
-	/// complete, gives a mission star and fires MissionComplete and MissionResolved; a Fake one
-	/// only yields it.
+	/// complete, gives a mission star and fires MissionComplete and MissionResolved, then the
+	/// rank's events when its stars are reached; a Fake one only yields it.
 	/// </summary>
 	public IEnumerable<MissionEntry> ResolveMissions(MissionCategoryType category, bool reverseMissions, OpTypes op)
 	{
-		List<MissionEntry> candidates = missions.FindAll(m => categories[m] == category);
+		List<MissionEntry> candidates = missions.FindAll(m => m.Template.Category == category);
 		if (reverseMissions)
 		{
 			candidates.Reverse();
 		}
 		foreach (MissionEntry mission in candidates)
 		{
-			if (mission.Entry.Complete || mission.Entry.Current - mission.Entry.Start < mission.Template.Amount)
+			if (mission.Entry.Complete || !IsMet(mission))
 			{
 				continue;
 			}
@@ -133,12 +157,31 @@ public class PlayerMissions : IProfileComponent
 			{
 				mission.Entry.Complete = true;
 				profile.Resources.Add(ResourceType.MissionStar, 1, false, false, RewardTerminal.RaceEnd);
+				PangolinAnalytics.TrackMissionClaimed(mission.Template.id, null);
 				profile.EventBus.Fire(new MissionComplete {mission = mission});
 				profile.EventBus.Fire(new MissionResolved {mission = mission});
+				CheckRankComplete();
 				profile.MarkDirty();
 			}
 			yield return mission;
 		}
+	}
+
+	/// <summary>
+	/// Once the stars reach what the current rank asks for, they are spent on it: the rank is
+	/// complete (MissionRankComplete) and the next one starts (MissionRankStarted).
+	/// </summary>
+	private void CheckRankComplete()
+	{
+		MissionRankTemplate current = CurrentRank;
+		if (current == null || profile.Resources.Get(ResourceType.MissionStar) < current.Stars)
+		{
+			return;
+		}
+		profile.Resources.Set(ResourceType.MissionStar, profile.Resources.Get(ResourceType.MissionStar) - current.Stars, RewardTerminal.RaceEnd);
+		rank = GameConfigHandler.Instance.GetNextMissionRank(current);
+		profile.EventBus.Fire(new MissionRankComplete {missionRank = current});
+		profile.EventBus.Fire(new MissionRankStarted {missionRank = rank});
 	}
 
 	/// <summary>
@@ -150,8 +193,8 @@ public class PlayerMissions : IProfileComponent
 	}
 
 	/// <summary>
-	/// Refreshes the missions of every category once the daily turn has passed: the first refresh
-	/// drops the old day's entries and each fills its category. Called every frame outside races.
+	/// Refreshes the daily missions once the daily turn has passed, dropping the old day's
+	/// entries. Called every frame outside races.
 	/// </summary>
 	public void CheckForJobRefresh()
 	{
@@ -159,16 +202,14 @@ public class PlayerMissions : IProfileComponent
 		{
 			return;
 		}
-		foreach (MissionCategoryType category in Enum.GetValues(typeof(MissionCategoryType)))
-		{
-			RefreshDailyMissions(true, true, refreshOffsetSecs, category);
-		}
+		RefreshDailyMissions(true, true, refreshOffsetSecs, MissionCategoryType.MainMenu);
 	}
 
 	/// <summary>
-	/// With force the category is filled even before the daily turn; without it nothing happens
-	/// until the turn. offset is the time of the daily turn after UTC midnight, in seconds. Each
-	/// new entry fires MissionUpdated when fireEvents is set.
+	/// Fills the missions of the category (the main menu's, MainMenu, are all the daily ones);
+	/// with force even before the daily turn, without it nothing happens until the turn. offset is
+	/// the time of the daily turn after UTC midnight, in seconds. Each new entry fires
+	/// MissionUpdated when fireEvents is set.
 	/// </summary>
 	public void RefreshDailyMissions(bool force, bool fireEvents, int offset, MissionCategoryType category)
 	{
@@ -181,10 +222,8 @@ public class PlayerMissions : IProfileComponent
 
 		if (newDay)
 		{
-			// A new day starts every category again, so all entries are dropped; the other
-			// categories are filled again at their own refresh.
+			// A new day starts the daily missions again: the old day's entries are dropped.
 			missions.Clear();
-			categories.Clear();
 			refreshed = now;
 			refreshOffsetSecs = offset;
 			profile.MarkDirty();
@@ -197,7 +236,7 @@ public class PlayerMissions : IProfileComponent
 		}
 		foreach (MissionTemplate template in templates)
 		{
-			if (template == null || template.Category != category || GetActiveMission(template.id) != null)
+			if (template == null || (category != MissionCategoryType.MainMenu && template.Category != category) || GetActiveMission(template.id) != null)
 			{
 				continue;
 			}
@@ -208,8 +247,8 @@ public class PlayerMissions : IProfileComponent
 				Entry = new MissionProgress {Start = start, Current = start, Complete = false},
 			};
 			missions.Add(mission);
-			categories[mission] = category;
 			profile.MarkDirty();
+			PangolinAnalytics.TrackMissionStart(template.id, null);
 			if (fireEvents)
 			{
 				profile.EventBus.Fire(new MissionUpdated {mission = mission});
@@ -229,9 +268,9 @@ public class PlayerMissions : IProfileComponent
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
 		missions.Clear();
-		categories.Clear();
 		refreshed = DateTime.FromBinary(userProfile.MissionsRefreshed);
 		refreshOffsetSecs = userProfile.MissionsRefreshOffsetSecs;
+		rank = Array.Find(GameConfigHandler.Instance.Data.MissionRankDatabase ?? new MissionRankTemplate[0], r => r.id == userProfile.MissionRank);
 		MissionTemplate[] templates = GameConfigHandler.Instance.Data.MissionDatabase ?? new MissionTemplate[0];
 		foreach (MissionEntryTO entry in userProfile.Missions)
 		{
@@ -246,7 +285,6 @@ public class PlayerMissions : IProfileComponent
 				Entry = new MissionProgress {Start = entry.Start, Current = entry.Current, Complete = entry.Complete},
 			};
 			missions.Add(mission);
-			categories[mission] = entry.Category;
 		}
 	}
 
@@ -258,7 +296,7 @@ public class PlayerMissions : IProfileComponent
 			entries.Add(new MissionEntryTO
 			{
 				Id = mission.Template.id,
-				Category = categories[mission],
+				Category = mission.Template.Category,
 				Start = mission.Entry.Start,
 				Current = mission.Entry.Current,
 				Complete = mission.Entry.Complete,
@@ -267,6 +305,7 @@ public class PlayerMissions : IProfileComponent
 		userProfile.Missions = entries.ToArray();
 		userProfile.MissionsRefreshed = refreshed.ToBinary();
 		userProfile.MissionsRefreshOffsetSecs = refreshOffsetSecs;
+		userProfile.MissionRank = rank != null ? rank.id : null;
 	}
 
 	public void Dispose()

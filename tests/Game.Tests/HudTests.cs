@@ -134,6 +134,48 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MissionMetInARaceCompletesOnTheMissionScreenWithItsStarThatStartsTheNextRank()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				UnityEngine.Random.InitState(1);
+				BootToMenu(data);
+				PlayerProfile player = App.Instance.Profile;
+				PlayerMissions.MissionEntry kills = player.Missions.GetActiveMission("mission_1");
+				Assert.Equal(MissionCategoryType.Stat, kills.Template.Category);
+				Assert.Equal("rank_1", player.Missions.CurrentRank.id);
+
+				// The enemies shot down until the mission is met, then the race ends.
+				GameSessionModel session = StartRace();
+				RunUntil(() =>
+				{
+					var enemy = session.Vehicles.Find(v => v.Team == Teams.Enemy);
+					Input.SetPointer(true, new Vector3((enemy != null ? enemy.Runner.Position / 935f + 0.5f : 0.5f) * Screen.width, 0f, 0f));
+					return kills.Entry.Current - kills.Entry.Start >= kills.Template.Amount;
+				}, 60 * 300, "mission met");
+				Assert.False(kills.Entry.Complete);
+				Die(session);
+
+				// The mission screen completes it: its row shows it done, its star completes rank_1
+				// and the screen shows rank_2 begun.
+				MissionHUD missionHud = null;
+				RunUntil(() => (missionHud = UnityEngine.Object.FindObjectOfType<MissionHUD>()) != null && kills.Entry.Complete, 60 * 20, "mission screen");
+				RunFrames(2);
+				Assert.Equal(kills.Template.Amount.ToString("N0") + " / " + kills.Template.Amount.ToString("N0"), ((UnityEngine.UI.Text)missionHud.MissionDisplay.MissionObject.GetElement(kills)).text);
+				Assert.Equal("rank_2", player.Missions.CurrentRank.id);
+				Assert.Equal(0, player.Resources.Get(ResourceType.MissionStar));
+				RunUntil(() => missionHud.MissionStar.MissionObject.RankLabel.text == Lang.Tran("rank_2"), 60 * 5, "rank shown");
+			}
+			finally
+			{
+				Input.SetPointer(false, Vector3.zero);
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
 		public void BoostTappedOnTheStartingHudIsAppliedInTheRace()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));

@@ -141,34 +141,58 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Missions_ProgressFromStatsResolveAndRefreshOnTheNextDay()
+		public void Missions_ProgressFromStatsResolveWithTheRankAndRefreshOnTheNextDay()
 		{
 			WithNewPlayer((data, profile) =>
 			{
-				PlayerMissions missions = profile.Missions;
-				PlayerMissions.MissionEntry races = missions.GetActiveMission("mission_4");
-				profile.Stats.Add(StatType.RACES_COMPLETED, 2);
-				Assert.Empty(missions.ResolveMissions(MissionCategoryType.MainMenu, false, OpTypes.Real));
+				var log = new System.Collections.Generic.List<string>();
+				Action<string> record = log.Add;
+				Logger.LinePrinted += record;
+				try
+				{
+					PlayerMissions missions = profile.Missions;
+					PlayerMissions.MissionEntry races = missions.GetActiveMission("mission_4");
+					profile.Stats.Add(StatType.RACES_COMPLETED, 2);
+					Assert.Empty(missions.ResolveMissions(MissionCategoryType.Stat, false, OpTypes.Real));
+					Assert.DoesNotContain(log, l => l.Contains("mission.complete"));
 
-				profile.Stats.Add(StatType.RACES_COMPLETED, 1);
-				Assert.Equal(3, races.Entry.Current - races.Entry.Start);
-				Assert.Single(missions.ResolveMissions(MissionCategoryType.MainMenu, false, OpTypes.Fake));
-				Assert.False(races.Entry.Complete);
-				var resolved = new System.Collections.Generic.List<MissionResolved>();
-				profile.EventBus.AddListener<MissionResolved>(resolved.Add);
-				Assert.Equal(new[] {races}, missions.ResolveMissions(MissionCategoryType.MainMenu, false, OpTypes.Real).ToArray());
-				Assert.True(races.Entry.Complete);
-				Assert.Equal(1, profile.Resources.Get(ResourceType.MissionStar));
-				Assert.Single(resolved);
-				Assert.Empty(missions.ResolveMissions(MissionCategoryType.MainMenu, false, OpTypes.Real));
+					// Met: recorded as complete, then resolved by its own category only.
+					profile.Stats.Add(StatType.RACES_COMPLETED, 1);
+					Assert.Equal(3, races.Entry.Current - races.Entry.Start);
+					Assert.Single(log, l => l.Contains("mission.complete") && l.Contains("mission_4"));
+					Assert.Empty(missions.ResolveMissions(MissionCategoryType.Resource, false, OpTypes.Real));
+					Assert.Single(missions.ResolveMissions(MissionCategoryType.Stat, false, OpTypes.Fake));
+					Assert.False(races.Entry.Complete);
+					var resolved = new System.Collections.Generic.List<MissionResolved>();
+					var ranks = new System.Collections.Generic.List<string>();
+					profile.EventBus.AddListener<MissionResolved>(resolved.Add);
+					profile.EventBus.AddListener<MissionRankComplete>(e => ranks.Add("complete " + e.missionRank.id));
+					profile.EventBus.AddListener<MissionRankStarted>(e => ranks.Add("started " + e.missionRank.id));
+					Assert.Equal("rank_1", missions.CurrentRank.id);
+					Assert.Equal(new[] {races}, missions.ResolveMissions(MissionCategoryType.Stat, false, OpTypes.Real).ToArray());
+					Assert.True(races.Entry.Complete);
+					Assert.Single(resolved);
+					Assert.Single(log, l => l.Contains("mission.claimed") && l.Contains("mission_4"));
+					Assert.Empty(missions.ResolveMissions(MissionCategoryType.Stat, false, OpTypes.Real));
 
-				missions.CheckForJobRefresh();
-				Assert.Same(races, missions.GetActiveMission("mission_4"));
-				MoveServerClock(TimeSpan.FromDays(1));
-				missions.CheckForJobRefresh();
-				PlayerMissions.MissionEntry fresh = missions.GetActiveMission("mission_4");
-				Assert.False(fresh.Entry.Complete);
-				Assert.Equal(3, fresh.Entry.Start);
+					// Its star reached what rank_1 asks: the stars went on it and rank_2 started.
+					Assert.Equal(new[] {"complete rank_1", "started rank_2"}, ranks);
+					Assert.Equal(0, profile.Resources.Get(ResourceType.MissionStar));
+					Assert.Equal("rank_2", missions.CurrentRank.id);
+
+					missions.CheckForJobRefresh();
+					Assert.Same(races, missions.GetActiveMission("mission_4"));
+					MoveServerClock(TimeSpan.FromDays(1));
+					missions.CheckForJobRefresh();
+					PlayerMissions.MissionEntry fresh = missions.GetActiveMission("mission_4");
+					Assert.False(fresh.Entry.Complete);
+					Assert.Equal(3, fresh.Entry.Start);
+					Assert.Contains(log, l => l.Contains("mission.start") && l.Contains("mission_4"));
+				}
+				finally
+				{
+					Logger.LinePrinted -= record;
+				}
 			});
 		}
 

@@ -13,7 +13,8 @@ namespace com.torvinex.pangolin.config
 		public StatType Stat;
 		public long Amount;
 		/// <summary>
-		/// The group the mission is given in; the daily missions of the main menu by default.
+		/// What the mission counts, which MissionHUD resolves it by after a race: a resource
+		/// gained (Resource) or another stat (Stat).
 		/// </summary>
 		public MissionCategoryType Category;
 	}

@@ -67,6 +67,7 @@ namespace com.torvinex.pangolin.model
 		public MissionEntryTO[] Missions = new MissionEntryTO[0];
 		public long MissionsRefreshed;
 		public int MissionsRefreshOffsetSecs;
+		public string MissionRank;
 
 		// Written by PlayerMissionTags.
 		public MissionTagType[] MissionTags = new MissionTagType[0];
