@@ -92,6 +92,7 @@ public class PlayerVault : ResourcesCollection, IProfileComponent
     {
         if (end.newState == GameSessionModel.GameState.Terminated)
         {
+            EnqueueGameSessionResources(end.gameSessionModel.SessionResources);
             var vaultTemplate = GetVaultTemplate();
             if (vaultTemplate != null)
             {
@@ -137,9 +138,9 @@ public class PlayerVault : ResourcesCollection, IProfileComponent
             bool wasOpenable = wasFull || AreEnoughCurrenciesCollectedToOpen();
             float wasPercentage = 100F*GetProportionCollected();
             int prevAmount = Get(add.type);
-            // The delta is scaled and rounded to nearest. For example, 7 × 1.5 = 10.5 gives 10 or
-            // 11 under banker's rounding. Add may clamp this to the cap.
-            int amtToAdd = (int)Math.Round(add.delta*currency.awardMultiplier);
+            // The delta is scaled and rounded up, so a single premium at a multiplier of 0.5 still
+            // adds 1. Add may clamp this to the cap.
+            int amtToAdd = Mathf.CeilToInt(add.delta*currency.awardMultiplier);
             Add(add.type, amtToAdd, add.terminal);
             bool nowFull = IsVaultFullOfCollectableCurrencies();
             bool nowOpenable = nowFull || AreEnoughCurrenciesCollectedToOpen();

@@ -81,6 +81,7 @@ public class RewardHandler
 		bus.AddListener<VaultUnlockEvent>(OnVaultUnlocked);
 		bus.AddListener<VaultChange>(OnVaultChange);
 		bus.AddListener<VaultFilledReprompt>(OnVaultReprompt);
+		bus.AddListener<GameStateChange>(OnRaceEnded);
 		bus.AddListener<HolidayRewardsClaimed>(OnHolidayRewardsClaimed);
 	}
 	
@@ -541,6 +542,17 @@ public class RewardHandler
 			// QueueAppendOnce is used so repeated vault changes do not stack duplicate vault menu
 			// updates.
 			this.sequenceRunner.QueueAppendOnce<VaultDisplayMode>(UpdateVaultMenu, vaultDisplayMode);
+		}
+	}
+
+	/// <summary>
+	/// The gains a race leaves for the vault are shown going in, on the menu after the race.
+	/// </summary>
+	private void OnRaceEnded(GameStateChange change)
+	{
+		if (change.newState == GameSessionModel.GameState.Terminated && app.Profile.Vault.HasPendingAdditions())
+		{
+			this.sequenceRunner.QueueAppendOnce<VaultDisplayMode>(UpdateVaultMenu, VaultDisplayMode.Normal);
 		}
 	}
 

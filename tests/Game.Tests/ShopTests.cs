@@ -189,6 +189,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Vault_RacesPremiumIsShownGoingInAfterTheRace()
+		{
+			OnMenu(profile =>
+			{
+				int inVault = profile.Vault.Get(ResourceType._iGC);
+				UnityEngine.Random.InitState(1);
+				GameSessionModel session = HudTests.StartRace();
+				// A premium pickup driven over, then the race ends.
+				RunUntil(() =>
+				{
+					PickupModel gem = session.Pickups.Find(p => p.Definition.id == "pickup_gem");
+					Input.SetPointer(true, new Vector3((gem != null ? gem.Runner.Position / 935f + 0.5f : 0.5f) * Screen.width, 0f, 0f));
+					return session.SessionResources.Get(ResourceType._iGC) > 0 || session.State != GameSessionModel.GameState.Playing;
+				}, 60 * 300);
+				Input.SetPointer(false, Vector3.zero);
+				int premium = session.SessionResources.Get(ResourceType._iGC);
+				Assert.True(premium > 0, "no premium picked up");
+				Assert.Equal(inVault, profile.Vault.Get(ResourceType._iGC));
+				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+				HudTests.FinishRace(session);
+
+				// Back at the menu the vault opens and the race's premium goes in: half of it, rounded up.
+				VaultMenu menu = null;
+				RunUntil(() => (menu = Find<VaultMenu>()) != null && !profile.Vault.HasPendingAdditions(), 600);
+				Assert.Equal(inVault + (premium + 1) / 2, profile.Vault.Get(ResourceType._iGC));
+				EngineLoop.RunFrame();
+				Assert.Equal(menu.GetDisplayedVaultResourceAmount(ResourceType._iGC), profile.Vault.Get(ResourceType._iGC));
+			});
+		}
+
+		[Fact]
 		public void Vault_FillsFromRaceGains_AndOpensIntoItsRewards()
 		{
 			OnMenu(profile =>
