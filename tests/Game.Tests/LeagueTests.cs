@@ -99,7 +99,14 @@ namespace Game.Tests
 					Assert.True(session.IsLeaguePromotionBoss);
 					Assert.True(overlay.gameObject.activeSelf);
 
-					// The boss fights on until killed, through a continue if it kills the player.
+					// Killed with the boss alive, the continue screen shows the boss to beat.
+					session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+					RunUntil(() => session.State == GameSessionModel.GameState.Continue && UnityEngine.Object.FindObjectOfType<ContinueHUD>() != null, 60 * 3, "continue");
+					Transform continueHud = UnityEngine.Object.FindObjectOfType<ContinueHUD>().transform;
+					Assert.True(continueHud.Find("BossRoot").gameObject.activeSelf);
+					Assert.False(continueHud.Find("RegularRoot").gameObject.activeSelf);
+
+					// The boss fights on until killed, through continues.
 					RunUntil(() =>
 					{
 						if (session.State == GameSessionModel.GameState.Continue && UnityEngine.Object.FindObjectOfType<ContinueHUD>() != null)
