@@ -70,8 +70,9 @@ public class AIVehicleSpawnStrategy : IAIVehicleSpawnStrategy
 
 	/// <summary>
 	/// The boss is pending once the player has passed the boss rival (the BOSS entry that the
-	/// rival tracker queues last and records as beaten), until the enemies on the road are gone; it then spawns at the
-	/// road's far end in the player's lane, and is spawning until it reaches BossDistance.
+	/// rival tracker queues last and records as beaten), until the enemies on the road are gone;
+	/// it then spawns at the road's far end in the player's lane, and is spawning until it reaches
+	/// BossDistance.
 	/// </summary>
 	private void UpdateBossSpawn()
 	{

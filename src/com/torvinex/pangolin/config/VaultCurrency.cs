@@ -25,7 +25,8 @@ namespace com.torvinex.pangolin.config
 		/// <summary>
 		/// True when gains from this source go into the vault as they come: every gain but the
 		/// vault's own payout, which would otherwise refill the vault it empties, and a race's
-		/// pickups (RaceEnd), which the race's end adds at once (PlayerVault.EnqueueGameSessionResources).
+		/// pickups (RaceEnd), which the race's end adds at once
+		/// (PlayerVault.EnqueueGameSessionResources).
 		/// </summary>
 		public bool IsSourceMatch(RewardTerminal terminal)
 		{
