@@ -35,7 +35,7 @@ namespace Game.Tests
 
 		/// <summary>The menu's play button, then (after what the player does on the starting HUD)
 		/// the starting HUD's tap.</summary>
-		static GameSessionModel StartRace(Action<StartingHUD> onStartingHud = null)
+		internal static GameSessionModel StartRace(Action<StartingHUD> onStartingHud = null)
 		{
 			UnityEngine.Object.FindObjectOfType<MainMenu>().PlayButton.onClick.Invoke();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300, "starting HUD");
@@ -63,7 +63,7 @@ namespace Game.Tests
 
 		/// <summary>The results screen to its end, then back at the menu; gives back the XP
 		/// panel's rows (name, XP) and its total.</summary>
-		static List<string> FinishRace(GameSessionModel session)
+		internal static List<string> FinishRace(GameSessionModel session)
 		{
 			RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20, "results");
 			var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
@@ -138,6 +138,48 @@ namespace Game.Tests
 			finally
 			{
 				Logger.LinePrinted -= record;
+				Input.SetPointer(false, Vector3.zero);
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void MissionMetInARaceCompletesOnTheMissionScreenWithItsStarThatStartsTheNextRank()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				UnityEngine.Random.InitState(1);
+				BootToMenu(data);
+				PlayerProfile player = App.Instance.Profile;
+				PlayerMissions.MissionEntry kills = player.Missions.GetActiveMission("mission_1");
+				Assert.Equal(MissionCategoryType.Stat, kills.Template.Category);
+				Assert.Equal("rank_1", player.Missions.CurrentRank.id);
+
+				// The enemies shot down until the mission is met, then the race ends.
+				GameSessionModel session = StartRace();
+				RunUntil(() =>
+				{
+					var enemy = session.Vehicles.Find(v => v.Team == Teams.Enemy);
+					Input.SetPointer(true, new Vector3((enemy != null ? enemy.Runner.Position / 935f + 0.5f : 0.5f) * Screen.width, 0f, 0f));
+					return kills.Entry.Current - kills.Entry.Start >= kills.Template.Amount;
+				}, 60 * 300, "mission met");
+				Assert.False(kills.Entry.Complete);
+				Die(session);
+
+				// The mission screen completes it: its row shows it done, its star completes rank_1
+				// and the screen shows rank_2 begun.
+				MissionHUD missionHud = null;
+				RunUntil(() => (missionHud = UnityEngine.Object.FindObjectOfType<MissionHUD>()) != null && kills.Entry.Complete, 60 * 20, "mission screen");
+				RunFrames(2);
+				Assert.Equal(kills.Template.Amount.ToString("N0") + " / " + kills.Template.Amount.ToString("N0"), ((UnityEngine.UI.Text)missionHud.MissionDisplay.MissionObject.GetElement(kills)).text);
+				Assert.Equal("rank_2", player.Missions.CurrentRank.id);
+				Assert.Equal(0, player.Resources.Get(ResourceType.MissionStar));
+				RunUntil(() => missionHud.MissionStar.MissionObject.RankLabel.text == Lang.Tran("rank_2"), 60 * 5, "rank shown");
+			}
+			finally
+			{
 				Input.SetPointer(false, Vector3.zero);
 				EngineLoop.Reset();
 				Directory.Delete(data, true);

@@ -149,6 +149,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Race_SpendsAKey_WithNoneLeftTheCoveringKeysAreOfferedAndTheRaceStartsOnceBought()
+		{
+			OnMenu(profile =>
+			{
+				profile.Resources.Set(ResourceType._keys, 0, RewardTerminal.Shop);
+				int premium = profile.Resources.Get(ResourceType._iGC);
+
+				// No key: play offers the shop item that covers it, and no race starts.
+				Find<MainMenu>().PlayButton.onClick.Invoke();
+				RunUntil(() => Find<InsufficentFundsDialog>() != null, 60);
+				Assert.Null(App.Instance.GameRunner);
+				ShopItem offered = UnityEngine.Object.FindObjectsOfType<ShopItem>().Last(item => item.ShopItemTemplate != null);
+				Assert.Equal("shop_keys", offered.ShopItemTemplate.Id);
+
+				// Bought: the race starts on one of the keys, and below their cap the keys recharge.
+				Click(offered, "BuyButtonWithCost");
+				RunUntil(() => App.Instance.GameRunner != null, 300);
+				Assert.Equal(premium - offered.ShopItemTemplate.Cost.amount, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(profile.Resources.GetCap(ResourceType._keys) - 1, profile.Resources.Get(ResourceType._keys));
+				Assert.True(profile.Resources.GetTimeUntilNextKey() > TimeSpan.Zero);
+				EngineLoop.RunFrame();
+				Text timer = App.Instance.ResourcesView.GetComponentsInChildren<Text>().Single(t => t.name == "KeyRechargeTimeText");
+				Assert.NotEqual("", timer.text);
+			});
+		}
+
+		[Fact]
 		public void LevelUp_ShowsTheLevelUpDialog()
 		{
 			OnMenu(profile =>
@@ -158,6 +185,37 @@ namespace Game.Tests
 				profile.Resources.Add(ResourceType.XP, 150, true, false, RewardTerminal.DefaultRaceReward);
 				RunUntil(() => Find<LevelUpDialog>() != null && Find<LevelUpDialog>().ShownLevel > 0, 60);
 				Assert.Equal(2, Find<LevelUpDialog>().ShownLevel);
+			});
+		}
+
+		[Fact]
+		public void Vault_RacesPremiumIsShownGoingInAfterTheRace()
+		{
+			OnMenu(profile =>
+			{
+				int inVault = profile.Vault.Get(ResourceType._iGC);
+				UnityEngine.Random.InitState(1);
+				GameSessionModel session = HudTests.StartRace();
+				// A premium pickup driven over, then the race ends.
+				RunUntil(() =>
+				{
+					PickupModel gem = session.Pickups.Find(p => p.Definition.id == "pickup_gem");
+					Input.SetPointer(true, new Vector3((gem != null ? gem.Runner.Position / 935f + 0.5f : 0.5f) * Screen.width, 0f, 0f));
+					return session.SessionResources.Get(ResourceType._iGC) > 0 || session.State != GameSessionModel.GameState.Playing;
+				}, 60 * 300);
+				Input.SetPointer(false, Vector3.zero);
+				int premium = session.SessionResources.Get(ResourceType._iGC);
+				Assert.True(premium > 0, "no premium picked up");
+				Assert.Equal(inVault, profile.Vault.Get(ResourceType._iGC));
+				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+				HudTests.FinishRace(session);
+
+				// Back at the menu the vault opens and the race's premium goes in: half of it, rounded up.
+				VaultMenu menu = null;
+				RunUntil(() => (menu = Find<VaultMenu>()) != null && !profile.Vault.HasPendingAdditions(), 600);
+				Assert.Equal(inVault + (premium + 1) / 2, profile.Vault.Get(ResourceType._iGC));
+				EngineLoop.RunFrame();
+				Assert.Equal(menu.GetDisplayedVaultResourceAmount(ResourceType._iGC), profile.Vault.Get(ResourceType._iGC));
 			});
 		}
 
