@@ -37,7 +37,7 @@ namespace com.torvinex.pangolin.config
 		Gold,
 		GoldIncome,
 		HIGH_SCORE,
-		HighScore,
+		HighScore = HIGH_SCORE,
 		HolidayPremium,
 		HolidayTokens,
 		HourStat,
