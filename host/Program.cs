@@ -6,6 +6,8 @@
 //   buttons          prints the path of each button (or touch area) on screen, by its objects' names
 //   press PATH       presses the button (or touches the area) whose name or path ends with PATH
 //   wait SECONDS     lets the game run that long before the next line is read
+//   link URL         opens the game with the deep link, as the device does when the player follows
+//                    one: as the first line, the game is launched with it (Application.absoluteURL)
 //   dotnet Host.dll <data folder> [frames] [name]
 using System;
 using System.Collections.Concurrent;
@@ -132,6 +134,12 @@ public static class Program
 		if (words[0] == "wait" && words.Length == 2)
 		{
 			return (int)(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) * 60);
+		}
+		if (words[0] == "link" && words.Length == 2)
+		{
+			Console.WriteLine("[host] link " + words[1]);
+			Application.ActivateDeepLink(words[1]);
+			return 0;
 		}
 		if (words[0] == "buttons")
 		{

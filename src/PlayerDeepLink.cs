@@ -15,6 +15,20 @@ public class PlayerDeepLink : IProfileComponent
 		this.profile = profile;
 	}
 
+	/// <summary>
+	/// Remembers the link as followed; false when it was followed before.
+	/// </summary>
+	public bool Follow(string linkref)
+	{
+		if (followedDeepLinks.Contains(linkref))
+		{
+			return false;
+		}
+		followedDeepLinks.Add(linkref);
+		profile.MarkDirty();
+		return true;
+	}
+
 	public void PopulateFromTO(UserProfileTO userProfile)
 	{
 		followedDeepLinks.Clear();

@@ -35,13 +35,16 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; }
 
-		/// <summary>The deep link the app was opened with; empty when none (as here).</summary>
+		/// <summary>The deep link the app was opened with (or the last one that opened it); empty
+		/// when none.</summary>
 		public static string absoluteURL { get; set; } = "";
 
-		/// <summary>Raised when a deep link opens the running app; no link comes here.</summary>
+		/// <summary>Raised when a deep link opens the running app.</summary>
 		public static event System.Action<string> deepLinkActivated;
 
-		internal static void ActivateDeepLink(string url)
+		/// <summary>Opens the app with the link, as the device does when the player follows one
+		/// (the host's part).</summary>
+		public static void ActivateDeepLink(string url)
 		{
 			absoluteURL = url;
 			if (deepLinkActivated != null)

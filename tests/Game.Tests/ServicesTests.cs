@@ -84,6 +84,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DeepLinks_AtLaunchAndWhileRunning_HandledEachTime_RedeemedOnce()
+		{
+			Application.absoluteURL = "fastlane://open?linkref=spring";
+			try
+			{
+				OnMenu(log =>
+				{
+					Assert.Equal("spring", (string)Assert.Single(Tracked(log, "deeplinkhandled.success"))["attributes:linkref"]);
+					Assert.Single(Tracked(log, "deeplinkredeem.success"));
+
+					Application.ActivateDeepLink("not a link");
+					Application.ActivateDeepLink("fastlane://open?linkref=spring");
+					Application.ActivateDeepLink("fastlane://open?linkref=summer");
+					Assert.Equal(3, Tracked(log, "deeplinkhandled.success").Count);
+					Assert.Equal(new[] { "spring", "summer" }, Tracked(log, "deeplinkredeem.success").Select(e => (string)e["attributes:linkref"]));
+					Assert.Contains(log, line => line.Contains("ERROR #" + ErrorCodes.DeepLinkError) && line.Contains("not a link"));
+
+					// The next launch takes the last link again, and the saved profile knows it was followed.
+					RunUntil(() => !App.Instance.ProfileUtil.NeedsSaving, 10);
+					App.Instance.Restart();
+					RunUntil(() => App.Instance != null && Tracked(log, "deeplinkhandled.success").Count == 4, 900);
+					Assert.Equal(2, Tracked(log, "deeplinkredeem.success").Count);
+				});
+			}
+			finally
+			{
+				Application.absoluteURL = "";
+			}
+		}
+
+		[Fact]
 		public void SessionStartAndPurchase_RecordedWithTheirParameters()
 		{
 			OnMenu(log =>
