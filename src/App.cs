@@ -1135,6 +1135,11 @@ public class App : MonoBehaviour
     public void OnMaintenenceModeDialogShown(BasicDialog dialog)
     {
         this.ActiveMaintenanceModeDialog = dialog;
+        // Maintenance may have ended while the dialog waited in the sequence.
+        if (!this.Profile.IsInMaintenanceMode)
+        {
+            dialog.Close();
+        }
     }
 
     protected void LateUpdate()

@@ -16,11 +16,26 @@ public class PlayerAccountMigrations : IProfileComponent
 	}
 
 	/// <summary>
-	/// When the account may next be moved, from the times of its earlier moves.
+	/// How many moves an account may make within MigrationPeriod.
+	/// </summary>
+	public const int MigrationsAllowedInPeriod = 2;
+
+	public static readonly TimeSpan MigrationPeriod = TimeSpan.FromDays(30);
+
+	/// <summary>
+	/// When the account may next be moved (UTC), from the times of its earlier moves (unix
+	/// milliseconds): at once while it made fewer than MigrationsAllowedInPeriod, else once the
+	/// earliest of its last MigrationsAllowedInPeriod moves is MigrationPeriod old.
 	/// </summary>
 	public static DateTime GetTimeMigrationAllowed(long[] migrations)
 	{
-		throw new NotImplementedException();
+		if (migrations == null || migrations.Length < MigrationsAllowedInPeriod)
+		{
+			return DateTime.MinValue;
+		}
+		long[] sorted = (long[])migrations.Clone();
+		Array.Sort(sorted);
+		return DateUtils.UnixMsToDateTime(sorted[sorted.Length - MigrationsAllowedInPeriod]) + MigrationPeriod;
 	}
 
 	public void PopulateFromTO(UserProfileTO userProfile)

@@ -342,6 +342,7 @@ public class PlayerProfile : IPlayerProfile, IDisposable, ILeagueTierProvider, I
         }
 
         IsInMaintenanceMode = false;
+        MarkDirty();
         App.Instance.UpdateMaintenanceMode();
     }
 
@@ -353,6 +354,7 @@ public class PlayerProfile : IPlayerProfile, IDisposable, ILeagueTierProvider, I
         }
 
         IsInMaintenanceMode = true;
+        MarkDirty();
         App.Instance.UpdateMaintenanceMode();
     }
 

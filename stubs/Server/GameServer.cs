@@ -1,7 +1,8 @@
 // Stand-in for the game server: listens on 127.0.0.1 at its port, keeps players in memory and
 // answers the game's messages, JSON over HTTP POST:
 //   /login {cinta, loginBy, appVersion, migratedFrom} -> {clide, cinta, ticketSeconds,
-//          serverTime, maintenance}; an empty or unknown cinta makes a new account.
+//          serverTime, maintenance[, upgrade, latestVersion]}; an empty or unknown cinta makes a
+//          new account; a game older than LatestVersion is asked to upgrade (OPTIONAL or FORCE).
 //   /rpc   {clide, appVersion, calls: [{service, rpc, header, request}]} -> {serverTime,
 //          maintenance, results: [{response} or {error}]}, one result a call, in order.
 // Game calls: SYNC, UPDATE_AUDIT, UPDATE_LEAGUE_ROOM, COMPLETE_EVENT_MISSION, CONSUME_REWARDS,
@@ -47,6 +48,12 @@ namespace PangolinServer
 
 		/// <summary>Whether the server says it is in maintenance.</summary>
 		public bool Maintenance { get; set; }
+
+		/// <summary>The newest version of the game; an older game is asked to upgrade. Null when none.</summary>
+		public Version LatestVersion { get; set; }
+
+		/// <summary>Whether the upgrade it asks for is forced rather than optional.</summary>
+		public bool ForceUpgrade { get; set; }
 
 		/// <summary>Where the server writes what it does.</summary>
 		public Action<string> Log = Console.WriteLine;
@@ -186,12 +193,21 @@ namespace PangolinServer
 				}
 			}
 			Log("[server] login " + player.Clide);
-			return new JObject
+			var answer = new JObject
 			{
 				{ "clide", player.Clide },
 				{ "cinta", player.Cinta },
 				{ "ticketSeconds", TicketSeconds },
 			};
+			Version version;
+			if (LatestVersion != null && Version.TryParse((string)message["appVersion"], out version) && version < LatestVersion)
+			{
+				answer["upgrade"] = ForceUpgrade ? "FORCE" : "OPTIONAL";
+				// The stand-in has no store: its news of the version names no address to get it.
+				answer["latestVersion"] = new JObject();
+				Log("[server] asks " + player.Clide + " to upgrade from " + version + " to " + LatestVersion);
+			}
+			return answer;
 		}
 
 		JObject Rpc(JObject message)
@@ -260,7 +276,11 @@ namespace PangolinServer
 					foreach (JToken clide in request["clides"] as JArray ?? new JArray())
 					{
 						PlayerRecord other = FindPlayer((string)clide);
-						infos.Add(new JObject { { "migrations", new JArray(other != null ? other.Migrations : new List<long>()) } });
+						infos.Add(new JObject
+						{
+							{ "name", other != null && other.Profile != null ? other.Profile["Name"] : null },
+							{ "migrations", new JArray(other != null ? other.Migrations : new List<long>()) },
+						});
 					}
 					return new JObject { { "infos", infos } };
 				case "game/GET_GLOBAL_LEADERBOARD":

@@ -1,5 +1,7 @@
 // Stand-in for the game server: the program. Listens on 127.0.0.1 at the port given as its
-// argument (8000 when left out) until stopped (Ctrl+C or end of input).
+// argument (8000 when left out) until stopped (Ctrl+C or end of input). After the port:
+// `maintenance` starts it in maintenance; `optional VERSION` or `force VERSION` makes VERSION the
+// newest version of the game, asking an older game for an optional or a forced upgrade.
 using System;
 using System.Threading;
 
@@ -12,11 +14,23 @@ namespace PangolinServer
 			int port = 8000;
 			if (args.Length > 0 && !int.TryParse(args[0], out port))
 			{
-				Console.Error.WriteLine("usage: Server [port]");
+				Console.Error.WriteLine("usage: Server [port] [maintenance] [optional|force VERSION]");
 				return 2;
 			}
 			using (var server = new GameServer(port))
 			{
+				for (int i = 1; i < args.Length; i++)
+				{
+					if (args[i] == "maintenance")
+					{
+						server.Maintenance = true;
+					}
+					else if ((args[i] == "optional" || args[i] == "force") && i + 1 < args.Length)
+					{
+						server.ForceUpgrade = args[i] == "force";
+						server.LatestVersion = Version.Parse(args[++i]);
+					}
+				}
 				server.Start();
 				var stop = new ManualResetEventSlim();
 				Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };

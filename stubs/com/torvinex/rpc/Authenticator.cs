@@ -11,13 +11,14 @@ namespace com.torvinex.rpc
 
 		/// <summary>
 		/// Makes the account of this cinta the one the login source leads to from now on: the cinta
-		/// is kept as the device's login, and the account the device used before (serverClide) is
-		/// told to the server on the next login, which records the move.
+		/// is kept as the device's login (the social logins never sign in here), and the account
+		/// the device used before (serverClide) is told to the server on the next login, which
+		/// records the move.
 		/// </summary>
 		public void SetPermanentMigration(LoginBy loginBy, string cinta, string serverClide)
 		{
 			Logger.InfoCh("login", "Permanent migration by", loginBy, "from", serverClide);
-			if (loginBy == LoginBy.LEGACY || loginBy == LoginBy.DEVICE)
+			if (!string.IsNullOrEmpty(cinta))
 			{
 				CintaProvider.Cinta = cinta;
 			}

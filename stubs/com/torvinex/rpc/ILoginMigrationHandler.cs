@@ -4,5 +4,10 @@ namespace com.torvinex.rpc
 {
 	public interface ILoginMigrationHandler
 	{
+		/// <summary>
+		/// Called when the server answers a login with the accounts that the login also leads to;
+		/// the comms stay logged in to the device's account while the game settles which one to keep.
+		/// </summary>
+		void HandleLoginConflicts(LoginConflict[] conflicts);
 	}
 }

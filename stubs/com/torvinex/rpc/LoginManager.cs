@@ -3,9 +3,9 @@
 // with the device's cinta (CintaProvider; the social sign-in never signs in here). The login is
 // a POST to the end point's "login" path (RpcWire) of {cinta, loginBy, appVersion,
 // migratedFrom}; the server answers {clide, cinta, ticketSeconds, serverTime, maintenance,
-// upgrade, latestVersion}, a new account's cinta when the device had none. Only a localhost end
-// point is ever contacted. The developer login screen is not asked for yet (DevLoginDialog is
-// not written), so OnShowDevLogin is never raised.
+// upgrade, latestVersion, conflicts}, a new account's cinta when the device had none. Only a
+// localhost end point is ever contacted. A login that starts as a new login (LoginPrefs.StartMode.NewLogin)
+// asks for the developer login screen (OnShowDevLogin) instead, which logs in with LoginTo.
 using System;
 using System.Threading.Tasks;
 using com.torvinex.rpc.userservice;
@@ -42,6 +42,12 @@ namespace com.torvinex.rpc
 		/// </summary>
 		public void StartLogin()
 		{
+			if (LoginPrefs.Start == LoginPrefs.StartMode.NewLogin && this.OnShowDevLogin != null)
+			{
+				Logger.InfoCh("login", "New login: showing the developer login");
+				this.OnShowDevLogin();
+				return;
+			}
 			LoginTo(EnvironmentPrefs.environment);
 		}
 

@@ -4,8 +4,11 @@
 // batches, one batch at a time, to its "rpc" path (RpcWire: JSON over HTTP). The network work
 // runs in the background and its results are handed to the game from the frame loop
 // (SACommsRunner). A call waits in the queue while the comms are offline; when a batch cannot
-// be sent its calls are cancelled (no retries) and the comms go offline (OnError, then
-// OnNetworkDisconnected). Every answer carries the server's time and maintenance state.
+// be sent its calls go back to the front of the queue, to go after the next login, and the comms
+// go offline (OnError, then OnNetworkDisconnected). Every answer carries the server's time and
+// maintenance state; the state is handed to the game with each answer (OnSystemInMaintenance or
+// OnSystemOutOfMaintenance), and the game compares it with the state it holds. A login answered
+// with the accounts that it conflicts with goes to the LoginMigrationHandler.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -189,6 +192,12 @@ namespace com.torvinex.rpcservice
 			{
 				this.OnOptionalUpgrade(latest);
 			}
+
+			LoginConflict[] conflicts = (LoginConflict[])RpcWire.FromJson(answer["conflicts"], typeof(LoginConflict[]));
+			if (conflicts != null && conflicts.Length > 0 && this.LoginMigrationHandler != null)
+			{
+				this.LoginMigrationHandler.HandleLoginConflicts(conflicts);
+			}
 		}
 
 		/// <summary>The server's time and maintenance state that each answer carries.</summary>
@@ -200,14 +209,11 @@ namespace com.torvinex.rpcservice
 				this.OnServerTimestampReceived(serverTime.Value);
 			}
 			bool maintenance = (bool?)answer["maintenance"] ?? false;
-			if (maintenance != this.IsInMaintenance)
+			this.IsInMaintenance = maintenance;
+			Action handler = maintenance ? this.OnSystemInMaintenance : this.OnSystemOutOfMaintenance;
+			if (handler != null)
 			{
-				this.IsInMaintenance = maintenance;
-				Action handler = maintenance ? this.OnSystemInMaintenance : this.OnSystemOutOfMaintenance;
-				if (handler != null)
-				{
-					handler();
-				}
+				handler();
 			}
 		}
 
@@ -274,11 +280,15 @@ namespace com.torvinex.rpcservice
 
 		void BatchFailed(List<RpcCall> calls, Exception error)
 		{
-			Logger.WarnCh("comms", "Batch of", calls.Count, "calls failed:", error.Message);
+			Logger.WarnCh("comms", "Batch of", calls.Count, "calls failed, they wait for the next login:", error.Message);
 			foreach (RpcCall call in calls)
 			{
-				call.Status.Status = NetworkCallStatus.CANCELLED;
+				if (call.Status.Status != NetworkCallStatus.CANCELLED)
+				{
+					call.Status.Status = NetworkCallStatus.WAITING;
+				}
 			}
+			this.queue.InsertRange(0, calls);
 			CommsException commsError = error as CommsException ?? new CommsException(error.Message, error);
 			if (this.OnError != null)
 			{

@@ -859,6 +859,10 @@ namespace com.torvinex.pangolin.network
                 if (persisted != null)
                 {
                     persisted.MarkDispatched();
+                    if (persisted.DoesSendProfile())
+                    {
+                        MarkLastProfileSendTime();
+                    }
                 }
             }
             NetworkRequests.RemoveRange(0, sendCount + 1);
