@@ -24,7 +24,7 @@ public class ContinueHUD : BaseHUD
     [SerializeField] private Text BossTempterLabel;
 
     [SerializeField] private GameObject RegularRoot;
-    private GameObject BossRoot;
+    [SerializeField] private GameObject BossRoot;
 
     [SerializeField] private Text continueCountLabel;
 

@@ -11,6 +11,14 @@ public class MissionDisplayPanel : MonoBehaviour
 	private readonly Dictionary<PlayerMissions.MissionEntry, Text> rows = new Dictionary<PlayerMissions.MissionEntry, Text>();
 
 	/// <summary>
+	/// The rows are built each time the panel shows (on the race HUD, in the missions menu).
+	/// </summary>
+	private void OnEnable()
+	{
+		this.Refresh();
+	}
+
+	/// <summary>
 	/// One row a mission the player has open, in the config's order.
 	/// </summary>
 	public void Refresh()

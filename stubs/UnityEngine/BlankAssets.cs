@@ -169,7 +169,7 @@ namespace UnityEngine
 
 			public override bool CanConvert(Type objectType)
 			{
-				return typeof(Object).IsAssignableFrom(objectType);
+				return typeof(Object).IsAssignableFrom(objectType) || objectType.IsInterface;
 			}
 
 			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)

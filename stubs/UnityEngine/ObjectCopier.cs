@@ -149,7 +149,8 @@ namespace UnityEngine
 			}
 			if (type.IsArray)
 			{
-				return type.GetArrayRank() == 1 && IsSerializable(type.GetElementType());
+				// An array of an interface holds the objects of the prefab that implement it.
+				return type.GetArrayRank() == 1 && (type.GetElementType().IsInterface || IsSerializable(type.GetElementType()));
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{

@@ -124,6 +124,9 @@ namespace UI.Vault
 
 			ShopItemTemplate shopItem = template.shopItem;
 			PlayerShop shop = this.profile.MainShop;
+			// The menu closes for the confirm, which waits in the App's queue behind the menu; the
+			// vault's unlock opens the menu again to show its rewards.
+			this.Close();
 			ConfirmDialog.DoConfirm(shopItem.Cost, () =>
 			{
 				PlayerProfile.BuyResult result = shop.BuyShopItem(shopItem, OpTypes.Real, "vault");
