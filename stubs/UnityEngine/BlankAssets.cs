@@ -3,12 +3,15 @@
 // carrying the components asked of it) or the plainest form the game ships as
 // Resources/<path>.prefab.json: { "components": [...], "children": [ { "name", "components",
 // "children", "active" } ] }. A component's empty serialized fields are filled as the engine
-// deserializes them: references with blank placeholders (a descendant named after the field when
-// there is one, else a new child; an object named as a prefab stays an asset outside the tree;
-// to a depth of MaxDepth), arrays and lists empty, strings "", serializable classes new. A node's
-// "fields" ({ "Component": { "field": value } }) hold the values the prefab saved; a reference
-// there names a GameObject of the prefab (or is a path of child names below the root, "a/b"), or
-// is { "prefab": path } for another one. A button's click bound to a method is its Button's
+// deserializes them: arrays and lists empty, strings "", serializable classes new, art (sprites,
+// textures, materials, clips, ScriptableObjects) blank; an object reference is the descendant
+// named after the field (below the field's owner first), else, in a shipped prefab, null as in
+// the engine, and in a placeholder a blank placeholder (a new child; an object named as a prefab
+// stays an asset outside the tree; to a depth of MaxDepth). A node's "fields"
+// ({ "Component": { "field": value } }) hold the values the prefab saved; a reference there names
+// a GameObject of the prefab (or is a path of child names below the root, "a/b"), or is
+// { "prefab": path } for another one; an array of an interface names the objects whose component
+// implements it. A button's click bound to a method is its Button's
 // "m_OnClick": { "m_PersistentCalls": [ { "target", "component", "method" } ] }.
 using System;
 using System.Collections;
@@ -81,7 +84,7 @@ namespace UnityEngine
 				}
 				foreach (Component component in root.GetComponentsInChildren<Component>(true))
 				{
-					Fill(component, root, 1);
+					Fill(component, root, 1, true);
 				}
 				return root;
 			}
@@ -237,8 +240,9 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>Fills the empty serialized fields of the object.</summary>
-		internal static void Fill(object target, GameObject prefabRoot, int depth)
+		/// <summary>Fills the empty serialized fields of the object; in a shipped prefab an object
+		/// reference is filled only from the object named after it.</summary>
+		internal static void Fill(object target, GameObject prefabRoot, int depth, bool shipped = false)
 		{
 			Component owner = target as Component;
 			foreach (FieldInfo field in ObjectCopier.SerializedFields(target.GetType()))
@@ -252,7 +256,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				object value = Blank(field.FieldType, field.Name, owner, prefabRoot, depth);
+				object value = Blank(field.FieldType, field.Name, owner, prefabRoot, depth, shipped);
 				if (value != null)
 				{
 					field.SetValue(target, value);
@@ -260,7 +264,7 @@ namespace UnityEngine
 			}
 		}
 
-		static object Blank(Type type, string fieldName, Component owner, GameObject prefabRoot, int depth)
+		static object Blank(Type type, string fieldName, Component owner, GameObject prefabRoot, int depth, bool shipped)
 		{
 			if (type == typeof(string))
 			{
@@ -280,7 +284,7 @@ namespace UnityEngine
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
-				return BlankObject(type, fieldName, owner, prefabRoot, depth);
+				return BlankObject(type, fieldName, owner, prefabRoot, depth, shipped);
 			}
 			if (type.IsValueType || type.IsAbstract || type.IsInterface || !ObjectCopier.IsSerializable(type))
 			{
@@ -292,11 +296,11 @@ namespace UnityEngine
 				return null;
 			}
 			object instance = constructor.Invoke(null);
-			Fill(instance, prefabRoot, depth + 1);
+			Fill(instance, prefabRoot, depth + 1, shipped);
 			return instance;
 		}
 
-		static object BlankObject(Type type, string fieldName, Component owner, GameObject prefabRoot, int depth)
+		static object BlankObject(Type type, string fieldName, Component owner, GameObject prefabRoot, int depth, bool shipped)
 		{
 			bool isGameObject = type == typeof(GameObject);
 			bool isComponent = typeof(Component).IsAssignableFrom(type);
@@ -319,9 +323,16 @@ namespace UnityEngine
 			}
 			GameObject go = null;
 			bool asPrefab = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || (object)owner == null || (object)prefabRoot == null;
-			if (!asPrefab)
+			if (shipped || !asPrefab)
 			{
-				go = FindNamed(prefabRoot, FieldObjectName(fieldName));
+				// The object named after the field: below the field's owner first, then anywhere in
+				// the prefab.
+				go = ((object)owner != null ? FindNamed(owner.gameObject, FieldObjectName(fieldName)) : null) ?? FindNamed(prefabRoot, FieldObjectName(fieldName));
+			}
+			if (shipped)
+			{
+				// Else an unset reference of a shipped prefab stays null, as in the engine.
+				return (object)go == null || isGameObject ? go : go.GetComponent(type);
 			}
 			if ((object)go == null)
 			{
