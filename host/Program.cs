@@ -6,6 +6,8 @@
 //   buttons          prints the path of each button (or touch area) on screen, by its objects' names
 //   press PATH       presses the button (or touches the area) whose name or path ends with PATH
 //   wait SECONDS     lets the game run that long before the next line is read
+//   hold X           holds a finger on the screen at X (0 its left edge, 1 its right edge), as a
+//                    player steers a race; release lifts it
 //   dotnet Host.dll <data folder> [frames] [name]
 using System;
 using System.Collections.Concurrent;
@@ -132,6 +134,16 @@ public static class Program
 		if (words[0] == "wait" && words.Length == 2)
 		{
 			return (int)(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) * 60);
+		}
+		if (words[0] == "hold" && words.Length == 2)
+		{
+			Input.SetPointer(true, new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) * Screen.width, 0f, 0f));
+			return 0;
+		}
+		if (words[0] == "release")
+		{
+			Input.SetPointer(false, Vector3.zero);
+			return 0;
 		}
 		if (words[0] == "buttons")
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Input (UnityEngine): there is no keyboard, mouse or touch
-// here, so nothing is ever pressed unless a caller (a test) moves the pointer with SetPointer.
+// here, so nothing is ever pressed unless a caller (a test, or the host's hold act) moves the
+// pointer with SetPointer.
 namespace UnityEngine
 {
 	public static class Input

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using com.torvinex.pangolin;
 using com.torvinex.pangolin.config;
 using UnityEngine;
@@ -56,6 +57,11 @@ namespace Game.Tests
 		{
 			RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20, "results");
 			var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
+			// The mission screen before it showed the star count and each active mission's progress.
+			MissionHUD missions = finished.transform.parent.GetComponentsInChildren<MissionHUD>(true).Single();
+			Assert.Equal(session.Player.Resources.Get(ResourceType.MissionStar).ToString(), missions.MissionStar.MissionObject.StarsLabel.text);
+			Assert.NotEmpty(missions.MissionDisplay.MissionObject.GetComponentsInChildren<UnityEngine.UI.Text>(true));
+			Assert.All(missions.MissionDisplay.MissionObject.GetComponentsInChildren<UnityEngine.UI.Text>(true), row => Assert.Matches(@"^[\d,]+ / [\d,]+$", row.text));
 			RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10, "score results");
 			var xpShown = new List<string>();
 			foreach (LeaderboardPlayer row in finished.transform.Find("ExperienceResults/Rows").GetComponentsInChildren<LeaderboardPlayer>(true))
@@ -87,6 +93,10 @@ namespace Game.Tests
 				int xp = player.Resources.Get(ResourceType.XP);
 
 				GameSessionModel session = StartRace();
+				// The playing HUD shows the score and the rival as they change.
+				PlayingHUD playing = UnityEngine.Object.FindObjectOfType<PlayingHUD>();
+				RunUntil(() => session.RivalTracking.PlayerScore > 0 && playing.Player.ScoreLabel.text == session.RivalTracking.PlayerScore.ToString("N0"), 60 * 30, "score shown");
+				Assert.Equal(session.RivalTracking.CurrentRival.Name, playing.ActiveTarget.NameLabel.text);
 				Die(session);
 				List<string> xpShown = FinishRace(session);
 
@@ -202,6 +212,50 @@ namespace Game.Tests
 			}
 			finally
 			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void ContinueShortOfCurrency_OffersTheCoveringItem_ItsBackgroundGoesBack_BuyingItContinues()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				UnityEngine.Random.InitState(1);
+				BootToMenu(data);
+				PlayerProfile player = App.Instance.Profile;
+				GameSessionModel session = StartRace();
+				Die(session);
+				RunUntil(() => session.State == GameSessionModel.GameState.Continue && UnityEngine.Object.FindObjectOfType<ContinueHUD>().gameObject.activeInHierarchy, 60 * 3, "continue screen");
+				Resource cost = session.GetCurrentContinueCost();
+				player.Resources.Spend(cost.type, player.Resources.Get(cost.type), RewardTerminal.Shop);
+				Func<InsufficentFundsDialog> pressContinue = () =>
+				{
+					UnityEngine.Object.FindObjectOfType<ContinueHUD>().transform.Find("ButtonSymbol/ButtonObject").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+					RunUntil(() => UnityEngine.Object.FindObjectOfType<InsufficentFundsDialog>() != null, 60, "insufficient funds");
+					return UnityEngine.Object.FindObjectOfType<InsufficentFundsDialog>();
+				};
+
+				// The background goes back to the countdown.
+				InsufficentFundsDialog dialog = pressContinue();
+				Assert.Equal("shop_gems_1", dialog.GetComponentInChildren<ShopItem>().ShopItemTemplate.Id);
+				dialog.transform.Find("Bg").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+				RunFrames(2);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<InsufficentFundsDialog>());
+				Assert.Equal(GameSessionModel.GameState.Continue, session.State);
+
+				// The covering item, bought, pays the continue.
+				ShopItem offered = pressContinue().GetComponentInChildren<ShopItem>();
+				OnePF.OpenIAB.PayNextPurchase();
+				offered.transform.Find("BuyButtonNoCost/BuyNoCostButtonObject").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+				RunUntil(() => session.State == GameSessionModel.GameState.Playing, 60, "race continued");
+				Assert.Equal(1, session.ContinueCount);
+			}
+			finally
+			{
+				Input.SetPointer(false, Vector3.zero);
 				EngineLoop.Reset();
 				Directory.Delete(data, true);
 			}

@@ -265,6 +265,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CurrencyBar_EachSymbolShowsItsAmount_CountsAGainUp_AndOneTapOpensOneShop()
+		{
+			OnMenu(profile =>
+			{
+				ResourcesPanel panel = Find<ResourcesPanel>();
+				Func<string, string> shown = symbol => panel.transform.Find(symbol + "/AmountLabel").GetComponent<Text>().text;
+				profile.Resources.Spend(ResourceType._keys, 2, RewardTerminal.Shop);
+				EngineLoop.RunFrame();
+				Assert.Equal("20", shown("PremiumCurrencySymbol"));
+				Assert.Equal("1,000", shown("SoftCurrency1Symbol"));
+				Assert.Equal("3", shown("SoftCurrency2Symbol"));
+
+				// A gain passes through the amounts between.
+				profile.Resources.Add(ResourceType._iGC, 100, true, false, RewardTerminal.Shop);
+				RunUntil(() => shown("PremiumCurrencySymbol") != "20", 60);
+				Assert.InRange(int.Parse(shown("PremiumCurrencySymbol")), 21, 119);
+				RunUntil(() => shown("PremiumCurrencySymbol") == "120", 120);
+
+				panel.transform.Find("SoftCurrency2Symbol").GetComponent<Button>().onClick.Invoke();
+				RunUntil(() => Find<ShopMenu>() != null, 60);
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<ShopMenu>());
+			});
+		}
+
+		[Fact]
 		public void CurrencyBar_KeyRechargeTimerShowsBelowTheCapAndHidesWhenTheKeyArrives()
 		{
 			OnMenu(profile =>
