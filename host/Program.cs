@@ -8,6 +8,8 @@
 //   wait SECONDS     lets the game run that long before the next line is read
 //   link URL         opens the game with the deep link, as the device does when the player follows
 //                    one: as the first line, the game is launched with it (Application.absoluteURL)
+//   hold X           holds a finger on the screen at X (0 its left edge, 1 its right edge), as a
+//                    player steers a race; release lifts it
 //   dotnet Host.dll <data folder> [frames] [name]
 using System;
 using System.Collections.Concurrent;
@@ -139,6 +141,16 @@ public static class Program
 		{
 			Console.WriteLine("[host] link " + words[1]);
 			Application.ActivateDeepLink(words[1]);
+			return 0;
+		}
+		if (words[0] == "hold" && words.Length == 2)
+		{
+			Input.SetPointer(true, new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) * Screen.width, 0f, 0f));
+			return 0;
+		}
+		if (words[0] == "release")
+		{
+			Input.SetPointer(false, Vector3.zero);
 			return 0;
 		}
 		if (words[0] == "buttons")

@@ -392,7 +392,7 @@ namespace Game.Tests
 						// An account moved too often is suspended: its dialog offers a mail to support.
 						handler.HandleLoginConflicts(conflicts);
 						RunUntilLogged(log, "Due to too many account recoveries");
-						ButtonSymbol mail = UnityEngine.Object.FindObjectsOfType<ButtonSymbol>().Single(b => b.LabelObject.text == Lang.Tran("button-email"));
+						ButtonSymbol mail = UnityEngine.Object.FindObjectsOfType<ButtonSymbol>().Single(b => b.LabelObject != null && b.LabelObject.text == Lang.Tran("button-email"));
 						var console = new StringWriter();
 						TextWriter stdout = Console.Out;
 						Console.SetOut(console);
