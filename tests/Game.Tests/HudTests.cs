@@ -74,6 +74,7 @@ namespace Game.Tests
 			Assert.NotEmpty(missions.MissionDisplay.MissionObject.GetComponentsInChildren<UnityEngine.UI.Text>(true));
 			Assert.All(missions.MissionDisplay.MissionObject.GetComponentsInChildren<UnityEngine.UI.Text>(true), row => Assert.Matches(@"^[\d,]+ / [\d,]+$", row.text));
 			RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10, "score results");
+			Assert.Equal(ScoreTracker.GetCommaShortenedScore(session.TotalScore), finished.transform.Find("ScoreResults/ScoreLabel").GetComponent<UnityEngine.UI.Text>().text);
 			var xpShown = new List<string>();
 			foreach (LeaderboardPlayer row in finished.transform.Find("ExperienceResults/Rows").GetComponentsInChildren<LeaderboardPlayer>(true))
 			{
