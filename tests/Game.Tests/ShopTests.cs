@@ -361,8 +361,8 @@ namespace Game.Tests
 				EngineLoop.RunFrame();
 				Assert.True(timer.gameObject.activeSelf);
 				Assert.Equal(4, panel.SoftCurrency2Amount);
-				Assert.Equal(DateUtils.CreateFriendlyTimeSpanString(profile.Resources.GetTimeUntilNextKey(), "", false), timer.text);
-				Assert.Contains("29", timer.text);
+				// The time until the key, as it was when the frame ran: half an hour, less the moments gone.
+				Assert.Matches(@"^(29m \d\ds|30m 00s)$", timer.text);
 
 				// Half an hour on the server's clock brings the key back.
 				ServerTime.Instance.SetCurrentTime(DateUtils.DateTimeToUnixMs(ServerTime.Instance.GetCurrentTime().AddSeconds(1800)));
@@ -373,7 +373,8 @@ namespace Game.Tests
 				Assert.False(timer.gameObject.activeSelf);
 			});
 		}
-			[Fact]
+
+		[Fact]
 		public void LeaguePromotion_ShowsTheLeaguesLeftAndReached_ThenTheLeagueView()
 		{
 			OnMenu(profile =>
