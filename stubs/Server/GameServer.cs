@@ -9,6 +9,7 @@
 // GET_GLOBAL_LEADERBOARD; user: RECOVER_LOGIN; cms: FETCH (the server holds no newer configs).
 // League rooms hold the stored players of the asked tier, filled up with bots. A holiday's
 // start answers its leaderboard group from the holidays of the game's config (Resources/config).
+// A new account holds the server's gifts; SYNC gives the rewards held, CONSUME_REWARDS lets them go.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +48,9 @@ namespace PangolinServer
 
 		/// <summary>Whether the server says it is in maintenance.</summary>
 		public bool Maintenance { get; set; }
+
+		/// <summary>Rewards (the game's Reward JSON) that each new account holds until the game consumes them.</summary>
+		public JArray Gifts = new JArray();
 
 		/// <summary>Where the server writes what it does.</summary>
 		public Action<string> Log = Console.WriteLine;
@@ -170,6 +174,7 @@ namespace PangolinServer
 					Clide = "player" + (this.players.Count + 1),
 					Cinta = NewSecret(32),
 					RecoveryCode = NewSecret(8).ToUpperInvariant(),
+					Rewards = (JArray)this.Gifts.DeepClone(),
 				};
 				this.players.Add(player);
 				this.playersByClide[player.Clide] = player;

@@ -1,7 +1,9 @@
 // Stand-in for the game server: the program. Listens on 127.0.0.1 at the port given as its
-// argument (8000 when left out) until stopped (Ctrl+C or end of input).
+// argument (8000 when left out) until stopped (Ctrl+C or end of input). After the port,
+// `gift REWARD` (a reward as the game's JSON, with its "$type") is held for each new account.
 using System;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 
 namespace PangolinServer
 {
@@ -12,11 +14,18 @@ namespace PangolinServer
 			int port = 8000;
 			if (args.Length > 0 && !int.TryParse(args[0], out port))
 			{
-				Console.Error.WriteLine("usage: Server [port]");
+				Console.Error.WriteLine("usage: Server [port] [gift REWARD]...");
 				return 2;
 			}
 			using (var server = new GameServer(port))
 			{
+				for (int i = 1; i < args.Length; i++)
+				{
+					if (args[i] == "gift" && i + 1 < args.Length)
+					{
+						server.Gifts.Add(JObject.Parse(args[++i]));
+					}
+				}
 				server.Start();
 				var stop = new ManualResetEventSlim();
 				Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using com.torvinex.pangolin.commands;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.network;
+using Newtonsoft.Json.Linq;
 using PangolinServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -78,6 +79,43 @@ namespace Game.Tests
 					RunUntilServer(() => player.Profile != null, 300);
 					Assert.Equal("Tester", (string)player.Profile["Name"]);
 					Assert.Equal(App.Instance.Profile.LocalClide, (string)player.Profile["LocalClide"]);
+				});
+			}
+		}
+
+		[Fact]
+		public void ARewardTheServerHoldsArrivesAfterTheNextLoginWithItsDialog_Once()
+		{
+			int port = FreePort();
+			var lines = new ConcurrentQueue<string>();
+			using (var server = new GameServer(port) { Log = lines.Enqueue })
+			{
+				server.Start();
+				WithGame(port, data =>
+				{
+					RunUntilServer(() => App.Instance.Network.HaveDoneInitialSync, 900);
+					// The player is named, and the menu's video offer, which holds the dialog queue, declined.
+					NameChangeDialog nameDialog = UnityEngine.Object.FindObjectOfType<NameChangeDialog>();
+					nameDialog.NameInput.text = "Tester";
+					nameDialog.ConfirmButton.ButtonObject.onClick.Invoke();
+					RunUntilServer(() => UnityEngine.Object.FindObjectOfType<VideoPromptDialog>() != null, 300);
+					UnityEngine.Object.FindObjectOfType<VideoPromptDialog>().Close();
+					server.FindPlayer(App.Instance.Profile.ServerClide).Rewards.Add(JObject.Parse("{'$type':'CurrencyReward','Id':'gift','currency':'_gemstones','amount':250}"));
+					int gems = App.Instance.Profile.Resources.Get(ResourceType._gemstones);
+
+					foreach (int gift in new[] { 250, 0 })
+					{
+						EngineLoop.Quit();
+						Launch(data);
+						RunUntilServer(() => App.Instance.Network.HaveDoneInitialSync, 900);
+						gems += gift;
+						RunUntilServer(() => App.Instance.Profile.Resources.Get(ResourceType._gemstones) == gems && UnityEngine.Object.FindObjectsOfType<CurrencyRewardDialog>().Length == (gift > 0 ? 1 : 0), 300);
+						RunFrames(60);
+						Assert.Equal(gems, App.Instance.Profile.Resources.Get(ResourceType._gemstones));
+						Assert.Equal(1, lines.Count(l => l.EndsWith(" game/CONSUME_REWARDS")));
+						Assert.Equal(gift > 0 ? 1 : 0, UnityEngine.Object.FindObjectsOfType<CurrencyRewardDialog>().Length);
+					}
+					Assert.Empty(server.FindPlayer(App.Instance.Profile.ServerClide).Rewards);
 				});
 			}
 		}

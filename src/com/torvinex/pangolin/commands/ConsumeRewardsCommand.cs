@@ -1,4 +1,5 @@
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using raksha;
 
 namespace com.torvinex.pangolin.commands
@@ -32,8 +33,15 @@ namespace com.torvinex.pangolin.commands
 			request.userInitiated = userInitiated;
 		}
 
+		/// <summary>
+		/// The server has let the rewards go: they are applied to the profile, then announced with
+		/// ServerRewardClaimCompleteEvent, so they are shown.
+		/// </summary>
 		protected override void HandleResponse(ProtoItem response)
 		{
+			PlayerProfile profile = App.Instance.Profile;
+			profile.Rewards.ApplyServerRewards(rewards);
+			profile.EventBus.Fire(new ServerRewardClaimCompleteEvent { Rewards = rewards, UserInitiated = userInitiated });
 		}
 	}
 }
