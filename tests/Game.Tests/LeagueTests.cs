@@ -264,6 +264,7 @@ namespace Game.Tests
 						HolidayRewardsClaimed claimed = default(HolidayRewardsClaimed);
 						App.Instance.Bus.AddListener<HolidayRewardsClaimed>(e => { claims++; claimed = e; });
 						int currencyBefore = profile.Resources.Get(ResourceType._holidayCurrency);
+						int gemsBefore = profile.Resources.Get(ResourceType._gemstones);
 						App.Instance.OpenHolidayMenu();
 						App.Instance.Holidays.TryEnqueueClaimRewardTask();
 						RunUntil(() => claims > 0, 60);
@@ -273,6 +274,8 @@ namespace Game.Tests
 						Assert.Equal(1, claims);
 						Assert.Same(holiday.mechanics.rewardTiers[0], claimed.rewardTier);
 						Assert.True(profile.Resources.Get(ResourceType._holidayCurrency) > currencyBefore);
+						// The tier's chest gives its contents.
+						Assert.Equal(gemsBefore + 500, profile.Resources.Get(ResourceType._gemstones));
 					});
 				}
 			}

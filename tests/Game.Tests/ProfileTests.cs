@@ -103,7 +103,7 @@ namespace Game.Tests
 		}
 	
 
-		static void MoveServerClock(TimeSpan by)
+		internal static void MoveServerClock(TimeSpan by)
 		{
 			ServerTime.Instance.SetCurrentTime(DateUtils.DateTimeToUnixMs(ServerTime.Instance.GetCurrentTime() + by));
 		}
@@ -187,6 +187,12 @@ namespace Game.Tests
 				Assert.Single(awarded);
 				Assert.Equal(gems + 500, profile.Resources.Get(ResourceType._gemstones));
 				Assert.Equal(5, profile.Resources.Get(ResourceType._keys));
+				// A chest holding a chest awards the inner chest too, with its rewards.
+				ChestTemplate bundle = config.ChestDatabase.First(c => c.id == "chest_bundle");
+				Assert.True(profile.Rewards.WouldHaveAnyEffect(bundle.Rewards));
+				profile.Rewards.AwardChest(bundle, "Test", RewardTerminal.Shop);
+				Assert.Equal(new[] { "chest_1", "chest_bundle", "chest_1" }, awarded.Select(e => e.ChestTemplate.id));
+				Assert.Equal(gems + 1000, profile.Resources.Get(ResourceType._gemstones));
 
 				profile.Resources.Add(ResourceType._iGC, 60, false, false, RewardTerminal.Shop);
 				while (profile.Vault.HasPendingAdditions())

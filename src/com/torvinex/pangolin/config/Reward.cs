@@ -68,11 +68,11 @@ namespace com.torvinex.pangolin.config
 		}
 
 		/// <summary>
-		/// The analytics item group (issue 12 owns the analytics naming).
+		/// The analytics item group: the name of the reward's kind (RewardUtil.RewardType).
 		/// </summary>
 		public virtual string GetRewardItemGroup()
 		{
-			throw new System.NotImplementedException();
+			return RewardUtil.GetRewardType(this).ToString();
 		}
 	}
 }

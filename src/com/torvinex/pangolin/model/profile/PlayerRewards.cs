@@ -26,9 +26,10 @@ namespace com.torvinex.pangolin.model.profile
 
 		/// <summary>
 		/// Gives one reward to the profile: currencies (scaled by the player level when the reward
-		/// says so), a skin, a subscription or the vault's contents. Kinds that carry nothing to
-		/// give here (drone, stat and body rewards, selections not yet expanded into a currency)
-		/// are logged and skipped.
+		/// says so), a skin, a subscription, the vault's contents or a chest (awarded as a chest, so
+		/// its rewards are applied and its dialog shown). Each currency, skin and subscription given
+		/// is recorded in analytics. Kinds that carry nothing to give here (drone, stat and body
+		/// rewards, selections not yet expanded into a currency) are logged and skipped.
 		/// </summary>
 		public void ApplyReward(IRewardProxy reward, string source, RewardTerminal rewardSource, bool addToPurchaseStats)
 		{
@@ -37,8 +38,9 @@ namespace com.torvinex.pangolin.model.profile
 				return;
 			}
 
+			Reward entry = reward as Reward ?? (reward as RewardTemplate)?.reward;
 			ICurrencyReward currency = reward.AsCurrencyReward();
-			ResourceReward resourceReward = reward as ResourceReward ?? (reward as RewardTemplate)?.reward as ResourceReward;
+			ResourceReward resourceReward = entry as ResourceReward;
 			SkinReward skin = reward.AsSkinReward();
 			ISubscriptionReward subscription = reward.AsSubscriptionReward();
 			IVaultUnlockReward vaultUnlock = reward.AsVaultUnlockReward();
@@ -46,22 +48,30 @@ namespace com.torvinex.pangolin.model.profile
 			{
 				int amount = currency.GetModifiedRewardAmount(profile.Resources.LevelConfig);
 				ApplyResource(currency.Currency.type, amount, addToPurchaseStats, true, false, rewardSource);
+				PangolinAnalytics.TrackReward(reward, source, currency.Currency.type.ToString(), amount);
 			}
 			else if (resourceReward != null && resourceReward.resource != null)
 			{
 				ApplyResource(resourceReward.resource.type, resourceReward.resource.amount, addToPurchaseStats, true, false, rewardSource);
+				PangolinAnalytics.TrackReward(reward, source, resourceReward.resource.type.ToString(), resourceReward.resource.amount);
 			}
 			else if (skin != null && skin.Skin_id.HasValue)
 			{
 				profile.Skins.UnlockSkin(skin.Skin_id.Value);
+				PangolinAnalytics.TrackReward(reward, source, skin.Skin_id.Value.ToString(), reward.Quantity);
 			}
 			else if (subscription != null)
 			{
 				profile.Subscriptions.AddSubscription(subscription);
+				PangolinAnalytics.TrackReward(reward, source, subscription.SubscriptionConfigId, reward.Quantity);
 			}
 			else if (vaultUnlock != null)
 			{
 				profile.Vault.ProcessVaultUnlock(vaultUnlock, source);
+			}
+			else if (entry != null && entry.chest != null)
+			{
+				AwardChest(entry.chest, source, rewardSource, addToPurchaseStats);
 			}
 			else
 			{
@@ -113,7 +123,7 @@ namespace com.torvinex.pangolin.model.profile
 
 		/// <summary>
 		/// True when applying the rewards would change the profile: a currency of a non-zero amount,
-		/// a skin not yet owned, a subscription or a vault opening.
+		/// a skin not yet owned, a subscription, a vault opening or a chest holding any of these.
 		/// </summary>
 		public bool WouldHaveAnyEffect(Reward[] rewards)
 		{
@@ -168,7 +178,8 @@ namespace com.torvinex.pangolin.model.profile
 			{
 				return skin.Skin_id.HasValue && !profile.Skins.IsSkinUnlocked(GameConfigHandler.Instance.Data.GetSkinConfigById(skin.Skin_id.Value));
 			}
-			return reward.AsSubscriptionReward() != null || reward.AsVaultUnlockReward() != null;
+			return reward.AsSubscriptionReward() != null || reward.AsVaultUnlockReward() != null
+				|| (reward.chest != null && WouldHaveAnyEffect(reward.chest.GetRewards()));
 		}
 
 		/// <summary>
