@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using com.torvinex.pangolin.config;
+using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.ui;
 using OnePF;
@@ -87,6 +88,14 @@ namespace Game.Tests
 				ShopMenu shop = OpenShopFromCurrencyBar();
 				ResourcesPanel panel = Find<ResourcesPanel>();
 				Assert.Equal(20, panel.PremiumCurrencyAmount);
+				// A stat changing while the shop is open checks its items' requirements (the bus logs
+				// what a listener throws).
+				var thrown = new System.Collections.Generic.List<string>();
+				Action<string> record = line => { if (line.Contains(" threw ")) thrown.Add(line); };
+				Logger.LinePrinted += record;
+				profile.Stats.Add(StatType.Kills, 1);
+				Logger.LinePrinted -= record;
+				Assert.Empty(thrown);
 
 				Click(ShopItemOf(shop, "shop_chest_1"), "BuyButtonWithCost");
 				ConfirmNextDialog();
@@ -120,6 +129,44 @@ namespace Game.Tests
 				Assert.Equal(1, profile.PurchaseRecords.GetPurchaseRecord("shop_gems_1", PurchaseRecordType.ShopItem).PurchaseCount);
 				Assert.NotNull(profile.PurchaseRecords.GetPurchaseRecord("chest_2", PurchaseRecordType.Chest));
 				RunUntil(() => Find<GachaRewardDialog>() != null, 60);
+			});
+		}
+
+		[Fact]
+		public void Subscription_PaidGivesItsChestsEachDayAndHidesItsItem_UntilItExpires()
+		{
+			OnMenu(profile =>
+			{
+				ShopMenu shop = OpenShopFromCurrencyBar();
+				int igc = profile.Resources.Get(ResourceType._iGC);
+				Click(ShopItemOf(shop, "shop_subscription"), "BuyButtonNoCost");
+				Assert.False(profile.Subscriptions.IsSubscriptionConfigActive("subscription_1"));
+
+				OpenIAB.PayNextPurchase();
+				long paid = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				Click(ShopItemOf(shop, "shop_subscription"), "BuyButtonNoCost");
+				Assert.NotEmpty(profile.Buffs.FindByTag(GameConfigHandler.Instance.Data.SubscriptionConfigs[0].playerBuff.Tag));
+				// It runs for its duration from the purchase, under the store's order.
+				CurrentSubscription subscription = Assert.Single(profile.PopulateToTO().CurrentSubscriptions);
+				Assert.StartsWith("stand-in-order-", subscription.orderId);
+				Assert.InRange(subscription.subscriptionStartTimestamp, paid, paid + 1000);
+				Assert.Equal(7 * 86400000L, subscription.subscriptionExpiryTimestamp - subscription.subscriptionStartTimestamp);
+				// Its first day's seven chests come at once, and the shop no longer offers it.
+				Assert.Equal(igc + 7 * 20, profile.Resources.Get(ResourceType._iGC));
+				RunUntil(() => ShopItemOf(shop, "shop_subscription") == null, 10);
+
+				// The next day's race end brings that day's chests.
+				ProfileTests.MoveServerClock(TimeSpan.FromDays(1));
+				profile.EventBus.Fire(new GameStateChange { newState = GameSessionModel.GameState.Terminated });
+				Assert.Equal(igc + 14 * 20, profile.Resources.Get(ResourceType._iGC));
+
+				// Past its expiry it ends with its buff, and the shop offers it again.
+				ProfileTests.MoveServerClock(TimeSpan.FromDays(7));
+				profile.EventBus.Fire(new GameStateChange { newState = GameSessionModel.GameState.Terminated });
+				Assert.False(profile.Subscriptions.IsSubscriptionConfigActive("subscription_1"));
+				Assert.Empty(profile.Buffs.FindByTag(GameConfigHandler.Instance.Data.SubscriptionConfigs[0].playerBuff.Tag));
+				Assert.Equal(igc + 14 * 20, profile.Resources.Get(ResourceType._iGC));
+				RunUntil(() => ShopItemOf(shop, "shop_subscription") != null, 10);
 			});
 		}
 

@@ -171,7 +171,10 @@ namespace com.torvinex.pangolin
 		}
 
 		/// <summary>
-		/// Awards the chest of the consumed product and announces it with PurchaseConsumedEvent.
+		/// Starts the subscriptions of the consumed product's chest under the purchase's order, from
+		/// its purchase time for each subscription's duration, awards the chest (whose own
+		/// subscription rewards, with no order or times, add none) and announces it with
+		/// PurchaseConsumedEvent.
 		/// </summary>
 		private static void OnConsumePurchaseSucceeded(Purchase purchase)
 		{
@@ -186,6 +189,21 @@ namespace com.torvinex.pangolin
 			PlayerProfile profile = App.Instance.Profile;
 			if (pending.Chest.chest != null)
 			{
+				foreach (Reward reward in pending.Chest.chest.GetRewards())
+				{
+					SubscriptionReward subscription = reward as SubscriptionReward;
+					if (subscription != null && subscription.SubscriptionConfig != null)
+					{
+						profile.Subscriptions.AddSubscription(new SubscriptionReward
+						{
+							OrderId = purchase.OrderId,
+							SubscriptionConfigId = subscription.SubscriptionConfigId,
+							SubscriptionConfig = subscription.SubscriptionConfig,
+							SubscriptionStartTimestamp = purchase.PurchaseTime,
+							SubscriptionExpiryTimestamp = purchase.PurchaseTime + subscription.SubscriptionConfig.duration * 1000L,
+						});
+					}
+				}
 				profile.Rewards.AwardChest(pending.Chest.chest, "IAP", RewardTerminal.Shop, true, true);
 			}
 			profile.EventBus.Fire(new PurchaseConsumedEvent

@@ -152,8 +152,8 @@ namespace com.torvinex.pangolin.config
 		/// <summary>
 		/// Sets each X field from its X_id once the config has been read: the vehicles' default
 		/// skins and required vehicles, the drones' required vehicles, the products and chests of
-		/// the in-app purchase chests, the subscriptions' period chests, and the chests that
-		/// chest rewards give.
+		/// the in-app purchase chests, the subscriptions' period chests, the chests that chest
+		/// rewards give and the subscriptions that subscription rewards start.
 		/// </summary>
 		[OnDeserialized]
 		internal void OnDeserialized(StreamingContext context)
@@ -204,7 +204,7 @@ namespace com.torvinex.pangolin.config
 			{
 				foreach (Reward reward in chest.GetRewards())
 				{
-					ResolveRewardChest(reward);
+					ResolveReward(reward);
 				}
 			}
 
@@ -218,7 +218,7 @@ namespace com.torvinex.pangolin.config
 				{
 					foreach (RewardTemplate reward in tier.rewards ?? new RewardTemplate[0])
 					{
-						ResolveRewardChest(reward.reward);
+						ResolveReward(reward.reward);
 					}
 				}
 			}
@@ -232,11 +232,16 @@ namespace com.torvinex.pangolin.config
 			}
 		}
 
-		private void ResolveRewardChest(Reward reward)
+		private void ResolveReward(Reward reward)
 		{
 			if (reward != null && !string.IsNullOrEmpty(reward.chest_id))
 			{
 				reward.chest = FindChest(reward.chest_id);
+			}
+			SubscriptionReward subscription = reward as SubscriptionReward;
+			if (subscription != null)
+			{
+				subscription.SubscriptionConfig = GetSubscriptionConfigById(subscription.SubscriptionConfigId);
 			}
 		}
 

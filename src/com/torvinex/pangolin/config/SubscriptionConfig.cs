@@ -12,6 +12,10 @@ namespace com.torvinex.pangolin.config
 		/// </summary>
 		public int redeemPeriod;
 		/// <summary>
+		/// Length of a subscription bought in the store, in seconds.
+		/// </summary>
+		public int duration;
+		/// <summary>
 		/// Chests that can be claimed each period.
 		/// </summary>
 		public int periodRedeemLimit;
