@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
+using UnityEngine;
 
 /// <summary>
 /// Profile part for the video ad events offered to the player. A video event of the config is
@@ -63,7 +64,11 @@ public class PlayerAds : IProfileComponent
 				videoEvents.Add(entry);
 				profile.MarkDirty();
 			}
-			activeTemplate = template;
+			// An interstitial is played rather than offered, so an offer made before it stays offered.
+			if (!template.IsInterstitial)
+			{
+				activeTemplate = template;
+			}
 			PangolinAnalytics.TrackAdOffer(template.IsInterstitial ? AdsType.Interstitial : AdsType.RewardedVideo, template.EventDuration > 0 ? template.EventDuration : 0, template.Reward != null ? template.Reward.id : null);
 			profile.EventBus.Fire(new AdEventEvent {VideoEntry = entry, VideoEvent = template});
 			return TriggerVideoEventResult.Triggered;
@@ -72,19 +77,39 @@ public class PlayerAds : IProfileComponent
 	}
 
 	/// <summary>
-	/// True when an interstitial plays; sponsorAnim is the animation shown with it, if any.
+	/// True when an interstitial plays; sponsorAnim is the sponsor animation on the reward overlay,
+	/// which plays once the interstitial has ended and is then removed.
 	/// </summary>
 	public bool WatchInterstitial(out UIAnimSequence sponsorAnim)
 	{
-		// No sponsor animation goes with the interstitial.
-		sponsorAnim = null;
-		activeTemplate = null;
-		return App.Instance.Ads.PlayAd(AdsType.Interstitial);
+		IAds ads = App.Instance.Ads;
+		RootUI rootUI = App.Instance.RootUI;
+		UIAnimSequence anim = rootUI.AddPrefabToLayer(Resources.Load<UIAnimSequence>("UIPrefabs/SponsorAnim"), rootUI.RewardOverlayLayer);
+		sponsorAnim = anim;
+		Action<AdsType, AdsResult> onResult = null;
+		onResult = (type, result) =>
+		{
+			if (type == AdsType.Interstitial)
+			{
+				ads.OnAdResult.RemoveListener(onResult);
+				anim.OnTriggerSequence(() => UnityEngine.Object.Destroy(anim.gameObject));
+			}
+		};
+		ads.OnAdResult.AddListener(onResult);
+		if (!ads.PlayAd(AdsType.Interstitial))
+		{
+			ads.OnAdResult.RemoveListener(onResult);
+			UnityEngine.Object.Destroy(anim.gameObject);
+			return false;
+		}
+		return true;
 	}
 
 	/// <summary>
 	/// Plays a rewarded video for the offered event; when it is watched to the end the event's
-	/// reward chest is awarded. The offer is used up either way.
+	/// reward is given: a chest of no chest type reward by reward, each currency shown in a
+	/// VideoAdCurrencyAwardDialog, and another chest awarded as a chest. The offer is used up
+	/// either way.
 	/// </summary>
 	public void WatchVideo()
 	{
@@ -108,7 +133,20 @@ public class PlayerAds : IProfileComponent
 			if (result == AdsResult.Success)
 			{
 				PangolinAnalytics.TrackAdComplete(AdsType.RewardedVideo, template.EventDuration > 0 ? template.EventDuration : 0, template.Reward != null ? template.Reward.id : null);
-				if (template.Reward != null)
+				if (template.Reward != null && template.Reward.chestType == ChestType.None)
+				{
+					foreach (Reward reward in template.Reward.GetRewards())
+					{
+						profile.Rewards.ApplyReward(reward, "VideoAd", RewardTerminal.VideoAd);
+						ICurrencyReward currency = reward.AsCurrencyReward();
+						if (currency != null)
+						{
+							VideoAdCurrencyAwardDialog dialog = App.Instance.RootUI.AddDialogPrefab(Resources.Load<VideoAdCurrencyAwardDialog>("UIPrefabs/VideoAdCurrencyAwardDialog"));
+							dialog.Set(currency.Currency.type, currency.GetModifiedRewardAmount(profile.Resources.LevelConfig));
+						}
+					}
+				}
+				else if (template.Reward != null)
 				{
 					profile.Rewards.AwardChest(template.Reward, "VideoAd", RewardTerminal.VideoAd, false, true);
 				}

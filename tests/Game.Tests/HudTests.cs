@@ -50,13 +50,17 @@ namespace Game.Tests
 			Input.SetPointer(false, Vector3.zero);
 		}
 
-		/// <summary>The results screen to its end, then back at the menu; gives back the XP
-		/// panel's rows (name, XP) and its total.</summary>
-		static List<string> FinishRace(GameSessionModel session)
+		/// <summary>The results screen to its end (and what the player does there), then back at
+		/// the menu; gives back the XP panel's rows (name, XP) and its total.</summary>
+		static List<string> FinishRace(GameSessionModel session, Action<FinishedHUD> onResults = null)
 		{
 			RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20, "results");
 			var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
 			RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10, "score results");
+			if (onResults != null)
+			{
+				onResults(finished);
+			}
 			var xpShown = new List<string>();
 			foreach (LeaderboardPlayer row in finished.transform.Find("ExperienceResults/Rows").GetComponentsInChildren<LeaderboardPlayer>(true))
 			{
@@ -65,7 +69,8 @@ namespace Game.Tests
 			xpShown.Add(finished.transform.Find("ExperienceResults/TotalXPLabel").GetComponent<UnityEngine.UI.Text>().text);
 			// The results screen's button, bound to FinishedHUD.Finished in the prefab.
 			finished.transform.Find("ScoreResults/ResultsButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null && App.Instance.GameRunner == null, 600, "back at the menu");
+			// An interstitial, when one plays, holds the session for its length.
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null && App.Instance.GameRunner == null, 60 * 35, "back at the menu");
 			return xpShown;
 		}
 
@@ -88,7 +93,12 @@ namespace Game.Tests
 
 				GameSessionModel session = StartRace();
 				Die(session);
-				List<string> xpShown = FinishRace(session);
+				// The results offer the run-end video, then play the interstitial over it.
+				VideoPromptDialog offer = null;
+				List<string> xpShown = FinishRace(session, hud =>
+				{
+					RunUntil(() => (offer = UnityEngine.Object.FindObjectOfType<VideoPromptDialog>()) != null && App.Instance.Ads.IsPlayingAd(AdsType.Interstitial), 60, "run-end offer and interstitial");
+				});
 
 				// The currency picked up in the race is the profile's.
 				Assert.True(session.SessionResources.Get(ResourceType._gemstones) > 0);
@@ -114,6 +124,14 @@ namespace Game.Tests
 				Assert.Contains(log, l => l.Contains("Results shown: ExperienceResults"));
 
 				Assert.Equal(races + 1, player.Stats.Get(StatType.RACES_COMPLETED));
+
+				// Once back at the menu the run-end video is still offered; watched, it pays its
+				// reward in its dialog.
+				Assert.False(offer.IsClosed);
+				gems = player.Resources.Get(ResourceType._gemstones);
+				offer.OnVideoAdButtonPressed();
+				RunUntil(() => UnityEngine.Object.FindObjectOfType<VideoAdCurrencyAwardDialog>() != null, 60 * 35, "video award");
+				Assert.Equal(gems + 200, player.Resources.Get(ResourceType._gemstones));
 				Assert.True(player.Stats.Get(StatType.HighScore) > 0);
 				int shown = log.FindIndex(l => l.Contains("HUD shown: StartingHUD"));
 				Assert.True(shown >= 0);

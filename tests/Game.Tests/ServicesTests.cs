@@ -80,6 +80,15 @@ namespace Game.Tests
 				Assert.Equal(gemsBefore + 200, App.Instance.Profile.Resources.Get(ResourceType._gemstones));
 				JObject complete = Assert.Single(Tracked(log, "ad.complete"));
 				Assert.Equal("chest_video", (string)complete["attributes:ad_reward"]);
+				// The currency paid shows in the video's award dialog, and is recorded.
+				VideoAdCurrencyAwardDialog award = UnityEngine.Object.FindObjectOfType<VideoAdCurrencyAwardDialog>();
+				Assert.Equal("200", award.transform.Find("RewardResourceSymbol/AmountLabel").GetComponent<UnityEngine.UI.Text>().text);
+				JObject reward = Assert.Single(Tracked(log, "reward.receive"));
+				Assert.Equal("_gemstones", (string)reward["attributes:ig_item"]);
+				Assert.Equal("Currency", (string)reward["attributes:ig_item_group"]);
+				Assert.Equal("VideoAd", (string)reward["attributes:reward_source"]);
+				award.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+				Assert.True(award.IsClosed);
 			});
 		}
 
