@@ -2,7 +2,7 @@
 # start.sh [DATA_DIR] [FRAMES] [NAME]: starts the game server stand-in on localhost:8000 (the `local`
 # environment that the EnvironmentPrefs setting selects), then the game against it; a new player
 # types NAME into the name dialog (Racer when left out). SERVER_OPTIONS go to the server after its
-# port (`maintenance`, `optional VERSION`, `force VERSION`: see stubs/Server/Program.cs).
+# port (`maintenance`, `optional VERSION`, `force VERSION`, `gift REWARD`: see stubs/Server/Program.cs).
 cd "$(dirname "$0")"
 dotnet build stubs/Server/Server.csproj -v q -nologo && dotnet build host/Host.csproj -v q -nologo || exit 1
 dotnet run --no-build --project stubs/Server/Server.csproj -- 8000 $SERVER_OPTIONS & SERVER=$!

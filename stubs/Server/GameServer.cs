@@ -12,6 +12,7 @@
 // start answers its leaderboard group from the holidays of the game's config (Resources/config);
 // UPDATE_HOLIDAY_LEADERBOARD keeps the player's entry in its group and answers the group's
 // entries, filled up with bots as a league room is.
+// A new account holds the server's gifts; SYNC gives the rewards held, CONSUME_REWARDS lets them go.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +59,9 @@ namespace PangolinServer
 
 		/// <summary>Whether the upgrade it asks for is forced rather than optional.</summary>
 		public bool ForceUpgrade { get; set; }
+
+		/// <summary>Rewards (the game's Reward JSON) that each new account holds until the game consumes them.</summary>
+		public JArray Gifts = new JArray();
 
 		/// <summary>Where the server writes what it does.</summary>
 		public Action<string> Log = Console.WriteLine;
@@ -181,6 +185,7 @@ namespace PangolinServer
 					Clide = "player" + (this.players.Count + 1),
 					Cinta = NewSecret(32),
 					RecoveryCode = NewSecret(8).ToUpperInvariant(),
+					Rewards = (JArray)this.Gifts.DeepClone(),
 				};
 				this.players.Add(player);
 				this.playersByClide[player.Clide] = player;

@@ -1,9 +1,11 @@
 // Stand-in for the game server: the program. Listens on 127.0.0.1 at the port given as its
 // argument (8000 when left out) until stopped (Ctrl+C or end of input). After the port:
 // `maintenance` starts it in maintenance; `optional VERSION` or `force VERSION` makes VERSION the
-// newest version of the game, asking an older game for an optional or a forced upgrade.
+// newest version of the game, asking an older game for an optional or a forced upgrade;
+// `gift REWARD` (a reward as the game's JSON, with its "$type") is held for each new account.
 using System;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 
 namespace PangolinServer
 {
@@ -14,7 +16,7 @@ namespace PangolinServer
 			int port = 8000;
 			if (args.Length > 0 && !int.TryParse(args[0], out port))
 			{
-				Console.Error.WriteLine("usage: Server [port] [maintenance] [optional|force VERSION]");
+				Console.Error.WriteLine("usage: Server [port] [maintenance] [optional|force VERSION] [gift REWARD]...");
 				return 2;
 			}
 			using (var server = new GameServer(port))
@@ -29,6 +31,10 @@ namespace PangolinServer
 					{
 						server.ForceUpgrade = args[i] == "force";
 						server.LatestVersion = Version.Parse(args[++i]);
+					}
+					else if (args[i] == "gift" && i + 1 < args.Length)
+					{
+						server.Gifts.Add(JObject.Parse(args[++i]));
 					}
 				}
 				server.Start();
