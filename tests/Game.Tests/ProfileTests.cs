@@ -152,6 +152,10 @@ namespace Game.Tests
 				{
 					PlayerMissions missions = profile.Missions;
 					PlayerMissions.MissionEntry races = missions.GetActiveMission("mission_4");
+					// The metres a race ends with (GameRunner's MetresTravelled) drive the distance mission.
+					PlayerMissions.MissionEntry distance = missions.GetActiveMission("mission_3");
+					profile.Stats.Add(StatType.MetresTravelled, 700);
+					Assert.Equal(700, distance.Entry.Current - distance.Entry.Start);
 					profile.Stats.Add(StatType.RACES_COMPLETED, 2);
 					Assert.Empty(missions.ResolveMissions(MissionCategoryType.Stat, false, OpTypes.Real));
 					Assert.DoesNotContain(log, l => l.Contains("mission.complete"));
