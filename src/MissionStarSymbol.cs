@@ -9,6 +9,14 @@ public class MissionStarSymbol : MonoBehaviour
 	public MissionStarPanel MissionObject;
 
 	/// <summary>
+	/// The rank is shown each time the symbol shows (on the race HUD, in the missions menu).
+	/// </summary>
+	private void OnEnable()
+	{
+		this.Init();
+	}
+
+	/// <summary>
 	/// Shows the player's current mission rank and stars.
 	/// </summary>
 	public void Init()

@@ -111,6 +111,7 @@ public class PlayerShop : IProfileComponent, IDisposable
 
     public void PlayerHasSeenOffer() {
         NewOffersAvailable = false;
+        profile.EventBus.Fire(default(ShopItemNotificationUpdate));
     }
 
     public void SetCooldownOverride(int? seconds) {

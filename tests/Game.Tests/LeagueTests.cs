@@ -225,6 +225,80 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void MainMenuButtons_OpenTheirScreens_WhoseCloseReturnsToTheMenu_BadgesShowNewOffersAndTheHoliday()
+		{
+			var clock = new TestClock { Now = DateTime.UtcNow };
+			IDateTimeProvider oldClock = PlayerProfile.TimeProvider;
+			PlayerProfile.TimeProvider = clock;
+			int port = FreePort();
+			try
+			{
+				using (var server = new GameServer(port) { Log = line => { } })
+				{
+					server.Start();
+					WithGame(port, () =>
+					{
+						PlayerProfile profile = NamedAtTheMenu();
+						MainMenu menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+						Func<string, GameObject> part = path => menu.transform.Find(path).gameObject;
+						Func<string, BaseDialog> open = button =>
+						{
+							part(button).GetComponent<Button>().onClick.Invoke();
+							RunFrames(1);
+							return (BaseDialog)App.Instance.RootUI.Dialogs.CurrentDialog;
+						};
+						Action<BaseDialog, string> close = (screen, button) =>
+						{
+							screen.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+							RunFrames(1);
+							Assert.True(screen == null);
+							Assert.Same(menu, App.Instance.RootUI.Dialogs.CurrentDialog);
+						};
+
+						// The missions with their progress, and the star rank.
+						BaseDialog missions = open("MissionsButton");
+						Assert.Equal(Lang.Tran(profile.Missions.CurrentRank.id), missions.GetComponentInChildren<MissionStarPanel>().RankLabel.text);
+						Assert.NotEmpty(missions.GetComponentInChildren<MissionDisplayPanel>().GetComponentsInChildren<Text>());
+						Assert.All(missions.GetComponentInChildren<MissionDisplayPanel>().GetComponentsInChildren<Text>(), row => Assert.Matches(@"^[\d,]+ / [\d,]+$", row.text));
+						close(missions, "CloseButton");
+
+						// The league menu, its global board holding the player.
+						var league = Assert.IsType<LeagueViewDialog>(open("LeagueButton"));
+						Transform global = league.transform.Find("GlobalBoard/GlobalContent");
+						RunUntilServer(() => global.GetComponentsInChildren<LeaderboardElement>().Any(e => e.RankNumber > 0 && e.Clide == profile.ServerClide), 600);
+						close(league, "CloseButton");
+
+						close(Assert.IsType<UI.Vault.VaultMenu>(open("VaultButton")), "CloseButton/ButtonObject");
+
+						// The menu's video offer, declined as it came, waits on the menu with its countdown.
+						Assert.True(part("VideoNotification").activeSelf);
+						Assert.Matches(@"\d", part("VideoNotification/Countdown").GetComponent<Text>().text);
+						close(Assert.IsType<VideoPromptDialog>(open("VideoNotification")), "NoButton");
+
+						// The shop's new offers are badged until the shop has been open.
+						Assert.True(part("ShopButton/NewOfferBadge").activeSelf);
+						ShopMenu shop = Assert.IsType<ShopMenu>(open("ShopButton"));
+						Assert.False(part("ShopButton/NewOfferBadge").activeSelf);
+						close(shop, "CloseButton");
+
+						// The event button's holiday badge shows while the holiday is on.
+						Assert.False(part("EventButton/HolidayActive").activeSelf);
+						clock.Now = GameConfigHandler.Instance.Data.holidays[0].GetRegistrationOpen().AddMinutes(1);
+						RunFrames(1);
+						Assert.True(part("EventButton/HolidayActive").activeSelf);
+						HolidayMenu holiday = Assert.IsType<HolidayMenu>(open("EventButton"));
+						Assert.True(holiday.RegisterButton.gameObject.activeSelf);
+						close(holiday, "CloseButton");
+					});
+				}
+			}
+			finally
+			{
+				PlayerProfile.TimeProvider = oldClock;
+			}
+		}
+
 		/// <summary>
 		/// Launches a new player on its data folder and names it, on the menu as ShopTests reaches it
 		/// (the video offer that holds the dialog queue declined); then, while the holiday's
