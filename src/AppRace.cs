@@ -79,6 +79,12 @@ public class AppRace : MonoBehaviour
 	private IEnumerator RaceTask(App app, RaceSettings settings)
 	{
 		Logger.InfoCh("Game", "Race starting");
+		// The menu's dialogs go with the menu's scene; the menu opens anew when the race ends (with
+		// the holiday menu over it while in holiday mode).
+		foreach (Transform dialog in app.RootUI.DialogLayer)
+		{
+			Destroy(dialog.gameObject);
+		}
 		app.LoadRaceScene();
 		yield return null;
 		// The runner belongs to the race scene and goes with it when the menu comes back.

@@ -156,6 +156,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EachRaceClosesTheMenu_AfterThreeRacesThereIsOneMainMenu()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				UnityEngine.Random.InitState(1);
+				BootToMenu(data);
+				for (int race = 0; race < 3; race++)
+				{
+					GameSessionModel session = StartRace();
+					Assert.Null(UnityEngine.Object.FindObjectOfType<MainMenu>());
+					session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+					FinishRace(session);
+					Assert.Single(UnityEngine.Object.FindObjectsOfType<MainMenu>());
+				}
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
 		public void MissionMetInARaceCompletesOnTheMissionScreenWithItsStarThatStartsTheNextRank()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
