@@ -4,7 +4,8 @@
 # types NAME into the name dialog (Racer when left out). SERVER_OPTIONS go to the server after its
 # port (`maintenance`, `optional VERSION`, `force VERSION`: see stubs/Server/Program.cs).
 cd "$(dirname "$0")"
-dotnet build stubs/Server/Server.csproj -v q -nologo && dotnet build host/Host.csproj -v q -nologo || exit 1
+# The builds keep the real clock: under faketime (a holiday's date) they stall.
+env -u LD_PRELOAD dotnet build stubs/Server/Server.csproj -v q -nologo && env -u LD_PRELOAD dotnet build host/Host.csproj -v q -nologo || exit 1
 dotnet run --no-build --project stubs/Server/Server.csproj -- 8000 $SERVER_OPTIONS & SERVER=$!
 # The game starts once the server listens.
 until (echo > /dev/tcp/127.0.0.1/8000) 2>/dev/null; do sleep 0.2; done
