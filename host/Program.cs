@@ -4,6 +4,7 @@
 // when a name is given, typing it into the name dialog of a new player and confirming it. Any
 // other act the player makes comes as a line on standard input, carried out at the next frame:
 //   buttons          prints the path of each button (or touch area) on screen, by its objects' names
+//   texts            prints the path and text of each label on screen that shows one
 //   press PATH       presses the button (or touches the area) whose name or path ends with PATH
 //   wait SECONDS     lets the game run that long before the next line is read
 //   link URL         opens the game with the deep link, as the device does when the player follows
@@ -153,6 +154,14 @@ public static class Program
 			Input.SetPointer(false, Vector3.zero);
 			return 0;
 		}
+		if (words[0] == "texts")
+		{
+			foreach (KeyValuePair<string, Behaviour> label in Targets(true))
+			{
+				Console.WriteLine("[host] text: " + label.Key + " = " + ((Text)label.Value).text);
+			}
+			return 0;
+		}
 		if (words[0] == "buttons")
 		{
 			foreach (KeyValuePair<string, Behaviour> target in Targets())
@@ -186,13 +195,14 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>The buttons and touch areas on screen, by the path of their object's names.</summary>
-	static List<KeyValuePair<string, Behaviour>> Targets()
+	/// <summary>The buttons and touch areas on screen (or, with texts, the labels that show a
+	/// text), by the path of their object's names.</summary>
+	static List<KeyValuePair<string, Behaviour>> Targets(bool texts = false)
 	{
 		List<KeyValuePair<string, Behaviour>> targets = new List<KeyValuePair<string, Behaviour>>();
 		foreach (Behaviour behaviour in UnityEngine.Object.FindObjectsOfType<Behaviour>())
 		{
-			if (behaviour.enabled && (behaviour is Button || behaviour is IPointerDownHandler))
+			if (behaviour.enabled && (texts ? behaviour is Text && !string.IsNullOrEmpty(((Text)behaviour).text) : behaviour is Button || behaviour is IPointerDownHandler))
 			{
 				string path = behaviour.name.Replace("(Clone)", "");
 				for (Transform parent = behaviour.transform.parent; parent != null; parent = parent.parent)

@@ -95,7 +95,7 @@ namespace Game.Tests
 		[Fact]
 		public void DeepLinks_AtLaunchAndWhileRunning_HandledEachTime_RedeemedOnce()
 		{
-			Application.absoluteURL = "fastlane://open?linkref=spring";
+			Application.absoluteURL = "game://open?linkref=spring";
 			try
 			{
 				OnMenu(log =>
@@ -104,8 +104,8 @@ namespace Game.Tests
 					Assert.Single(Tracked(log, "deeplinkredeem.success"));
 
 					Application.ActivateDeepLink("not a link");
-					Application.ActivateDeepLink("fastlane://open?linkref=spring");
-					Application.ActivateDeepLink("fastlane://open?linkref=summer");
+					Application.ActivateDeepLink("game://open?linkref=spring");
+					Application.ActivateDeepLink("game://open?linkref=summer");
 					Assert.Equal(3, Tracked(log, "deeplinkhandled.success").Count);
 					Assert.Equal(new[] { "spring", "summer" }, Tracked(log, "deeplinkredeem.success").Select(e => (string)e["attributes:linkref"]));
 					Assert.Contains(log, line => line.Contains("ERROR #" + ErrorCodes.DeepLinkError) && line.Contains("not a link"));
