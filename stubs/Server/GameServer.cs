@@ -61,7 +61,7 @@ namespace PangolinServer
 		public bool ForceUpgrade { get; set; }
 
 		/// <summary>Rewards (the game's Reward JSON) that each new account holds until the game consumes them.</summary>
-		public JArray Gifts = new JArray();
+		public JArray Gifts { get; } = new JArray();
 
 		/// <summary>Where the server writes what it does.</summary>
 		public Action<string> Log = Console.WriteLine;
