@@ -62,7 +62,6 @@ namespace OnePF
 			{
 				Sku = sku,
 				OrderId = "stand-in-order-" + orderCount,
-				PurchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
 				AppstoreName = options.prefferedStoreNames.Length > 0 ? options.prefferedStoreNames[0] : null,
 				DeveloperPayload = developerPayload,
 				Token = "stand-in-token-" + orderCount,

@@ -10,9 +10,6 @@ namespace OnePF
 		/// <summary>The store's id of the order.</summary>
 		public string OrderId { get; set; }
 
-		/// <summary>When it was bought (Unix milliseconds).</summary>
-		public long PurchaseTime { get; set; }
-
 		/// <summary>The store that sold it.</summary>
 		public string AppstoreName { get; set; }
 

@@ -142,11 +142,13 @@ namespace Game.Tests
 				Click(ShopItemOf(shop, "shop_subscription"), "BuyButtonNoCost");
 				Assert.False(profile.Subscriptions.IsSubscriptionConfigActive("subscription_1"));
 
+				// Paid while the server's clock is a minute behind the device's.
+				ProfileTests.MoveServerClock(TimeSpan.FromMinutes(-1));
 				OpenIAB.PayNextPurchase();
-				long paid = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				long paid = ServerTime.Instance.GetCurrentTimeLongMs();
 				Click(ShopItemOf(shop, "shop_subscription"), "BuyButtonNoCost");
 				Assert.NotEmpty(profile.Buffs.FindByTag(GameConfigHandler.Instance.Data.SubscriptionConfigs[0].playerBuff.Tag));
-				// It runs for its duration from the purchase, under the store's order.
+				// It runs for its duration from the purchase on the server's clock, under the store's order.
 				CurrentSubscription subscription = Assert.Single(profile.PopulateToTO().CurrentSubscriptions);
 				Assert.StartsWith("stand-in-order-", subscription.orderId);
 				Assert.InRange(subscription.subscriptionStartTimestamp, paid, paid + 1000);

@@ -172,7 +172,8 @@ namespace com.torvinex.pangolin
 
 		/// <summary>
 		/// Starts the subscriptions of the consumed product's chest under the purchase's order, from
-		/// its purchase time for each subscription's duration, awards the chest (whose own
+		/// now on the server's clock (the one their chests are claimed on) for each subscription's
+		/// duration, awards the chest (whose own
 		/// subscription rewards, with no order or times, add none) and announces it with
 		/// PurchaseConsumedEvent.
 		/// </summary>
@@ -187,6 +188,7 @@ namespace com.torvinex.pangolin
 			pendingPurchases.Remove(purchase.Sku);
 
 			PlayerProfile profile = App.Instance.Profile;
+			long start = ServerTime.Instance.GetCurrentTimeLongMs();
 			if (pending.Chest.chest != null)
 			{
 				foreach (Reward reward in pending.Chest.chest.GetRewards())
@@ -199,8 +201,8 @@ namespace com.torvinex.pangolin
 							OrderId = purchase.OrderId,
 							SubscriptionConfigId = subscription.SubscriptionConfigId,
 							SubscriptionConfig = subscription.SubscriptionConfig,
-							SubscriptionStartTimestamp = purchase.PurchaseTime,
-							SubscriptionExpiryTimestamp = purchase.PurchaseTime + subscription.SubscriptionConfig.duration * 1000L,
+							SubscriptionStartTimestamp = start,
+							SubscriptionExpiryTimestamp = start + subscription.SubscriptionConfig.duration * 1000L,
 						});
 					}
 				}
