@@ -49,7 +49,7 @@ public class AppRace : MonoBehaviour
 			UseLeagueRoom = true,
 			EventEnabled = true,
 			ProgressMissions = true,
-			SoftCurrencyResource = ResourceType.Coin,
+			SoftCurrencyResource = ResourceType._gemstones,
 			MaxContinues = -1
 		};
 		app.RaceOverrides = null;

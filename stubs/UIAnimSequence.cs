@@ -11,6 +11,7 @@ using UnityEngine.Events;
 
 public class UIAnimSequence : MonoBehaviour
 {
+	[Serializable]
 	public class SequenceEvents
 	{
 		/// <summary>Invoked when a played sequence completes with its callbacks.</summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using com.torvinex.pangolin;
 using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
+using com.torvinex.pangolin.model;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -114,6 +115,8 @@ namespace Game.Tests
 				PlayingHUD playing = UnityEngine.Object.FindObjectOfType<PlayingHUD>();
 				RunUntil(() => session.RivalTracking.PlayerScore > 0 && playing.Player.ScoreLabel.text == session.RivalTracking.PlayerScore.ToString("N0"), 60 * 30, "score shown");
 				Assert.Equal(session.RivalTracking.CurrentRival.Name, playing.ActiveTarget.NameLabel.text);
+				// Its coin counter counts the race's coins as they are picked up.
+				RunUntil(() => session.SessionResources.Get(ResourceType._gemstones) > 0 && playing.CashLabel.text == StringUtils.AddCommasToNumber(session.SessionResources.Get(ResourceType._gemstones)), 60 * 30, "coins shown");
 				Die(session);
 				// The results offer the run-end video, then play the interstitial over it.
 				VideoPromptDialog offer = null;
@@ -197,8 +200,10 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void MissionMetInARaceCompletesOnTheMissionScreenWithItsStarThatStartsTheNextRank()
+		[Theory]
+		[InlineData("rank_1", "rank_2", 0)]
+		[InlineData("rank_2", "rank_2", 1)]
+		public void MissionMetInARaceCompletesOnTheMissionScreenWithItsStar_ThatMayCompleteTheRank(string rank, string rankAfter, int starsAfter)
 		{
 			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
 			try
@@ -206,9 +211,11 @@ namespace Game.Tests
 				UnityEngine.Random.InitState(1);
 				BootToMenu(data);
 				PlayerProfile player = App.Instance.Profile;
+				UserProfileTO saved = player.PopulateToTO();
+				saved.MissionRank = rank;
+				player.Missions.PopulateFromTO(saved);
 				PlayerMissions.MissionEntry kills = player.Missions.GetActiveMission("mission_1");
 				Assert.Equal(MissionCategoryType.Stat, kills.Template.Category);
-				Assert.Equal("rank_1", player.Missions.CurrentRank.id);
 
 				// The enemies shot down until the mission is met, then the race ends.
 				GameSessionModel session = StartRace();
@@ -221,15 +228,15 @@ namespace Game.Tests
 				Assert.False(kills.Entry.Complete);
 				Die(session);
 
-				// The mission screen completes it: its row shows it done, its star completes rank_1
-				// and the screen shows rank_2 begun.
+				// The mission screen completes it: its row shows it done and its star is shown; the
+				// star completes rank_1 and the screen shows rank_2 begun, while rank_2 asks for two.
 				MissionHUD missionHud = null;
 				RunUntil(() => (missionHud = UnityEngine.Object.FindObjectOfType<MissionHUD>()) != null && kills.Entry.Complete, 60 * 20, "mission screen");
 				RunFrames(2);
 				Assert.Equal(kills.Template.Amount.ToString("N0") + " / " + kills.Template.Amount.ToString("N0"), ((UnityEngine.UI.Text)missionHud.MissionDisplay.MissionObject.GetElement(kills)).text);
-				Assert.Equal("rank_2", player.Missions.CurrentRank.id);
-				Assert.Equal(0, player.Resources.Get(ResourceType.MissionStar));
-				RunUntil(() => missionHud.MissionStar.MissionObject.RankLabel.text == Lang.Tran("rank_2"), 60 * 5, "rank shown");
+				Assert.Equal(rankAfter, player.Missions.CurrentRank.id);
+				Assert.Equal(starsAfter, player.Resources.Get(ResourceType.MissionStar));
+				RunUntil(() => missionHud.MissionStar.MissionObject.RankLabel.text == Lang.Tran(rankAfter) && missionHud.MissionStar.MissionObject.StarsLabel.text == starsAfter.ToString(), 60 * 5, "rank and stars shown");
 			}
 			finally
 			{
