@@ -89,14 +89,14 @@ public class RewardHandler
 	{
 		Logger.InfoCh("UI", "OnLevelUp event, enqueuing OnLevelUp sequence SuppressNotifications=", AreNotificationsSuppressed());
 
+		// The level event is queued before the sequence is appended, so the queue always holds the
+		// event by the time the sequence can run. A muted one stays queued until the race is over.
+		LevelUpDialog.LevelEventQueue.Enqueue(new LevelUpDialog.LevelEvent() { FromLevel = e.OldLevel, ToLevel = e.NewLevel });
 		if (AreNotificationsSuppressed())
 		{
 			return;
 		}
 
-		// The level event is queued before the sequence is appended, so the queue always holds the
-		// event by the time the sequence can run.
-		LevelUpDialog.LevelEventQueue.Enqueue(new LevelUpDialog.LevelEvent() { FromLevel = e.OldLevel, ToLevel = e.NewLevel });
 		this.sequenceRunner.QueueAppend<int, int>(OnLevelUp_Sequence, e.OldLevel, e.NewLevel);
 	}
 
@@ -546,10 +546,16 @@ public class RewardHandler
 	}
 
 	/// <summary>
-	/// The gains a race leaves for the vault are shown going in, on the menu after the race.
+	/// The levels reached in the race and the gains it leaves for the vault are shown, on the menu
+	/// after the race.
 	/// </summary>
 	private void OnRaceEnded(GameStateChange change)
 	{
+		if (change.newState == GameSessionModel.GameState.Terminated && LevelUpDialog.LevelEventQueue.Count > 0)
+		{
+			LevelUpDialog.LevelEvent levelEvent = LevelUpDialog.LevelEventQueue.Peek();
+			this.sequenceRunner.QueueAppend<int, int>(OnLevelUp_Sequence, levelEvent.FromLevel, levelEvent.ToLevel);
+		}
 		if (change.newState == GameSessionModel.GameState.Terminated && app.Profile.Vault.HasPendingAdditions())
 		{
 			this.sequenceRunner.QueueAppendOnce<VaultDisplayMode>(UpdateVaultMenu, VaultDisplayMode.Normal);

@@ -177,6 +177,50 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LevelReachedInARaceShowsItsDialogOnceTheRaceIsOver()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				UnityEngine.Random.InitState(1);
+				BootToMenu(data);
+				TypeName();
+				PlayerProfile player = App.Instance.Profile;
+				// The queue is static: level-ups of earlier tests' players may still be on it.
+				LevelUpDialog.LevelEventQueue.Clear();
+				player.Resources.Add(ResourceType.XP, player.Resources.GetLevel(2).XpRequired - 1, false, false, RewardTerminal.DefaultRaceReward);
+
+				GameSessionModel session = StartRace();
+				RunUntil(() => player.Resources.Level == 2, 60 * 60, "level reached");
+				RunFrames(30);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<LevelUpDialog>());
+				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
+				FinishRace(session);
+
+				// It comes after the run-end video offer, turned down here.
+				LevelUpDialog dialog = null;
+				RunUntil(() =>
+				{
+					VideoPromptDialog offer = UnityEngine.Object.FindObjectOfType<VideoPromptDialog>();
+					if (offer != null && !offer.IsClosed)
+					{
+						offer.Cancel();
+					}
+					return (dialog = UnityEngine.Object.FindObjectOfType<LevelUpDialog>()) != null && dialog.ShownLevel > 0;
+				}, 60 * 60, "level-up dialog");
+				Assert.Equal(2, dialog.ShownLevel);
+				dialog.Close();
+				RunFrames(120);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<LevelUpDialog>());
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
 		public void EachRaceClosesTheMenu_AfterThreeRacesThereIsOneMainMenu()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
