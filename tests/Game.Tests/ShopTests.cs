@@ -424,15 +424,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LeaguePromotion_ShowsTheLeaguesLeftAndReached_ThenTheLeagueView()
+		public void LeaguePromotion_ShowsTheLeaguesLeftAndReachedWithItsRewards_ThenTheLeagueView()
 		{
 			OnMenu(profile =>
 			{
+				ResourcesPanel panel = Find<ResourcesPanel>();
+				int gems = profile.Resources.Get(ResourceType._gemstones);
+				int igc = profile.Resources.Get(ResourceType._iGC);
 				profile.LeaguePromotion(2);
+				// The left league's rewards are the profile's; the bar shows them with the dialog.
+				Assert.Equal(gems + 1000, profile.Resources.Get(ResourceType._gemstones));
+				Assert.Equal(gems, panel.SoftCurrency1Amount);
 				RunUntil(() => Find<LeaguePromotionDialog>() != null, 60);
 				LeaguePromotionDialog dialog = Find<LeaguePromotionDialog>();
 				Assert.Equal("1", dialog.transform.Find("FromTierText").GetComponent<Text>().text);
 				Assert.Equal("2", dialog.transform.Find("ToTierText").GetComponent<Text>().text);
+				Assert.Equal(new[] { "1,000", "10" }, dialog.transform.Find("Rewards").GetComponentsInChildren<ResourceSymbol>().Select(r => r.transform.Find("AmountLabel").GetComponent<Text>().text));
+				Assert.Equal(gems + 1000, panel.SoftCurrency1Amount);
+				Assert.Equal(igc + 10, panel.PremiumCurrencyAmount);
 
 				Click(dialog, "ContinueButton");
 				Assert.True(dialog.IsClosed);
