@@ -173,9 +173,8 @@ namespace com.torvinex.pangolin
 		/// <summary>
 		/// Starts the subscriptions of the consumed product's chest under the purchase's order, from
 		/// now on the server's clock (the one their chests are claimed on) for each subscription's
-		/// duration, awards the chest (whose own
-		/// subscription rewards, with no order or times, add none) and announces it with
-		/// PurchaseConsumedEvent.
+		/// duration, awards the chest (whose own subscription rewards, with no order or times, add
+		/// none) and announces it with PurchaseConsumedEvent.
 		/// </summary>
 		private static void OnConsumePurchaseSucceeded(Purchase purchase)
 		{
