@@ -206,9 +206,9 @@ public class PlayerProfileUtil
         var fileExists = File.Exists(saveFileName);
         if (fileExists)
         {
-            var bytes = File.ReadAllBytes(saveFileName);
             try
             {
+                var bytes = File.ReadAllBytes(saveFileName);
                 var snapshot = ProtoInput.FromBytes<UserProfileTO>(bytes, null);
                 // Assigning Profile disposes any previous one, even if this load then fails.
                 Profile = new PlayerProfile();
@@ -242,7 +242,7 @@ public class PlayerProfileUtil
 
 
     /// <summary>
-    /// A null or invalid object falls back to a fresh player. The received object, not the
+    /// A null or invalid object falls back to a fresh player. The profile loaded, or the
     /// fallback, is then written to disk.
     /// </summary>
     public void LoadFromNetwork(UserProfileTO profileTO)
@@ -262,7 +262,7 @@ public class PlayerProfileUtil
         }
 
         Profile.PostLoadProfileChecks();
-        SaveProfile(profileTO);
+        SaveProfile(Profile.PopulateToTO());
         appBus.Fire(new LoadEvent {profile = Profile});
     }
 

@@ -99,6 +99,9 @@ namespace Game.Tests
 					Assert.Equal(mission.Entry.Start, loadedMission.Entry.Start);
 					Assert.Equal(mission.Entry.Current, loadedMission.Entry.Current);
 				}
+				// A main save that cannot be read, held open by another process, falls back too.
+				using (new FileStream(Path.Combine(data, "UserProfile.sav"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+					Assert.Equal(igc, LoadWithFreshUtil().Resources.Get(ResourceType._iGC));
 			});
 		}
 	
