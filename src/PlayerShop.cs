@@ -276,7 +276,7 @@ public class PlayerShop : IProfileComponent, IDisposable
                 if (template.Duration > 0 && showDate > DateTime.MinValue 
                     && profile.Time.GetUtcNow() >= showDate.AddSeconds(template.Duration)) {
                     // Should this item be limited to one expiry and then disappear?
-                    if (template.IapChest.Length > 1) {
+                    if (template.IapChest != null && template.IapChest.Length > 1) {
                         // Move to next-level:
                         record.showDate = DateTime.MinValue.ToBinary();
                         // The index stops at the last chest, so an item past its final level keeps
@@ -458,7 +458,7 @@ public class PlayerShop : IProfileComponent, IDisposable
         }
 
         // Does shop item have sub reward already active?
-        foreach (InAppPurchaseChestTemplate iapchest in template.IapChest) {
+        foreach (InAppPurchaseChestTemplate iapchest in template.IapChest ?? new InAppPurchaseChestTemplate[0]) {
             foreach (Reward r in iapchest.chest.Rewards) {
                 ISubscriptionReward chestSubReward = r.AsSubscriptionReward();
                 if (chestSubReward != null &&

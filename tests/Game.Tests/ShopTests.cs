@@ -349,6 +349,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TimedOffers_WithTheirOwnChestAndNoStoreChestList_AreShownCountedAndExpire()
+		{
+			OnMenu(profile =>
+			{
+				ShopItemTemplate[] offers = GameConfigHandler.Instance.Data.ShopItems.Where(item => item.Duration > 0).ToArray();
+				InAppPurchaseChestTemplate[][] shipped = offers.Select(item => item.IapChest).ToArray();
+				try
+				{
+					// The config leaves the store chest list out ("IapChest": null) of items with their own chest.
+					foreach (ShopItemTemplate offer in offers)
+						offer.IapChest = null;
+					PlayerShop shop = profile.MainShop;
+					string first = Assert.Single(ActiveOffers(shop));
+					Assert.Equal(1, shop.CountActiveTimedShopItems());
+					Assert.NotNull(ShopItemOf(OpenShopFromCurrencyBar(), first));
+					AgeShop(shop, TimeSpan.FromSeconds(86400));
+					EngineLoop.RunFrame();
+					Assert.Empty(ActiveOffers(shop));
+					Assert.True(shop.GetShopCooldownFinish() > DateTime.UtcNow.AddSeconds(3500));
+				}
+				finally
+				{
+					for (int i = 0; i < offers.Length; i++)
+						offers[i].IapChest = shipped[i];
+				}
+			});
+		}
+
+		[Fact]
 		public void BlockedPurchases_ShowTheBlockedPanelInsteadOfTheList()
 		{
 			OnMenu(profile =>
