@@ -162,12 +162,13 @@ namespace Game.Tests
 				profile.EventBus.Fire(new GameStateChange { newState = GameSessionModel.GameState.Terminated });
 				Assert.Equal(igc + 14 * 20, profile.Resources.Get(ResourceType._iGC));
 
-				// Past its expiry it ends with its buff, and the shop offers it again.
+				// Past its expiry the race end brings the six days owed up to the day it expired in;
+				// then it ends with its buff, and the shop offers it again.
 				ProfileTests.MoveServerClock(TimeSpan.FromDays(7));
 				profile.EventBus.Fire(new GameStateChange { newState = GameSessionModel.GameState.Terminated });
 				Assert.False(profile.Subscriptions.IsSubscriptionConfigActive("subscription_1"));
 				Assert.Empty(profile.Buffs.FindByTag(GameConfigHandler.Instance.Data.SubscriptionConfigs[0].playerBuff.Tag));
-				Assert.Equal(igc + 14 * 20, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(igc + (14 + 6 * 7) * 20, profile.Resources.Get(ResourceType._iGC));
 				RunUntil(() => ShopItemOf(shop, "shop_subscription") != null, 10);
 			});
 		}

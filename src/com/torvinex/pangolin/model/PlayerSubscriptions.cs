@@ -167,7 +167,7 @@ namespace com.torvinex.pangolin.model
 						else
 						{
 							addNewBuff = false;
-							Logger.InfoCh("subscription", "There was already a subscription buff with the id ", subscriptionReward.SubscriptionConfigId, "ending at", existingSubscriptionBuffs.First().EndTime, "so not adding a new one ending at ", endDateTime);
+							Logger.InfoCh("subscription", "There was already a subscription buff with the id ", subscriptionReward.SubscriptionConfigId, "ending at", existingBuff.EndTime, "so not adding a new one ending at ", endDateTime);
 						}
 					}
 				}
@@ -183,8 +183,8 @@ namespace com.torvinex.pangolin.model
         {
             if (obj.newState == GameSessionModel.GameState.Terminated)
             {
-                PruneSubscriptions();
                 TryClaimAnyReward();
+                PruneSubscriptions();
             }
         }
 
