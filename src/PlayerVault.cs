@@ -273,7 +273,7 @@ public class PlayerVault : ResourcesCollection, IProfileComponent
         foreach (var currency in vaultTemplate.collectCurrencies)
         {
             int held = Get(currency.resource);
-            if (held < currency.minimumRequiredToPermitOpening)
+            if (currency.IsCollectable && held < currency.minimumRequiredToPermitOpening)
             {
                 return false;
             }
@@ -289,14 +289,14 @@ public class PlayerVault : ResourcesCollection, IProfileComponent
             foreach (var currency in vaultTemplate.collectCurrencies)
             {
                 int held = Get(currency.resource);
-                if (held < currency.maximumStorable)
+                if (currency.IsCollectable && held < currency.maximumStorable)
                 {
                     return false;
                 }
             }
         }
-        // With no template the vault counts as full. A currency whose maximumStorable is 0 or less
-        // always counts as full.
+        // With no template the vault counts as full. A currency that is not collectable, or whose
+        // maximumStorable is 0 or less, always counts as full.
         return true;
     }
 
@@ -325,9 +325,9 @@ public class PlayerVault : ResourcesCollection, IProfileComponent
                 {
                     current = Get(currency.resource);
                 }
-                // A maximumStorable of 0 gives infinity or NaN here. Clamp01 turns infinity into
-                // 1, but NaN is not clamped.
-                float proportion = Mathf.Clamp01((float)current/currency.maximumStorable);
+                // A maximumStorable of 0 gives infinity here, which Clamp01 turns into 1; with
+                // nothing held the proportion is 0.
+                float proportion = current > 0 ? Mathf.Clamp01((float)current/currency.maximumStorable) : 0F;
                 totalPercentage += proportion;
                 ++count;
             }

@@ -291,6 +291,46 @@ namespace Game.Tests
 				Assert.Equal(10, profile.Vault.Get(ResourceType._iGC));
 			});
 		}
+
+		[Fact]
+		public void Vault_WithAnUncollectedAndAnUncappedCurrency_ShowsItsFill_BecomesOpenableThenFull()
+		{
+			OnMenu(profile =>
+			{
+				VaultTemplate template = profile.Vault.GetVaultTemplate();
+				VaultCurrency[] shipped = template.collectCurrencies;
+				try
+				{
+					// Gems that the vault does not collect, and keys that it collects without a cap.
+					template.collectCurrencies = shipped.Concat(new[]
+					{
+						new VaultCurrency { resource = ResourceType._gemstones, maximumStorable = 50, minimumRequiredToPermitOpening = 5 },
+						new VaultCurrency { resource = ResourceType._keys, IsCollectable = true, awardMultiplier = 1 },
+					}).ToArray();
+					var changes = new System.Collections.Generic.List<VaultChange>();
+					profile.EventBus.AddListener<VaultChange>(changes.Add);
+					VaultMenu menu = VaultMenu.OpenVaultMenu(VaultDisplayMode.Normal);
+					EngineLoop.RunFrame();
+					// Premium 10 of 100 and no keys: (10% + 0%) / 2.
+					Assert.Equal("5%", menu.transform.Find("FillText").GetComponent<Text>().text);
+
+					// Half of 20 premium brings the 20 that opening asks; half of 200 fills it to its 100.
+					foreach (int gain in new[] {20, 200})
+					{
+						profile.Resources.Add(ResourceType._iGC, gain, true, false, RewardTerminal.DefaultRaceReward);
+						RunUntil(() => !profile.Vault.HasPendingAdditions(), 60);
+					}
+					Assert.Equal(2, changes.Count);
+					Assert.True(changes[0].nowOpenable);
+					Assert.False(changes[0].nowFilled);
+					Assert.True(changes[1].nowFilled);
+				}
+				finally
+				{
+					template.collectCurrencies = shipped;
+				}
+			});
+		}
 			/// <summary>Ages the shop's saved timers by the given time, as a profile saved that long
 		/// ago would load.</summary>
 		static void AgeShop(PlayerShop shop, TimeSpan by)
