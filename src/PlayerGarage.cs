@@ -237,10 +237,9 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
         // Without stars the config maxLevel is used as is.
         int maxLevel = upgradeItem.stars > 0 ? profileTOUpgradeItem.stars * upgradeItem.levelsPerStar - 1 : upgradeItem.maxLevel;
         
-        // The check compares against maxLevel-1, so with maxLevel 9 the last allowed upgrade lifts
-        // level from 7 to 8. UpgradeDrone compares against maxLevel itself, so the two caps differ
-        // by one level.
-        if (profileTOUpgradeItem.level >= maxLevel-1) return UpgradeVehicleResult.Error_MaxLevelReached;
+        // As in UpgradeDrone, the full maxLevel is reachable: with maxLevel 9 the last allowed
+        // upgrade lifts level from 8 to 9.
+        if (profileTOUpgradeItem.level >= maxLevel) return UpgradeVehicleResult.Error_MaxLevelReached;
         // levelCost is indexed by the current level, so it needs an entry for every level the item
         // can be upgraded from; a shorter array is reported as bad cost data rather than thrown
         // on.
@@ -582,7 +581,7 @@ public class PlayerGarage : IProfileComponent, IPlayerGarage, IVehicleProfilePro
 
         int maxLevel = upgradeItem.stars > 0 ? profileTOUpgradeItem.stars * upgradeItem.levelsPerStar - 1 : upgradeItem.maxLevel;
 
-        // Unlike UpgradeVehicle, the full maxLevel is reachable here: stars 2 and levelsPerStar 5
+        // As in UpgradeVehicle, the full maxLevel is reachable here: stars 2 and levelsPerStar 5
         // lets the level rise to 9.
         if (profileTOUpgradeItem.level >= maxLevel) return UpgradeDroneResult.Error_MaxLevelReached;
         if (upgradeItem.levelCost.Length <= profileTOUpgradeItem.level) return UpgradeDroneResult.Error_InvalidLevelCostData;

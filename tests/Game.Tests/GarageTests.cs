@@ -97,6 +97,8 @@ namespace Game.Tests
 				RunUntil(() => profile.Garage.CurrentVehicle.GetUpgradeLevel(UpgradeType.MAIN_WEAPON_1) == 2, 30);
 				Assert.Equal(50 + 500 - 200, profile.Resources.Get(ResourceType._gemstones));
 				Assert.Equal(0, profile.Resources.Get(ResourceType._iGC));
+				// Its one star allows three levels (levelsPerStar 4, less one): the last is still on offer.
+				Assert.True(Row(garage, "VehicleUpgradeList", UpgradeType.MAIN_WEAPON_1).ButtonSymbol.gameObject.activeSelf);
 
 				// The second vehicle wants player level 3 and 5000 gems.
 				profile.Resources.Set(ResourceType.USER_LEVEL, 3, RewardTerminal.GARAGE);
