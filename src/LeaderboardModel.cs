@@ -297,8 +297,9 @@ public class LeaderboardModel : ILeaderboardModel
 
   private void SaveCache()
   {
-    // An empty board is never written, so an earlier cache survives an empty refresh.
-    if (Entries == null || Entries.Count == 0)
+    // An empty board is never written, so an earlier cache survives an empty refresh; a board
+    // without a cache filename has no cache to write.
+    if (Entries == null || Entries.Count == 0 || !UseDiskCache)
     {
       return;
     }
@@ -310,7 +311,7 @@ public class LeaderboardModel : ILeaderboardModel
 
   private string GetCacheFilename()
   {
-    return Path.Combine(UnityEngine.Application.persistentDataPath, LeagueCacheFilename);
+    return UseDiskCache ? Path.Combine(UnityEngine.Application.persistentDataPath, LeagueCacheFilename) : null;
   }
 
   public bool UseDiskCache
