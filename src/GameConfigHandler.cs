@@ -197,16 +197,18 @@ public class GameConfigHandler : ConfigHandle<GameConfig>
         }
 
         Sprite loadedSprite = null;
-        // Unlike GetResourceSprite this does not check ResourcesConfig for null.
-        foreach (var resourceConfig in Data.ResourcesConfig.resources)
+        if (Data.ResourcesConfig != null)
         {
-            if (resourceConfig.resource == type)
+            foreach (var resourceConfig in Data.ResourcesConfig.resources)
             {
-                var path = resourceConfig.blurredIcon;
-                if (!string.IsNullOrEmpty(path))
+                if (resourceConfig.resource == type)
                 {
-                    loadedSprite = ResourceCache.Load<Sprite>(path);
-                    break;
+                    var path = resourceConfig.blurredIcon;
+                    if (!string.IsNullOrEmpty(path))
+                    {
+                        loadedSprite = ResourceCache.Load<Sprite>(path);
+                        break;
+                    }
                 }
             }
         }
@@ -523,8 +525,13 @@ public class GameConfigHandler : ConfigHandle<GameConfig>
         EnsureSortedHolidays(Data.holidays);
 
         // The search gives the first holiday whose hide time is after the given time, so the one
-        // before it is the latest holiday already hidden by then. Index 0 or -1 means none exists.
+        // before it is the latest holiday already hidden by then. Index 0 means none exists; -1
+        // means every holiday is hidden, so the last one is the latest.
         var index = BinarySearchNearestTimeBeforeIndex(time, sortedHolidays, HolidayConfigExtensions.GetHolidayHide);
+        if (index == -1)
+        {
+            index = sortedHolidays.Count;
+        }
         return index >= 1 ? sortedHolidays[index - 1] : null;
     }
 
@@ -550,6 +557,11 @@ public class GameConfigHandler : ConfigHandle<GameConfig>
 
     public void GetNextHolidaysFrom(DateTime time, int maxCount, List<HolidayConfig> resultConfigs)
     {
+        if (Data.holidays == null)
+        {
+            return;
+        }
+
         EnsureSortedHolidays(Data.holidays);
 
         var index = BinarySearchNearestTimeBeforeIndex<HolidayConfig>(time, sortedHolidays, HolidayConfigExtensions.GetShowDate);

@@ -290,6 +290,11 @@ namespace Game.Tests
 						HolidayMenu holiday = Assert.IsType<HolidayMenu>(open("EventButton"));
 						Assert.True(holiday.RegisterButton.gameObject.activeSelf);
 						close(holiday, "CloseButton");
+						// Once hidden, the last holiday is still the one its menu shows.
+						clock.Now = GameConfigHandler.Instance.Data.holidays[0].GetHolidayHide().AddDays(1);
+						HolidayMenu hidden = Assert.IsType<HolidayMenu>(open("EventButton"));
+						Assert.Same(GameConfigHandler.Instance.Data.holidays[0], hidden.Holiday);
+						Assert.False(hidden.RegisterButton.gameObject.activeSelf);
 					});
 				}
 			}

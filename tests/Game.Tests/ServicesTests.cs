@@ -186,6 +186,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Reschedule_WithAConfigWithoutHolidays_StillSchedulesTheConfigNotifications()
+		{
+			OnMenu(log =>
+			{
+				GameConfig config = GameConfigHandler.Instance.Data;
+				HolidayConfig[] shipped = config.holidays;
+				try
+				{
+					config.holidays = null;
+					log.Clear();
+					App.Instance.StartCoroutine(Run(PangolinNotifications.RescheduleAll()));
+					RunFrames(3);
+					Assert.Contains(log, line => line.Contains("[LocalNotification] scheduled") && line.Contains("tracking: notification_comeback"));
+				}
+				finally
+				{
+					config.holidays = shipped;
+				}
+			});
+		}
+
+		[Fact]
 		public void Radio_PlaysStationsWithoutTheExpiredTrack()
 		{
 			OnMenu(log =>
