@@ -162,12 +162,13 @@ namespace Game.Tests
 				profile.EventBus.Fire(new GameStateChange { newState = GameSessionModel.GameState.Terminated });
 				Assert.Equal(igc + 14 * 20, profile.Resources.Get(ResourceType._iGC));
 
-				// Past its expiry it ends with its buff, and the shop offers it again.
+				// Past its expiry the race end brings the six days owed up to the day it expired in;
+				// then it ends with its buff, and the shop offers it again.
 				ProfileTests.MoveServerClock(TimeSpan.FromDays(7));
 				profile.EventBus.Fire(new GameStateChange { newState = GameSessionModel.GameState.Terminated });
 				Assert.False(profile.Subscriptions.IsSubscriptionConfigActive("subscription_1"));
 				Assert.Empty(profile.Buffs.FindByTag(GameConfigHandler.Instance.Data.SubscriptionConfigs[0].playerBuff.Tag));
-				Assert.Equal(igc + 14 * 20, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(igc + (14 + 6 * 7) * 20, profile.Resources.Get(ResourceType._iGC));
 				RunUntil(() => ShopItemOf(shop, "shop_subscription") != null, 10);
 			});
 		}
@@ -290,6 +291,46 @@ namespace Game.Tests
 				Assert.Equal(10, profile.Vault.Get(ResourceType._iGC));
 			});
 		}
+
+		[Fact]
+		public void Vault_WithAnUncollectedAndAnUncappedCurrency_ShowsItsFill_BecomesOpenableThenFull()
+		{
+			OnMenu(profile =>
+			{
+				VaultTemplate template = profile.Vault.GetVaultTemplate();
+				VaultCurrency[] shipped = template.collectCurrencies;
+				try
+				{
+					// Gems that the vault does not collect, and keys that it collects without a cap.
+					template.collectCurrencies = shipped.Concat(new[]
+					{
+						new VaultCurrency { resource = ResourceType._gemstones, maximumStorable = 50, minimumRequiredToPermitOpening = 5 },
+						new VaultCurrency { resource = ResourceType._keys, IsCollectable = true, awardMultiplier = 1 },
+					}).ToArray();
+					var changes = new System.Collections.Generic.List<VaultChange>();
+					profile.EventBus.AddListener<VaultChange>(changes.Add);
+					VaultMenu menu = VaultMenu.OpenVaultMenu(VaultDisplayMode.Normal);
+					EngineLoop.RunFrame();
+					// Premium 10 of 100 and no keys: (10% + 0%) / 2.
+					Assert.Equal("5%", menu.transform.Find("FillText").GetComponent<Text>().text);
+
+					// Half of 20 premium brings the 20 that opening asks; half of 200 fills it to its 100.
+					foreach (int gain in new[] {20, 200})
+					{
+						profile.Resources.Add(ResourceType._iGC, gain, true, false, RewardTerminal.DefaultRaceReward);
+						RunUntil(() => !profile.Vault.HasPendingAdditions(), 60);
+					}
+					Assert.Equal(2, changes.Count);
+					Assert.True(changes[0].nowOpenable);
+					Assert.False(changes[0].nowFilled);
+					Assert.True(changes[1].nowFilled);
+				}
+				finally
+				{
+					template.collectCurrencies = shipped;
+				}
+			});
+		}
 			/// <summary>Ages the shop's saved timers by the given time, as a profile saved that long
 		/// ago would load.</summary>
 		static void AgeShop(PlayerShop shop, TimeSpan by)
@@ -345,6 +386,35 @@ namespace Game.Tests
 				EngineLoop.RunFrame();
 				Assert.Single(ActiveOffers(shop));
 				Assert.True(target.activeSelf);
+			});
+		}
+
+		[Fact]
+		public void TimedOffers_WithTheirOwnChestAndNoStoreChestList_AreShownCountedAndExpire()
+		{
+			OnMenu(profile =>
+			{
+				ShopItemTemplate[] offers = GameConfigHandler.Instance.Data.ShopItems.Where(item => item.Duration > 0).ToArray();
+				InAppPurchaseChestTemplate[][] shipped = offers.Select(item => item.IapChest).ToArray();
+				try
+				{
+					// The config leaves the store chest list out ("IapChest": null) of items with their own chest.
+					foreach (ShopItemTemplate offer in offers)
+						offer.IapChest = null;
+					PlayerShop shop = profile.MainShop;
+					string first = Assert.Single(ActiveOffers(shop));
+					Assert.Equal(1, shop.CountActiveTimedShopItems());
+					Assert.NotNull(ShopItemOf(OpenShopFromCurrencyBar(), first));
+					AgeShop(shop, TimeSpan.FromSeconds(86400));
+					EngineLoop.RunFrame();
+					Assert.Empty(ActiveOffers(shop));
+					Assert.True(shop.GetShopCooldownFinish() > DateTime.UtcNow.AddSeconds(3500));
+				}
+				finally
+				{
+					for (int i = 0; i < offers.Length; i++)
+						offers[i].IapChest = shipped[i];
+				}
 			});
 		}
 
