@@ -398,9 +398,9 @@ public class GameRunner : MonoBehaviour {
 			if (zone.speedDifficulty == DifficultyType.Default) {
 				// Increase speed
 				GameSession.SpeedDifficultyScaling += deltaTime;
-				// Driven by EnemyDifficultyScaling rather than SpeedDifficultyScaling, so speed
-				// tracks time spent outside boss fights. With factor 0.01 after 20 s this is 1.2.
-				GameSession.SpeedDifficultyMultiplier = 1 + Mathf.Min(zone.speedDifficultyIncreaseFactor * GameSession.EnemyDifficultyScaling, maxDelta);
+				// Grows with the seconds played outside boss fights. With factor 0.01 after 20 s
+				// this is 1.2.
+				GameSession.SpeedDifficultyMultiplier = 1 + Mathf.Min(zone.speedDifficultyIncreaseFactor * GameSession.SpeedDifficultyScaling, maxDelta);
 			} else if (zone.speedDifficulty == DifficultyType.Fixed) {
 				GameSession.SpeedDifficultyMultiplier = zone.speedDifficultyFixed;
 			}

@@ -324,6 +324,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ZoneWithFixedEnemyPowerStillSpeedsUpWithTheSecondsPlayed()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+			ZoneTemplate zone = null;
+			DifficultyType shipped = DifficultyType.Default;
+			try
+			{
+				BootToMenu(data);
+				GameSessionModel session = StartRace(hud =>
+				{
+					zone = App.Instance.GameRunner.GameSession.ActiveZoneTemplate;
+					shipped = zone.enemyDifficulty;
+					zone.enemyDifficulty = DifficultyType.Fixed;
+				});
+				RunUntil(() => session.DriveTime >= 3f, 60 * 5, "three seconds played");
+				Assert.Equal(1f + zone.speedDifficultyIncreaseFactor * (1f + session.DriveTime), session.SpeedDifficultyMultiplier, 3);
+			}
+			finally
+			{
+				if (zone != null)
+				{
+					zone.enemyDifficulty = shipped;
+				}
+				EngineLoop.Reset();
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
 		public void BoostNoneOfIsBoughtThroughTheUpsellAndSelected()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
