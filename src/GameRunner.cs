@@ -187,13 +187,12 @@ public class GameRunner : MonoBehaviour {
 			var stats = framerateRecorder.GetStats();
 			LogSetup.SendPerformanceData("gamefps", stats);
 
-			GameSession.Player.Stats.Add(StatType.GameDeaths,1);
-
 			// Reset time scale before switching to score screen
 			Time.timeScale = 1;
 			
 			// Start flow
 			if (GameSession.State == GameSessionModel.GameState.Playing) {
+				GameSession.Player.Stats.Add(StatType.GameDeaths,1);
 				
 				// Wait 1 second before transitioning to StageEnd flow
 				yield return new WaitForSeconds(1.0f);

@@ -395,6 +395,7 @@ namespace Game.Tests
 
 					// The race on the holiday board crosses into tier 0 (ranks 1-10): the overlay shows.
 					UnityEngine.Random.InitState(1);
+					long deaths = profile.Stats.Get(StatType.GameDeaths);
 					menu.RaceButton.onClick.Invoke();
 					RunUntil(() => UnityEngine.Object.FindObjectOfType<StartingHUD>() != null && App.Instance.GameRunner != null && App.Instance.GameRunner.GameSession != null && App.Instance.GameRunner.GameSession.State == GameSessionModel.GameState.Starting && !App.Instance.RootUI.Transitions.Transitioning, 300);
 					GameSessionModel session = App.Instance.GameRunner.GameSession;
@@ -422,6 +423,8 @@ namespace Game.Tests
 					Assert.Equal(GameSessionModel.GameState.StageComplete, session.State);
 					Input.SetPointer(false, Vector3.zero);
 					RunUntil(() => session.State == GameSessionModel.GameState.Finished && UnityEngine.Object.FindObjectOfType<FinishedHUD>() != null, 60 * 20);
+					// A stage that ends with the player alive counts no death.
+					Assert.Equal(deaths, profile.Stats.Get(StatType.GameDeaths));
 					var finished = UnityEngine.Object.FindObjectOfType<FinishedHUD>();
 					RunUntil(() => finished.ScoreResults.IsComplete, 60 * 10);
 					finished.transform.Find("ScoreResults/ResultsButton").GetComponent<Button>().onClick.Invoke();
