@@ -134,7 +134,8 @@ public class RivalTracker : ITickable
 
     /// <summary>
     /// Passes at most one rival per tick, so several rivals already beaten fall away over
-    /// successive ticks.
+    /// successive ticks. Once none are left, the player's own entry that stands in is never
+    /// passed: its score follows the total.
     /// </summary>
     public void Tick(float deltaTime)
     {
@@ -143,6 +144,11 @@ public class RivalTracker : ITickable
         // Check if the player passed the current rival
         if (totalScore >= RivalScore)
         {
+            if (!RivalsAvailable && CurrentRival == PlayerLeagueEntry)
+            {
+                RivalScore = totalScore;
+                return;
+            }
             LastRival = CurrentRival;
             AwardRivalXP(LastRival);
             DequeueNextRival();

@@ -187,6 +187,18 @@ namespace Game.Tests
 				Assert.True(session.SessionResources.Get(ResourceType._gemstones) > 0, "no coin collected");
 				Assert.Equal(coins + session.SessionResources.Get(ResourceType._gemstones), player.Resources.Get(ResourceType._gemstones));
 
+				// With no rival left the player's own row stands in: it is never passed, and its score
+				// follows the total.
+				Assert.Empty(rivals.Rivals);
+				int changes = 0;
+				rivals.RivalChanged.AddListener(t => changes++);
+				long passedAt = rivals.PlayerScore;
+				PlayUntil(session, () => rivals.PlayerScore > passedAt + 100);
+				Assert.Equal(0, changes);
+				Assert.Same(rivals.PlayerLeagueEntry, rivals.CurrentRival);
+				Assert.Same(rival, rivals.LastRival);
+				Assert.Equal(rivals.PlayerScore, rivals.RivalScore);
+
 				// Dying without the premium currency a continue costs: the continue is refused and
 				// the race ends with its score in the profile.
 				session.PlayerVehicle.Health.Kill(new DamageSource(), true);
