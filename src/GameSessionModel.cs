@@ -550,12 +550,14 @@ public class GameSessionModel : ITickable
 			return;
 		}
 		var tracker = DodgeTracking[other.InstanceId];
+		// Only a tracker still waiting leaves the pending count; one claimed or already collided
+		// has left it.
+		if (!tracker.HasCollided && !tracker.HasClaimed)
+		{
+			PendingDodges--;
+		}
 		tracker.HasCollided = true;
 		DodgeTracking[other.InstanceId] = tracker;
-
-		// PendingDodges is decremented even when the tracker was already claimed. In that case the
-		// count can drop below the number of trackers still waiting.
-		PendingDodges--;
 	}
 
 	void CheckDodgeProgress()
