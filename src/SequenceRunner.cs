@@ -326,7 +326,7 @@ public class SequenceRunner
 		{
 			CharArray log = Logger.Start();
 			WriteLog(log, runnerName, status, addendum);
-			Logger.Debug(log, "SequenceRunner");
+			Logger.Info(log, "SequenceRunner");
 		}
 
 		private void WriteLog(CharArray log, String runnerName, string status, string addendum)
