@@ -101,14 +101,13 @@ public enum ErrorCode {
     MISSING_FEATURE             = 6015,  // Tried to perform an action when we are offline
 
     /// <summary>
-    /// The 7xxx block covers client subsystems, numbered sequentially in the order they were
-    /// listed.
+    /// The 7xxx block covers client subsystems, one number each.
     /// </summary>
     AI_ERROR                    = 7000, // AI Skillz
     GAMELOGIC_ERROR             = 7001, // Game Logic - battle (spells, deploy)
     ENTITY_ERROR                = 7002, // Entity - MovementSystem
     UI_ERROR                    = 7003, // UI - UIMenu, UIProduce etc.
-    RENDER_ERROR                = 7003,
+    RENDER_ERROR                = 7005,
     CLAN_ERROR                  = 7004,
     CMS_ERROR                   = 7006,
 
