@@ -187,13 +187,12 @@ public class GameRunner : MonoBehaviour {
 			var stats = framerateRecorder.GetStats();
 			LogSetup.SendPerformanceData("gamefps", stats);
 
-			GameSession.Player.Stats.Add(StatType.GameDeaths,1);
-
 			// Reset time scale before switching to score screen
 			Time.timeScale = 1;
 			
 			// Start flow
 			if (GameSession.State == GameSessionModel.GameState.Playing) {
+				GameSession.Player.Stats.Add(StatType.GameDeaths,1);
 				
 				// Wait 1 second before transitioning to StageEnd flow
 				yield return new WaitForSeconds(1.0f);
@@ -398,9 +397,9 @@ public class GameRunner : MonoBehaviour {
 			if (zone.speedDifficulty == DifficultyType.Default) {
 				// Increase speed
 				GameSession.SpeedDifficultyScaling += deltaTime;
-				// Driven by EnemyDifficultyScaling rather than SpeedDifficultyScaling, so speed
-				// tracks time spent outside boss fights. With factor 0.01 after 20 s this is 1.2.
-				GameSession.SpeedDifficultyMultiplier = 1 + Mathf.Min(zone.speedDifficultyIncreaseFactor * GameSession.EnemyDifficultyScaling, maxDelta);
+				// Grows with the seconds played outside boss fights. With factor 0.01 after 20 s
+				// this is 1.2.
+				GameSession.SpeedDifficultyMultiplier = 1 + Mathf.Min(zone.speedDifficultyIncreaseFactor * GameSession.SpeedDifficultyScaling, maxDelta);
 			} else if (zone.speedDifficulty == DifficultyType.Fixed) {
 				GameSession.SpeedDifficultyMultiplier = zone.speedDifficultyFixed;
 			}
