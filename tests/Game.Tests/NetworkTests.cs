@@ -375,10 +375,15 @@ namespace Game.Tests
 				{
 					PlayerRecord player = NameThePlayer(server);
 					player.Profile["Name"] = "FromServer";
+					// The login before the server's profile arrives also asks for an optional upgrade.
+					server.LatestVersion = new Version(9, 0);
+					var errors = new StringWriter();
+					TextWriter stderr = Console.Error;
 					try
 					{
 						App.SetDevLogin(true);
 						App.Instance.Restart();
+						Console.SetError(errors);
 						RunUntilServer(() => UnityEngine.Object.FindObjectOfType<DevLoginDialog>() != null, 900);
 						UnityEngine.UI.Button[] environments = UnityEngine.Object.FindObjectOfType<DevLoginDialog>().GetComponentsInChildren<UnityEngine.UI.Button>();
 						Assert.Equal(AppConfig.EnvLogins.EnvironmentEndPoints.Keys, environments.Select(b => b.name));
@@ -386,9 +391,11 @@ namespace Game.Tests
 						environments.Single(b => b.name == "local").onClick.Invoke();
 						RunUntilServer(() => UnityEngine.Object.FindObjectOfType<MainMenu>() != null && App.Instance.Profile != null, 900);
 						Assert.Equal("FromServer", App.Instance.Profile.Name);
+						Assert.DoesNotContain("Exception", errors.ToString());
 					}
 					finally
 					{
+						Console.SetError(stderr);
 						LoginPrefs.Start = LoginPrefs.StartMode.FromMenu;
 					}
 				});

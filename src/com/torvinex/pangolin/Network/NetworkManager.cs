@@ -199,7 +199,7 @@ namespace com.torvinex.pangolin.network
 
         void HandleOptionalUpgrade(VersionInfoTO latestVersion)
         {
-            if (latestVersion != null && App.Instance.Profile.Resources.Level >= GameConfigHandler.Instance.Data.NetworkConfig.ShowOptionalUpgradeMinLevel)
+            if (latestVersion != null && App.Instance.Profile != null && App.Instance.Profile.Resources.Level >= GameConfigHandler.Instance.Data.NetworkConfig.ShowOptionalUpgradeMinLevel)
             {
                 ShowUpgrade(latestVersion, false);
             }
