@@ -162,6 +162,7 @@ public static class PangolinNotifications
 				ScheduleNotificationsBefore(notifications, notificationTimes, startDate, holiday.id);
 			}
 		}
+		holidayConfigPool.Release(holidays);
 
 		var currentHoliday = profile.Holidays.GetLatestHoliday();
 		if (currentHoliday != null)
