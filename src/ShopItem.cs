@@ -107,8 +107,9 @@ public class ShopItem : MonoBehaviour
         if (moreInfoBtn != null)
         {
             moreInfoBtn.gameObject.SetActive(!string.IsNullOrEmpty(itemTemplate.MoreInfoText_id));
-            // The listener is added on each Setup call, so calling Setup twice on one instance
-            // opens the dialog twice.
+            // The listener of an earlier Setup call is dropped, so one tap opens one dialog for
+            // the item set last.
+            moreInfoBtn.onClick.RemoveAllListeners();
             moreInfoBtn.onClick.AddListener(
                 () =>
                 {
@@ -238,12 +239,15 @@ public class ShopItem : MonoBehaviour
 
         if (buyButtonWithCost != null)
         {
-            // Both buttons share one handler; which one is visible depends on HaveCost.
+            // Both buttons share one handler; which one is visible depends on HaveCost. Removing
+            // before adding keeps one handler, so one click buys once even if Setup is called again.
+            buyButtonWithCost.OnClick.RemoveListener(BuyButtonHandler);
             buyButtonWithCost.OnClick.AddListener(BuyButtonHandler);
         }
 
         if (buyButtonNoCost != null)
         {
+            buyButtonNoCost.OnClick.RemoveListener(BuyButtonHandler);
             buyButtonNoCost.OnClick.AddListener(BuyButtonHandler);
         }
 

@@ -113,6 +113,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShopItemSetUpAgain_OneClickConfirmsAndBuysOnce()
+		{
+			OnMenu(profile =>
+			{
+				ShopMenu shop = OpenShopFromCurrencyBar();
+				ShopItem chest = ShopItemOf(shop, "shop_chest_1");
+				chest.Setup(chest.ShopItemTemplate, profile.MainShop, "shop");
+				Click(chest, "BuyButtonWithCost");
+				ConfirmNextDialog();
+				// One chest for 20 premium; once its rewards are shown no second confirmation follows.
+				RunUntil(() => Find<CurrencyRewardDialog>() != null, 60);
+				CurrencyRewardDialog shown = Find<CurrencyRewardDialog>();
+				RunUntil(() => shown.IsClosed, 900);
+				RunFrames(10);
+				Assert.All(UnityEngine.Object.FindObjectsOfType<ConfirmDialog>(), dialog => Assert.True(dialog.IsClosed));
+				Assert.Equal(0, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(1500, profile.Resources.Get(ResourceType._gemstones));
+			});
+		}
+
+		[Fact]
 		public void MoneyPurchase_RefusedUnpaid_ThenPaidAwardsAndRecordsTheChest()
 		{
 			OnMenu(profile =>

@@ -29,6 +29,12 @@ namespace UnityEngine.Events
 			this.Listeners.Remove(call);
 		}
 
+		/// <summary>Removes every callback added at run time; the persistent calls stay.</summary>
+		public void RemoveAllListeners()
+		{
+			this.Listeners.Clear();
+		}
+
 		public void Invoke()
 		{
 			if (this.m_PersistentCalls != null)
