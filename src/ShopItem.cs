@@ -44,8 +44,7 @@ public class ShopItem : MonoBehaviour
     public ShopItemTemplate ShopItemTemplate { get; private set; }
 
     /// <summary>
-    /// Kept so CheckChestStatus can redraw the box gacha progress; it is only set when
-    /// itemQuantityLabel exists.
+    /// Kept so CheckChestStatus can redraw the box gacha progress.
     /// </summary>
     private ChestTemplate boxGachaChestTemplate;
     /// <summary>
@@ -346,9 +345,9 @@ public class ShopItem : MonoBehaviour
         // MinBoxGacha.
         int numPurchasedItems = App.Instance.Profile.RewardCounter.GetNumberOfChestItemsConsumed(chestTemplate) - ShopItemTemplate.MinBoxGacha;
 
+        boxGachaChestTemplate = chestTemplate;
         if (itemQuantityLabel)
         {
-            boxGachaChestTemplate = chestTemplate;
             var table = new Dictionary<string, string>() {
                 {"NumRemaining", StringUtils.AddCommasToNumber(numPurchasedItems)},
                 {"TotalAtStart", StringUtils.AddCommasToNumber(numTotalGachaItems)}

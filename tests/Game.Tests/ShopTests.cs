@@ -134,6 +134,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GachaItemWithoutAQuantityLabel_TakesABoxCountUpdate()
+		{
+			OnMenu(profile =>
+			{
+				ShopItem item = UnityEngine.Object.Instantiate(Resources.Load<ShopItem>("UIPrefabs/ShopItem"));
+				UnityEngine.Object.DestroyImmediate(item.transform.Find("ItemQuantityLabel").gameObject);
+				item.Setup(GameConfigHandler.Instance.Data.GetShopItemById("shop_chest_1"), profile.MainShop, "shop");
+				var thrown = new System.Collections.Generic.List<string>();
+				Action<string> record = line => { if (line.Contains(" threw ")) thrown.Add(line); };
+				Logger.LinePrinted += record;
+				App.Instance.Bus.Fire(new BoxedGachaCountUpdatedEvent());
+				Logger.LinePrinted -= record;
+				Assert.Empty(thrown);
+			});
+		}
+
+		[Fact]
 		public void MoneyPurchase_RefusedUnpaid_ThenPaidAwardsAndRecordsTheChest()
 		{
 			OnMenu(profile =>
