@@ -406,8 +406,9 @@ public class ShopItem : MonoBehaviour
         else
         {
             InAppPurchaseChestTemplate iapTemplate = playerShop.GetIapChestTemplate(itemTemplate);
-            // A non-null cost takes priority here even when its amount is zero.
-            if (itemTemplate.Cost != null)
+            // A cost counts only above zero, as on the buttons; otherwise the store price is
+            // confirmed.
+            if (HaveCost())
             {
                 //This item has a cost - show this in the confirmation box
                 Resource resource = itemTemplate.Cost;

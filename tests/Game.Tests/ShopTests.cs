@@ -5,6 +5,7 @@ using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.ui;
+using com.torvinex.unityui;
 using OnePF;
 using UI.Vault;
 using UnityEngine;
@@ -148,6 +149,30 @@ namespace Game.Tests
 				Logger.LinePrinted -= record;
 				Assert.Empty(thrown);
 			});
+		}
+
+		[Fact]
+		public void ConfirmedStoreItemWithAZeroCost_ConfirmsTheStorePriceItsButtonShows()
+		{
+			ShopItemTemplate gems = GameConfigHandler.Instance.Data.GetShopItemById("shop_gems_1");
+			try
+			{
+				gems.ShowConfirmation = true;
+				gems.Cost = new Resource { type = ResourceType._iGC, amount = 0 };
+				OnMenu(profile =>
+				{
+					ShopItem item = ShopItemOf(OpenShopFromCurrencyBar(), "shop_gems_1");
+					Click(item, "BuyButtonNoCost");
+					RunUntil(() => Find<ConfirmDialog>() != null, 60);
+					string price = item.transform.Find("BuyButtonNoCost").GetComponent<UITextSymbol>().Text;
+					Assert.Equal(price, Find<ConfirmDialog>().transform.Find("ConfirmButton/LabelObject").GetComponent<Text>().text);
+				});
+			}
+			finally
+			{
+				gems.ShowConfirmation = false;
+				gems.Cost = null;
+			}
 		}
 
 		[Fact]
