@@ -184,6 +184,12 @@ public class ShopItemList : MonoBehaviour
 
     public void Refresh()
     {
+        // Before Start has chosen the shop there is nothing to rebuild; Start builds the list.
+        if (shop == null)
+        {
+            return;
+        }
+
         //Destroy old stuff
         content.gameObject.DestroyChildren();
         activeItems.Clear();

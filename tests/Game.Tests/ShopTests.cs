@@ -425,6 +425,11 @@ namespace Game.Tests
 					ShopMenu menu = Find<ShopMenu>();
 					Assert.False(menu.ItemList.gameObject.activeSelf);
 					Assert.True(menu.transform.Find("IAPBlockedContainer").gameObject.activeSelf);
+					// A dialog over it closes back to the blocked panel.
+					ConfirmDialog.ShowCannotAffordWithoutGoToShopButton();
+					ConfirmNextDialog();
+					EngineLoop.RunFrame();
+					Assert.True(menu.transform.Find("IAPBlockedContainer").gameObject.activeSelf);
 				}
 				finally
 				{
