@@ -29,7 +29,8 @@ public class ShopItemList : MonoBehaviour
     /// </summary>
     private readonly List<ShopItem> activeItems = new List<ShopItem>();
     /// <summary>
-    /// Row packing state for items with NumPerRow above 1. It is kept across Refresh calls.
+    /// Row packing state for items with NumPerRow above 1. Each Refresh starts it anew, since the
+    /// old rows are destroyed.
     /// </summary>
     private RectTransform currentRow;
     private float currentRowOffset;
@@ -193,6 +194,8 @@ public class ShopItemList : MonoBehaviour
         //Destroy old stuff
         content.gameObject.DestroyChildren();
         activeItems.Clear();
+        currentRow = null;
+        currentRowOffset = 0f;
 
         //shown offers are no longer new
         shop.PlayerHasSeenOffer();

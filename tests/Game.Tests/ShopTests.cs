@@ -219,6 +219,9 @@ namespace Game.Tests
 				// Its first day's seven chests come at once, and the shop no longer offers it.
 				Assert.Equal(igc + 7 * 20, profile.Resources.Get(ResourceType._iGC));
 				RunUntil(() => ShopItemOf(shop, "shop_subscription") == null, 10);
+				// The list rebuilt without it still shows the timed offer at its top.
+				EngineLoop.RunFrame();
+				Assert.NotNull(ShopItemOf(shop, Assert.Single(ActiveOffers(profile.MainShop))));
 
 				// The next day's race end brings that day's chests.
 				ProfileTests.MoveServerClock(TimeSpan.FromDays(1));
