@@ -133,13 +133,14 @@ public class VideoPromptDialog : BaseDialog
     }
 
     /// <summary>
-    /// Closes the dialog when the entry is gone, or when a timed event has run past its end time.
+    /// Closes the dialog when the entry or its template is gone, or when a timed event has run
+    /// past its end time.
     /// </summary>
     protected override void Update()
     {
         base.Update();
 
-        if (Entry == null)
+        if (Entry == null || Template == null)
         {
             Cancel();
         }
