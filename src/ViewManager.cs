@@ -132,7 +132,7 @@ public class ViewManager : MonoBehaviour, ITickable
         }
 
         // If the garage has no current vehicle or its template lookup fails,
-        // currentVehicleTemplate stays null, and the NPC filter below reads its level.
+        // currentVehicleTemplate stays null, and the NPC filter below keeps every NPC.
         var currentVehicleProfile = ((IVehicleProfileProvider)App.Instance.Profile.Garage).CurrentVehicle;
         VehicleTemplate currentVehicleTemplate = null;
         if (currentVehicleProfile != null)
@@ -161,8 +161,8 @@ public class ViewManager : MonoBehaviour, ITickable
             // Skips NPC templates that do not match the player's level. Templates at level 1.5 or
             // below are always kept unless they are more than 3.5 above the player. For a player
             // at level 5, NPCs from 4.5 to 8.5 are kept and those below 4.5 are dropped.
-            if (vehicleTemplate.level > 1.5f && vehicleTemplate.level < currentVehicleTemplate.level - 0.5f
-                || vehicleTemplate.level > currentVehicleTemplate.level + 3.5f)
+            if (currentVehicleTemplate != null && (vehicleTemplate.level > 1.5f && vehicleTemplate.level < currentVehicleTemplate.level - 0.5f
+                || vehicleTemplate.level > currentVehicleTemplate.level + 3.5f))
             {
                 continue;
             }
