@@ -13,7 +13,7 @@ namespace com.torvinex.pangolin.ui
 
 		void Start()
 		{
-			App.Instance.Bus.AddListener< HelpTextRequest >(OnHelpTextRequested);
+			App.Instance.Bus.AddListener< HelpTextRequest >(OnHelpTextRequested, gameObject);
 		}
 
 
