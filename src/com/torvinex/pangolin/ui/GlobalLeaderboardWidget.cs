@@ -375,7 +375,7 @@ namespace com.torvinex.pangolin.ui
 			bool shouldBeVisible = myPosition.HasValue && model.AmIABlackWidow ();
 
 			// A pooled element reused for another player no longer counts as the player's own row.
-			if (this.myElementInLeaderboard != null && this.myElementInLeaderboard.Clide != App.Instance.Profile.ServerClide) {
+			if (this.myElementInLeaderboard != null && this.myElementInLeaderboard.Clide != App.Instance.Profile.GetServerOrLocalClide()) {
 				this.myElementInLeaderboard = null;
 			}
 
@@ -532,9 +532,11 @@ namespace com.torvinex.pangolin.ui
 
 		private void ShowNetworkOfflineMessage()
 		{
-			// Clear current entries
+			// Clear current entries; the list fills again from the top, without the released own row.
 			this.entries.Clear();
 			this.ClearAllItems();
+			this.topIndex = 0;
+			this.myElementInLeaderboard = null;
 			this.UpdateNetworkStatusDisplay();
 		}
 
