@@ -44,8 +44,7 @@ public class ShopItem : MonoBehaviour
     public ShopItemTemplate ShopItemTemplate { get; private set; }
 
     /// <summary>
-    /// Kept so CheckChestStatus can redraw the box gacha progress; it is only set when
-    /// itemQuantityLabel exists.
+    /// Kept so CheckChestStatus can redraw the box gacha progress.
     /// </summary>
     private ChestTemplate boxGachaChestTemplate;
     /// <summary>
@@ -107,8 +106,9 @@ public class ShopItem : MonoBehaviour
         if (moreInfoBtn != null)
         {
             moreInfoBtn.gameObject.SetActive(!string.IsNullOrEmpty(itemTemplate.MoreInfoText_id));
-            // The listener is added on each Setup call, so calling Setup twice on one instance
-            // opens the dialog twice.
+            // The listener of an earlier Setup call is dropped, so one tap opens one dialog for
+            // the item set last.
+            moreInfoBtn.onClick.RemoveAllListeners();
             moreInfoBtn.onClick.AddListener(
                 () =>
                 {
@@ -238,12 +238,15 @@ public class ShopItem : MonoBehaviour
 
         if (buyButtonWithCost != null)
         {
-            // Both buttons share one handler; which one is visible depends on HaveCost.
+            // Both buttons share one handler; which one is visible depends on HaveCost. Removing
+            // before adding keeps one handler, so one click buys once even if Setup is called again.
+            buyButtonWithCost.OnClick.RemoveListener(BuyButtonHandler);
             buyButtonWithCost.OnClick.AddListener(BuyButtonHandler);
         }
 
         if (buyButtonNoCost != null)
         {
+            buyButtonNoCost.OnClick.RemoveListener(BuyButtonHandler);
             buyButtonNoCost.OnClick.AddListener(BuyButtonHandler);
         }
 
@@ -342,9 +345,9 @@ public class ShopItem : MonoBehaviour
         // MinBoxGacha.
         int numPurchasedItems = App.Instance.Profile.RewardCounter.GetNumberOfChestItemsConsumed(chestTemplate) - ShopItemTemplate.MinBoxGacha;
 
+        boxGachaChestTemplate = chestTemplate;
         if (itemQuantityLabel)
         {
-            boxGachaChestTemplate = chestTemplate;
             var table = new Dictionary<string, string>() {
                 {"NumRemaining", StringUtils.AddCommasToNumber(numPurchasedItems)},
                 {"TotalAtStart", StringUtils.AddCommasToNumber(numTotalGachaItems)}
@@ -403,8 +406,9 @@ public class ShopItem : MonoBehaviour
         else
         {
             InAppPurchaseChestTemplate iapTemplate = playerShop.GetIapChestTemplate(itemTemplate);
-            // A non-null cost takes priority here even when its amount is zero.
-            if (itemTemplate.Cost != null)
+            // A cost counts only above zero, as on the buttons; otherwise the store price is
+            // confirmed.
+            if (HaveCost())
             {
                 //This item has a cost - show this in the confirmation box
                 Resource resource = itemTemplate.Cost;

@@ -29,7 +29,8 @@ public class ShopItemList : MonoBehaviour
     /// </summary>
     private readonly List<ShopItem> activeItems = new List<ShopItem>();
     /// <summary>
-    /// Row packing state for items with NumPerRow above 1. It is kept across Refresh calls.
+    /// Row packing state for items with NumPerRow above 1. Each Refresh starts it anew, since the
+    /// old rows are destroyed.
     /// </summary>
     private RectTransform currentRow;
     private float currentRowOffset;
@@ -184,9 +185,17 @@ public class ShopItemList : MonoBehaviour
 
     public void Refresh()
     {
+        // Before Start has chosen the shop there is nothing to rebuild; Start builds the list.
+        if (shop == null)
+        {
+            return;
+        }
+
         //Destroy old stuff
         content.gameObject.DestroyChildren();
         activeItems.Clear();
+        currentRow = null;
+        currentRowOffset = 0f;
 
         //shown offers are no longer new
         shop.PlayerHasSeenOffer();

@@ -5,6 +5,7 @@ using com.torvinex.pangolin.config;
 using com.torvinex.pangolin.events;
 using com.torvinex.pangolin.model;
 using com.torvinex.pangolin.ui;
+using com.torvinex.unityui;
 using OnePF;
 using UI.Vault;
 using UnityEngine;
@@ -113,6 +114,68 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShopItemSetUpAgain_OneClickConfirmsAndBuysOnce()
+		{
+			OnMenu(profile =>
+			{
+				ShopMenu shop = OpenShopFromCurrencyBar();
+				ShopItem chest = ShopItemOf(shop, "shop_chest_1");
+				chest.Setup(chest.ShopItemTemplate, profile.MainShop, "shop");
+				Click(chest, "BuyButtonWithCost");
+				ConfirmNextDialog();
+				// One chest for 20 premium; once its rewards are shown no second confirmation follows.
+				RunUntil(() => Find<CurrencyRewardDialog>() != null, 60);
+				CurrencyRewardDialog shown = Find<CurrencyRewardDialog>();
+				RunUntil(() => shown.IsClosed, 900);
+				RunFrames(10);
+				Assert.All(UnityEngine.Object.FindObjectsOfType<ConfirmDialog>(), dialog => Assert.True(dialog.IsClosed));
+				Assert.Equal(0, profile.Resources.Get(ResourceType._iGC));
+				Assert.Equal(1500, profile.Resources.Get(ResourceType._gemstones));
+			});
+		}
+
+		[Fact]
+		public void GachaItemWithoutAQuantityLabel_TakesABoxCountUpdate()
+		{
+			OnMenu(profile =>
+			{
+				ShopItem item = UnityEngine.Object.Instantiate(Resources.Load<ShopItem>("UIPrefabs/ShopItem"));
+				UnityEngine.Object.DestroyImmediate(item.transform.Find("ItemQuantityLabel").gameObject);
+				item.Setup(GameConfigHandler.Instance.Data.GetShopItemById("shop_chest_1"), profile.MainShop, "shop");
+				var thrown = new System.Collections.Generic.List<string>();
+				Action<string> record = line => { if (line.Contains(" threw ")) thrown.Add(line); };
+				Logger.LinePrinted += record;
+				App.Instance.Bus.Fire(new BoxedGachaCountUpdatedEvent());
+				Logger.LinePrinted -= record;
+				Assert.Empty(thrown);
+			});
+		}
+
+		[Fact]
+		public void ConfirmedStoreItemWithAZeroCost_ConfirmsTheStorePriceItsButtonShows()
+		{
+			ShopItemTemplate gems = GameConfigHandler.Instance.Data.GetShopItemById("shop_gems_1");
+			try
+			{
+				gems.ShowConfirmation = true;
+				gems.Cost = new Resource { type = ResourceType._iGC, amount = 0 };
+				OnMenu(profile =>
+				{
+					ShopItem item = ShopItemOf(OpenShopFromCurrencyBar(), "shop_gems_1");
+					Click(item, "BuyButtonNoCost");
+					RunUntil(() => Find<ConfirmDialog>() != null, 60);
+					string price = item.transform.Find("BuyButtonNoCost").GetComponent<UITextSymbol>().Text;
+					Assert.Equal(price, Find<ConfirmDialog>().transform.Find("ConfirmButton/LabelObject").GetComponent<Text>().text);
+				});
+			}
+			finally
+			{
+				gems.ShowConfirmation = false;
+				gems.Cost = null;
+			}
+		}
+
+		[Fact]
 		public void MoneyPurchase_RefusedUnpaid_ThenPaidAwardsAndRecordsTheChest()
 		{
 			OnMenu(profile =>
@@ -156,6 +219,9 @@ namespace Game.Tests
 				// Its first day's seven chests come at once, and the shop no longer offers it.
 				Assert.Equal(igc + 7 * 20, profile.Resources.Get(ResourceType._iGC));
 				RunUntil(() => ShopItemOf(shop, "shop_subscription") == null, 10);
+				// The list rebuilt without it still shows the timed offer at its top.
+				EngineLoop.RunFrame();
+				Assert.NotNull(ShopItemOf(shop, Assert.Single(ActiveOffers(profile.MainShop))));
 
 				// The next day's race end brings that day's chests.
 				ProfileTests.MoveServerClock(TimeSpan.FromDays(1));
@@ -431,6 +497,11 @@ namespace Game.Tests
 					RunUntil(() => Find<ShopMenu>() != null, 60);
 					ShopMenu menu = Find<ShopMenu>();
 					Assert.False(menu.ItemList.gameObject.activeSelf);
+					Assert.True(menu.transform.Find("IAPBlockedContainer").gameObject.activeSelf);
+					// A dialog over it closes back to the blocked panel.
+					ConfirmDialog.ShowCannotAffordWithoutGoToShopButton();
+					ConfirmNextDialog();
+					EngineLoop.RunFrame();
 					Assert.True(menu.transform.Find("IAPBlockedContainer").gameObject.activeSelf);
 				}
 				finally
