@@ -285,8 +285,8 @@ public class ResourceSymbol : MonoBehaviour, IPoolableGameObject
 
     /// <summary>
     /// Only increases from a nonzero previous value animate; the first set, decreases and equal
-    /// values are written immediately. Animated updates are queued so consecutive gains play in
-    /// order.
+    /// values are written immediately unless a tally is running or queued. Animated updates are
+    /// queued so consecutive gains play in order.
     /// </summary>
     public virtual void Set(ResourceType type, int amount, int delta = 0, int bonusDelta = 0)
     {
@@ -302,10 +302,12 @@ public class ResourceSymbol : MonoBehaviour, IPoolableGameObject
         if (AmountLabel)
         {
             // lastAmount is not updated here for the queued path; it changes when the queued
-            // sequence starts, so later calls still compare against the older value.
+            // sequence starts, so later calls still compare against the older value. While a tally
+            // runs or waits, any new amount is queued behind it, so amounts show in their order.
             if (TallyDuration > 0f &&
-                lastAmount != 0 &&
-                amount > lastAmount)
+                (sequenceRunner.HasAnythingToDo() ||
+                 lastAmount != 0 &&
+                 amount > lastAmount))
             {
                 sequenceRunner.QueueAppend(UpdateAmountSequence, type, amount, delta, bonusDelta);
             }
@@ -374,9 +376,9 @@ public class ResourceSymbol : MonoBehaviour, IPoolableGameObject
             vfx.Setup(delta);
         }
 
-        // Waits the tally length so the pop and bonus play after the base count ends; the next
-        // queued update starts only after this coroutine finishes.
-        yield return new WaitForSeconds(TallyDuration);
+        // Waits the delay and the tally length so the pop and bonus play after the base count
+        // ends; the next queued update starts only after this coroutine finishes.
+        yield return new WaitForSeconds(TallyDelay + TallyDuration);
         
         if (TallyPop)
         {

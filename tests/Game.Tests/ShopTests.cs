@@ -390,6 +390,21 @@ namespace Game.Tests
 				Assert.InRange(int.Parse(shown("PremiumCurrencySymbol")), 21, 119);
 				RunUntil(() => shown("PremiumCurrencySymbol") == "120", 120);
 
+				// Spent while the next gain counts up, the amount ends at what is left.
+				profile.Resources.Add(ResourceType._iGC, 100, true, false, RewardTerminal.Shop);
+				RunFrames(10);
+				profile.Resources.Spend(ResourceType._iGC, 50, RewardTerminal.Shop);
+				RunFrames(150);
+				Assert.Equal("170", shown("PremiumCurrencySymbol"));
+
+				// With a delay before the count, the pop comes once the count has ended.
+				ResourceSymbol premium = panel.transform.Find("PremiumCurrencySymbol").GetComponent<ResourceSymbol>();
+				premium.TallyDelay = 0.5f;
+				premium.TallyPop = true;
+				profile.Resources.Add(ResourceType._iGC, 100, true, false, RewardTerminal.Shop);
+				RunUntil(() => premium.transform.localScale.x > 1f, 180);
+				Assert.Equal("270", shown("PremiumCurrencySymbol"));
+
 				panel.transform.Find("SoftCurrency2Symbol").GetComponent<Button>().onClick.Invoke();
 				RunUntil(() => Find<ShopMenu>() != null, 60);
 				Assert.Single(UnityEngine.Object.FindObjectsOfType<ShopMenu>());
