@@ -398,12 +398,11 @@ public class ResourceSymbol : MonoBehaviour, IPoolableGameObject
             if (bonusAddedVfxPrefab)
             {
                 var vfx = Instantiate(bonusAddedVfxPrefab, transform);
-                // Uses the Unity-object null operator ??, which ignores destroyed-but-not-null
-                // references; an unassigned field falls back to this transform.
-                vfx.transform.position = (bonusAddedVfxSpawnLocation ?? transform).transform.position;
+                // An unassigned or destroyed spawn location falls back to this transform.
+                vfx.transform.position = (bonusAddedVfxSpawnLocation ? bonusAddedVfxSpawnLocation : transform).transform.position;
                 vfx.transform.localScale = new Vector3(1f, 1f, 1f);
                 
-                vfx.Setup(delta);
+                vfx.Setup(bonusDelta);
             }
 
             if (bonusFinished)
