@@ -18,6 +18,7 @@ public class HolidayOverHUD : BaseHUD
 
     public override void OnActivated()
     {
+        Timer = 0f;
         App.Instance.Sound.Stop("car_loop_01");
 	    App.Instance.Sound.Play("player_death");
         Sequence.OnTriggerSequence(null);

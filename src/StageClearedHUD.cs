@@ -20,6 +20,7 @@ public class StageClearedHUD : BaseHUD
 
     public override void OnActivated()
     {
+        Timer = 0f;
         var leagueRoom = GameSession.LeagueRoom;
 
         ResourceCache.LoadSpriteIntoImage(leagueRoom.BossPortrait, Character);
