@@ -158,9 +158,9 @@ public class RewardHandler
 
 		if (playing)
 		{
-			// Keeps the queue blocked until the sponsor animation has started and the interstitial
-			// ad has finished.
-			while (!sponsorAnim.IsPlaying() || app.Ads.IsPlayingAd(AdsType.Interstitial))
+			// Keeps the queue blocked while the interstitial ad plays and then while its sponsor
+			// animation plays.
+			while (sponsorAnim.IsPlaying() || app.Ads.IsPlayingAd(AdsType.Interstitial))
 				yield return null;
 		}
 
