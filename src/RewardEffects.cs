@@ -277,7 +277,7 @@ public class RewardEffects : MonoBehaviour
                 }
             });
 
-            while (!confirmClicked)
+            while (!confirmClicked && ConfirmButton)
             {
                 yield return null;
             }
