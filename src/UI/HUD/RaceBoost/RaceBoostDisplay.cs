@@ -131,7 +131,7 @@ namespace UI.HUD.RaceBoost
 		private void HandleResourceAddedWhenActive(ResourceAddedEvent add)
 		{
 			// Gaining boosts auto-selects this one, but never deselects it.
-			if (!playerProfile.RaceBoosts.IsSelected(template))
+			if (add.delta > 0 && !playerProfile.RaceBoosts.IsSelected(template))
 			{
 				playerProfile.RaceBoosts.ToggleBoost(template);
 			}
