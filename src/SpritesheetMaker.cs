@@ -100,8 +100,10 @@ public class SpritesheetMaker : MonoBehaviour
             FPS = 1 / (duration / totalFrames);
         }
 
-        // Initialize frame render.
+        // Initialize frame render; the previous capture's sheet is destroyed.
         Render = RenderTexture.GetTemporary(SizeX, SizeY);
+        if ( Final != null )
+            Destroy(Final);
         Final = new Texture2D(CellsX * SizeX, CellsY * SizeY);
 
         Debug.Log("Final format = " + Final.format);
@@ -131,6 +133,7 @@ public class SpritesheetMaker : MonoBehaviour
 
         // revert
         Camera.targetTexture = null;
+        RenderTexture.ReleaseTemporary(Render);
         Particle.Stop(true);
         Particle.Clear(true);
 
